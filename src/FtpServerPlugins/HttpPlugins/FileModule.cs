@@ -1,0 +1,1166 @@
+#define JINT
+
+using System;
+using System.IO;
+using System.Net;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using EnterpriseDT.Net.FtpServer.Core;
+using EnterpriseDT.Net.FtpServer.Http;
+using EnterpriseDT.Net.FtpServer.FileSystem;
+using EnterpriseDT.Net.FtpServer.Config;
+using EnterpriseDT.Util;
+using Logger=EnterpriseDT.Util.Debug.Logger;
+using HttpPlugInBase=UXt9J0qnF4XBJSXcv9o9.ykGpCZqnKFilIUuECsLs;
+using HttpRequest=k6vsppqOVcQXLlMmPrJs.zghelpqOfklR0IhNOlli;
+using HttpResponse=xiQpnOqy268aOL7r7Tm5.r3uVqcqypsrLxuxqif5o;
+using WebAppContext=QuNFJEqN4tf0ZdtIakA6.rwOBtHqNoOoDL39seP6F;
+using IUserSession=OYYtqRITlu86W83OkV6h.nIgvVcITQSI7xn9hisyT;
+using UserSession=EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat;
+using ILoggedSession=rYy045qx58leXiIoIAXg.hvpx22qxe2eaKVt3sSDI;
+using HttpSession=pRRaWOqSqjDyacQMr2Ks.snYxcjqSwmx8xHnXeKaa;
+using VirtualFile=x3H8DKIEhjJPE0pR6FKm.wvxt9gIEigXdZlGDaGfK;
+using ScriptFileChecks=FMWKAHqbIKE0LBE8xGVF.lbiRPKqbq47kRIuCpF5R;
+using ListingTemplate=poNthcqP5ec15sLELyWC.CSuRDZqPewDaVx2sWZSD;
+using EventStream=hLwdWGqhLeDD3PkPsD75.fBxFEYqhg228asXW21pC;
+using ServiceRequestPaths=L9hEGkq4D6XbgQQESFII.bk2LBcq4mcvjttU2QgdY;
+
+namespace FtpServerPlugins.HttpPlugins
+{
+
+	/// <summary>
+	/// http file transfer plug-in.
+	/// </summary>
+	internal class FileModule : HttpPlugInBase
+	{
+		#region Class variables
+
+		/// <summary>
+		/// Default file names to use if none are specified 
+		/// </summary>
+		internal static string[]		DefaultFileNames;
+
+		/// <summary>
+		/// Parameter used to control whether we download or preview
+		/// </summary>
+		private static String	ForceDownloadParam = "forceDownload";
+
+		/// <summary>
+		/// Logger for this class
+		/// </summary>
+		private static Logger	log = 
+			Logger.GetLogger("FileModule");
+
+		/// <summary>
+		/// Buffer length for sends
+		/// </summary>
+		private static readonly int	BufferLength = 64 * 1024;
+
+		/// <summary>
+		/// Timeout in milliseconds when waiting for a write to complete
+		/// </summary>
+		private static readonly int	WriteTimeout = 120 * 1000;
+
+		/// <summary>
+		/// Whether the Last-modified header is sent
+		/// </summary>
+		private readonly bool useLastModified;
+
+		/// <summary>
+		/// Bytes sent so far
+		/// </summary>
+		private long bytesTransferred;
+
+		/// <summary>
+		/// Expected length of the response, -1 if unknown
+		/// </summary>
+		private long responseLength;
+
+		/// <summary>
+		/// When reads started returning no data
+		/// </summary>
+		private DateTime? stalledSince;
+
+		/// <summary>
+		/// When a retry was last logged
+		/// </summary>
+		private DateTime? lastRetryLog;
+		#endregion
+
+		static FileModule()
+		{
+			List<string> names = new List<string>();
+			names.AddRange(new string[] { "index.html", "index.htm", "default.htm", "default.html" });
+			names.AddRange(WebAppExtension.MFwqv6P4UhS);
+			DefaultFileNames = names.ToArray();
+		}
+
+		/// <summary>
+		/// Handles asynchronous file send operation
+		/// </summary>
+		internal class SendState
+		{
+			/// <summary>
+			/// Synchronization for overall file transfer
+			/// </summary>
+			private ManualResetEvent	writeCompleteSignal;
+
+			/// <summary>
+			/// Synchronization for single write within a series of reads and writes
+			/// </summary>
+			private ManualResetEvent	writeSignal;
+
+			/// <summary>
+			/// The stream to read from
+			/// </summary>
+			private Stream				stream;
+
+			/// <summary>
+			/// The read buffer
+			/// </summary>
+			private byte[]				buffer;
+
+			/// <summary>
+			/// To write out the HTTP response
+			/// </summary>
+			private HttpResponse	response;
+
+			/// <summary>
+			/// Data used by app code
+			/// </summary>
+			private WebAppContext	context;
+
+			/// <summary>
+			/// Exception captured during read/write operation
+			/// </summary>
+			private Exception			exception = null;
+
+			private VirtualFile file;
+
+			/// <summary>
+			/// Constructor for this helper class
+			/// </summary>
+			internal SendState(VirtualFile file,
+				ManualResetEvent writeCompleteSignal, 
+				ManualResetEvent writeSignal, Stream stream, 
+				byte[] buffer, HttpResponse response, 
+				WebAppContext context)
+			{
+				this.file = file;
+				this.writeCompleteSignal = writeCompleteSignal;
+				this.writeSignal = writeSignal;
+				this.stream = stream;
+				this.buffer = buffer;
+				this.response = response;
+				this.context = context;
+			}
+
+			/// <summary>
+			/// Handle exception
+			/// </summary>
+			/// <param name="e">the exception seen</param>
+			internal void HandleException(Exception e)
+			{
+				try
+				{
+					Exception = e;
+					WriteCompleteSignal().Set();
+					WriteSignal().Set();
+				
+					if (GetStream() != null)
+						GetStream().Close();
+				}
+				catch (Exception ) {}
+			}
+
+			/// <summary>
+			/// Write complete event 
+			/// </summary>
+			internal ManualResetEvent	WriteCompleteSignal()
+			{
+				return writeCompleteSignal;
+			}
+
+			/// <summary>
+			/// Write event 
+			/// </summary>
+			internal ManualResetEvent	WriteSignal()
+			{
+				return writeSignal;
+			}
+
+			/// <summary>
+			/// The read buffer
+			/// </summary>
+			internal byte[]			GetBuffer()
+			{
+				return buffer;
+			}
+
+			internal void			SetBuffer(byte[] buffer)
+			{
+				this.buffer = buffer;
+			}
+
+			/// <summary>
+			/// The read stream
+			/// </summary>
+			internal Stream				GetStream()
+			{
+				return stream;
+			}
+
+			/// <summary>
+			/// To write out the HTTP response
+			/// </summary>
+			internal HttpResponse Response
+			{
+				get 
+				{
+					return response;
+				}
+			}
+
+			/// <summary>
+			/// User session for this request
+			/// </summary>
+			internal UserSession Session
+			{
+				get
+				{
+					return context.UserSession;
+				}
+			}
+
+			/// <summary>
+			/// HTTP session for this request
+			/// </summary>
+			internal HttpSession HttpSession
+			{
+				get
+				{
+					return context.HttpSession;
+				}
+			}
+
+			/// <summary>
+			/// Exception seen during transfer
+			/// </summary>
+			internal Exception Exception
+			{
+				set
+				{
+					lock(this)
+					{
+						exception = value;
+					}
+				}
+				get
+				{
+					lock(this)
+					{
+						return exception;
+					}
+				}
+			}
+
+
+			/// <summary>
+			/// Resource being served
+			/// </summary>
+			internal VirtualFile File
+			{
+				get 
+				{
+					return file;
+				}
+			}
+		}
+
+		#region Constructor
+
+		/// <summary>
+		/// Create a module as specified on the commandline
+		/// </summary>
+		/// <param name="arg">command-line arg list</param>
+		/// <param name="aliases">mapping of aliases to argument lists</param>
+		internal FileModule(string arg, string aliases)
+			: this(arg, aliases, false) {
+			}
+
+		/// <summary>
+		/// Create a module as specified on the commandline
+		/// </summary>
+		/// <param name="arg">command-line arg list</param>
+		/// <param name="aliases">mapping of aliases to argument lists</param>
+		/// <param name="useLastModified">whether to send the Last-modified header</param>
+		internal FileModule(string arg, string aliases, bool useLastModified)
+			: base(arg, aliases)
+		{
+			this.responseLength = -1;
+			this.useLastModified = useLastModified;
+		}
+		#endregion
+
+		#region IHttpPlugIn implementation
+
+		/// <summary>
+		/// Determine whether we can handle the request, and if so, handle it
+		/// </summary>
+		/// <param name="request">http request</param>
+		/// <param name="response">output response</param>
+		/// <param name="context">application context</param>
+		/// <returns>true if request was handled, false otherwise</returns>
+		public override bool Process(HttpRequest request, 
+			HttpResponse response, WebAppContext context)
+		{
+			// check it is a GET, POST or HEAD request
+			if (request.j19qOWmi1Uu() != "GET" && request.j19qOWmi1Uu() != "HEAD" && 
+				request.j19qOWmi1Uu() != "POST")
+			{
+				return false;
+			}
+
+			// see if request matches extensions for our plug-in
+			if (!jerqntBn4jg(request.sEsqOmxWVm7()))
+			{
+				return false;				
+			}
+
+			// try to handle the request
+			try 
+			{
+				// fetch the path from the request
+				string path = iT3qnYJ7OJf(request.sEsqOmxWVm7());
+
+				using (context.UserSession.VHFV78lTu8I(false))
+				{
+					// extract the file extension
+					string fileExt = GetFileExtension(path);
+
+					// set the mime type
+					if (fileExt == null)
+					{
+						// default is binary file
+						response.GONqdx06xk1(null);
+					}
+					else
+					{
+						response.GONqdx06xk1(
+							context.UserSession.Site.HTTPConfiguration.DK4q4olI74Y(fileExt));
+					}
+
+					Stream stream = null;
+					VirtualFile file = null;
+					DateTime lastModified = DateTime.MinValue;
+					responseLength = -1;
+					WebAppResponse.StreamCloseDelegate closeDelegate = null;
+
+					// check if we should be forcing a download
+					bool forceDownload = request.QueryString.Contains(ForceDownloadParam);
+
+					// serve file with app code first
+					if (context.WebApp == null)
+						throw new ServerErrorException(
+							"No web-app to process request.");
+
+					// set src request attributes
+					context.WLJqNvZDFTM(new WebAppRequest(request));
+
+					// set download flag
+					context.GeaqNbW4TyK().ForceDownload = forceDownload;
+
+					// invoke the webapp to perform server processing
+					if (!context.GeaqNbW4TyK().SQgqvdHxGMt())
+						context.WebApp.Process(context);
+
+					// try index files
+					if (context.GeaqNbW4TyK().DownloadFile != null &&
+						context.GeaqNbW4TyK().DownloadFile.EndsWith("/"))
+					{
+						foreach(string f in DefaultFileNames)
+						{
+							VirtualFile file2 = context.UserSession.rIUfzUR1mHK().GetFile(
+								(ISession)context.UserSession, context.GeaqNbW4TyK().DownloadFile)
+								.xTqIEPYqh3h(context.UserSession, f);
+							if (file2.UgLIEzSeDju(context.UserSession))
+							{
+								// for JS files, check they are in Javascript mime types
+								if (!ScriptFileChecks.xS9qbfnQVO0(file2.CffI7kW1Gqk()) 
+									|| ScriptFileChecks.kXPqbVn2Ebh(context.UserSession, 
+										file2, context.HttpRequest.sEsqOmxWVm7().AbsolutePath))
+								{
+									context.GeaqNbW4TyK().DownloadFile = file2.CffI7kW1Gqk();
+									context.GeaqNbW4TyK().ContentType = 
+										Constants.MIME_TYPES["html"];
+									log.Debug("Using index file " + file2.CffI7kW1Gqk());
+									break;
+								}
+							}
+						}
+					}
+
+					// serve file with custom code
+					if (!context.GeaqNbW4TyK().ForceDownload 
+						&& context.GeaqNbW4TyK().DownloadFile != null)
+					{
+						List<string> pathsSeen = new List<string>();
+						string nextPath = context.GeaqNbW4TyK().DownloadFile;
+						while (nextPath != null)
+						{
+							var nextScriptFile = context.UserSession.gXkVE78CQd4(nextPath, false);
+
+							// If we are going to access a folder, we need to make sure the user, and all parents,
+							// have read rights, or can access or is owner of that folder
+							if (!nextScriptFile.UgLIEzSeDju(context.UserSession))
+							{
+								EffectivePermissions effectivePermissions;
+								WebAppExtension.d4UqvjETBhc(
+									context.GeaqNbW4TyK().DownloadFile,
+									context.UserSession,
+									out nextScriptFile,
+									out effectivePermissions);
+
+								// Check read rights if exists
+								if (nextScriptFile != null && 
+									!effectivePermissions[PermissionBits.FileRead])
+								{
+									log.Warn(
+										"User does not have read permission to {0} or one of the folders in the REST path",
+										nextScriptFile.CffI7kW1Gqk());
+									throw new 
+										VirtualFilePermissionException(
+											PermissionBits.FileRead, 
+											nextScriptFile.CffI7kW1Gqk());
+								}
+							}
+
+							context.GeaqNbW4TyK().NextScriptPath = null;
+							context.GeaqNbW4TyK().PreviousScriptPath = pathsSeen.FirstOrDefault();
+
+							if (nextScriptFile == null)
+								break;
+
+							// handle circular forwarding
+							bool seen = pathsSeen.Contains(nextScriptFile.CffI7kW1Gqk());
+							pathsSeen.Add(nextScriptFile.CffI7kW1Gqk());
+							if (seen)
+							{
+								throw new ServerErrorException(
+									"Circular forwarding detected: " + 
+									String.Join(" -> ", pathsSeen));
+							}
+
+							// check if mime type is supported for JS files, and if so, processes it
+							if (nextScriptFile != null && ScriptFileChecks.kXPqbVn2Ebh(
+								context.UserSession,
+								nextScriptFile,
+								context.HttpRequest.sEsqOmxWVm7().AbsolutePath))
+							{
+								context.JavascriptProcessor.Process(
+									context.CKIqNSJc3H4(), 
+									context.GeaqNbW4TyK(), 
+									nextScriptFile);
+							}
+
+							// multi-js stuff, check if delegated further
+							nextPath = context.GeaqNbW4TyK().NextScriptPath;
+							if (nextPath != null && !nextPath.StartsWith("/"))
+								nextPath = VirtualFile.JosI7nFwkno(
+									nextScriptFile.B8TI7aiK6UR(), nextPath);
+						}
+					}
+
+					// Check if RedirectUrl has been set
+					// Otherwise either:
+					// - DownloadFile has been set to download a file
+					// - Stream has been set with response to return
+					// - Set no response
+					if (context.GeaqNbW4TyK().RedirectUrl != null)
+					{
+						log.Debug("Redirecting because RedirectUrl is set");
+						response.B2JqyiomiP7(context.GeaqNbW4TyK().RedirectUrl);
+						return true;
+					}
+					
+					stream = context.GeaqNbW4TyK().i97qvxRdHFG();
+					IUserSession user = context.UserSession;
+					string downloadName = null;
+					if (stream != null)
+					{
+						lastModified = context.GeaqNbW4TyK().GetLastWriteTime();
+						responseLength = context.GeaqNbW4TyK().qSlqv4yD6VK();
+						if (context.GeaqNbW4TyK().Status.HasValue)
+							response.WETqd8UjfjI(context.GeaqNbW4TyK().Status.Value);
+						response.GONqdx06xk1(context.GeaqNbW4TyK().ContentType);
+						response.WAtqyecH5ev(context.GeaqNbW4TyK().Headers);
+						closeDelegate = context.GeaqNbW4TyK().StreamCloseCallback;
+					}
+					else if (context.GeaqNbW4TyK().DownloadFile != null)
+					{
+						path = context.GeaqNbW4TyK().DownloadFile;
+						if (context.GeaqNbW4TyK().OoVqvNmHyM4() != null)
+							user = context.GeaqNbW4TyK().OoVqvNmHyM4();
+						responseLength = 
+							context.GeaqNbW4TyK().qSlqv4yD6VK();
+						if (context.GeaqNbW4TyK().ContentType != null)
+							response.GONqdx06xk1(context.GeaqNbW4TyK().ContentType);
+						response.WAtqyecH5ev(context.GeaqNbW4TyK().Headers);
+						forceDownload = context.GeaqNbW4TyK().ForceDownload;
+						downloadName = context.GeaqNbW4TyK().DownloadName;
+
+						// perform download via a redirect to the file
+						if (context.GeaqNbW4TyK().DownloadRedirect)
+						{
+							if (forceDownload)
+							{
+								path += context.GeaqNbW4TyK()
+									.DownloadFile.Contains("?") ? "&" : "?";
+								path += ForceDownloadParam;
+							}
+							log.Debug("Download redirect");
+							response.B2JqyiomiP7(path);
+							return true;
+						}
+					}
+					else
+					{
+						log.Debug("No response returned by webApp {0}", context.WebApp.Name);
+					}
+
+					// The response has either been set, or a stream to return has been set
+					// we need to check if it is forceDownload set, to then add as attachment
+					if (stream != null)
+					{
+						if (forceDownload)
+						{
+							response.L2kqy3jP8gA(downloadName ?? PathUtil.GetFileName(path),
+								context.UserSession.Site.HTTPConfiguration.DK4q4olI74Y(PathUtil.GetExtension(path)));
+						}
+					}
+					else
+					{
+						file = user.gXkVE78CQd4(path, false);
+
+						if (forceDownload)
+						{
+							string delimiter = file.tLlIEDqVQig(user);
+							if (delimiter.Length != 1)
+								throw new InvalidOperationException("Delimiters must be a single character");
+							string fileName = downloadName ?? 
+								PathUtil.GetFileName(delimiter[0], file.LlsIEmEX8q7(user));
+							response.L2kqy3jP8gA(fileName,
+								user.Site.HTTPConfiguration.DK4q4olI74Y(PathUtil.GetExtension(path)));
+						}
+
+						// serve a directory listing
+						bool listing = false;
+						if (file.DirectoryExists(user))
+						{
+							// add trailing slash to ensure relative file names get served correctly from path
+							if (!path.EndsWith("/"))
+							{
+								log.Debug(
+									"Redirecting to append / to URL '" + 
+									request.sEsqOmxWVm7().AbsolutePath + "'");
+
+								string newUrl = request.sEsqOmxWVm7().PathAndQuery;
+								newUrl = newUrl.Replace(request.sEsqOmxWVm7().AbsolutePath, PathUtil.EnsureTrailingSeparator(request.sEsqOmxWVm7().AbsolutePath));
+								response.B2JqyiomiP7(newUrl);
+								return true;
+							}
+							listing = true;
+						}
+						if (listing)
+						{
+							Filelist(request, response, path, user, file);
+							return true;
+						}
+
+						// serve a file
+						if (!file.UgLIEzSeDju(user))
+						{
+							if (path.EndsWith(ServiceRequestPaths.elWqxbj4bSv))
+							{
+								stream = new MemoryStream(new byte[0]);
+								lastModified = DateTime.Now;
+								responseLength = 0;
+							}
+							else
+							{
+								log.Warn(
+									"File does not exist '" + path + "'");
+								throw new NotFoundException(
+									"Page not found: " + request.sEsqOmxWVm7().AbsolutePath);
+							}
+						}
+						else 
+						{
+							lastModified = file.yheI7SmwxDK(user);
+							if (responseLength < 0)
+							{
+								if (file.ndDI7O7NhOH(user))
+									responseLength = file.Length(user);
+								else 
+									responseLength = -1; // unknown length
+							}
+
+							// set callback to notify when stream closed
+							closeDelegate = delegate(ISession sess, Stream s, Exception ex) {file.JURI78pE8l3(sess, s, bytesTransferred, ex);};
+
+							// open the file for reading
+							stream = file.UpiI7CBFdre(user);
+						}
+					}
+
+					// return not modified?
+					if (!String.IsNullOrEmpty(request.dUdqOJGl9tU()["if-Modified-Since"]))
+					{
+						if (DateTime.Parse(
+							request.dUdqOJGl9tU()["if-Modified-Since"]).CompareTo(lastModified) <= 0)
+						{
+							response.WETqd8UjfjI(HttpStatusCode.NotModified);
+						}
+					}
+					
+					if (useLastModified)
+						response.VAkqyMXDanT("Last-modified", lastModified.ToUniversalTime().ToString("r"));
+					
+					response.jvZqdTREjUf(responseLength);
+					if (responseLength < 0)
+						response.XlPqyG0EH17(true);
+					response.hGZqygNhlsu(context.UserSession.Site.HTTPConfiguration.vDnq4kUYUBG());
+
+					// write out the file
+					if (response.WtlqdjOQFvf() != HttpStatusCode.NotModified)
+					{
+						Exception ex = null;
+						try 
+						{
+							if (request.j19qOWmi1Uu() != "HEAD")
+								SendFile(file, stream, response, path, context);
+						}
+						catch (Exception e)
+						{
+							ex = e;
+						}
+						finally 
+						{
+							// always close the stream
+							try 
+							{
+								stream.Close();
+							}
+							catch (Exception e)
+							{
+								log.Warn("failed to close stream: " + e.Message);
+							}
+						}
+
+						// send close event
+						try 
+						{ 
+							if (stream != null && closeDelegate != null)
+								closeDelegate(context.UserSession, stream, ex);
+						}
+						catch(Exception e)
+						{
+							log.Error("Error notifying of stream closure: " + e.Message, e);
+						}
+
+						// ex should be null on success
+						if (ex != null)
+							throw ex;
+
+						// increment downloaded file count
+						if (request.j19qOWmi1Uu() != "HEAD")
+							context.UserSession.Site.vp7I1fJ7PLK().zdsIADaVgVh(
+								MonitorCounter.FilesDownloaded, MonitorProtocol.HTTP);
+					}
+				}
+			}
+			catch (VirtualFileExpiredException )
+			{
+				throw new GoneException();
+			}
+			catch (NotFoundException)
+			{
+				throw;
+			}
+			catch (InvalidVirtualPathException e)
+			{
+				log.Warn("Invalid path '" + request.sEsqOmxWVm7().AbsolutePath + "': " + e.Message);
+				throw new NotFoundException("Page not found: " + request.sEsqOmxWVm7().AbsolutePath, e);
+			}
+			catch (VirtualFilePermissionException e)
+			{
+				log.Warn("Permission problem '" + request.sEsqOmxWVm7().AbsolutePath + "': " + e.Message);
+				throw new UnauthorizedException(e.Message, e);
+			}
+			catch (VirtualNotFoundException e)
+			{
+				log.Warn("Invalid path '" + request.sEsqOmxWVm7().AbsolutePath + "': " + e.Message);
+				throw new NotFoundException("Page not found: " + request.sEsqOmxWVm7().AbsolutePath, e);
+			}
+			catch (PlugInPermissionException e)
+			{
+				log.Warn("Permission problem '" + request.sEsqOmxWVm7().AbsolutePath + "': " + e.Message);
+				throw new UnauthorizedException("Permission to web-app denied: " + request.sEsqOmxWVm7().AbsolutePath, e);
+			}
+			catch (UnauthorizedException)
+			{
+				throw;
+			}
+			catch (HttpException)
+			{
+				throw;
+			}
+			catch (Exception e)
+			{
+				// just ignore known entities here
+				if (!request.sEsqOmxWVm7().AbsolutePath.ToLower().EndsWith("/favicon.ico"))
+				{
+					log.Warn("Failed to process file '" + 
+						request.sEsqOmxWVm7().AbsolutePath + "': " + e.Message);
+				}
+				throw new InternalServerException("Failed to process file: " + 
+					request.sEsqOmxWVm7().AbsolutePath, e);
+			}
+
+			return true;
+		}
+
+		/// <summary>
+		/// Serve up a directory listing as HTML
+		/// </summary>
+		/// <param name="request">http request</param>
+		/// <param name="response">http response</param>
+		/// <param name="path">path of file on file system</param>
+		/// <param name="session">user session</param>
+		/// <param name="file">resource being served</param>
+		private void Filelist(HttpRequest request, HttpResponse response, string path, 
+			IUserSession session, VirtualFile file)
+		{
+			string redirectUrl = null;
+
+			if (!path.EndsWith("/"))
+			{
+				log.Debug("Redirecting to append / to URL '{0}'", request.sEsqOmxWVm7().AbsolutePath);
+				redirectUrl = PathUtil.EnsureTrailingSeparator(request.sEsqOmxWVm7().AbsolutePath);
+			}
+			else if (session.User.TxTVZ38Y54X(session.Site))
+			{
+				string dir = session.User.vAxVZMrFuoU(session.Site);
+
+				// ensure path has a trailing slash
+				dir = PathUtil.EnsureTrailingSeparator(dir);
+
+				log.Debug("Redirecting to user's default web-app {0}", dir);
+				redirectUrl = dir;
+			}
+			else if (session.Site.HTTPConfiguration.fJMq4pawuKM())
+			{
+				string dir = session.Site.HTTPConfiguration.Td2q4L7D1qJ();
+
+				// ensure path has a trailing slash
+				dir = PathUtil.EnsureTrailingSeparator(dir);
+
+				log.Debug("Redirecting to site's {0}", dir);
+				redirectUrl = dir;
+			}
+
+			if (String.Equals(path, redirectUrl, 
+				StringComparison.CurrentCultureIgnoreCase))
+			{
+				log.Warn("Aborted attempted circular redirect to {0}", path);
+				redirectUrl = null;
+			}
+
+			if (redirectUrl != null)
+			{
+				response.B2JqyiomiP7(redirectUrl);
+				return;
+			}
+
+			// return directory listing
+			log.Debug("Listing " + file.CffI7kW1Gqk());
+			String text = GenerateFilelistHtml(
+				session, request.sEsqOmxWVm7().AbsolutePath, file);
+			byte[] body = System.Text.Encoding.UTF8.GetBytes(text);
+			response.jvZqdTREjUf(body.Length);
+			response.GONqdx06xk1("text/html");
+			response.hGZqygNhlsu(session.Site.HTTPConfiguration.vDnq4kUYUBG());
+			response.FYxqyrs54W0(
+				body, 0, body.Length);
+			session.Site.vp7I1fJ7PLK().jNyIAGwpf4w(MonitorCounter.BytesDownloaded, MonitorProtocol.HTTP, body.Length);
+		}
+
+		/// <summary>
+		/// Generate the HTML for a file listing from a template
+		/// </summary>
+		/// <param name="session">the user session</param>
+		/// <param name="path">the FTP folder we are listing</param>
+		/// <param name="file">the file or folder we are to list</param>
+		/// <returns>HTML representing the folder listing</returns>
+		private String GenerateFilelistHtml(IUserSession session, String path, VirtualFile file)
+		{
+			ListingTemplate context = session.rIUfzUR1mHK().bNTqzKTFGTE();
+
+			// add file listing to context
+			List<VirtualFileInfo> list = file.GetFileInfos(session, null);
+			list.ForEach(delegate(VirtualFileInfo f) { if (f.IsDirectory) f.Name += "/"; });
+
+			// Sort the list so that folders appear first in the UI
+			list.Sort(delegate(VirtualFileInfo file1, VirtualFileInfo file2)
+				{
+					if (file1.IsDirectory && !file2.IsDirectory)
+						return -1;
+					if (!file1.IsDirectory && file2.IsDirectory)
+						return 1;
+					return String.Compare(file1.Name, file2.Name);
+				});
+
+			context.DgXqPr7tDjW("%FolderPath%", path);
+
+			String folderName;
+			if (path == "/")
+			{
+				folderName = "/";
+			}
+			else
+			{
+				// If it is a folder, trim the string off the last slash
+				if (path.EndsWith("/"))
+				{
+					folderName = PathUtil.GetFileName(path.Substring(0, path.Length - 1));
+				}
+				else
+				{
+					folderName = PathUtil.GetFileName(path);
+				}
+			}
+
+			context.DgXqPr7tDjW("%FolderName%", folderName);
+
+			// Add timezone offset
+			context.DgXqPr7tDjW("%TimeZoneName%", TimeZone.CurrentTimeZone.StandardName);
+			context.DgXqPr7tDjW("%TimeZoneOffset%", (object)TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).Hours);
+
+			return context.UHWqPiRP4Ks(list, session.Site.HTTPConfiguration.f3Pq4tnaD3q());
+		}
+
+		private void SendFile(VirtualFile file, Stream stream, HttpResponse response, 
+			string filePath, WebAppContext context)
+		{
+			// asynchronous event to signal write completion
+			ManualResetEvent writeCompletedSignal = new ManualResetEvent(false);
+
+			// signal to coordinate reads and writes
+			ManualResetEvent readSignal = new ManualResetEvent(true);
+
+			// fetch the buffer to use
+			byte[] buffer = new byte[BufferLength];
+
+			ILoggedSession session = (ILoggedSession)(object)context.UserSession;
+
+			// keep track of total bytes written
+			bytesTransferred = 0;
+
+			SendState state = new SendState(
+				file, writeCompletedSignal, readSignal, stream, buffer, response, context);
+
+			// read and send all the data chunks 
+			ThreadPool.QueueUserWorkItem(delegate(object s) 
+			{
+                try
+                {
+                    Logger.SetTag(session.LogTag);
+                    stalledSince = null;
+                	stream.BeginRead(buffer, 0, buffer.Length, 
+						OnRead, state);
+                }
+                catch (Exception e)
+                {
+                    state.HandleException(e);
+                }
+                finally
+                {
+                    Logger.ClearTag();
+                }
+			}
+			);
+
+			// block until write complete
+			log.Debug("Waiting for file {0} to be sent", filePath);
+			writeCompletedSignal.WaitOne();
+
+			// check if we had an error during the final write
+			if (state.Exception != null)
+			{
+				throw state.Exception;
+			}
+
+			log.Debug("File send {0} completed", filePath);
+		}
+
+		internal void OnRead(IAsyncResult ar)
+		{
+			SendState state = null;
+			try 
+			{
+				// set log tag per thread 
+				state = (SendState) ar.AsyncState;
+				Logger.SetTag(state.Session.LogTag);
+
+				// check for error during this call
+				if (state.Exception != null)
+				{
+					log.Warn(
+						"Error occurred - exiting OnRead: " + state.Exception.Message);
+					return;
+				}
+
+				int bytesRead = state.GetStream().EndRead(ar);
+				log.All("Entering wait");
+
+				// wait until the previous write has been performed
+				if (!state.WriteSignal().WaitOne(WriteTimeout, false))
+				{
+					log.Warn("WriteCompletedSignal timeout");
+					if (state.Exception == null)
+						state.Exception = 
+							new IOException("Timeout sending file");
+					state.WriteCompleteSignal().Set();
+					state.GetStream().Close();
+					return;
+				}
+
+				log.All("Leaving wait");
+
+				// check we have not read more than the expected content-length
+				// possible during dynamic content sends where the feeder stream is not exact
+				if (responseLength >= 0 &&
+					bytesTransferred > responseLength)
+				{
+					log.Error("Bytes transferred > responseLength");
+					throw new IOException("Bytes read exceeds content-length");
+				}
+
+				if ((IsEventStream(state) && bytesRead == 0)
+					|| bytesTransferred == responseLength)
+				{
+					log.Debug(
+						"Entire content-length read - exiting read loop (1)");
+					state.WriteCompleteSignal().Set();
+					state.GetStream().Close();
+					return;
+				}
+				else if (bytesRead > 0)
+				{
+					// reset the waiting/stalled timer
+					stalledSince = null;
+
+					// fetch what we read
+					byte[] output = state.GetBuffer();
+
+					// reset signal to say not OK to write
+					state.WriteSignal().Reset();
+
+					// create a new read buffer for the next read, since the
+					// current one is still to be written
+
+					int readlen;
+					if (responseLength >= 0)
+						readlen = (int)Math.Min(
+							responseLength - bytesTransferred - bytesRead, BufferLength);
+					else 
+						readlen = BufferLength;
+
+					if (readlen > 0)
+					{
+						state.SetBuffer(new byte[readlen]);
+
+						log.All("readlen={0},bytesTransferred={1}", readlen, 
+							bytesTransferred);
+
+						ThreadPool.QueueUserWorkItem(delegate(object s)
+						{
+                            try
+                            {
+                                Logger.SetTag(state.Session.LogTag);
+								state.GetStream().BeginRead(state.GetBuffer(), 0, state.GetBuffer().Length, new AsyncCallback(this.OnRead), state);
+                            }
+                            catch (Exception e)
+                            {
+                                state.HandleException(e);
+                            }
+                            finally
+                            {
+                                Logger.ClearTag();
+                            }
+						}
+						);
+					}
+
+					// write (copy) takes no time, so do it synchronously here
+					state.Response.FYxqyrs54W0(output, 0, bytesRead);
+
+					// reset timeout after successful send
+					state.HttpSession.IhGqSVc3w18(
+						state.Session.Site.HTTPConfiguration.TimeoutHTTP,
+						null);
+
+					// increment the sent counter
+					bytesTransferred += bytesRead;
+
+					// increment downloaded data counter
+					state.Session.Site.vp7I1fJ7PLK().jNyIAGwpf4w(MonitorCounter.BytesDownloaded,
+						MonitorProtocol.HTTP, bytesRead);
+
+					// signal OK for write
+					state.WriteSignal().Set();
+
+					if (bytesTransferred == responseLength)
+					{
+						log.Debug("Entire content-length read - exiting read loop (2)");
+						state.WriteCompleteSignal().Set();
+						state.GetStream().Close();
+					}
+				}
+				else
+				{
+					// file may be non-exhausted, with more data pending, i.e. concurrent
+					// file upload
+					//
+					// use stalled timeout to effect read timeout - waiting for write
+					int effectiveTimeout = state.Session.Site.Configuration.TimeoutStalled;
+					if (stalledSince == null)
+					{
+						stalledSince = DateTime.Now;
+					}
+					else if ((DateTime.Now - stalledSince.Value).TotalMilliseconds > effectiveTimeout)
+					{
+						throw new IOException(
+							"Timed out waiting for file to be written before sending (1)");
+					}
+
+					if (responseLength > 0 && bytesTransferred < responseLength)
+					{
+						DateTime dtStart = DateTime.Now;
+
+						if (log.DebugEnabled
+							&& (lastRetryLog == null
+							|| (DateTime.Now - lastRetryLog.Value).TotalSeconds >= 1))
+						{
+							log.Debug(
+								"Response length: {0}, bytesTransferred: {1}, stream length: {2}. Waiting {3} ms to retry read",
+								responseLength, bytesTransferred, state.GetStream().Length, effectiveTimeout);
+						}
+						while (bytesTransferred >= state.GetStream().Length)
+						{
+							// file is currently being extended - wait until some data
+							// is written - or we time out
+							Thread.Sleep(10);
+
+							// check if connection gone
+							if (state.Response.KSMqyXUxHKU().EQUqAvjeJZu())
+							{
+								throw new IOException("HTTP connection is closed - aborting file send");
+							}
+
+							// check for timeouts
+							if (DateTime.Now.Subtract(dtStart).TotalMilliseconds >=
+								effectiveTimeout)
+							{
+								throw new IOException(
+									"Timed out waiting for file to be written before sending (2)");
+							}
+						}
+
+						int readlen = (int)Math.Min(responseLength - bytesTransferred, BufferLength);
+						state.SetBuffer(new byte[readlen]);
+
+						if (log.DebugEnabled
+							&& (lastRetryLog == null 
+							|| (DateTime.Now - lastRetryLog.Value).TotalSeconds >= 1))
+						{
+							log.Debug("Retry read: readlen={0},bytesTransferred={1}", readlen,
+								bytesTransferred);
+							lastRetryLog = DateTime.Now;
+						}
+
+						// wait 10 ms until trying again ( until written data - if any)
+						Thread.Sleep(10);
+
+						ThreadPool.QueueUserWorkItem(delegate(object s)
+						{
+                            try
+                            {
+                                Logger.SetTag(state.Session.LogTag);
+								state.GetStream().BeginRead(state.GetBuffer(), 0, state.GetBuffer().Length, new AsyncCallback(this.OnRead), state);
+                            }
+                            catch (Exception e)
+                            {
+                                state.HandleException(e);
+                            }
+                            finally
+                            {
+                                Logger.ClearTag();
+                            }
+						}
+						);
+					}
+					else
+					{
+						// nothing more to read
+						state.WriteCompleteSignal().Set();
+						state.GetStream().Close();
+					}
+				}
+			} 
+			catch (Exception e)
+			{
+				log.Error("Error occurred sending file: " + e.Message);
+				try 
+				{
+					if (state != null)
+						state.HandleException(e);
+				} 
+				catch(Exception ) {}
+			}
+			finally 
+			{
+				// clear log tag per thread
+				Logger.ClearTag();
+			}
+		}
+
+		/// <summary>
+		/// Determine if the stream is an event stream
+		/// </summary>
+		/// <param name="state">stream state</param>
+		/// <returns><code>true</code> if event stream, <code>false</code> otherwise</returns>
+		private static bool IsEventStream(SendState state)
+		{
+			EventStream stream = (object)state.GetStream() as EventStream;
+			return stream != null && 
+				stream.ENvqhkfQoC0();
+		}
+
+		/// <summary>
+		/// Fetch the file extension for a path
+		/// </summary>
+		/// <param name="path">path</param>
+		/// <returns>extension</returns>
+		public static String GetFileExtension(String path)
+		{
+			int i = path.LastIndexOf('.');
+			return i != -1 ? path.Substring(i+1) : null;
+		}
+		#endregion
+#if JINT
+		public delegate string KeyLookup(string key);
+#endif
+	}
+}

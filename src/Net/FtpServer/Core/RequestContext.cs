@@ -1,0 +1,54 @@
+namespace EnterpriseDT.Net.FtpServer.Core
+{
+	/// <summary>
+	/// Carries the session, connection and file system that one request works with.
+	/// </summary>
+	internal class RequestContext : OBTHFRIvQSWOlCHG4ujj.P841b0IvsGcKPWKQJyZf
+	{
+		private EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat userSession;
+		private ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection;
+		private IAtidcqzbZDOYx8VicqO.DNDbJlqz1wiNbXdjNpuB fileSystem;
+		private bool completed;
+
+		/// <summary>
+		/// The parameterless form lets the fields be set later through the properties.
+		/// </summary>
+		public RequestContext()
+		{
+		}
+
+		public RequestContext(EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat userSession, ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection, IAtidcqzbZDOYx8VicqO.DNDbJlqz1wiNbXdjNpuB fileSystem)
+		{
+			this.userSession = userSession;
+			this.connection = connection;
+			this.fileSystem = fileSystem;
+		}
+
+		public EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat UserSession
+		{
+			get { return userSession; }
+			set { userSession = value; }
+		}
+
+		public ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE Connection
+		{
+			get { return connection; }
+			set { connection = value; }
+		}
+
+		public IAtidcqzbZDOYx8VicqO.DNDbJlqz1wiNbXdjNpuB FileSystem
+		{
+			get { return fileSystem; }
+			set { fileSystem = value; }
+		}
+
+		/// <summary>
+		/// Completed is only stored here, and is not set by anything in this class.
+		/// </summary>
+		public bool Completed
+		{
+			get { return completed; }
+			set { completed = value; }
+		}
+	}
+}

@@ -1,0 +1,776 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Net;
+using EnterpriseDT.Util.Debug;
+using EnterpriseDT.Net.FtpServer.Config.ConfigDataSet;
+using EnterpriseDT.Net.FtpServer.Utility;
+using EnterpriseDT.Net.FtpServer.FileSystem;
+using EnterpriseDT.Mentalis.Security.Ssl;
+
+namespace EnterpriseDT.Net.FtpServer.Core
+{
+	public class Site : IObjectProvider
+	{
+		internal Site(EnterpriseDT.Net.FtpServer.Config.ConfigDataSet.SiteRow siteRow, Server server)
+		{
+			this.siteRow=siteRow;
+			siteID=siteRow.SiteID;
+			this.server=server;
+			logTag= new SiteLogTag(this);
+			configuration= new woXNYeI0d4vaRAubuPIO.bTmWEyI0yfJqPU8mlV9O(server.FUdIyCe6r2J(), siteRow);
+			ftpConfiguration= new cayEbvqpnRROb65bL56b.xNtnC4qpYvvsFDAr1x9n(siteRow);
+			sftpConfiguration= new hbLHCmqC24ZlH5UORiOF.txyI3kqCpEasbLuoaHBA(siteRow);
+			httpConfiguration= new O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt(siteRow);
+			ipFilterManager= new BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb(server.FUdIyCe6r2J(), siteRow, server.PlugInManager, this);
+			autoBanner= new nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654(server.FUdIyCe6r2J(), siteRow);
+			// The auto-banner reports bans through OnAutoBanned, which passes the site name and
+			// address to the server's trigger manager.
+			autoBanner.T8QI9Ogp5qA(new AutoBanEventHandler(OnAutoBanned));
+			siteMonitor= new dBpgKQIAmNeN4E29xY72.nHi6iwIAXraaWtvlGbcp(siteRow.SiteID);
+			// The site monitor is registered with the server here and unregistered in Dispose, so
+			// the two must be paired.
+			server.ServerMonitor.ziWIALLZ4ci(siteMonitor);
+			siteContext= new bSSCauqS5YtH5SghVoLE.wS0GIeqSexfxAqE4FFDO(this);
+			siteState = new BYeRltwcddG7XZXIBSmb.rtEJj0wcyBO1EDa5iSDA();
+		}
+
+		private void OnAutoBanned(System.Net.IPAddress address)
+		{
+			server.TriggerManager.DU7qzIRMwB3(Name, address);
+		}
+
+		internal void Dispose()
+		{
+			siteContext.Dispose();
+			server.ServerMonitor.VunIAiCVdRW(siteMonitor);
+		}
+
+		internal Dictionary<string, OZmdOTIHlad7GoafZv5v.iosnxNIHQbuk1XYqldTP> SiteObjects
+		{
+			get
+			{
+				return siteObjects;
+			}
+		}
+
+		internal SecureProtocol MinimumSSLVersion
+		{
+			get
+			{
+				return (SecureProtocol)siteRow.MinimumSSLVersion;
+			}
+		}
+
+		/// <summary>
+		/// The flags include every protocol whose enum value is numerically at or above the
+		/// minimum, so this relies on the SecureProtocol values being ordered from oldest to
+		/// newest.
+		/// </summary>
+		internal SecureProtocol GetAllowedSSLProtocols()
+		{
+			SecureProtocol protocols= SecureProtocol.None;
+			foreach (SecureProtocol protocol in System.Enum.GetValues(typeof(SecureProtocol)))
+			{
+				if ( protocol >= MinimumSSLVersion )
+				{ protocols |= protocol; }
+			}			
+			return protocols;
+		}
+
+		internal bool IsSystemSite()
+		{
+			return siteRow.System;
+		}
+
+		internal FileEncryptionMode FileEncryptionMode
+		{
+			get { return (FileEncryptionMode)siteRow.FileEncryptionMode; }
+		}
+
+		public bool IsDeleted
+		{
+			// A Detached row counts as deleted too, so a site whose row was removed from its table
+			// reports deleted.
+			get { return siteRow.RowState == System.Data.DataRowState.Deleted || siteRow.RowState == System.Data.DataRowState.Detached; }
+		}
+
+		internal BYeRltwcddG7XZXIBSmb.rtEJj0wcyBO1EDa5iSDA GetSiteState()
+		{
+			return siteState;
+		}
+
+		internal Guid SiteID
+		{
+			get { return siteID; }
+		}
+
+		internal dBpgKQIAmNeN4E29xY72.nHi6iwIAXraaWtvlGbcp SiteMonitor
+		{
+			get { return siteMonitor; }
+		}
+
+		internal TBoZQJI9FkilnDYiQjXE.cIXD4MI9KHgRbeJxituk IPFilter
+		{
+			get { return ipFilterManager; }
+		}
+
+		internal BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb IPFilterManager
+		{
+			get { return ipFilterManager; }
+		}
+
+		internal nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654 AutoBanner
+		{
+			get { return autoBanner; }
+		}
+
+		internal string Name
+		{
+			get { return siteRow.Name; }
+		}
+
+		internal string Label
+		{
+			get { return siteRow.Label; }
+		}
+
+		internal Server Server
+		{
+			get { return server; }
+		}
+
+		internal woXNYeI0d4vaRAubuPIO.bTmWEyI0yfJqPU8mlV9O Configuration
+		{
+			get { return configuration; }
+		}
+
+		internal cayEbvqpnRROb65bL56b.xNtnC4qpYvvsFDAr1x9n FTPConfiguration
+		{
+			get { return ftpConfiguration; }
+		}
+
+		internal hbLHCmqC24ZlH5UORiOF.txyI3kqCpEasbLuoaHBA SFTPConfiguration
+		{
+			get { return sftpConfiguration; }
+		}
+
+		internal O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt HTTPConfiguration
+		{
+			get { return httpConfiguration; }
+		}
+
+		internal bSSCauqS5YtH5SghVoLE.wS0GIeqSexfxAqE4FFDO SiteContext
+		{
+			get { return siteContext; }
+		}
+
+		internal IAtidcqzbZDOYx8VicqO.DNDbJlqz1wiNbXdjNpuB VirtualFileSystem
+		{
+			get { return server.bhFIyRpuIvO(); }
+		}
+
+		internal RxQf7SIszIacfOY0a8fl.tQEtyWIsGObgdVW8Zt9S UserManager
+		{
+			get { return server.UserManager; }
+		}
+
+		internal System.Net.IPAddress[] FTPInterfaces
+		{
+			get
+			{
+				string[] interfaces = siteRow.FTPInterfaces;
+				if (interfaces == null) return null;
+				return ParseAddresses(interfaces);
+			}
+		}
+
+		internal System.Net.IPAddress[] SFTPInterfaces
+		{
+			get
+			{
+				string[] interfaces = siteRow.SFTPInterfaces;
+				if (interfaces == null) return null;
+				return ParseAddresses(interfaces);
+			}
+		}
+
+		internal System.Net.IPAddress[] HTTPInterfaces
+		{
+			get
+			{
+				string[] interfaces = siteRow.HTTPInterfaces;
+				if (interfaces == null) return null;
+				return ParseAddresses(interfaces);
+			}
+		}
+
+		internal int GetConnectionCount()
+		{
+			int count= 0;
+			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			{
+				// Listeners of the two protocols named here are counted separately by
+				// GetInternalConnectionCount. This count covers all the others.
+				if (listener.Protocol.Name!=sonbxMIN4mqBM5NHUhcs.ExKCMXINow50WVNHIyEA.IhKINOnT38G && 
+					listener.Protocol.Name!=sonbxMIN4mqBM5NHUhcs.ExKCMXINow50WVNHIyEA.yjsINSEmvJN)
+				{ count+= listener.XvmIOMOQN4R(); }
+			}
+			return count;
+		}
+
+		internal int GetInternalConnectionCount()
+		{
+			int count = 0;
+			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			{
+				if (listener.Protocol.Name==sonbxMIN4mqBM5NHUhcs.ExKCMXINow50WVNHIyEA.IhKINOnT38G || 
+					listener.Protocol.Name==sonbxMIN4mqBM5NHUhcs.ExKCMXINow50WVNHIyEA.yjsINSEmvJN)
+				{ count+= listener.XvmIOMOQN4R(); }
+			}
+			return count;
+		}
+
+		internal SiteLogTag GetSiteLogTag()
+		{
+			return logTag;
+		}
+
+		public bool IsPortListening(int portNumber)
+		{
+			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			{
+				if(listener.Port == portNumber && listener.vhpIbWNEsyG())
+				{return true;}
+			}
+			return false;
+		}
+
+		public bool IsTestMode
+		{
+			get { return ipFilterManager.RgcI95mEA1W(); }
+			set { ipFilterManager.AvVI9rrrNMM(value); }
+		}
+
+		public UserPermissions Permissions
+		{
+			get { return configuration.Permissions; }
+		}
+
+		internal Dictionary<yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M, ProtocolStatus> ProtocolStatuses
+		{
+			get { return listeners.fxAIAsN8d35(); }
+		}
+
+		/// <summary>
+		/// The home folder comes from the site's DefaultHomeDirID, resolved through the server's
+		/// file system for this session.
+		/// </summary>
+		internal EXt8jBIE697yBnbg63AY.teHOaPIEcg0JNVNK9Gwk GetHomeFolder(ISession session)
+		{
+			return server.bhFIyRpuIvO().CTAqzsSGCNp(session, siteRow.DefaultHomeDirID);
+		}
+
+		internal void Start()
+		{
+			// Clears any earlier listeners without raising the stop trigger before rebuilding
+			// them.
+			StopListeners(false);
+			started = true;
+			UpdateListeners();
+			if (listeners.JjZIAbva7Gv()>0)
+			{
+				log.Info("Site started "+Name);
+			}
+			else
+			{
+				log.Warn("All protocols are disabled on site "+Name);
+			}
+		}
+
+		internal void Reload()
+		{
+			UpdateListeners();
+		}
+
+		public void UpdateListeners()
+		{
+			log.Info("UpdateListeners() called for site " + Name);
+			// A disabled site stops all its listeners, but the system site keeps running whatever
+			// its Enabled flag says.
+			if ( !( Configuration.Enabled ) && !IsSystemSite() )
+			{
+				log.Info("Site "+Name+" disabled");
+				Stop();
+				return;
+			}
+
+			// Edition checks compare the enum's numeric values, so each edition is assumed to rank
+			// at or above the ones it includes.
+			bool isEnterprise=((int)server.FUdIyCe6r2J().ConfigEdition>=(int)Licensing.ConfigEdition.Enterprise);
+			bool isTrial=((int)server.FUdIyCe6r2J().ConfigEdition>=(int)Licensing.ConfigEdition.Trial);
+			bool scpEnabled=SFTPConfiguration.SCPEnabled && isTrial;
+			bool sshTerminalEnabled = SFTPConfiguration.SSHTerminalEnabled && isTrial;
+
+			List<System.String> machineAddresses = new List<System.String>(server.FUdIyCe6r2J().MachineServerRow.IPAddressArray);
+			UpdateListener
+			(
+				typeof(EnterpriseDT.Net.FtpServer.Ftp.FtpProtocol), 
+				FTPConfiguration.FTPEnabled || FTPConfiguration.FTPSEnabled, 
+				FTPConfiguration.LbLqpahlnoi(),
+				FTPInterfaces,
+				machineAddresses,
+				"FTP/FTPS"
+			);
+
+			UpdateListener
+			(
+				typeof(EnterpriseDT.Net.FtpServer.Sftp.SftpProtocol), 
+				(SFTPConfiguration.SFTPEnabled || scpEnabled || sshTerminalEnabled) && (isEnterprise || IsSystemSite()), 
+				SFTPConfiguration.I22quqZ4ZsI(),
+				SFTPInterfaces,
+				machineAddresses,
+				"SFTP/SCP/SSH"
+				);
+
+			UpdateListener
+			(
+				typeof(EnterpriseDT.Net.FtpServer.Ftps.FtpsImplicitProtocol), 
+				FTPConfiguration.FTPSImplicitEnabled, 
+				FTPConfiguration.QZJqpkADf6L(),
+				FTPInterfaces,
+				machineAddresses,
+				"FTPS-implicit"
+			);
+
+			UpdateListener
+			(
+				typeof(EnterpriseDT.Net.FtpServer.Http.HttpProtocol),
+				HTTPConfiguration.HTTPEnabled && isTrial,
+				HTTPConfiguration.tnxq4yQn007(),
+				HTTPInterfaces,
+				machineAddresses,
+				"HTTP");
+
+			UpdateListener
+			(
+				typeof(EnterpriseDT.Net.FtpServer.Https.HttpsProtocol),
+				HTTPConfiguration.HTTPSEnabled && isTrial,
+				HTTPConfiguration.G4Bq4Shhjqn(),
+				HTTPInterfaces,
+				machineAddresses,
+				"HTTPS");
+
+			// Listeners are only started once Start has set started. Before that, a reload just
+			// builds or adjusts them.
+			if (listeners.JjZIAbva7Gv()>0 && started)
+			{
+				listeners.Start();
+			}
+			else
+			{
+				log.Debug("Not starting listeners ({0},{1})",listeners.JjZIAbva7Gv(),started);
+			}
+		}
+
+		private void UpdateListener(Type protocolType, bool enabled, int port, IPAddress[] interfaces, List<String> machineAddresses, string protocolName)
+		{
+			// No usable configured interface means the listener binds to every local address.
+			if (interfaces==null) interfaces= LocalAddress.Any;
+			else if (IsSystemSite()) interfaces = AddLoopbackIfRequired(interfaces,machineAddresses,protocolName);
+			yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener =FindListener(protocolType);
+			if (enabled)
+			{ // enabled - create if required
+				if (listener==null)
+				{ // not found - create
+					log.Debug("No existing listener found for "+protocolName+" - creating");
+					// Each protocol type must have a constructor taking only the port number as an
+					// int, and it may be non-public.
+					sonbxMIN4mqBM5NHUhcs.ExKCMXINow50WVNHIyEA protocol = (sonbxMIN4mqBM5NHUhcs.ExKCMXINow50WVNHIyEA)protocolType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic ,null,new Type[]{typeof(int)},null).Invoke(new object[]{port});
+					listeners.Add(new yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M(this,protocol,interfaces));
+				}
+				else
+				{ // found - check parameters
+					// Configured and actually listening addresses both match. Listening addresses
+					// that are not wildcards and are no longer among the machine's addresses are
+					// dropped from the listener.
+					if (ListenerMatches(listener,port,interfaces,protocolName))
+					{ // same - do nothing apart from check interfaces
+						foreach(System.Net.IPAddress address in listener.CXKIOYZAOb2())
+						{
+							if (!address.Equals(IPAddress.Any) && ! address.Equals(IPAddress.IPv6Any) && !machineAddresses.Contains(address.ToString()))
+							{ listener.jb9IOb5S7OF(address); }
+						}
+					}
+					else
+					{ // different - change
+						// The listener is closed before its port and interfaces change, so it does
+						// not keep its old binding.
+						if (listener.vhpIbWNEsyG())
+						{ listener.Close(); }
+						listener.Port = port;
+						listener.MKZIOFehRAi(interfaces);
+					}
+				}
+			}
+			else
+			{ // not enabled
+				if (listener!=null)
+				{ // close listener
+					if (listener.vhpIbWNEsyG())
+					{ listener.Close(); }
+					// A disabled protocol's listener is closed and removed from the set, so
+					// re-enabling it creates a new one.
+					listeners.QDjIAv2v2A2(listener);
+				}
+				else
+				{
+					log.Info("{0} not available on site {1}",protocolName,Name);
+				}
+			}
+		}
+
+		private System.Net.IPAddress[] AddLoopbackIfRequired(System.Net.IPAddress[] interfaces, System.Collections.Generic.List<System.String> machineAddresses, string protocolName)
+		{
+			bool found= false;
+			List<IPAddress> addresses= new List<IPAddress>();
+			foreach(IPAddress address in interfaces)
+			{
+				addresses.Add(address);
+				// Stop at the first address that is local or a wildcard. The input array is then
+				// returned unchanged, and the partly filled list is thrown away.
+				if ( machineAddresses.Contains(address.ToString()) || address.Equals(IPAddress.Any) ||  address.Equals(IPAddress.IPv6Any))
+				{
+					found= true;
+					break;
+				}
+			}
+			if ( !found )
+			{
+				addresses.Add(IPAddress.Loopback);
+				interfaces=addresses.ToArray();
+				log.Info("Adding loopback address to system site's interfaces for "+protocolName);
+			}
+			return interfaces;
+		}
+
+		private yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M FindListener(Type protocolType)
+		{
+			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			{
+				// Matching uses IsInstanceOfType, so a listener whose protocol derives from
+				// protocolType also counts as found.
+				if (protocolType.IsInstanceOfType(listener.Protocol))
+				{
+					return listener;
+				}
+			}
+			return null;
+		}
+
+		private bool ListenerMatches(yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener, int port, System.Net.IPAddress[] interfaces, string protocolName)
+		{
+			log.Debug("Checking if protocol listener matches for site {0} and protocol {1}",Name,protocolName);
+			if(listener.Port!=port)
+			{
+				log.Debug("Port number changed for site {0} and protocol {1}",Name,protocolName);
+				return false;
+			}
+			
+			// Both what was configured and what is really bound must match. Otherwise the listener
+			// is rebuilt.
+			if(!AddressesMatch(listener.rbIIOKiJ3ae(),interfaces))
+			{
+				log.Debug("Configured interfaces changed for site {0} and protocol {1}",Name,protocolName);
+				return false;
+			}
+
+			if(!AddressesMatch(listener.CXKIOYZAOb2().ToArray(),interfaces))
+			{
+				log.Debug("Listening interfaces changed for site {0} and protocol {1}",Name,protocolName);
+				return false;
+			}
+
+			return true;
+		}
+
+		private bool AddressesMatch(System.Net.IPAddress[] first,System.Net.IPAddress[] second)
+		{
+			if (first==null && second==null)
+			{ return true; }
+			if (first==null || second==null)
+			{ return false; }
+			
+			// Order is ignored. Arrays of equal length match when every address in the first also
+			// appears in the second.
+			if (first.Length != second.Length)
+			{ return false; }
+			foreach(System.Net.IPAddress address in first)
+			{
+				if (!ContainsAddress(second,address))
+				{ return false; }
+			}
+			return true;
+		}
+
+		private bool ContainsAddress(System.Net.IPAddress[] addresses,System.Net.IPAddress address)
+		{
+			foreach(System.Net.IPAddress candidate in addresses)
+			{
+				if (candidate.Equals(address))
+				{ return true; }
+			}
+			return false;
+		}
+
+		internal void Stop()
+		{
+			StopListeners(true);
+		}
+
+		internal void StopListeners(bool fireTrigger)
+		{
+			// started is cleared before the listeners stop, so a concurrent UpdateListeners will
+			// not start them again.
+			bool wasStarted=started;
+			started=false;
+			
+			listeners.Stop();			
+
+			listeners.y8TIA1EfJS0();
+			
+			// Start passes false, so restarting a site does not raise the stop trigger.
+			if (fireTrigger)
+			{ 
+				server.TriggerManager.IP2qz7dG3wL(Name); 
+			}
+
+			if (wasStarted)
+			{
+				log.Info("Site "+Name+" stopped");
+			}
+		}
+
+		internal void CloseInvalidSessions()
+		{
+			foreach (EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat session in GetSessions())
+			{
+				// Closes every session for which the check on its returned object fails.
+				if (!session.k7qV7jaxtnZ().dyFIO7Z6D5i())
+				{
+					session.Close();
+				}
+			}
+		}
+
+		internal ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE[] GetConnections()
+		{
+			System.Collections.Generic.List<ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE> connections= new System.Collections.Generic.List<ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE>();
+			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			{
+				// Only connections that already have a session are returned.
+				foreach(ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection in listener.rq4IO06dXrD())
+				{
+					if (connection.Session!=null)
+					{
+						connections.Add(connection);
+					}
+				}
+			}
+			return connections.ToArray();
+		}
+
+		internal EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat[] GetSessions()
+		{
+			System.Collections.Generic.List<EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat> sessions= new System.Collections.Generic.List<EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat>();
+
+			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			{
+				foreach(ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection in listener.rq4IO06dXrD())
+				{
+					if (connection.Session!=null)
+					{
+						sessions.Add(connection.Session);
+					}
+				}
+			}
+			return sessions.ToArray();
+		}
+
+		internal void KillSession(int sessionID)
+		{
+			ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE found=null;
+			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			{
+				foreach(ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection in listener.rq4IO06dXrD())
+				{
+					// Closes the connection that owns the session with this id. An unknown id does
+					// nothing.
+					if (connection.Session!=null && connection.Session.Id==sessionID) { found=connection; break;}
+				}
+			}
+			if (found!=null)
+			{ found.Close(); }
+		}
+
+		internal int CountUserSessions(string userName)
+		{
+			int count=0;
+			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			{
+				foreach(ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection in listener.rq4IO06dXrD())
+				{
+					// Sessions without a user are never counted. The name comparison is an exact,
+					// case-sensitive string match.
+					if (connection.Session!=null && connection.Session.User!=null && connection.Session.User.LWYIHBGZh00()==userName)
+					{ count++; }
+				}
+			}
+			return count;
+		}
+
+		private static IPAddress[] ParseAddresses(string[] addressStrings)
+		{
+			System.Collections.Generic.List<IPAddress> addresses= new System.Collections.Generic.List<IPAddress>();
+			foreach (string addressString in addressStrings)
+			{
+				if (!string.IsNullOrEmpty(addressString))
+				{
+					IPAddress address;
+					if (IPAddress.TryParse(addressString,out address))
+					{
+						addresses.Add(address);
+					}
+					else
+					{
+						// Invalid entries are logged and skipped, and the remaining valid
+						// addresses are still used.
+						log.Log(Level.ERROR,"Invalid IP address for interface: {0}",addressString);
+					}
+				}
+			}
+			// An empty result gives null rather than an empty array. Callers then fall back to all
+			// interfaces, including when every entry failed to parse.
+			if (addresses.Count>0)
+			{ return addresses.ToArray(); }
+			else
+			{ return null; }
+		}
+
+		internal void CheckCertificateExpiry()
+		{
+			UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0 certificate = FTPConfiguration.Y7lIpRK5DuK();
+			// No certificate means nothing to check, and no trigger fires.
+			if (certificate == null)
+			{ return; }
+			DateTime expiryDate = certificate.oTGwUXrJd0X();
+			// Warns within 30 days of expiry, using local time. For example, a certificate
+			// expiring on 31 March first warns after 1 March, and after expiry the expired trigger
+			// fires instead.
+			TimeSpan warningPeriod = new TimeSpan(30, 0, 0, 0, 0);
+			DateTime warningDate = expiryDate - warningPeriod;
+			if (DateTime.Now > expiryDate)
+			{
+				Server.TriggerManager.FERqzV8VDO6(Name);
+			}
+			else if (DateTime.Now > warningDate)
+			{
+				Server.TriggerManager.Nqhqzfoq5jV(Name);
+			}
+		}
+
+		static Site()
+		{
+			log = Logger.GetLogger("Site");
+		}
+
+		private static Logger log;
+		protected EnterpriseDT.Net.FtpServer.Config.ConfigDataSet.SiteRow siteRow;
+		
+		private Guid siteID;
+		private Server server;
+		private hUSRlNIASHIY0vM3CvxS.WR1lGQIAdBFLsqr9ZfjD listeners = new hUSRlNIASHIY0vM3CvxS.WR1lGQIAdBFLsqr9ZfjD();
+		private woXNYeI0d4vaRAubuPIO.bTmWEyI0yfJqPU8mlV9O configuration;
+		private cayEbvqpnRROb65bL56b.xNtnC4qpYvvsFDAr1x9n ftpConfiguration;
+		private hbLHCmqC24ZlH5UORiOF.txyI3kqCpEasbLuoaHBA sftpConfiguration;
+		private O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt httpConfiguration;
+		private BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb ipFilterManager;
+		private nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654 autoBanner;
+		private dBpgKQIAmNeN4E29xY72.nHi6iwIAXraaWtvlGbcp siteMonitor;
+		private bSSCauqS5YtH5SghVoLE.wS0GIeqSexfxAqE4FFDO siteContext;
+
+		private SiteLogTag logTag;
+		private BYeRltwcddG7XZXIBSmb.rtEJj0wcyBO1EDa5iSDA siteState;
+
+		private bool started=false;
+
+		private System.Collections.Generic.SortedList<string, YuZM9JIxYDgr2tK8LsmZ.IVYGMHIxtuhjhakayw4k> APIMethodCalls = new System.Collections.Generic.SortedList<string, YuZM9JIxYDgr2tK8LsmZ.IVYGMHIxtuhjhakayw4k>();
+		private DateTime lastAPIMethodCallsCleanup = DateTime.Now;
+
+		private System.Collections.Generic.Dictionary<string, OZmdOTIHlad7GoafZv5v.iosnxNIHQbuk1XYqldTP> siteObjects=new System.Collections.Generic.Dictionary<string, OZmdOTIHlad7GoafZv5v.iosnxNIHQbuk1XYqldTP>();
+
+		public void ThrottleAPICall(string methodID,int maxCallsPerMinute)
+		{
+			// A limit of zero or less turns throttling off for this call.
+			if (maxCallsPerMinute<=0) { return; }
+			
+			YuZM9JIxYDgr2tK8LsmZ.IVYGMHIxtuhjhakayw4k throttle;
+			lock(APIMethodCalls)
+			{
+				if (! APIMethodCalls.TryGetValue(methodID,out throttle))
+				{
+					throttle = APIMethodCalls[methodID] = new YuZM9JIxYDgr2tK8LsmZ.IVYGMHIxtuhjhakayw4k(maxCallsPerMinute);
+				}
+				else if (throttle.BQxIx0et4aj()!= maxCallsPerMinute)
+				{ throttle.rjmIxpx5OU5(maxCallsPerMinute); }
+			}
+			// The throttle itself is called outside the dictionary lock, so one slow call does not
+			// block throttling of other methods.
+			throttle.GwAIxnV7Bl5();
+			
+			// every 5 minutes clean up unused methods
+			if ((DateTime.Now-lastAPIMethodCallsCleanup).TotalMinutes > 5)
+			{
+				// At most every 5 minutes, methods not called for over a minute are dropped. They
+				// get a new throttle on their next call.
+				lock(APIMethodCalls)
+				{
+					System.Collections.Generic.List<String> unusedMethods = new System.Collections.Generic.List<string>();
+					foreach(string method in APIMethodCalls.Keys)
+					{
+						if ((DateTime.Now-APIMethodCalls[method].PQMIx3tqUBv()).TotalMinutes>1)
+						{
+							unusedMethods.Add(method);
+						}
+					}
+
+					foreach(string method in unusedMethods)
+					{
+						APIMethodCalls.Remove(method);
+					}
+					lastAPIMethodCallsCleanup=DateTime.Now;
+				}
+			}
+		}
+
+		public override string ToString()
+		{
+			return Name;
+		}
+
+		public string GetLogTag()
+		{
+			return Name;
+		}
+
+		public object GetObject(string name)
+		{
+			// "site" resolves to this site. Any other name is passed on to the server.
+			if (name=="site")
+			{
+				return this;
+			}
+			return server.GetObject(name);
+		}
+    }
+}

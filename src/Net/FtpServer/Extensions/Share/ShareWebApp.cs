@@ -1,0 +1,81 @@
+using System;
+using System.IO.Compression;
+
+using Nustache.Core;
+using EnterpriseDT.Net.FtpServer.Http;
+using EnterpriseDT.Util.Debug;
+using EnterpriseDT.Net.FtpServer.Core.Impl;
+using EnterpriseDT.Net.FtpServer.FileSystem.Windows;
+using EnterpriseDT.Net.FtpServer.FileSystem;
+using EnterpriseDT.Net.FtpServer.Config;
+using EnterpriseDT.Net.FtpServer.FileSystem.Impl;
+using EnterpriseDT.Net.FtpServer.Utility;
+
+namespace EnterpriseDT.Net.FtpServer.Extensions.Share
+{
+    /// <summary>
+    /// A web server extension to serve file-sharing files
+    /// </summary>
+    public class ShareWebApp : WebAppExtension
+    {
+        Logger log;
+
+        /// <summary>
+        /// Processes the web request
+        /// </summary>
+        public override void Process(WebAppRequest request, WebAppResponse response)
+        {
+            if (!SiteWebAppRow.Enabled) return;
+            ItemWrapper item = null;
+
+            string fsPath = GetFileSystemPath(request.Uri.AbsolutePath);
+            string mimeType = null;
+
+            if (fsPath != null)
+            {
+                var session = (Session)Session;
+                VirtualFlatFile file = session.GetFileSystem().GetFile(session, fsPath);
+                if (file.Extension != null)
+                {
+                    mimeType = GetMimeType(file.Extension);
+                }
+
+                var fs = file.GetFileSystemAdapterForPath(session);
+                if (fs is ShareFolderAdapter)
+                {
+                    var adpt = (ShareFolderAdapter)fs;
+                    string path = null;
+                    adpt.GetPathAndWrapper(session, file.GetFileSystemNodeForPath(session), file.VirtualPath, ref path, ref item);
+                }
+            }
+
+            if (item != null)
+            {
+                if (mimeType == null || mimeType == "application/octet-stream")
+                {
+                    response.DownloadFile = fsPath;
+                }
+                else
+                {
+                    response.ContentType = mimeType;
+                }
+
+                response.SetLength(item.ExpectedFileSize);
+                response.ForceDownload = true;
+                return;
+            }
+
+            // Default output
+            base.Process(request, response);
+        }
+
+
+        /// <summary>
+        /// The constructor
+        /// </summary>
+        public ShareWebApp()
+        {
+            log = Logger.GetLogger("ShareWebApp");
+        }
+    }
+}

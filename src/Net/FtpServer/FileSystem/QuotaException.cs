@@ -1,0 +1,17 @@
+namespace EnterpriseDT.Net.FtpServer.FileSystem;
+
+
+/// <summary>
+/// An error indicating too many bytes are attempting to be written,
+/// as per the group specification.
+/// </summary>
+public class QuotaException
+	: VirtualFileSystemException
+{
+	/// <summary>
+	/// Has no setter and no constructor, so QuotaExcess stays 0 unless a subclass assigns it.
+	/// </summary>
+	private long quotaExcess;
+	
+	public long QuotaExcess => this.quotaExcess;
+}

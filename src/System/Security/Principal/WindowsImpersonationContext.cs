@@ -1,0 +1,20 @@
+using System;
+using System.Windows.Forms;
+
+namespace System.Security.Principal
+{
+    /// <summary>
+    /// Class definition that defines a Windows impersonation context
+    /// </summary>
+
+    public class WindowsImpersonationContext : IDisposable
+    {
+        /// <summary>
+        /// This method disposes the context
+        /// </summary>
+
+        public void Dispose()
+        {
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System.Windows.Forms;
+
+namespace System.Windows.Forms
+{
+    /// <summary>
+    /// Class representing the control class of Windows.Forms
+    /// </summary>
+    public class Control
+    {
+        /// <summary>
+        /// Property indicating whether the form requires to be invoked
+        /// </summary>
+        public bool InvokeRequired {
+            get
+            {
+                // Always false, so there is never an owning thread that calls must be marshalled
+                // onto.
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// ToStart method which invokes the runner object on a background task
+        /// </summary>
+        /// <param name="runner"></param>
+        internal void ToStart(EnterpriseDT.Net.FtpServer.Utility.Runner runner)
+        {
+            // It is given to start a method that run a specified thread
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                // The runner object is invoked on a thread pool thread
+                runner.Invoke();
+            });
+        }
+    }
+
+    /// <summary>
+    /// This type has no members, so any code using Application members will not compile against it.
+    /// </summary>
+    public class Application
+    {
+    }
+}

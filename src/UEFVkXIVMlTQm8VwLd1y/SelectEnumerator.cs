@@ -1,0 +1,62 @@
+using System.Collections;
+using System.Collections.Generic;
+using System;
+
+namespace UEFVkXIVMlTQm8VwLd1y
+{
+	internal class SelectEnumerator<TSource, TResult> : IEnumerator<TResult>, IEnumerator, IDisposable
+	{
+		private Func<TSource, TResult> selector;
+
+		private IEnumerator<TSource> sourceEnumerator;
+
+		private bool hasCurrent;
+
+		private TResult current;
+
+		object IEnumerator.Current
+		{
+			get
+			{
+				return Current;
+			}
+		}
+
+		public TResult Current
+		{
+			get
+			{
+				if (!hasCurrent)
+				{
+					current = selector(sourceEnumerator.Current);
+					hasCurrent = true;
+				}
+				return current;
+			}
+		}
+
+		internal SelectEnumerator(KdDjZ2IVYDydn379l91v.JRiuC1IVKLg4ydEP3mI5<TSource, TResult> source)
+		{
+			sourceEnumerator = source.ekbIVnPSsSt.GetEnumerator();
+			selector = source.mygIV0KfCqD;
+		}
+
+		public bool MoveNext()
+		{
+			hasCurrent = false;
+			current = default(TResult);
+			return sourceEnumerator.MoveNext();
+		}
+
+		public void Reset()
+		{
+			hasCurrent = false;
+			current = default(TResult);
+			sourceEnumerator.Reset();
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+}
