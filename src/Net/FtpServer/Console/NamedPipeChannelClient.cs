@@ -108,7 +108,7 @@ namespace EnterpriseDT.Net.FtpServer.Console
         /// <summary>
         /// Convert a file path to a valid named pipe name
         /// </summary>
-        private string ConvertPathToPipeName(string path)
+        internal static string ConvertPathToPipeName(string path)
         {
             if (string.IsNullOrEmpty(path))
             {
