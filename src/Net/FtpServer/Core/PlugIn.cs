@@ -1,5 +1,6 @@
 using System;
 using EnterpriseDT.Util;
+using Debug = EnterpriseDT.Util.Debug;
 
 namespace EnterpriseDT.Net.FtpServer.Core
 {
@@ -59,6 +60,15 @@ namespace EnterpriseDT.Net.FtpServer.Core
         internal void SetLogTag(Debug.ILogTag value)
         {
             logTag = value;
+        }
+
+        /// <summary>
+        /// Called by the plug-in manager once Initialize has succeeded, to hand over the log
+        /// tag the plug-in logs under.
+        /// </summary>
+        internal void Init(Debug.ILogTag logTag)
+        {
+            SetLogTag(logTag);
         }
     }
 }

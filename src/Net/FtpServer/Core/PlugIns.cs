@@ -26,7 +26,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
     /// instances and keeps track of the status of each plug-in.
     /// </para>
     /// </remarks>
-    internal class PlugInManager : IDisposable
+    internal class PlugInManager : IDisposable, IPlugInManager
     {
         /// <summary>
         /// Do static initialization
@@ -841,6 +841,66 @@ namespace EnterpriseDT.Net.FtpServer.Core
             }
         }
 
+        /// <summary>
+        /// Register a handler for updates of a plug-in (the name the scripted plug-ins use)
+        /// </summary>
+        public void AddPlugInUpdateHandler(Guid plugInId, PlugInUpdateEventHandler handler)
+        {
+            RegisterPlugInUpdateEventHandler(plugInId, handler);
+        }
+
+        /// <summary>
+        /// Unregister a handler for updates of a plug-in (the name the scripted plug-ins use)
+        /// </summary>
+        public void RemovePlugInUpdateHandler(Guid plugInId, PlugInUpdateEventHandler handler)
+        {
+            UnregisterPlugInUpdateEventHandler(plugInId, handler);
+        }
+
+        void IPlugInManager.AddListener(Guid plugInId, PlugInUpdateEventHandler handler)
+        {
+            RegisterPlugInUpdateEventHandler(plugInId, handler);
+        }
+
+        void IPlugInManager.RemoveListener(Guid plugInId, PlugInUpdateEventHandler handler)
+        {
+            UnregisterPlugInUpdateEventHandler(plugInId, handler);
+        }
+
+        void IPlugInManager.PlugInUpdated(Guid plugInId, PlugInUpdateEventHandler handler)
+        {
+            RegisterPlugInUpdateEventHandler(plugInId, handler);
+        }
+
+        void IPlugInManager.PlugInUnsubscribing(Guid plugInId, PlugInUpdateEventHandler handler)
+        {
+            UnregisterPlugInUpdateEventHandler(plugInId, handler);
+        }
+
+        /// <summary>
+        /// Called after a configuration change: forgets the recorded status of each altered
+        /// plug-in (it is recorded again on its next load) and tells its update handlers, so
+        /// that loaded instances re-read their configuration.
+        /// </summary>
+        /// <param name="alteredPlugIns">rows of the altered plug-ins; null entries (removed
+        /// plug-ins) are skipped</param>
+        public void Reload(IEnumerable<ConfigDataSet.PlugInRow> alteredPlugIns)
+        {
+            List<ConfigDataSet.PlugInRow> rows = new List<ConfigDataSet.PlugInRow>();
+            foreach (ConfigDataSet.PlugInRow row in alteredPlugIns)
+            {
+                if (row == null)
+                    continue;
+                rows.Add(row);
+                lock (GetPlugInStatuses())
+                {
+                    GetPlugInStatuses().Remove(row.PlugInID);
+                }
+                log.Debug("Reloading plug-in {0}", row.Name);
+            }
+            InvokePlugInUpdateEventHandlers(rows);
+        }
+
     } // class PlugInManager
 
     /// <summary>
@@ -959,6 +1019,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
         }
     }
 
+#if REMOTE_PLUGIN_PROXY // client-side (manager GUI) remoting over RemoteMethodInvoker; not part of the server build
     /// <summary>
     /// Base class for PlugIn Proxy objects
     /// </summary>
@@ -1013,4 +1074,5 @@ namespace EnterpriseDT.Net.FtpServer.Core
             return RemoteMethodInvoker.InvokeBySOAP(ftp, interfaceType, plugInName, methodName, methodArguments);
         }
     } // class PlugInProxyBase
+#endif
 }

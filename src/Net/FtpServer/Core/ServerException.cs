@@ -1,6 +1,5 @@
 using System;
 using System.Security.Permissions;
-using EnterpriseDT.Net.FtpServer.Properties;
 
 namespace EnterpriseDT.Net.FtpServer.Core
 {	
