@@ -12,25 +12,20 @@ using log4net;
 using EnterpriseDT.Net;
 using EnterpriseDT.Net.Ftp;
 using EnterpriseDT.Net.FtpServer;
-using EnterpriseDT.Net.FtpServer.Log;
-using EnterpriseDT.Net.FtpServer.Util;
 using EnterpriseDT.Net.FtpServer.Utility;
-using EnterpriseDT.Net.FtpServer.Message;
 using EnterpriseDT.Net.FtpServer.Filter;
 using EnterpriseDT.Util;
 using EnterpriseDT.Util.Debug;
+using EnterpriseDT.Util.License;
+using ConfigStorage;
 
-using EnterpriseDT.Net.FtpServer.Translation;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Cluster;
 using EnterpriseDT.Net.FtpServer.FileSystem;
+using EnterpriseDT.Net.FtpServer.FileSystem.Virtual;
 using EnterpriseDT.Net.FtpServer.Messaging;
-using EnterpriseDT.Net.FtpServer.Scripting;
-using EnterpriseDT.Net.FtpServer.PlugIns;
 using EnterpriseDT.Net.FtpServer.Triggers;
 using EnterpriseDT.Net.FtpServer.Email;
-using EnterpriseDT.Net.FtpServer.Reports;
-using EnterpriseDT.Net.FtpServer.Events;
 
 namespace EnterpriseDT.Net.FtpServer.Core
 {
@@ -62,7 +57,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 			get
 			{
-				return ConfigStore.Config.MachineServerRow.Name;
+				return ConfigStore.ConfigData.MachineServerRow.Name;
 			}
 		}
 
@@ -74,7 +69,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 			get
 			{
-				return ConfigStore.Config.MachineServerRow.IsPrimary;
+				return ConfigStore.ConfigData.MachineServerRow.IsPrimary;
 			}
 		}
 
@@ -133,7 +128,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// <summary>
 		/// Provides access to the files of filesystem-agents
 		/// </summary>
-		private DataStore fileSystem;
+		private VirtualFileSystemProvider fileSystem;
 
 		/// <summary>
 		/// Keeps users synchronized
@@ -197,6 +192,11 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		ConnectionManager networkChangeThread;
 
 		private bool serverStarted = false;
+
+		/// <summary>
+		/// 1 once Stop has begun, so that a second call (e.g. Ctrl+C, then process exit) does nothing
+		/// </summary>
+		private int stopCalled = 0;
 
 		/// <summary>
 		/// Whether a previous call to Start has completed
@@ -288,23 +288,25 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		public void Start(bool startListeners)
 		{
 			Logger.SetTag(serverLogTag);
+			stopCalled = 0;
+			stopped.Reset();
 
 			try
 			{
 				// Messages from any earlier start are cleared, so only this start's problems are
 				// reported.
-				ConfigStore.Config.ClearServerMessages();
+				ConfigStore.ConfigData.ClearServerMessages();
 
-				ConfigDataSet.ServerRow machineServerRow = ConfigStore.Config.MachineServerRow;
+				ConfigDataSet.ServerRow machineServerRow = ConfigStore.ConfigData.MachineServerRow;
 				
 				log.Info("Starting server {0} (ID={1})", machineServerRow.Name, machineServerRow.ServerID);
 
 				log.Info("Build timestamp = {0}", "$BuildTimestamp$");
 
 				string configVersion = string.Format("{0}.{1}.{2}", 
-								ConfigStore.Config.VersionMajor, 
-								ConfigStore.Config.VersionMiddle,
-								ConfigStore.Config.VersionMinor);
+								ConfigStore.ConfigData.VersionMajor, 
+								ConfigStore.ConfigData.VersionMiddle,
+								ConfigStore.ConfigData.VersionMinor);
 
 				log.Info("Config version = {0}", configVersion);
 
@@ -349,7 +351,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 					// Attempt to read license from config, using this value to create
 					// a new license
 					License license = machineServerRow.GetLicense(
-						ConfigStore.Config.MachineID, ConfigStore.Config.MachineIDType);
+						ConfigStore.ConfigData.MachineID, ConfigStore.ConfigData.MachineIDType);
 
 					// Check if we got a license
 					if (license == null)
@@ -364,18 +366,18 @@ namespace EnterpriseDT.Net.FtpServer.Core
 							license.Edition, license.Trial() ? "trial" : "production", license.Owner);						
 
 						// Check if edition of license fits edition of configuration
-						if (license.Edition < ConfigStore.Config.ConfigEdition)
+						if (license.Edition < ConfigStore.ConfigData.ConfigEdition)
 						{
 							// This message is also stored as a server message, so it remains
 							// visible outside the log.
 							string configBigerThanLicenseMessage = string.Format(
 								"The server was not started because the installed license is for a lower edition.  {0} features have been enabled, but the installed license is only for the {1} edition.",
-								ConfigStore.Config.ConfigEdition, license.Edition);
+								ConfigStore.ConfigData.ConfigEdition, license.Edition);
 							log.Warn("License edition, {0}, is less than config edition, {1}.", 
-								null, license.Edition, ConfigStore.Config.ConfigEdition);
+								null, license.Edition, ConfigStore.ConfigData.ConfigEdition);
 							log.Error(configBigerThanLicenseMessage);
 							enforceEdition = true;
-							ConfigStore.Config.AddServerMessage(configBigerThanLicenseMessage);
+							ConfigStore.ConfigData.AddServerMessage(configBigerThanLicenseMessage);
 						}
 					}
 					else
@@ -406,18 +408,18 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 				log.Debug("Creating IP-filter name-resolver");
 				ipFilterNameResolver = new 
-					EnterpriseDT.Net.FtpServer.Filter.IPFilterNameResolver(ConfigStore.Config);
+					EnterpriseDT.Net.FtpServer.Filter.IPFilterNameResolver(ConfigStore.ConfigData);
 				// The resolver starts early because the sites created below may filter connections
 				// by name.
 				ipFilterNameResolver.Start();
 
 				// Create plug-in manager
 				log.Debug("Creating plug-in manager");
-				plugInManager = new PlugInManager(this, ConfigStore.Config, serverLogTag);
+				plugInManager = new PlugInManager(this, ConfigStore.ConfigData, serverLogTag);
 
 				// Create email processor
 				log.Debug("Creating email processor");
-				emailProcessor = new EmailProcessor(ConfigStore.Config.Globals, serverLogTag);
+				emailProcessor = new EmailProcessor(ConfigStore.ConfigData.Globals, serverLogTag);
 
 				// Create trigger manager
 				log.Debug("Creating trigger manager");
@@ -427,7 +429,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 				log.Debug("Creating virtual file-system");
 				// The data store depends on the plug-in manager, so the order of these
 				// constructors matters.
-				fileSystem = new DataStore(plugInManager, ConfigStore);
+				fileSystem = new VirtualFileSystemProvider(plugInManager, ConfigStore);
 
 				// Create user-manager
 				log.Debug("Creating user-manager");
@@ -475,29 +477,29 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 				// Create thread to keep clusters up to date
 				log.Debug("Starting cluster-manager");
-				clusterManager = new ClusterManager(ConfigStore, ConfigStore.Config, 
+				clusterManager = new ClusterManager(ConfigStore, ConfigStore.ConfigData, 
 					triggerManager, serverLogTag);
 				clusterManager.Start();
 
 				// If there is more than one machine in this cluster and this machine
 				// is configured to sync, then create thread to request an update
 				// of this server's configuration from the primary
-				if (ConfigStore.Config.ConfigEdition >= ConfigEdition.Professional)
+				if (ConfigStore.ConfigData.ConfigEdition >= Edition.Professional)
 				{
 					// Cluster sync applies only at Professional edition or above, and only when
 					// more than one server is configured.
-					if (ConfigStore.Config.Server.Count > 1)
+					if (ConfigStore.ConfigData.Server.Count > 1)
 					{
 						// The primary tells the other servers to sync in 10000 ms, while a
 						// non-primary instead asks the primary for a sync.
-						if (ConfigStore.Config.MachineServerRow.IsPrimary)
+						if (ConfigStore.ConfigData.MachineServerRow.IsPrimary)
 						{
 							// Server is primary, notify remotes to force sync in 10s
 							clusterManager.SendSyncCommand(null, 10000);
 						}
 						else if (!previouslyStarted
-							&& ConfigStore.Config.MachineServerRow.SyncEnabled
-							&& ConfigStore.Config.Server.PrimaryServerRow != null)
+							&& ConfigStore.ConfigData.MachineServerRow.SyncEnabled
+							&& ConfigStore.ConfigData.Server.PrimaryServerRow != null)
 						{
 							// The request runs in the background because it sleeps and retries,
 							// and it runs only on the first start.
@@ -626,21 +628,21 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 					// The configuration is locked while local addresses are rescanned and saved,
 					// so other users of the config don't see a half-updated address list.
-					lock (ConfigStore.Config)
+					lock (ConfigStore.ConfigData)
 					{
 						// Scan all interfaces to update ListenOnAllIP address-lists
-						List<string> ips = ConfigStore.Config.UpdateLocalIPAddresses();
+						List<string> ips = ConfigStore.ConfigData.UpdateLocalIPAddresses();
 						if (log.InfoEnabled)
 						{
 							log.Info("Local IP addresses: {0}", CommaSeparatedList.ToString(ips));
 						}
 
 						// Save configuration if the address-lists changed
-						if (ConfigStore.Config.HasChanges())
+						if (ConfigStore.ConfigData.HasChanges())
 						{
 							// The configuration is written only when the rescan actually changed
 							// something, which avoids a save on every network event.
-							configStore.SaveConfig(null, false, true, true);
+							configStore.Save(null, false, true, true);
 						}
 					}
 
@@ -701,7 +703,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		private void RequestClusterSync(ILogTag logTag)
 		{
 			// Try to get primary server
-			ConfigDataSet.ServerRow primary = ConfigStore.Config.Server.PrimaryServerRow;
+			ConfigDataSet.ServerRow primary = ConfigStore.ConfigData.Server.PrimaryServerRow;
 			
 			if (primary == null)
 			{
@@ -721,7 +723,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			List<string> serversTried = new List<string>();
 
 			// Delay before resending a request to a server already tried
-			int delay = ConfigStore.Config.MachineServerRow.SyncPeriod;
+			int delay = ConfigStore.ConfigData.MachineServerRow.SyncPeriod;
 			// The loop runs only while serverStarted is true. Start sets that flag after queuing
 			// this work, and the caller sleeps 10 s before entering here. The loop ends on the
 			// first successful request or on shutdown, and otherwise keeps retrying.
@@ -758,7 +760,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 					log.Debug("Connected.  Sending request");
 
 					// Request synchronization from remote server
-					msgProc.RequestSynchronization(ConfigStore.Config.MachineServerRow.ServerID);
+					msgProc.RequestSynchronization(ConfigStore.ConfigData.MachineServerRow.ServerID);
 
 					log.Debug("Request sent successfully");
 
@@ -768,15 +770,15 @@ namespace EnterpriseDT.Net.FtpServer.Core
 				{
 					log.Error("Server which was primary at last sync is no longer primary.");
 
-					if (ConfigStore.Config.Server.PrimaryServerRow != null)
+					if (ConfigStore.ConfigData.Server.PrimaryServerRow != null)
 					{
 						// Clear primary flag
 						log.Info("Clearing primary flag for {0}",
-							ConfigStore.Config.Server.PrimaryServerRow.Name);
+							ConfigStore.ConfigData.Server.PrimaryServerRow.Name);
 						// Clearing the flag and saving at once makes the stale primary stay
 						// demoted in the stored configuration, not just in memory.
-						ConfigStore.Config.Server.PrimaryServerRow.IsPrimary = false;
-						ConfigStore.SaveConfig(null, true, true, true);
+						ConfigStore.ConfigData.Server.PrimaryServerRow.IsPrimary = false;
+						ConfigStore.Save(null, true, true, true);
 					}
 
 					// When the old primary names its replacement, the connection is repointed and
@@ -854,7 +856,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 				}
 
 				// Check if site is enabled on this server
-				ConfigDataSet.ServerSiteRow serverSiteRow = siteRow[this.ConfigStore.Config.ServerID];
+				ConfigDataSet.ServerSiteRow serverSiteRow = siteRow[this.ConfigStore.ConfigData.ServerID];
 				// The site row is indexed by this machine's server ID to get its per-server
 				// settings. System sites start even when disabled here or globally.
 				if (!serverSiteRow.Enabled && !siteRow.System)
@@ -942,7 +944,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			ConfigDataSet.ServerRow machineServerRow = config.MachineServerRow;
 
 			License licenseToApply = machineServerRow.GetLicense(
-				ConfigStore.Config.MachineID, ConfigStore.Config.MachineIDType);
+				ConfigStore.ConfigData.MachineID, ConfigStore.ConfigData.MachineIDType);
 
 			// With no licence at all, restrictions are not enforced here, which mirrors Start,
 			// where a missing licence only logs developer mode.
@@ -975,6 +977,10 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// </summary>
 		public void Stop()
 		{	
+			if (Interlocked.Exchange(ref stopCalled, 1) == 1)
+			{
+				return;
+			}
 			try
 			{
 				Logger.SetTag(serverLogTag);
@@ -1069,7 +1075,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 				// Display message to console
 				if (consoleMessage != null)
 				{
-					Console.Out.WriteLine(consoleMessage);
+					System.Console.Out.WriteLine(consoleMessage);
 				}
 
 				// The stop event is static, so this blocks until Stop has run on any Server
@@ -1095,7 +1101,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 			get
 			{
-				return ConfigStore.Config.Globals;
+				return ConfigStore.ConfigData.Globals;
 			}
 		}
 
@@ -1121,7 +1127,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 			get
 			{
-				return ConfigStore.Config.MachineServerRow.ServerID;
+				return ConfigStore.ConfigData.MachineServerRow.ServerID;
 			}
 		}
 
@@ -1135,8 +1141,8 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			{ 
 				try
 				{
-					License license = ConfigStore.Config.MachineServerRow.GetLicense(
-						ConfigStore.Config.MachineID, ConfigStore.Config.MachineIDType);
+					License license = ConfigStore.ConfigData.MachineServerRow.GetLicense(
+						ConfigStore.ConfigData.MachineID, ConfigStore.ConfigData.MachineIDType);
 					if (license != null)
 					{
 						if (license.Eval())
@@ -1257,7 +1263,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 			get
 			{
-				return configStore.Config;
+				return configStore.ConfigData;
 			}
 		}
 
@@ -1297,7 +1303,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// <summary>
 		/// Gets implementation of file-system
 		/// </summary>
-		internal DataStore DataStore
+		internal VirtualFileSystemProvider DataStore
 		{
 			get
 			{
@@ -1633,7 +1639,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// <returns>String representation of this server</returns>
 		public override string ToString()
 		{
-			return ConfigStore.Config.MachineServerRow.Name;
+			return ConfigStore.ConfigData.MachineServerRow.Name;
 		}
 
 		#endregion

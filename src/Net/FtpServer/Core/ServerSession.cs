@@ -22,6 +22,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		private string userName;
 		private string password;
 		private DateTime loggedInTime;
+		private ParameterHandler parameterHandler;
 
 		/// <summary>
 		/// Creates a session of the given site.
@@ -135,6 +136,29 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		public abstract void Close();
 
 		/// <summary>
+		/// The connection parameters the client sent, or null if the protocol has none.
+		/// </summary>
+		public virtual ParameterHandler GetParameterHandler()
+		{
+			return parameterHandler;
+		}
+
+		/// <summary>Sets the connection parameters of the session.</summary>
+		protected void SetParameterHandler(ParameterHandler handler)
+		{
+			parameterHandler = handler;
+		}
+
+		/// <summary>
+		/// The native path (as the file-system adapter sees it) of the given virtual path.
+		/// </summary>
+		public virtual string GetAdapterFilePath(string path)
+		{
+			// Mapping virtual paths to adapter paths is the virtual file system's job.
+			throw new NotImplementedException("issue 6");
+		}
+
+		/// <summary>
 		/// Tells the SessionClosed handlers that this session is closed.
 		/// </summary>
 		protected void OnSessionClosed()
@@ -154,6 +178,21 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			if (name == "user")
 				return user;
 			return site != null ? site.GetObject(name) : null;
+		}
+	}
+
+	/// <summary>
+	/// Parameters a client sends with its connection (e.g. name=value pairs of the log-in).
+	/// </summary>
+	public class ParameterHandler
+	{
+		private readonly Dictionary<string, string> parameters =
+			new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+		/// <summary>The parameters, by name.</summary>
+		public IDictionary<string, string> Parameters
+		{
+			get { return parameters; }
 		}
 	}
 

@@ -9,7 +9,6 @@ using System.Reflection;
 
 using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Net.Ftp;
-using EnterpriseDT.Net.FtpServer.Properties;
 using EnterpriseDT.Net.FtpServer.Core;
 using System.Threading;
 
@@ -18,7 +17,7 @@ namespace EnterpriseDT.Net.FtpServer.Email
 	/// <summary>
 	/// Processes email 
 	/// </summary>
-	class EmailProcessor : IDisposable
+	class EmailProcessor : IDisposable, IEmailSender
 	{
 		private static readonly Logger log = Logger.GetLogger("EmailProcessor");
 		
@@ -243,6 +242,14 @@ namespace EnterpriseDT.Net.FtpServer.Email
 				log.Debug("Exiting ProcessMessages()");
 				Logger.ClearTag();
 			}
+		}
+
+		/// <summary>
+		/// Queues the message for sending (the triggers' name for <see cref="QueueMessage"/>).
+		/// </summary>
+		public void Transfer(MailMessage message)
+		{
+			QueueMessage(message);
 		}
 
 		/// <summary>

@@ -7,6 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using EnterpriseDT.Net.FtpServer;
 using EnterpriseDT.Net.FtpServer.Core;
+using EnterpriseDT.Net.FtpServer.FileSystem.Virtual;
 using EnterpriseDT.Net.FtpServer.Utility;
 using EnterpriseDT.Util.Debug;
 
@@ -145,7 +146,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
         {
             // Throws if the file, its owner or the owner's user record can't be resolved. Callers
             // catch this and use "???" placeholders instead.
-            VirtualFile file = session.Site.Server.GetFileSystem().GetFile(session, path);
+            VirtualFile file = session.Site.Server.DataStore.GetFile(session, path);
             ServerUser owner = session.Site.Server.UserManager.GetUser(file.GetOwner(session));
             itemData.AddField(SanitizeReflectionFieldName("%OwnerEmail%"), owner.Email != null ? owner.Email : "");
             itemData.AddField(SanitizeReflectionFieldName("%OwnerFullName%"), owner.FullName != null ? owner.FullName : "");
@@ -238,7 +239,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
                     // this block doesn't cover it.
                     try
                     {
-                        VirtualFile file = session.Site.Server.GetFileSystem().GetFile(session, path);
+                        VirtualFile file = session.Site.Server.DataStore.GetFile(session, path);
                         ServerUser owner = session.Site.Server.UserManager.GetUser(file.GetOwner(session));
                         sb.Replace("%OwnerEmail%", owner.Email != null ? owner.Email : "");
                         sb.Replace("%OwnerFullName%", owner.FullName != null ? owner.FullName : "");

@@ -12,4 +12,13 @@ namespace EnterpriseDT.Net.FtpServer.Utility
 	/// </summary>
 	public delegate void AsyncRunnerErrorHandler(Exception ex);
 
+	/// <summary>
+	/// One step of a <see cref="Sequence"/>.
+	/// </summary>
+	public delegate void AsyncAction(Sequence sequence);
+
+	/// <summary>
+	/// Receives trace messages of a <see cref="Sequence"/>.
+	/// </summary>
+	public delegate void AsyncActionTraceHandler(string message);
 }

@@ -5,7 +5,7 @@ namespace System.Windows.Forms
     /// <summary>
     /// Class representing the control class of Windows.Forms
     /// </summary>
-    public class Control
+    public partial class Control
     {
         /// <summary>
         /// Property indicating whether the form requires to be invoked
@@ -37,7 +37,7 @@ namespace System.Windows.Forms
     /// <summary>
     /// This type has no members, so any code using Application members will not compile against it.
     /// </summary>
-    public class Application
+    public partial class Application
     {
     }
 }

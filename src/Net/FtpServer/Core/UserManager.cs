@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using EnterpriseDT.Net.FtpServer.Config;
+using EnterpriseDT.Util.Debug;
+
+namespace EnterpriseDT.Net.FtpServer.Core
+{
+	/// <summary>
+	/// Looks up the users of the server in its configuration.
+	/// </summary>
+	internal class UserManager
+	{
+		private static readonly Logger log = Logger.GetLogger("UserManager");
+
+		private readonly Server server;
+
+		/// <summary>Creates the user manager of the server.</summary>
+		internal UserManager(Server server)
+		{
+			this.server = server;
+		}
+
+		/// <summary>The server whose users are managed.</summary>
+		internal Server Server
+		{
+			get { return server; }
+		}
+
+		/// <summary>
+		/// Returns the user with the given ID, or null if there is none.
+		/// </summary>
+		internal ServerUser GetUser(Guid userID)
+		{
+			ConfigDataSet config = server.Config;
+			lock (config)
+			{
+				ConfigDataSet.UserRow row = config.User.FindByUserID(userID);
+				return row != null ? new OleDbUser(row) : null;
+			}
+		}
+
+		/// <summary>
+		/// Returns the user with the given ID if it may use the site, or null.
+		/// </summary>
+		internal OleDbUser FindUserById(Site site, Guid userID)
+		{
+			ConfigDataSet config = server.Config;
+			lock (config)
+			{
+				ConfigDataSet.UserRow row = config.User.FindByUserID(userID);
+				if (row == null)
+				{
+					log.Debug("No user with ID {0}", userID);
+					return null;
+				}
+				if (site != null && !IsSiteUser(row, site.SiteID))
+				{
+					log.Debug("User {0} is not a user of site {1}", row.UserName, site.Name);
+					return null;
+				}
+				return new OleDbUser(row);
+			}
+		}
+
+		/// <summary>True if the user is a user of the site.</summary>
+		private static bool IsSiteUser(ConfigDataSet.UserRow row, Guid siteID)
+		{
+			foreach (ConfigDataSet.SiteUserRow siteUser in row.GetSiteUserRows())
+			{
+				if (siteUser.SiteID == siteID)
+					return true;
+			}
+			return false;
+		}
+	}
+}

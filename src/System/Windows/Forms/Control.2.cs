@@ -1,0 +1,30 @@
+// Stand-in part for System.Windows.Forms (no GUI on the server): the members the utility code calls.
+using System;
+using System.Threading;
+
+namespace System.Windows.Forms
+{
+    public partial class Control
+    {
+        /// <summary>
+        /// Runs the delegate. There is no GUI thread to marshal to, so it runs on the caller's
+        /// thread, as Invoke does when called on the owning thread.
+        /// </summary>
+        public object Invoke(Delegate method)
+        {
+            return method.DynamicInvoke();
+        }
+    }
+
+    public partial class Application
+    {
+        /// <summary>
+        /// There is no message loop to pump; gives other threads a chance to run, which is
+        /// what callers wait for.
+        /// </summary>
+        public static void DoEvents()
+        {
+            Thread.Yield();
+        }
+    }
+}

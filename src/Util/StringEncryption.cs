@@ -1,0 +1,21 @@
+using System;
+
+namespace EnterpriseDT.Util
+{
+	/// <summary>
+	/// Decryption of the encrypted strings kept in the configuration (e.g. the connection
+	/// information of the other servers of a cluster).
+	/// </summary>
+	public static class StringEncryption
+	{
+		/// <summary>
+		/// Decrypts a string that the configuration stores encrypted.
+		/// </summary>
+		public static string Decrypt(this string encrypted)
+		{
+			// Connection information is only stored for the other servers of a cluster; reading
+			// it is part of the cluster start-up work.
+			throw new NotImplementedException("issue 4");
+		}
+	}
+}
