@@ -32,6 +32,13 @@ namespace EnterpriseDT.Net.FtpServer.Core
 	}
 }
 
+namespace EnterpriseDT.Net.FtpServer.Core
+{
+	public enum MonitorProtocol { FTP, FTPSImplicit, HTTP, SSH, Any, COUNT }
+	public enum MonitorCounter { Logins, FilesDownloaded, FilesUploaded, BytesDownloaded, BytesUploaded, COUNT }
+	public enum MonitorUnit { None, Bytes }
+}
+
 namespace EnterpriseDT.Net.FtpServer.Config
 {
 	public partial class ConfigDataSet : DataSet
@@ -56,6 +63,8 @@ namespace EnterpriseDT.Net.FtpServer.Config
 			public bool IsAssemblyPathNull() { throw new NotImplementedException(); }
 		}
 		public EnterpriseDT.Util.License.Edition ConfigEdition { get { throw new NotImplementedException(); } }
+		public SiteDataTable Site { get { throw new NotImplementedException(); } }
+		public class SiteDataTable : TypedTableBase<SiteRow> { public SiteRow this[Guid siteID] { get { throw new NotImplementedException(); } } }
 		public ServerRow MachineServerRow { get { throw new NotImplementedException(); } }
 		public ServerDataTable Server { get { throw new NotImplementedException(); } }
 		public IPFilterRuleDataTable IPFilterRule { get { throw new NotImplementedException(); } }
@@ -135,6 +144,7 @@ namespace EnterpriseDT.Net.FtpServer.Config
 			public bool Enabled { get; set; }
 			public bool System { get; set; }
 			public ServerSiteRow this[Guid serverID] { get { throw new NotImplementedException(); } }
+			public IPFilterRow IPFilterRow { get; set; }
 		}
 		public class UserRow : DataRow
 		{
@@ -146,13 +156,23 @@ namespace EnterpriseDT.Net.FtpServer.Config
 			public bool Enabled { get; set; }
 			public SiteUserRow[] GetSiteUserRows() { throw new NotImplementedException(); }
 		}
+		public class IPFilterRow : DataRow
+		{
+			protected IPFilterRow(DataRowBuilder b) : base(b) { }
+			public bool IsDenyBeforeAllow { get; set; }
+			public IPFilterRuleRow[] GetIPFilterRuleRows() { throw new NotImplementedException(); }
+		}
 		public class IPFilterRuleRow : DataRow
 		{
+			public int Action { get; set; }
+			public bool System { get; set; }
+			public Guid UserID { get; set; }
+			public bool IsUserIDNull() { throw new NotImplementedException(); }
 			protected IPFilterRuleRow(DataRowBuilder b) : base(b) { }
 			public string Mask { get; set; }
 		}
 	}
-	public class Globals : EnterpriseDT.Net.FtpServer.Core.IAutoNotifyConfiguration
+	public class Globals : EnterpriseDT.Net.FtpServer.Core.IAutoNotifyConfiguration, EnterpriseDT.Net.FtpServer.Core.IServerConfig
 	{
 		public string SmtpHost { get { throw new NotImplementedException(); } }
 		public int SmtpPort { get { throw new NotImplementedException(); } }
@@ -160,6 +180,11 @@ namespace EnterpriseDT.Net.FtpServer.Config
 		public string SmtpUserName { get { throw new NotImplementedException(); } }
 		public string SmtpPassword { get { throw new NotImplementedException(); } }
 		public event EventHandler OnEmailConfigurationChanged;
+		public bool AllowChangePassword { get { throw new NotImplementedException(); } }
+		public int? PasswordExpirySoftDays { get { throw new NotImplementedException(); } }
+		public bool AuditEnabled { get { throw new NotImplementedException(); } }
+		public bool AuditUseRollingFiles { get { throw new NotImplementedException(); } }
+		public int AuditMaxRollingFiles { get { throw new NotImplementedException(); } }
 	}
 }
 

@@ -6,6 +6,7 @@ using System.Data;
 using System.Text.RegularExpressions;
 using EnterpriseDT.Net.Ftp;
 using EnterpriseDT.Net.FtpServer.Config;
+using EnterpriseDT.Util.License;
 
 namespace EnterpriseDT.Net.FtpServer.Core
 {
@@ -97,7 +98,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 			// System rules always apply. Other rules apply only when the configured edition is
 			// Client or higher.
-			return row.System || config.ConfigEdition >= ConfigurationSettings.Edition.Client;
+			return row.System || config.ConfigEdition >= Edition.Client;
 		}
 
 		public static IPFilterMaskType GetMaskType(string mask)

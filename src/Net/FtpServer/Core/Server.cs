@@ -1123,6 +1123,14 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// <summary>
 		/// Gets the ID of this server
 		/// </summary>
+		/// <summary>
+		/// The server-wide settings (the global settings of the configuration)
+		/// </summary>
+		internal IServerConfig GetServerConfiguration()
+		{
+			return ConfigStore.ConfigData.Globals;
+		}
+
 		internal Guid ServerID
 		{
 			get

@@ -7,7 +7,7 @@ namespace System.Security.Principal
     /// Class definition that defines a Windows impersonation context
     /// </summary>
 
-    public class WindowsImpersonationContext : IDisposable
+    public partial class WindowsImpersonationContext : IDisposable
     {
         /// <summary>
         /// This method disposes the context
