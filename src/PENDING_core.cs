@@ -273,5 +273,8 @@ namespace EnterpriseDT.Util
 	{
 		public static string ToString(System.Collections.IEnumerable list) { throw new NotImplementedException(); }
 		public static string ToString(System.Collections.IEnumerable list, string separator) { throw new NotImplementedException(); }
+		public enum SortOrder { None, Ascending, Descending }
+		public static string ToString<T>(System.Collections.Generic.IEnumerable<T> list, string separator, SortOrder order, Func<T, string> toString) { throw new NotImplementedException(); }
+		public static System.Collections.Generic.List<string> FromString(string s) { throw new NotImplementedException(); }
 	}
 }
