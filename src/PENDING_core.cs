@@ -123,6 +123,35 @@ namespace EnterpriseDT.Net.FtpServer.Config
 			protected PlugInTypeRow(DataRowBuilder b) : base(b) { }
 			public int PlugInTypeID { get; set; }
 		}
+		public TypedTableBase<EmailNotificationRow> EmailNotification { get { throw new NotImplementedException(); } }
+		public class EmailNotificationRow : DataRow
+		{
+			protected EmailNotificationRow(DataRowBuilder b) : base(b) { }
+			public bool Enabled { get; set; }
+			public string Name { get; set; }
+			public int RowOrder { get; set; }
+			public string From { get; set; }
+			public string To { get; set; }
+			public string Subject { get; set; }
+			public string Message { get; set; }
+			public string PathFilter { get; set; }
+			public bool PathFilterInverse { get; set; }
+			public bool UserFilterInverse { get; set; }
+			public bool SiteFilterInverse { get; set; }
+			public bool OnError { get; set; }
+			public bool OnSuccess { get; set; }
+			public bool IsFromNull() { throw new NotImplementedException(); }
+			public bool IsToNull() { throw new NotImplementedException(); }
+			public bool IsSubjectNull() { throw new NotImplementedException(); }
+			public bool IsMessageNull() { throw new NotImplementedException(); }
+			public bool IsPathFilterNull() { throw new NotImplementedException(); }
+			public EmailNotificationEventRow[] GetEmailNotificationEventRows() { throw new NotImplementedException(); }
+			public EmailNotificationUserRow[] GetEmailNotificationUserRows() { throw new NotImplementedException(); }
+			public EmailNotificationSiteRow[] GetEmailNotificationSiteRows() { throw new NotImplementedException(); }
+		}
+		public class EmailNotificationEventRow : DataRow { protected EmailNotificationEventRow(DataRowBuilder b) : base(b) { } public string EventType { get; set; } }
+		public class EmailNotificationUserRow : DataRow { protected EmailNotificationUserRow(DataRowBuilder b) : base(b) { } public Guid UserID { get; set; } }
+		public class EmailNotificationSiteRow : DataRow { protected EmailNotificationSiteRow(DataRowBuilder b) : base(b) { } public Guid SiteID { get; set; } }
 		public class AuthenticatorRow : DataRow
 		{
 			protected AuthenticatorRow(DataRowBuilder b) : base(b) { }

@@ -2,14 +2,10 @@ using System;
 using System.Net.Mail;
 using System.Net.Sockets;
 using EnterpriseDT.Net.Ftp;
-using EnterpriseDT.Net.FtpServer.Commands;
 using EnterpriseDT.Net.FtpServer.Config;
-using EnterpriseDT.Net.FtpServer.Backend;
 using EnterpriseDT.Net.FtpServer.Core;
-using EnterpriseDT.Net.FtpServer.DataConnection;
 using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Util;
-using EnterpriseDT.Util.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -41,7 +37,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
         {
             m_server = (Server)info.ObjectProvider.GetObject("server");
 
-            ConfigDataSet config = m_server.GetConfig();
+            ConfigDataSet config = m_server.Config;
 
             // Locked with OnTriggerEvent so events never see the rule maps half-rebuilt.
             lock (this)
@@ -135,7 +131,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
                             }
                             // The raw field is checked first and then the expanded result again,
                             // because placeholders can expand to nothing.
-                            string fromAddress = Expand(notification.From, eventInfo.Path, eventType, notification.PathFilter, (Session)eventInfo.Session, eventInfo.IPAddress, m_server.Name, eventInfo.SiteName, eventInfo.Succeeded, "%Notification%", notification.Name);
+                            string fromAddress = ParseString(notification.From, eventInfo.Path, eventType, notification.PathFilter, (Session)eventInfo.Session, eventInfo.IPAddress, m_server.Name, eventInfo.SiteName, eventInfo.Succeeded, "%Notification%", notification.Name);
                             if (fromAddress.Trim() == "")
                             {
                                 log.Error("Cannot send notification {0} - no from address", null, notification.Name);
@@ -155,7 +151,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
                                 log.Error("Cannot send notification {0} - no 'to' address", null, notification.Name);
                                 continue;
                             }
-                            string toAddress = Expand(notification.To, eventInfo.Path, eventType, notification.PathFilter, (Session)eventInfo.Session, eventInfo.IPAddress, m_server.Name, eventInfo.SiteName, eventInfo.Succeeded, "%Notification%", notification.Name);
+                            string toAddress = ParseString(notification.To, eventInfo.Path, eventType, notification.PathFilter, (Session)eventInfo.Session, eventInfo.IPAddress, m_server.Name, eventInfo.SiteName, eventInfo.Succeeded, "%Notification%", notification.Name);
                             if (toAddress.Trim() == "")
                             {
                                 log.Error("Cannot send notification {0} - no to address", null, notification.Name);
@@ -172,12 +168,12 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
                             string subject = "";
                             if (!notification.IsSubjectNull())
                             {
-                                subject = Expand(notification.Subject, eventInfo.Path, eventType, notification.PathFilter, (Session)eventInfo.Session, eventInfo.IPAddress, m_server.Name, eventInfo.SiteName, eventInfo.Succeeded, "%Notification%", notification.Name);
+                                subject = ParseString(notification.Subject, eventInfo.Path, eventType, notification.PathFilter, (Session)eventInfo.Session, eventInfo.IPAddress, m_server.Name, eventInfo.SiteName, eventInfo.Succeeded, "%Notification%", notification.Name);
                             }
                             string messageBody = "";
                             if (!notification.IsMessageNull())
                             {
-                                messageBody = Expand(notification.Message, eventInfo.Path, eventType, notification.PathFilter, (Session)eventInfo.Session, eventInfo.IPAddress, m_server.Name, eventInfo.SiteName, eventInfo.Succeeded, "%Notification%", notification.Name);
+                                messageBody = ParseString(notification.Message, eventInfo.Path, eventType, notification.PathFilter, (Session)eventInfo.Session, eventInfo.IPAddress, m_server.Name, eventInfo.SiteName, eventInfo.Succeeded, "%Notification%", notification.Name);
                             }
 
                             MailMessage msg = new MailMessage();
