@@ -10,8 +10,10 @@ namespace EnterpriseDT.Net.FtpServer.Core
 	/// Base of all sessions: the state every protocol's session shares (site, user, end points,
 	/// tags). The protocol classes derive from it through <see cref="Session"/>.
 	/// </summary>
-	public abstract partial class ServerSession : ISession, IObjectProvider
+	public abstract partial class ServerSession : ISession, IObjectProvider, IPlugInProvider, Security.IUserSession
 	{
+		private static readonly Logger log = Logger.GetLogger("ServerSession");
+
 		private static int lastId;
 
 		private readonly int id;
@@ -23,6 +25,8 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		private string password;
 		private DateTime loggedInTime;
 		private ParameterHandler parameterHandler;
+		private readonly Dictionary<string, IPlugIn> plugIns = new Dictionary<string, IPlugIn>();
+		private readonly Dictionary<string, IPlugIn> plugInEditors = new Dictionary<string, IPlugIn>();
 
 		/// <summary>
 		/// Creates a session of the given site.
@@ -159,13 +163,91 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		}
 
 		/// <summary>
-		/// Tells the SessionClosed handlers that this session is closed.
+		/// Disposes the session's plug-in instances and tells the SessionClosed handlers that
+		/// this session is closed.
 		/// </summary>
 		protected void OnSessionClosed()
 		{
+			DisposePlugIns();
 			EventHandler<SessionClosedEventArgs> handler = SessionClosed;
 			if (handler != null)
 				handler(this, new SessionClosedEventArgs(this));
+		}
+
+		/// <inheritdoc/>
+		public IPlugIn GetPlugIn(string name)
+		{
+			lock (lockObject)
+			{
+				IPlugIn p;
+				return plugIns.TryGetValue(name, out p) ? p : null;
+			}
+		}
+
+		/// <inheritdoc/>
+		public void AddPlugIn(string name, IPlugIn plugIn)
+		{
+			lock (lockObject)
+			{
+				plugIns[name] = plugIn;
+			}
+		}
+
+		/// <inheritdoc/>
+		public IPlugIn GetPlugInEditor(string name)
+		{
+			lock (lockObject)
+			{
+				IPlugIn p;
+				return plugInEditors.TryGetValue(name, out p) ? p : null;
+			}
+		}
+
+		/// <inheritdoc/>
+		public void AddPlugInEditor(string name, IPlugIn plugIn)
+		{
+			lock (lockObject)
+			{
+				plugInEditors[name] = plugIn;
+			}
+		}
+
+		private void DisposePlugIns()
+		{
+			List<IPlugIn> all = new List<IPlugIn>();
+			lock (lockObject)
+			{
+				all.AddRange(plugIns.Values);
+				all.AddRange(plugInEditors.Values);
+				plugIns.Clear();
+				plugInEditors.Clear();
+			}
+			foreach (IPlugIn p in all)
+			{
+				try
+				{
+					p.Dispose();
+				}
+				catch (Exception e)
+				{
+					log.Warn("Error while disposing plug-in of session {0}", e, id);
+				}
+			}
+		}
+
+		/// <summary>Loads the operating-system profile of the user.</summary>
+		public void LoadProfile()
+		{
+			LoadWindowsUserProfile();
+		}
+
+		/// <summary>
+		/// Acts as the session's user until the result is disposed.
+		/// </summary>
+		public virtual IDisposable Personate(bool elevate)
+		{
+			// Acting as an operating-system user belongs to the file-system permission work.
+			throw new NotImplementedException("issue 6");
 		}
 
 		/// <summary>

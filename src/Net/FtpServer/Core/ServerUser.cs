@@ -32,6 +32,38 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// <summary>True if the user has a home folder of its own.</summary>
 		public bool EnableHomeFolder { get; set; }
 
+		/// <summary>
+		/// A stable number derived from the user name (case-insensitive), used in folder
+		/// macros (%UserNameHash%) to spread home folders over sub-folders.
+		/// </summary>
+		public int GetUserNameHash()
+		{
+			return StableHash((userName ?? "").ToLowerInvariant());
+		}
+
+		/// <summary>
+		/// A stable number derived from the user ID, used in folder macros (%UserIDHash%).
+		/// </summary>
+		public int GetUserIdHash()
+		{
+			return StableHash(userID.ToString("D"));
+		}
+
+		/// <summary>
+		/// Non-negative 31-bit FNV-1a hash of the UTF-8 bytes: the same in every process, unlike
+		/// string.GetHashCode.
+		/// </summary>
+		private static int StableHash(string text)
+		{
+			uint hash = 2166136261;
+			foreach (byte b in System.Text.Encoding.UTF8.GetBytes(text))
+			{
+				hash ^= b;
+				hash *= 16777619;
+			}
+			return (int) (hash & 0x7FFFFFFF);
+		}
+
 		/// <inheritdoc/>
 		public override string ToString()
 		{
