@@ -675,7 +675,7 @@ namespace FtpServerPlugins.HttpPlugins
 
 						// increment downloaded file count
 						if (request.j19qOWmi1Uu() != "HEAD")
-							context.UserSession.Site.vp7I1fJ7PLK().zdsIADaVgVh(
+							context.UserSession.Site.SiteMonitor.Increment(
 								MonitorCounter.FilesDownloaded, MonitorProtocol.HTTP);
 					}
 				}
@@ -793,7 +793,7 @@ namespace FtpServerPlugins.HttpPlugins
 			response.hGZqygNhlsu(session.Site.HTTPConfiguration.vDnq4kUYUBG());
 			response.FYxqyrs54W0(
 				body, 0, body.Length);
-			session.Site.vp7I1fJ7PLK().jNyIAGwpf4w(MonitorCounter.BytesDownloaded, MonitorProtocol.HTTP, body.Length);
+			session.Site.SiteMonitor.Add(MonitorCounter.BytesDownloaded, MonitorProtocol.HTTP, body.Length);
 		}
 
 		/// <summary>
@@ -1015,7 +1015,7 @@ namespace FtpServerPlugins.HttpPlugins
 					bytesTransferred += bytesRead;
 
 					// increment downloaded data counter
-					state.Session.Site.vp7I1fJ7PLK().jNyIAGwpf4w(MonitorCounter.BytesDownloaded,
+					state.Session.Site.SiteMonitor.Add(MonitorCounter.BytesDownloaded,
 						MonitorProtocol.HTTP, bytesRead);
 
 					// signal OK for write

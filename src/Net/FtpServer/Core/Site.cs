@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Net;
 using EnterpriseDT.Util.Debug;
-using EnterpriseDT.Net.FtpServer.Config.ConfigDataSet;
+using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Utility;
 using EnterpriseDT.Net.FtpServer.FileSystem;
 using EnterpriseDT.Mentalis.Security.Ssl;
@@ -18,16 +18,16 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			siteID=siteRow.SiteID;
 			this.server=server;
 			logTag= new SiteLogTag(this);
-			configuration= new woXNYeI0d4vaRAubuPIO.bTmWEyI0yfJqPU8mlV9O(server.FUdIyCe6r2J(), siteRow);
+			configuration= new woXNYeI0d4vaRAubuPIO.bTmWEyI0yfJqPU8mlV9O(server.Config, siteRow);
 			ftpConfiguration= new cayEbvqpnRROb65bL56b.xNtnC4qpYvvsFDAr1x9n(siteRow);
 			sftpConfiguration= new hbLHCmqC24ZlH5UORiOF.txyI3kqCpEasbLuoaHBA(siteRow);
 			httpConfiguration= new O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt(siteRow);
-			ipFilterManager= new BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb(server.FUdIyCe6r2J(), siteRow, server.PlugInManager, this);
-			autoBanner= new nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654(server.FUdIyCe6r2J(), siteRow);
+			ipFilterManager= new BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb(server.Config, siteRow, server.PlugInManager, this);
+			autoBanner= new nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654(server.Config, siteRow);
 			// The auto-banner reports bans through OnAutoBanned, which passes the site name and
 			// address to the server's trigger manager.
 			autoBanner.T8QI9Ogp5qA(new AutoBanEventHandler(OnAutoBanned));
-			siteMonitor= new dBpgKQIAmNeN4E29xY72.nHi6iwIAXraaWtvlGbcp(siteRow.SiteID);
+			siteMonitor= new Monitoring.SiteMonitor(siteRow.SiteID);
 			// The site monitor is registered with the server here and unregistered in Dispose, so
 			// the two must be paired.
 			server.ServerMonitor.ziWIALLZ4ci(siteMonitor);
@@ -83,6 +83,95 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			return siteRow.System;
 		}
 
+		/// <summary>
+		/// The system (administration) site. It runs even when the licence is below the
+		/// configured edition, and raises no site triggers.
+		/// </summary>
+		internal bool Restricted
+		{
+			get { return IsSystemSite(); }
+		}
+
+		internal bool IsSystem
+		{
+			get { return IsSystemSite(); }
+		}
+
+		/// <summary>
+		/// The site that administration tools connect to, so that its sessions are not reported
+		/// as user activity and test mode leaves it alone.
+		/// </summary>
+		internal bool IsReportingSite
+		{
+			get { return IsSystemSite(); }
+		}
+
+		/// <summary>
+		/// The local administration site, whose users are not held to password expiry.
+		/// </summary>
+		internal bool IsLocalSite
+		{
+			get { return IsSystemSite(); }
+		}
+
+		internal bool IsAdmin()
+		{
+			return IsSystemSite();
+		}
+
+		internal bool AllowAdmin()
+		{
+			return IsSystemSite();
+		}
+
+		internal int SessionCount
+		{
+			get { return GetSessions().Length; }
+		}
+
+		/// <summary>
+		/// Stops accepting connections before the site stops; open sessions keep running.
+		/// </summary>
+		internal void Quiesce()
+		{
+			listeners.Close();
+		}
+
+		/// <summary>
+		/// Starts the site unless it is disabled (the system site always starts).
+		/// </summary>
+		public void StartIfEnabled()
+		{
+			if (Configuration.Enabled || IsSystemSite())
+			{ Start(); }
+			else
+			{ log.Info("Site "+Name+" is disabled - not started"); }
+		}
+
+		/// <summary>
+		/// Retries binding the addresses that could not be bound when the site started, e.g.
+		/// because another server held the port.
+		/// </summary>
+		public void StartConflictingProtocols()
+		{
+			if (started)
+			{ listeners.Start(); }
+		}
+
+		/// <summary>
+		/// Closes every open connection of the site; the listeners keep listening.
+		/// </summary>
+		public void StopOrbitingProtocols()
+		{
+			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			{ listener.CloseConnections(); }
+		}
+
+		public void StopAllListeners()
+		{
+			Stop();
+		}
+
 		internal FileEncryptionMode FileEncryptionMode
 		{
 			get { return (FileEncryptionMode)siteRow.FileEncryptionMode; }
@@ -105,7 +194,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			get { return siteID; }
 		}
 
-		internal dBpgKQIAmNeN4E29xY72.nHi6iwIAXraaWtvlGbcp SiteMonitor
+		internal Monitoring.SiteMonitor SiteMonitor
 		{
 			get { return siteMonitor; }
 		}
@@ -165,12 +254,12 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			get { return siteContext; }
 		}
 
-		internal IAtidcqzbZDOYx8VicqO.DNDbJlqz1wiNbXdjNpuB VirtualFileSystem
+		internal FileSystem.Virtual.VirtualFileSystemProvider VirtualFileSystem
 		{
-			get { return server.bhFIyRpuIvO(); }
+			get { return server.FileSystem; }
 		}
 
-		internal RxQf7SIszIacfOY0a8fl.tQEtyWIsGObgdVW8Zt9S UserManager
+		internal UserManager UserManager
 		{
 			get { return server.UserManager; }
 		}
@@ -212,8 +301,8 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			{
 				// Listeners of the two protocols named here are counted separately by
 				// GetInternalConnectionCount. This count covers all the others.
-				if (listener.Protocol.Name!=sonbxMIN4mqBM5NHUhcs.ExKCMXINow50WVNHIyEA.IhKINOnT38G && 
-					listener.Protocol.Name!=sonbxMIN4mqBM5NHUhcs.ExKCMXINow50WVNHIyEA.yjsINSEmvJN)
+				if (listener.Protocol.Name!=Protocols.ProtocolService.ProtocolLabel6 && 
+					listener.Protocol.Name!=Protocols.ProtocolService.ProtocolLabel7)
 				{ count+= listener.XvmIOMOQN4R(); }
 			}
 			return count;
@@ -224,8 +313,8 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			int count = 0;
 			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
 			{
-				if (listener.Protocol.Name==sonbxMIN4mqBM5NHUhcs.ExKCMXINow50WVNHIyEA.IhKINOnT38G || 
-					listener.Protocol.Name==sonbxMIN4mqBM5NHUhcs.ExKCMXINow50WVNHIyEA.yjsINSEmvJN)
+				if (listener.Protocol.Name==Protocols.ProtocolService.ProtocolLabel6 || 
+					listener.Protocol.Name==Protocols.ProtocolService.ProtocolLabel7)
 				{ count+= listener.XvmIOMOQN4R(); }
 			}
 			return count;
@@ -266,9 +355,9 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// The home folder comes from the site's DefaultHomeDirID, resolved through the server's
 		/// file system for this session.
 		/// </summary>
-		internal EXt8jBIE697yBnbg63AY.teHOaPIEcg0JNVNK9Gwk GetHomeFolder(ISession session)
+		internal FileSystem.Virtual.VirtualFile GetHomeFolder(ISession session)
 		{
-			return server.bhFIyRpuIvO().CTAqzsSGCNp(session, siteRow.DefaultHomeDirID);
+			return server.FileSystem.GetFile(session, siteRow.DefaultHomeDirID);
 		}
 
 		internal void Start()
@@ -307,12 +396,12 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 			// Edition checks compare the enum's numeric values, so each edition is assumed to rank
 			// at or above the ones it includes.
-			bool isEnterprise=((int)server.FUdIyCe6r2J().ConfigEdition>=(int)Licensing.ConfigEdition.Enterprise);
-			bool isTrial=((int)server.FUdIyCe6r2J().ConfigEdition>=(int)Licensing.ConfigEdition.Trial);
+			bool isEnterprise=((int)server.Config.ConfigEdition>=(int)Licensing.ConfigEdition.Enterprise);
+			bool isTrial=((int)server.Config.ConfigEdition>=(int)Licensing.ConfigEdition.Trial);
 			bool scpEnabled=SFTPConfiguration.SCPEnabled && isTrial;
 			bool sshTerminalEnabled = SFTPConfiguration.SSHTerminalEnabled && isTrial;
 
-			List<System.String> machineAddresses = new List<System.String>(server.FUdIyCe6r2J().MachineServerRow.IPAddressArray);
+			List<System.String> machineAddresses = new List<System.String>(server.Config.MachineServerRow.IPAddressArray);
 			UpdateListener
 			(
 				typeof(EnterpriseDT.Net.FtpServer.Ftp.FtpProtocol), 
@@ -386,7 +475,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 					log.Debug("No existing listener found for "+protocolName+" - creating");
 					// Each protocol type must have a constructor taking only the port number as an
 					// int, and it may be non-public.
-					sonbxMIN4mqBM5NHUhcs.ExKCMXINow50WVNHIyEA protocol = (sonbxMIN4mqBM5NHUhcs.ExKCMXINow50WVNHIyEA)protocolType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic ,null,new Type[]{typeof(int)},null).Invoke(new object[]{port});
+					Protocols.ProtocolService protocol = (Protocols.ProtocolService)protocolType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic ,null,new Type[]{typeof(int)},null).Invoke(new object[]{port});
 					listeners.Add(new yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M(this,protocol,interfaces));
 				}
 				else
@@ -696,7 +785,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		private O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt httpConfiguration;
 		private BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb ipFilterManager;
 		private nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654 autoBanner;
-		private dBpgKQIAmNeN4E29xY72.nHi6iwIAXraaWtvlGbcp siteMonitor;
+		private Monitoring.SiteMonitor siteMonitor;
 		private bSSCauqS5YtH5SghVoLE.wS0GIeqSexfxAqE4FFDO siteContext;
 
 		private SiteLogTag logTag;
@@ -704,7 +793,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 		private bool started=false;
 
-		private System.Collections.Generic.SortedList<string, YuZM9JIxYDgr2tK8LsmZ.IVYGMHIxtuhjhakayw4k> APIMethodCalls = new System.Collections.Generic.SortedList<string, YuZM9JIxYDgr2tK8LsmZ.IVYGMHIxtuhjhakayw4k>();
+		private System.Collections.Generic.SortedList<string, RateLimiting.RateLimit> APIMethodCalls = new System.Collections.Generic.SortedList<string, RateLimiting.RateLimit>();
 		private DateTime lastAPIMethodCallsCleanup = DateTime.Now;
 
 		private System.Collections.Generic.Dictionary<string, OZmdOTIHlad7GoafZv5v.iosnxNIHQbuk1XYqldTP> siteObjects=new System.Collections.Generic.Dictionary<string, OZmdOTIHlad7GoafZv5v.iosnxNIHQbuk1XYqldTP>();
@@ -714,19 +803,19 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			// A limit of zero or less turns throttling off for this call.
 			if (maxCallsPerMinute<=0) { return; }
 			
-			YuZM9JIxYDgr2tK8LsmZ.IVYGMHIxtuhjhakayw4k throttle;
+			RateLimiting.RateLimit throttle;
 			lock(APIMethodCalls)
 			{
 				if (! APIMethodCalls.TryGetValue(methodID,out throttle))
 				{
-					throttle = APIMethodCalls[methodID] = new YuZM9JIxYDgr2tK8LsmZ.IVYGMHIxtuhjhakayw4k(maxCallsPerMinute);
+					throttle = APIMethodCalls[methodID] = new RateLimiting.RateLimit(maxCallsPerMinute);
 				}
-				else if (throttle.BQxIx0et4aj()!= maxCallsPerMinute)
-				{ throttle.rjmIxpx5OU5(maxCallsPerMinute); }
+				else if (throttle.Limit!= maxCallsPerMinute)
+				{ throttle.Limit = maxCallsPerMinute; }
 			}
 			// The throttle itself is called outside the dictionary lock, so one slow call does not
 			// block throttling of other methods.
-			throttle.GwAIxnV7Bl5();
+			throttle.RecordRequest();
 			
 			// every 5 minutes clean up unused methods
 			if ((DateTime.Now-lastAPIMethodCallsCleanup).TotalMinutes > 5)
@@ -738,7 +827,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 					System.Collections.Generic.List<String> unusedMethods = new System.Collections.Generic.List<string>();
 					foreach(string method in APIMethodCalls.Keys)
 					{
-						if ((DateTime.Now-APIMethodCalls[method].PQMIx3tqUBv()).TotalMinutes>1)
+						if ((DateTime.Now-APIMethodCalls[method].FirstTime).TotalMinutes>1)
 						{
 							unusedMethods.Add(method);
 						}

@@ -1,0 +1,41 @@
+using System.Net.Sockets;
+using EnterpriseDT.Net.FtpServer.Core;
+using EnterpriseDT.Util.Debug;
+
+namespace EnterpriseDT.Net.FtpServer.Https
+{
+	/// <summary>
+	/// HTTP over TLS. Monitored together with HTTP.
+	/// </summary>
+	internal class HttpsProtocol : Protocols.ProtocolService
+	{
+		private static readonly Logger log = Logger.GetLogger("HttpsProtocol");
+
+		/// <summary>
+		/// Site.UpdateListeners creates protocols by reflection through this constructor.
+		/// </summary>
+		internal HttpsProtocol(int port) : base(Protocols.ProtocolService.ProtocolLabel7, port)
+		{
+		}
+
+		public override MonitorProtocol Protocol
+		{
+			get { return MonitorProtocol.HTTP; }
+		}
+
+		/// <summary>
+		/// HTTPS sessions are not part of this build, so the connection is logged and closed.
+		/// </summary>
+		public override Sessions.ProtocolSession CreateSession(Site site, Socket socket, bool secure, ILogTag logTag)
+		{
+			return RefuseHttpsSession(socket);
+		}
+
+		private Sessions.ProtocolSession RefuseHttpsSession(Socket socket)
+		{
+			log.Warn("HTTPS sessions are not available - closing connection from {0}", socket.RemoteEndPoint);
+			socket.Close();
+			return null;
+		}
+	}
+}

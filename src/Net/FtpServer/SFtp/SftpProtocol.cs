@@ -1,0 +1,41 @@
+using System.Net.Sockets;
+using EnterpriseDT.Net.FtpServer.Core;
+using EnterpriseDT.Util.Debug;
+
+namespace EnterpriseDT.Net.FtpServer.Sftp
+{
+	/// <summary>
+	/// SSH, carrying SFTP, SCP and the SSH terminal.
+	/// </summary>
+	internal class SftpProtocol : Protocols.ProtocolService
+	{
+		private static readonly Logger log = Logger.GetLogger("SftpProtocol");
+
+		/// <summary>
+		/// Site.UpdateListeners creates protocols by reflection through this constructor.
+		/// </summary>
+		internal SftpProtocol(int port) : base(Protocols.ProtocolService.ProtocolLabel3, port)
+		{
+		}
+
+		public override MonitorProtocol Protocol
+		{
+			get { return MonitorProtocol.SSH; }
+		}
+
+		/// <summary>
+		/// SSH sessions are not part of this build, so the connection is logged and closed.
+		/// </summary>
+		public override Sessions.ProtocolSession CreateSession(Site site, Socket socket, bool secure, ILogTag logTag)
+		{
+			return RefuseSshSession(socket);
+		}
+
+		private Sessions.ProtocolSession RefuseSshSession(Socket socket)
+		{
+			log.Warn("SFTP/SCP/SSH sessions are not available - closing connection from {0}", socket.RemoteEndPoint);
+			socket.Close();
+			return null;
+		}
+	}
+}

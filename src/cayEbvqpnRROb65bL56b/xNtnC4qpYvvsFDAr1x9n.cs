@@ -1,0 +1,74 @@
+using System;
+using EnterpriseDT.Net.FtpServer.Config;
+using EnterpriseDT.Util.Debug;
+
+namespace cayEbvqpnRROb65bL56b
+{
+	/// <summary>
+	/// The FTP and FTPS settings of a site, read from its configuration row at each access.
+	/// </summary>
+	internal class xNtnC4qpYvvsFDAr1x9n
+	{
+		private static readonly Logger log = Logger.GetLogger("FTPConfiguration");
+
+		private ConfigDataSet.SiteRow siteRow;
+
+		internal xNtnC4qpYvvsFDAr1x9n(ConfigDataSet.SiteRow siteRow)
+		{
+			this.siteRow = siteRow;
+		}
+
+		internal bool FTPEnabled
+		{
+			get { return siteRow.FTPEnabled; }
+		}
+
+		/// <summary>
+		/// Explicit TLS (AUTH TLS) on the FTP port.
+		/// </summary>
+		internal bool FTPSEnabled
+		{
+			get { return siteRow.FTPSEnabled; }
+		}
+
+		internal bool FTPSImplicitEnabled
+		{
+			get { return siteRow.FTPSImplicitEnabled; }
+		}
+
+		/// <summary>
+		/// The FTP port.
+		/// </summary>
+		internal int LbLqpahlnoi()
+		{
+			return siteRow.PortFTP;
+		}
+
+		/// <summary>
+		/// The implicit FTPS port.
+		/// </summary>
+		internal int QZJqpkADf6L()
+		{
+			return siteRow.PortFTPSImplicit;
+		}
+
+		/// <summary>
+		/// The site's server certificate, or null when none is stored or it cannot be read.
+		/// </summary>
+		internal UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0 Y7lIpRK5DuK()
+		{
+			if (siteRow.IsSSLCertificateNull())
+				return null;
+			string password = siteRow.IsSSLCertificatePasswordNull() ? null : siteRow.SSLCertificatePassword;
+			try
+			{
+				return new UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0(siteRow.SSLCertificate, password);
+			}
+			catch (Exception e)
+			{
+				log.Error("Cannot read the certificate of site " + siteRow.Name, e);
+				return null;
+			}
+		}
+	}
+}

@@ -1,0 +1,60 @@
+using EnterpriseDT.Net.FtpServer.Config;
+using EnterpriseDT.Net.FtpServer.FileSystem;
+
+namespace woXNYeI0d4vaRAubuPIO
+{
+	/// <summary>
+	/// The general settings of a site, read from its configuration row at each access so that
+	/// a reloaded configuration takes effect at once.
+	/// </summary>
+	internal class bTmWEyI0yfJqPU8mlV9O
+	{
+		private ConfigDataSet config;
+
+		private ConfigDataSet.SiteRow siteRow;
+
+		internal bTmWEyI0yfJqPU8mlV9O(ConfigDataSet config, ConfigDataSet.SiteRow siteRow)
+		{
+			this.config = config;
+			this.siteRow = siteRow;
+		}
+
+		internal bool Enabled
+		{
+			get { return siteRow.Enabled; }
+		}
+
+		/// <summary>
+		/// The site's default permissions, or null when the site sets none.
+		/// </summary>
+		internal UserPermissions Permissions
+		{
+			get { return siteRow.IsPermissionsNull() ? null : new UserPermissions(siteRow.Permissions); }
+		}
+
+		internal bool ArchiveNavEnabled
+		{
+			get { return siteRow.ArchiveNavEnabled; }
+		}
+
+		internal string ArchiveNavSuffix
+		{
+			get { return siteRow.ArchiveNavSuffix; }
+		}
+
+		internal int TimeoutStalled
+		{
+			get { return siteRow.TimeoutStalled; }
+		}
+
+		internal string DefaultCulture
+		{
+			get { return siteRow.DefaultCulture; }
+		}
+
+		internal bool IsSharingEnabled()
+		{
+			return siteRow.SharingEnabled;
+		}
+	}
+}
