@@ -7,7 +7,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 	{
 		private EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat userSession;
 		private ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection;
-		private IAtidcqzbZDOYx8VicqO.DNDbJlqz1wiNbXdjNpuB fileSystem;
+		private FileSystem.Virtual.VirtualFileSystemProvider fileSystem;
 		private bool completed;
 
 		/// <summary>
@@ -17,7 +17,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 		}
 
-		public RequestContext(EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat userSession, ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection, IAtidcqzbZDOYx8VicqO.DNDbJlqz1wiNbXdjNpuB fileSystem)
+		public RequestContext(EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat userSession, ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection, FileSystem.Virtual.VirtualFileSystemProvider fileSystem)
 		{
 			this.userSession = userSession;
 			this.connection = connection;
@@ -36,7 +36,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			set { connection = value; }
 		}
 
-		public IAtidcqzbZDOYx8VicqO.DNDbJlqz1wiNbXdjNpuB FileSystem
+		public FileSystem.Virtual.VirtualFileSystemProvider FileSystem
 		{
 			get { return fileSystem; }
 			set { fileSystem = value; }
