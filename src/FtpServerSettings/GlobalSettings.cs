@@ -2,9 +2,9 @@ using System;
 using System.Linq;
 using EnterpriseDT.Net.FtpServer.Config;
 
-namespace FtpServerSettings
+namespace EnterpriseDT.Net.FtpServer.Config
 {
-    internal class GlobalSettings
+    internal partial class Globals
     {
         EnterpriseDT.Net.FtpServer.Config.ConfigDataSet configDataSet;
 
@@ -12,7 +12,7 @@ namespace FtpServerSettings
         /// Wraps the given data set. Every property reads and writes its Version and Global first
         /// rows directly, with no copy.
         /// </summary>
-        internal GlobalSettings(EnterpriseDT.Net.FtpServer.Config.ConfigDataSet a)
+        internal Globals(EnterpriseDT.Net.FtpServer.Config.ConfigDataSet a)
         {
             configDataSet = a;
         }

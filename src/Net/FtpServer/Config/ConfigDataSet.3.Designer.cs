@@ -782,8 +782,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             // Undo any changes to the configuration
             base.RejectChanges();
 
-            if (bnl != null)
-                bnl(this, new EventArgs());
+            if (ChangesUndone != null)
+                ChangesUndone(this, new EventArgs());
         }
 
         public static string GetNewName(DataTable table, string nameField, string prefix)
