@@ -7,13 +7,13 @@ using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Util.License;
 using Devart.Data.SQLite;
 
-namespace ConfigStorage
+namespace EnterpriseDT.Net.FtpServer.Core
 {
     /// <summary>
     /// Holds the loaded configuration for this machine and writes changes back to the database
     /// file. Public members that change data lock the data set or the table adapter manager.
     /// </summary>
-    internal class ConfigStore
+    internal partial class ConfigStore : IConfigStore, IAkServerConfigStore
     {
         /// <summary>
         /// The logger for this class
