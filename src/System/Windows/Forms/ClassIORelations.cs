@@ -35,9 +35,16 @@ namespace System.Windows.Forms
     }
 
     /// <summary>
-    /// This type has no members, so any code using Application members will not compile against it.
+    /// The Windows Forms application: only the message pumping the code calls.
     /// </summary>
     public class Application
     {
+        /// <summary>
+        /// There is no message loop to pump, so this only lets other threads run.
+        /// </summary>
+        public static void DoEvents()
+        {
+            System.Threading.Thread.Yield();
+        }
     }
 }
