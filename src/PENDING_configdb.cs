@@ -19,7 +19,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 	{
 		internal static void SetLoggingLevel(EnterpriseDT.Net.FtpServer.Config.ConfigDataSet.ServerRow serverRow)
 		{
-			throw new System.NotImplementedException("issue 4");
+			// placeholder: the real method (owner core) sets the log level from the row
 		}
 	}
 }

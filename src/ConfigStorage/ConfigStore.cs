@@ -205,7 +205,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
             EnterpriseDT.Net.FtpServer.Config.ConfigDataSet.ServerRow[] rows =
                 (
                     EnterpriseDT.Net.FtpServer.Config.ConfigDataSet.ServerRow[]) dataSet.Server
-                .Select("LatestMachineID='" + EnterpriseDT.Net.FtpServer.Config.ConfigDataSet.Escape(latestMachineID) + "'");
+                .Select("LatestMachineID='" + EnterpriseDT.Net.FtpServer.Config.ConfigDataSet.Escape(latestMachineID ?? "") + "'");
             if (rows.Length == 1)
             {
                 log.Debug("Found server-row with LatestMachineID='{0}'", latestMachineID);

@@ -92,6 +92,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnPlugInID.AllowDBNull = false;
                 this.columnSiteID.AllowDBNull = false;
                 this.columnEnabled.AllowDBNull = false;
+                this.columnEnabled.DefaultValue = false;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
             }
@@ -373,6 +374,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnName.AllowDBNull = false;
                 this.columnName.MaxLength = 1024;
                 this.columnSystem.AllowDBNull = false;
+                this.columnSystem.DefaultValue = false;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
             }
@@ -643,9 +645,11 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnChangeSetID.AllowDBNull = false;
                 this.columnChangeSetID.Unique = true;
                 this.columnSequence.AllowDBNull = false;
+                this.columnSequence.DefaultValue = (int)0;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
                 this.columnIsPrimary.AllowDBNull = false;
+                this.columnIsPrimary.DefaultValue = false;
             }
 
             public ChangeSetRow NewChangeSetRow() {
@@ -1133,16 +1137,24 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnEncryptionPassword.AllowDBNull = false;
                 this.columnEncryptionPassword.MaxLength = 1024;
                 this.columnStorePasswords.AllowDBNull = false;
+                this.columnStorePasswords.DefaultValue = false;
                 this.columnPasswordMinLength.AllowDBNull = false;
+                this.columnPasswordMinLength.DefaultValue = (short)0;
                 this.columnPasswordMixedCase.AllowDBNull = false;
+                this.columnPasswordMixedCase.DefaultValue = false;
                 this.columnPasswordDigit.AllowDBNull = false;
+                this.columnPasswordDigit.DefaultValue = false;
                 this.columnPasswordSpecial.AllowDBNull = false;
+                this.columnPasswordSpecial.DefaultValue = false;
                 this.columnAllowChangePassword.AllowDBNull = false;
+                this.columnAllowChangePassword.DefaultValue = false;
                 this.columnSmtpAddress.MaxLength = 1024;
                 this.columnSmtpUserName.MaxLength = 1024;
                 this.columnEmailFromDefault.MaxLength = 1024;
                 this.columnProcessKillOnExit.AllowDBNull = false;
+                this.columnProcessKillOnExit.DefaultValue = false;
                 this.columnProcessRunSequentially.AllowDBNull = false;
+                this.columnProcessRunSequentially.DefaultValue = false;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
             }
@@ -1643,6 +1655,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
                 this.columnSystem.AllowDBNull = false;
+                this.columnSystem.DefaultValue = false;
             }
 
             public GroupRow NewGroupRow() {
@@ -2331,6 +2344,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnName.AllowDBNull = false;
                 this.columnName.MaxLength = 1024;
                 this.columnIsDenyBeforeAllow.AllowDBNull = false;
+                this.columnIsDenyBeforeAllow.DefaultValue = false;
                 this.columnCreatedTime.AllowDBNull = false;
             }
 
@@ -2594,7 +2608,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
                 this.columnAction.AllowDBNull = false;
+                this.columnAction.DefaultValue = (int)0;
                 this.columnSystem.AllowDBNull = false;
+                this.columnSystem.DefaultValue = false;
             }
 
             public IPFilterRuleRow NewIPFilterRuleRow() {
@@ -3739,6 +3755,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnContentType.AllowDBNull = false;
                 this.columnContentType.MaxLength = 1024;
                 this.columnEnabled.AllowDBNull = false;
+                this.columnEnabled.DefaultValue = false;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
             }
@@ -4018,8 +4035,11 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnName.MaxLength = 1024;
                 this.columnPermissions.MaxLength = 1024;
                 this.columnHidden.AllowDBNull = false;
+                this.columnHidden.DefaultValue = false;
                 this.columnShowRecursiveListing.AllowDBNull = false;
+                this.columnShowRecursiveListing.DefaultValue = false;
                 this.columnSystem.AllowDBNull = false;
+                this.columnSystem.DefaultValue = false;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
             }
@@ -4376,8 +4396,11 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnName.AllowDBNull = false;
                 this.columnName.MaxLength = 1024;
                 this.columnCanHaveChildren.AllowDBNull = false;
+                this.columnCanHaveChildren.DefaultValue = false;
                 this.columnSystem.AllowDBNull = false;
+                this.columnSystem.DefaultValue = false;
                 this.columnVisible.AllowDBNull = false;
+                this.columnVisible.DefaultValue = false;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
             }
@@ -4654,6 +4677,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnPlugInID.AllowDBNull = false;
                 this.columnPlugInID.Unique = true;
                 this.columnPlugInTypeID.AllowDBNull = false;
+                this.columnPlugInTypeID.DefaultValue = (int)0;
                 this.columnName.AllowDBNull = false;
                 this.columnName.MaxLength = 1024;
                 this.columnClassName.AllowDBNull = false;
@@ -4662,6 +4686,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnConfigurationPath.MaxLength = 1024;
                 this.columnEditorClassName.MaxLength = 1024;
                 this.columnSystem.AllowDBNull = false;
+                this.columnSystem.DefaultValue = false;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
             }
@@ -5261,9 +5286,13 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnLatestMachineID.MaxLength = 1024;
                 this.columnIPAddresses.MaxLength = 1024;
                 this.columnSyncEnabled.AllowDBNull = false;
+                this.columnSyncEnabled.DefaultValue = false;
                 this.columnSyncPeriod.AllowDBNull = false;
+                this.columnSyncPeriod.DefaultValue = (int)0;
                 this.columnIsPrimary.AllowDBNull = false;
+                this.columnIsPrimary.DefaultValue = false;
                 this.columnPreferredMachineIDType.AllowDBNull = false;
+                this.columnPreferredMachineIDType.DefaultValue = (int)0;
             }
 
             public ServerRow NewServerRow() {
@@ -5616,6 +5645,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnSFTPInterfaces.MaxLength = 1024;
                 this.columnHTTPInterfaces.MaxLength = 1024;
                 this.columnEnabled.AllowDBNull = false;
+                this.columnEnabled.DefaultValue = false;
             }
 
             public ServerSiteRow NewServerSiteRow() {
@@ -6066,57 +6096,94 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnName.AllowDBNull = false;
                 this.columnName.MaxLength = 1024;
                 this.columnEnabled.AllowDBNull = false;
+                this.columnEnabled.DefaultValue = false;
                 this.columnPortFTP.AllowDBNull = false;
+                this.columnPortFTP.DefaultValue = (int)0;
                 this.columnPortFTPSImplicit.AllowDBNull = false;
+                this.columnPortFTPSImplicit.DefaultValue = (int)0;
                 this.columnFTPSVerifyClient.AllowDBNull = false;
+                this.columnFTPSVerifyClient.DefaultValue = false;
                 this.columnDefaultCulture.MaxLength = 1024;
                 this.columnFTPEnabled.AllowDBNull = false;
+                this.columnFTPEnabled.DefaultValue = false;
                 this.columnFTPSEnabled.AllowDBNull = false;
+                this.columnFTPSEnabled.DefaultValue = false;
                 this.columnSFTPEnabled.AllowDBNull = false;
+                this.columnSFTPEnabled.DefaultValue = false;
                 this.columnPortSFTP.AllowDBNull = false;
+                this.columnPortSFTP.DefaultValue = (int)0;
                 this.columnSSLCertificatePassword.MaxLength = 1024;
                 this.columnFTPSImplicitEnabled.AllowDBNull = false;
+                this.columnFTPSImplicitEnabled.DefaultValue = false;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
                 this.columnPASVIP.MaxLength = 1024;
                 this.columnSystem.AllowDBNull = false;
+                this.columnSystem.DefaultValue = false;
                 this.columnListingFormatID.AllowDBNull = false;
                 this.columnListingFormatID.MaxLength = 1024;
                 this.columnEncoding.MaxLength = 1024;
                 this.columnSCPEnabled.AllowDBNull = false;
+                this.columnSCPEnabled.DefaultValue = false;
                 this.columnHomeDirIsRoot.AllowDBNull = false;
+                this.columnHomeDirIsRoot.DefaultValue = false;
                 this.columnAutoBanTriggerCount.AllowDBNull = false;
+                this.columnAutoBanTriggerCount.DefaultValue = (int)0;
                 this.columnAutoBanTriggerPeriod.AllowDBNull = false;
+                this.columnAutoBanTriggerPeriod.DefaultValue = (int)0;
                 this.columnAutoBanDuration.AllowDBNull = false;
+                this.columnAutoBanDuration.DefaultValue = (int)0;
                 this.columnSSHTerminalEnabled.AllowDBNull = false;
+                this.columnSSHTerminalEnabled.DefaultValue = false;
                 this.columnHTTPEnabled.AllowDBNull = false;
+                this.columnHTTPEnabled.DefaultValue = false;
                 this.columnPortHTTP.AllowDBNull = false;
+                this.columnPortHTTP.DefaultValue = (int)0;
                 this.columnHTTPSEnabled.AllowDBNull = false;
+                this.columnHTTPSEnabled.DefaultValue = false;
                 this.columnPortHTTPS.AllowDBNull = false;
+                this.columnPortHTTPS.DefaultValue = (int)0;
                 this.columnTimeoutHTTP.AllowDBNull = false;
+                this.columnTimeoutHTTP.DefaultValue = (long)0;
                 this.columnEnableAllMimeTypes.AllowDBNull = false;
+                this.columnEnableAllMimeTypes.DefaultValue = false;
                 this.columnMaxConnectionsHTTP.AllowDBNull = false;
+                this.columnMaxConnectionsHTTP.DefaultValue = (int)0;
                 this.columnHideProductVersion.AllowDBNull = false;
+                this.columnHideProductVersion.DefaultValue = false;
                 this.columnAnonymousHTTPEnabled.AllowDBNull = false;
+                this.columnAnonymousHTTPEnabled.DefaultValue = false;
                 this.columnDefaultDomain.MaxLength = 1024;
                 this.columnBackslashPathSep.AllowDBNull = false;
+                this.columnBackslashPathSep.DefaultValue = false;
                 this.columnArchiveNavEnabled.AllowDBNull = false;
+                this.columnArchiveNavEnabled.DefaultValue = false;
                 this.columnArchiveNavSuffix.AllowDBNull = false;
                 this.columnArchiveNavSuffix.MaxLength = 1024;
                 this.columnSSHForwardingEnabled.AllowDBNull = false;
+                this.columnSSHForwardingEnabled.DefaultValue = false;
                 this.columnJSSEnabled.AllowDBNull = false;
+                this.columnJSSEnabled.DefaultValue = false;
                 this.columnSharingEnabled.AllowDBNull = false;
+                this.columnSharingEnabled.DefaultValue = false;
                 this.columnRedirectPassiveIPSecureOnly.AllowDBNull = false;
+                this.columnRedirectPassiveIPSecureOnly.DefaultValue = false;
                 this.columnExternalHostname.MaxLength = 1024;
                 this.columnHTTPBasicAuth.AllowDBNull = false;
+                this.columnHTTPBasicAuth.DefaultValue = false;
                 this.columnFilenameFilter.MaxLength = 1024;
                 this.columnMinimumSSLVersion.AllowDBNull = false;
+                this.columnMinimumSSLVersion.DefaultValue = (int)0;
                 this.columnShowHiddenFiles.AllowDBNull = false;
+                this.columnShowHiddenFiles.DefaultValue = false;
                 this.columnFileEncryptionMode.AllowDBNull = false;
+                this.columnFileEncryptionMode.DefaultValue = (int)0;
                 this.columnAllowOverWriteOnRename.AllowDBNull = false;
+                this.columnAllowOverWriteOnRename.DefaultValue = false;
                 this.columnLabel.AllowDBNull = false;
                 this.columnLabel.MaxLength = 1024;
                 this.columnTwoFactorAuthEnabled.AllowDBNull = false;
+                this.columnTwoFactorAuthEnabled.DefaultValue = false;
             }
 
             public SiteRow NewSiteRow() {
@@ -7244,6 +7311,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnSiteID.AllowDBNull = false;
                 this.columnUserID.AllowDBNull = false;
                 this.columnEnabled.AllowDBNull = false;
+                this.columnEnabled.DefaultValue = false;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
             }
@@ -7524,6 +7592,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnPath.AllowDBNull = false;
                 this.columnPath.MaxLength = 1024;
                 this.columnEnabled.AllowDBNull = false;
+                this.columnEnabled.DefaultValue = false;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
             }
@@ -8315,6 +8384,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnLoginUserName.MaxLength = 1024;
                 this.columnPasswordResetKey.MaxLength = 1024;
                 this.columnTwoFactorAuthInitialized.AllowDBNull = false;
+                this.columnTwoFactorAuthInitialized.DefaultValue = false;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
             }
@@ -8981,26 +9051,42 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnAuthorizationTypeID.MaxLength = 1024;
                 this.columnFullName.MaxLength = 1024;
                 this.columnEnabled.AllowDBNull = false;
+                this.columnEnabled.DefaultValue = false;
                 this.columnLanguageID.MaxLength = 1024;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
                 this.columnSystem.AllowDBNull = false;
+                this.columnSystem.DefaultValue = false;
                 this.columnEmail.MaxLength = 1024;
                 this.columnFTPEnabled.AllowDBNull = false;
+                this.columnFTPEnabled.DefaultValue = false;
                 this.columnFTPSEnabled.AllowDBNull = false;
+                this.columnFTPSEnabled.DefaultValue = false;
                 this.columnSFTPEnabled.AllowDBNull = false;
+                this.columnSFTPEnabled.DefaultValue = false;
                 this.columnSCPEnabled.AllowDBNull = false;
+                this.columnSCPEnabled.DefaultValue = false;
                 this.columnSSHTerminalEnabled.AllowDBNull = false;
+                this.columnSSHTerminalEnabled.DefaultValue = false;
                 this.columnHTTPEnabled.AllowDBNull = false;
+                this.columnHTTPEnabled.DefaultValue = false;
                 this.columnHTTPSEnabled.AllowDBNull = false;
+                this.columnHTTPSEnabled.DefaultValue = false;
                 this.columnSSHForwardingEnabled.AllowDBNull = false;
+                this.columnSSHForwardingEnabled.DefaultValue = false;
                 this.columnJSSEnabled.AllowDBNull = false;
+                this.columnJSSEnabled.DefaultValue = false;
                 this.columnSharingEnabled.AllowDBNull = false;
+                this.columnSharingEnabled.DefaultValue = false;
                 this.columnSSHTerminalShell.MaxLength = 1024;
                 this.columnFileEncryptionMode.AllowDBNull = false;
+                this.columnFileEncryptionMode.DefaultValue = (int)0;
                 this.columnHomeDirIsRoot.AllowDBNull = false;
+                this.columnHomeDirIsRoot.DefaultValue = false;
                 this.columnReportDecryptedSize.AllowDBNull = false;
+                this.columnReportDecryptedSize.DefaultValue = false;
                 this.columnTwoFactorAuthEnabled.AllowDBNull = false;
+                this.columnTwoFactorAuthEnabled.DefaultValue = false;
             }
 
             public UserRow NewUserRow() {
@@ -9635,9 +9721,13 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnEdition = new global::System.Data.DataColumn("Edition", typeof(int), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnEdition);
                 this.columnMajor.AllowDBNull = false;
+                this.columnMajor.DefaultValue = (int)0;
                 this.columnMiddle.AllowDBNull = false;
+                this.columnMiddle.DefaultValue = (int)0;
                 this.columnMinor.AllowDBNull = false;
+                this.columnMinor.DefaultValue = (int)0;
                 this.columnEdition.AllowDBNull = false;
+                this.columnEdition.DefaultValue = (int)0;
             }
 
             public VersionRow NewVersionRow() {
@@ -10021,15 +10111,22 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnName.AllowDBNull = false;
                 this.columnName.MaxLength = 1024;
                 this.columnEnabled.AllowDBNull = false;
+                this.columnEnabled.DefaultValue = false;
                 this.columnFrom.MaxLength = 1024;
                 this.columnSubject.MaxLength = 1024;
                 this.columnPathFilter.MaxLength = 1024;
                 this.columnPathFilterInverse.AllowDBNull = false;
+                this.columnPathFilterInverse.DefaultValue = false;
                 this.columnSiteFilterInverse.AllowDBNull = false;
+                this.columnSiteFilterInverse.DefaultValue = false;
                 this.columnUserFilterInverse.AllowDBNull = false;
+                this.columnUserFilterInverse.DefaultValue = false;
                 this.columnOnSuccess.AllowDBNull = false;
+                this.columnOnSuccess.DefaultValue = false;
                 this.columnOnError.AllowDBNull = false;
+                this.columnOnError.DefaultValue = false;
                 this.columnRowOrder.AllowDBNull = false;
+                this.columnRowOrder.DefaultValue = (int)0;
             }
 
             public EmailNotificationRow NewEmailNotificationRow() {
@@ -10695,16 +10792,23 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnName.AllowDBNull = false;
                 this.columnName.MaxLength = 1024;
                 this.columnEnabled.AllowDBNull = false;
+                this.columnEnabled.DefaultValue = false;
                 this.columnProcessType.AllowDBNull = false;
                 this.columnProcessPath.MaxLength = 1024;
                 this.columnWorkingDirectory.MaxLength = 1024;
                 this.columnPathFilter.MaxLength = 1024;
                 this.columnPathFilterInverse.AllowDBNull = false;
+                this.columnPathFilterInverse.DefaultValue = false;
                 this.columnSiteFilterInverse.AllowDBNull = false;
+                this.columnSiteFilterInverse.DefaultValue = false;
                 this.columnUserFilterInverse.AllowDBNull = false;
+                this.columnUserFilterInverse.DefaultValue = false;
                 this.columnOnSuccess.AllowDBNull = false;
+                this.columnOnSuccess.DefaultValue = false;
                 this.columnOnError.AllowDBNull = false;
+                this.columnOnError.DefaultValue = false;
                 this.columnRowOrder.AllowDBNull = false;
+                this.columnRowOrder.DefaultValue = (int)0;
                 this.columnSchedule.MaxLength = 1024;
             }
 
@@ -11503,6 +11607,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnServerID.AllowDBNull = false;
                 this.columnServerID.Unique = true;
                 this.columnDeactivated.AllowDBNull = false;
+                this.columnDeactivated.DefaultValue = false;
             }
 
             public RuntimeVariableRow NewRuntimeVariableRow() {

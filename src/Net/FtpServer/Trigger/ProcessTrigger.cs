@@ -108,7 +108,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
         }
 
         // load globals
-        ConfigDataSet.GlobalsRow globals = config.Globals;
+        Globals globals = config.Globals;
         _killOnExit = globals.ProcessKillOnExit;
         _processRunTimeout = globals.ProcessRunTimeout;
         _maxProcesses = globals.ProcessMax;
