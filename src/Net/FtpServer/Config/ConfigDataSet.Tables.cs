@@ -29,18 +29,14 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public AuthenticatorRow AddAuthenticatorRow(PlugInRow parentPlugInRowByFK_Authenticator_PlugIn_2, SiteRow parentSiteRowByFK_Authenticator_Site_1, UserRow parentUserRowByFK_Authenticator_Usr_0, bool Enabled, string Configuration, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_Authenticator_ChangeSet_3) {
                 AuthenticatorRow row = (AuthenticatorRow)this.NewRow();
                 object[] values = new object[] { null, null, null, Enabled, Configuration, CreatedTime, ModifiedTime, null };
-                if (parentPlugInRowByFK_Authenticator_PlugIn_2 != null) {
+                if (parentPlugInRowByFK_Authenticator_PlugIn_2 != null)
                     values[0] = parentPlugInRowByFK_Authenticator_PlugIn_2["PlugInID"];
-                }
-                if (parentSiteRowByFK_Authenticator_Site_1 != null) {
+                if (parentSiteRowByFK_Authenticator_Site_1 != null)
                     values[1] = parentSiteRowByFK_Authenticator_Site_1["SiteID"];
-                }
-                if (parentUserRowByFK_Authenticator_Usr_0 != null) {
+                if (parentUserRowByFK_Authenticator_Usr_0 != null)
                     values[2] = parentUserRowByFK_Authenticator_Usr_0["UserID"];
-                }
-                if (parentChangeSetRowByFK_Authenticator_ChangeSet_3 != null) {
+                if (parentChangeSetRowByFK_Authenticator_ChangeSet_3 != null)
                     values[7] = parentChangeSetRowByFK_Authenticator_ChangeSet_3["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -111,30 +107,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.bnr != null) {
+                if (this.bnr != null)
                     this.bnr(this, new AuthenticatorRowChangeEvent((AuthenticatorRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.bnq != null) {
+                if (this.bnq != null)
                     this.bnq(this, new AuthenticatorRowChangeEvent((AuthenticatorRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.bnt != null) {
+                if (this.bnt != null)
                     this.bnt(this, new AuthenticatorRowChangeEvent((AuthenticatorRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.bns != null) {
+                if (this.bns != null)
                     this.bns(this, new AuthenticatorRowChangeEvent((AuthenticatorRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveAuthenticatorRow(AuthenticatorRow row) {
@@ -162,21 +154,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid UserID {
                 get {
-                    if (this.IsNull(this.tableAuthenticator.UserIDColumn)) {
+                    if (this.IsNull(this.tableAuthenticator.UserIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'UserID' in table 'Authenticator' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableAuthenticator.UserIDColumn];
                 }
                 set { this[this.tableAuthenticator.UserIDColumn] = value; }
             }
 
-            public bool IsUserIDNull() {
-                return this.IsNull(this.tableAuthenticator.UserIDColumn);
-            }
+            public bool IsUserIDNull() { return this.IsNull(this.tableAuthenticator.UserIDColumn); }
 
-            public void SetUserIDNull() {
-                this[this.tableAuthenticator.UserIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetUserIDNull() { this[this.tableAuthenticator.UserIDColumn] = global::System.Convert.DBNull; }
 
             public bool Enabled {
                 get { return (bool)this[this.tableAuthenticator.EnabledColumn]; }
@@ -188,13 +175,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableAuthenticator.ConfigurationColumn] = value; }
             }
 
-            public bool IsConfigurationNull() {
-                return this.IsNull(this.tableAuthenticator.ConfigurationColumn);
-            }
+            public bool IsConfigurationNull() { return this.IsNull(this.tableAuthenticator.ConfigurationColumn); }
 
-            public void SetConfigurationNull() {
-                this[this.tableAuthenticator.ConfigurationColumn] = global::System.Convert.DBNull;
-            }
+            public void SetConfigurationNull() { this[this.tableAuthenticator.ConfigurationColumn] = global::System.Convert.DBNull; }
 
             public global::System.DateTime CreatedTime {
                 get { return (global::System.DateTime)this[this.tableAuthenticator.CreatedTimeColumn]; }
@@ -208,21 +191,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableAuthenticator.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableAuthenticator.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'Authenticator' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableAuthenticator.ChangeSetIDColumn];
                 }
                 set { this[this.tableAuthenticator.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableAuthenticator.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableAuthenticator.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableAuthenticator.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableAuthenticator.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public UserRow UserRow {
                 get { return (UserRow)this.GetParentRow(this.Table.ParentRelations["FK_Authenticator_Usr_0"]); }
@@ -308,15 +286,12 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public WebAppRow AddWebAppRow(global::System.Guid WebAppID, PlugInRow parentPlugInRowByFK_WebApp_PlugIn_0, NodeRow parentNodeRowByFK_WebApp_Node_1, string Name, string Configuration, bool System, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_WebApp_ChangeSet_2) {
                 WebAppRow row = (WebAppRow)this.NewRow();
                 object[] values = new object[] { WebAppID, null, null, Name, Configuration, System, CreatedTime, ModifiedTime, null };
-                if (parentPlugInRowByFK_WebApp_PlugIn_0 != null) {
+                if (parentPlugInRowByFK_WebApp_PlugIn_0 != null)
                     values[1] = parentPlugInRowByFK_WebApp_PlugIn_0["PlugInID"];
-                }
-                if (parentNodeRowByFK_WebApp_Node_1 != null) {
+                if (parentNodeRowByFK_WebApp_Node_1 != null)
                     values[2] = parentNodeRowByFK_WebApp_Node_1["NodeID"];
-                }
-                if (parentChangeSetRowByFK_WebApp_ChangeSet_2 != null) {
+                if (parentChangeSetRowByFK_WebApp_ChangeSet_2 != null)
                     values[8] = parentChangeSetRowByFK_WebApp_ChangeSet_2["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -393,30 +368,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.WebAppRowChanged != null) {
+                if (this.WebAppRowChanged != null)
                     this.WebAppRowChanged(this, new WebAppRowChangeEvent((WebAppRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.WebAppRowChanging != null) {
+                if (this.WebAppRowChanging != null)
                     this.WebAppRowChanging(this, new WebAppRowChangeEvent((WebAppRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.WebAppRowDeleted != null) {
+                if (this.WebAppRowDeleted != null)
                     this.WebAppRowDeleted(this, new WebAppRowChangeEvent((WebAppRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.WebAppRowDeleting != null) {
+                if (this.WebAppRowDeleting != null)
                     this.WebAppRowDeleting(this, new WebAppRowChangeEvent((WebAppRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveWebAppRow(WebAppRow row) {
@@ -444,21 +415,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid NodeID {
                 get {
-                    if (this.IsNull(this.tableWebApp.NodeIDColumn)) {
+                    if (this.IsNull(this.tableWebApp.NodeIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'NodeID' in table 'WebApp' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableWebApp.NodeIDColumn];
                 }
                 set { this[this.tableWebApp.NodeIDColumn] = value; }
             }
 
-            public bool IsNodeIDNull() {
-                return this.IsNull(this.tableWebApp.NodeIDColumn);
-            }
+            public bool IsNodeIDNull() { return this.IsNull(this.tableWebApp.NodeIDColumn); }
 
-            public void SetNodeIDNull() {
-                this[this.tableWebApp.NodeIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetNodeIDNull() { this[this.tableWebApp.NodeIDColumn] = global::System.Convert.DBNull; }
 
             public string Name {
                 get { return this.IsNull(this.tableWebApp.NameColumn) ? null : (string)this[this.tableWebApp.NameColumn]; }
@@ -470,13 +436,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableWebApp.ConfigurationColumn] = value; }
             }
 
-            public bool IsConfigurationNull() {
-                return this.IsNull(this.tableWebApp.ConfigurationColumn);
-            }
+            public bool IsConfigurationNull() { return this.IsNull(this.tableWebApp.ConfigurationColumn); }
 
-            public void SetConfigurationNull() {
-                this[this.tableWebApp.ConfigurationColumn] = global::System.Convert.DBNull;
-            }
+            public void SetConfigurationNull() { this[this.tableWebApp.ConfigurationColumn] = global::System.Convert.DBNull; }
 
             public bool System {
                 get { return (bool)this[this.tableWebApp.SystemColumn]; }
@@ -495,21 +457,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableWebApp.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableWebApp.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'WebApp' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableWebApp.ChangeSetIDColumn];
                 }
                 set { this[this.tableWebApp.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableWebApp.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableWebApp.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableWebApp.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableWebApp.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public PlugInRow PlugInRow {
                 get { return (PlugInRow)this.GetParentRow(this.Table.ParentRelations["FK_WebApp_PlugIn_0"]); }
@@ -527,23 +484,20 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public SiteRow[] GetSiteRows() {
-                if (this.Table.ChildRelations["FK_Site_WebApp_0"] == null) {
+                if (this.Table.ChildRelations["FK_Site_WebApp_0"] == null)
                     return new SiteRow[0];
-                }
                 return (SiteRow[])base.GetChildRows(this.Table.ChildRelations["FK_Site_WebApp_0"]);
             }
 
             public SiteUserRow[] GetSiteUserRows() {
-                if (this.Table.ChildRelations["FK_SiteUser_WebApp_0"] == null) {
+                if (this.Table.ChildRelations["FK_SiteUser_WebApp_0"] == null)
                     return new SiteUserRow[0];
-                }
                 return (SiteUserRow[])base.GetChildRows(this.Table.ChildRelations["FK_SiteUser_WebApp_0"]);
             }
 
             public SiteWebAppRow[] GetSiteWebAppRows() {
-                if (this.Table.ChildRelations["FK_SiteWebApp_WebApp_0"] == null) {
+                if (this.Table.ChildRelations["FK_SiteWebApp_WebApp_0"] == null)
                     return new SiteWebAppRow[0];
-                }
                 return (SiteWebAppRow[])base.GetChildRows(this.Table.ChildRelations["FK_SiteWebApp_WebApp_0"]);
             }
         }
@@ -666,30 +620,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.ChangeSetRowChanged != null) {
+                if (this.ChangeSetRowChanged != null)
                     this.ChangeSetRowChanged(this, new ChangeSetRowChangeEvent((ChangeSetRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.ChangeSetRowChanging != null) {
+                if (this.ChangeSetRowChanging != null)
                     this.ChangeSetRowChanging(this, new ChangeSetRowChangeEvent((ChangeSetRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.ChangeSetRowDeleted != null) {
+                if (this.ChangeSetRowDeleted != null)
                     this.ChangeSetRowDeleted(this, new ChangeSetRowChangeEvent((ChangeSetRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.ChangeSetRowDeleting != null) {
+                if (this.ChangeSetRowDeleting != null)
                     this.ChangeSetRowDeleting(this, new ChangeSetRowChangeEvent((ChangeSetRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveChangeSetRow(ChangeSetRow row) {
@@ -731,191 +681,164 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public AuthenticatorRow[] GetAuthenticatorRows() {
-                if (this.Table.ChildRelations["FK_Authenticator_ChangeSet_3"] == null) {
+                if (this.Table.ChildRelations["FK_Authenticator_ChangeSet_3"] == null)
                     return new AuthenticatorRow[0];
-                }
                 return (AuthenticatorRow[])base.GetChildRows(this.Table.ChildRelations["FK_Authenticator_ChangeSet_3"]);
             }
 
             public WebAppRow[] GetWebAppRows() {
-                if (this.Table.ChildRelations["FK_WebApp_ChangeSet_2"] == null) {
+                if (this.Table.ChildRelations["FK_WebApp_ChangeSet_2"] == null)
                     return new WebAppRow[0];
-                }
                 return (WebAppRow[])base.GetChildRows(this.Table.ChildRelations["FK_WebApp_ChangeSet_2"]);
             }
 
             public GlobalRow[] GetGlobalRows() {
-                if (this.Table.ChildRelations["FK_Global_ChangeSet_0"] == null) {
+                if (this.Table.ChildRelations["FK_Global_ChangeSet_0"] == null)
                     return new GlobalRow[0];
-                }
                 return (GlobalRow[])base.GetChildRows(this.Table.ChildRelations["FK_Global_ChangeSet_0"]);
             }
 
             public GroupRow[] GetGroupRows() {
-                if (this.Table.ChildRelations["FK_Group_ChangeSet_0"] == null) {
+                if (this.Table.ChildRelations["FK_Group_ChangeSet_0"] == null)
                     return new GroupRow[0];
-                }
                 return (GroupRow[])base.GetChildRows(this.Table.ChildRelations["FK_Group_ChangeSet_0"]);
             }
 
             public GroupPlugInPermissionRow[] GetGroupPlugInPermissionRows() {
-                if (this.Table.ChildRelations["FK_GroupPlugInPermission_ChangeSet_2"] == null) {
+                if (this.Table.ChildRelations["FK_GroupPlugInPermission_ChangeSet_2"] == null)
                     return new GroupPlugInPermissionRow[0];
-                }
                 return (GroupPlugInPermissionRow[])base.GetChildRows(this.Table.ChildRelations["FK_GroupPlugInPermission_ChangeSet_2"]);
             }
 
             public HttpHeaderRow[] GetHttpHeaderRows() {
-                if (this.Table.ChildRelations["FK_HttpHeader_ChangeSet_1"] == null) {
+                if (this.Table.ChildRelations["FK_HttpHeader_ChangeSet_1"] == null)
                     return new HttpHeaderRow[0];
-                }
                 return (HttpHeaderRow[])base.GetChildRows(this.Table.ChildRelations["FK_HttpHeader_ChangeSet_1"]);
             }
 
             public IPFilterRow[] GetIPFilterRows() {
-                if (this.Table.ChildRelations["FK_IPFilter_ChangeSet_0"] == null) {
+                if (this.Table.ChildRelations["FK_IPFilter_ChangeSet_0"] == null)
                     return new IPFilterRow[0];
-                }
                 return (IPFilterRow[])base.GetChildRows(this.Table.ChildRelations["FK_IPFilter_ChangeSet_0"]);
             }
 
             public IPFilterRuleRow[] GetIPFilterRuleRows() {
-                if (this.Table.ChildRelations["FK_IPFilterRule_ChangeSet_1"] == null) {
+                if (this.Table.ChildRelations["FK_IPFilterRule_ChangeSet_1"] == null)
                     return new IPFilterRuleRow[0];
-                }
                 return (IPFilterRuleRow[])base.GetChildRows(this.Table.ChildRelations["FK_IPFilterRule_ChangeSet_1"]);
             }
 
             public LanguageRow[] GetLanguageRows() {
-                if (this.Table.ChildRelations["FK_Language_ChangeSet_0"] == null) {
+                if (this.Table.ChildRelations["FK_Language_ChangeSet_0"] == null)
                     return new LanguageRow[0];
-                }
                 return (LanguageRow[])base.GetChildRows(this.Table.ChildRelations["FK_Language_ChangeSet_0"]);
             }
 
             public LanguageMessageRow[] GetLanguageMessageRows() {
-                if (this.Table.ChildRelations["FK_LanguageMessage_ChangeSet_2"] == null) {
+                if (this.Table.ChildRelations["FK_LanguageMessage_ChangeSet_2"] == null)
                     return new LanguageMessageRow[0];
-                }
                 return (LanguageMessageRow[])base.GetChildRows(this.Table.ChildRelations["FK_LanguageMessage_ChangeSet_2"]);
             }
 
             public MembershipRow[] GetMembershipRows() {
-                if (this.Table.ChildRelations["FK_Membership_ChangeSet_2"] == null) {
+                if (this.Table.ChildRelations["FK_Membership_ChangeSet_2"] == null)
                     return new MembershipRow[0];
-                }
                 return (MembershipRow[])base.GetChildRows(this.Table.ChildRelations["FK_Membership_ChangeSet_2"]);
             }
 
             public MessageRow[] GetMessageRows() {
-                if (this.Table.ChildRelations["FK_Message_ChangeSet_0"] == null) {
+                if (this.Table.ChildRelations["FK_Message_ChangeSet_0"] == null)
                     return new MessageRow[0];
-                }
                 return (MessageRow[])base.GetChildRows(this.Table.ChildRelations["FK_Message_ChangeSet_0"]);
             }
 
             public MimeTypeRow[] GetMimeTypeRows() {
-                if (this.Table.ChildRelations["FK_MimeType_ChangeSet_1"] == null) {
+                if (this.Table.ChildRelations["FK_MimeType_ChangeSet_1"] == null)
                     return new MimeTypeRow[0];
-                }
                 return (MimeTypeRow[])base.GetChildRows(this.Table.ChildRelations["FK_MimeType_ChangeSet_1"]);
             }
 
             public NodeRow[] GetNodeRows() {
-                if (this.Table.ChildRelations["FK_Node_ChangeSet_3"] == null) {
+                if (this.Table.ChildRelations["FK_Node_ChangeSet_3"] == null)
                     return new NodeRow[0];
-                }
                 return (NodeRow[])base.GetChildRows(this.Table.ChildRelations["FK_Node_ChangeSet_3"]);
             }
 
             public NodeTypeRow[] GetNodeTypeRows() {
-                if (this.Table.ChildRelations["FK_NodeType_ChangeSet_1"] == null) {
+                if (this.Table.ChildRelations["FK_NodeType_ChangeSet_1"] == null)
                     return new NodeTypeRow[0];
-                }
                 return (NodeTypeRow[])base.GetChildRows(this.Table.ChildRelations["FK_NodeType_ChangeSet_1"]);
             }
 
             public PlugInRow[] GetPlugInRows() {
-                if (this.Table.ChildRelations["FK_PlugIn_ChangeSet_1"] == null) {
+                if (this.Table.ChildRelations["FK_PlugIn_ChangeSet_1"] == null)
                     return new PlugInRow[0];
-                }
                 return (PlugInRow[])base.GetChildRows(this.Table.ChildRelations["FK_PlugIn_ChangeSet_1"]);
             }
 
             public PlugInTypeRow[] GetPlugInTypeRows() {
-                if (this.Table.ChildRelations["FK_PlugInType_ChangeSet_0"] == null) {
+                if (this.Table.ChildRelations["FK_PlugInType_ChangeSet_0"] == null)
                     return new PlugInTypeRow[0];
-                }
                 return (PlugInTypeRow[])base.GetChildRows(this.Table.ChildRelations["FK_PlugInType_ChangeSet_0"]);
             }
 
             public ServerRow[] GetServerRows() {
-                if (this.Table.ChildRelations["FK_Server_ChangeSet_0"] == null) {
+                if (this.Table.ChildRelations["FK_Server_ChangeSet_0"] == null)
                     return new ServerRow[0];
-                }
                 return (ServerRow[])base.GetChildRows(this.Table.ChildRelations["FK_Server_ChangeSet_0"]);
             }
 
             public ServerSiteRow[] GetServerSiteRows() {
-                if (this.Table.ChildRelations["FK_ServerSite_ChangeSet_2"] == null) {
+                if (this.Table.ChildRelations["FK_ServerSite_ChangeSet_2"] == null)
                     return new ServerSiteRow[0];
-                }
                 return (ServerSiteRow[])base.GetChildRows(this.Table.ChildRelations["FK_ServerSite_ChangeSet_2"]);
             }
 
             public SiteRow[] GetSiteRows() {
-                if (this.Table.ChildRelations["FK_Site_ChangeSet_3"] == null) {
+                if (this.Table.ChildRelations["FK_Site_ChangeSet_3"] == null)
                     return new SiteRow[0];
-                }
                 return (SiteRow[])base.GetChildRows(this.Table.ChildRelations["FK_Site_ChangeSet_3"]);
             }
 
             public SiteUserRow[] GetSiteUserRows() {
-                if (this.Table.ChildRelations["FK_SiteUser_ChangeSet_4"] == null) {
+                if (this.Table.ChildRelations["FK_SiteUser_ChangeSet_4"] == null)
                     return new SiteUserRow[0];
-                }
                 return (SiteUserRow[])base.GetChildRows(this.Table.ChildRelations["FK_SiteUser_ChangeSet_4"]);
             }
 
             public SiteWebAppRow[] GetSiteWebAppRows() {
-                if (this.Table.ChildRelations["FK_SiteWebApp_ChangeSet_2"] == null) {
+                if (this.Table.ChildRelations["FK_SiteWebApp_ChangeSet_2"] == null)
                     return new SiteWebAppRow[0];
-                }
                 return (SiteWebAppRow[])base.GetChildRows(this.Table.ChildRelations["FK_SiteWebApp_ChangeSet_2"]);
             }
 
             public TrashHeap1Row[] GetTrashHeap1Rows() {
-                if (this.Table.ChildRelations["FK_TrashHeap1_ChangeSet_0"] == null) {
+                if (this.Table.ChildRelations["FK_TrashHeap1_ChangeSet_0"] == null)
                     return new TrashHeap1Row[0];
-                }
                 return (TrashHeap1Row[])base.GetChildRows(this.Table.ChildRelations["FK_TrashHeap1_ChangeSet_0"]);
             }
 
             public TrashHeap2Row[] GetTrashHeap2Rows() {
-                if (this.Table.ChildRelations["FK_TrashHeap2_ChangeSet_0"] == null) {
+                if (this.Table.ChildRelations["FK_TrashHeap2_ChangeSet_0"] == null)
                     return new TrashHeap2Row[0];
-                }
                 return (TrashHeap2Row[])base.GetChildRows(this.Table.ChildRelations["FK_TrashHeap2_ChangeSet_0"]);
             }
 
             public UniqueUserRow[] GetUniqueUserRows() {
-                if (this.Table.ChildRelations["FK_UniqueUser_ChangeSet_1"] == null) {
+                if (this.Table.ChildRelations["FK_UniqueUser_ChangeSet_1"] == null)
                     return new UniqueUserRow[0];
-                }
                 return (UniqueUserRow[])base.GetChildRows(this.Table.ChildRelations["FK_UniqueUser_ChangeSet_1"]);
             }
 
             public UserPlugInPermissionRow[] GetUserPlugInPermissionRows() {
-                if (this.Table.ChildRelations["FK_UserPlugInPermission_ChangeSet_2"] == null) {
+                if (this.Table.ChildRelations["FK_UserPlugInPermission_ChangeSet_2"] == null)
                     return new UserPlugInPermissionRow[0];
-                }
                 return (UserPlugInPermissionRow[])base.GetChildRows(this.Table.ChildRelations["FK_UserPlugInPermission_ChangeSet_2"]);
             }
 
             public UserRow[] GetUserRows() {
-                if (this.Table.ChildRelations["FK_Usr_ChangeSet_1"] == null) {
+                if (this.Table.ChildRelations["FK_Usr_ChangeSet_1"] == null)
                     return new UserRow[0];
-                }
                 return (UserRow[])base.GetChildRows(this.Table.ChildRelations["FK_Usr_ChangeSet_1"]);
             }
         }
@@ -1021,9 +944,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public GlobalRow AddGlobalRow(global::System.Guid GlobalID, string EncryptionPassword, bool StorePasswords, short PasswordMinLength, bool PasswordMixedCase, bool PasswordDigit, bool PasswordSpecial, bool AllowChangePassword, int PasswordExpirySoftDays, int PasswordExpiryHardDays, string SmtpAddress, int SmtpPort, string SmtpUserName, byte[] SmtpPasswordEncrypted, bool SmtpEnableSSL, string EmailFromDefault, bool ProcessKillOnExit, int ProcessRunTimeout, int ProcessMax, bool ProcessRunSequentially, bool AuditEnabled, bool AuditUseRollingFiles, int AuditMaxRollingFiles, bool EventRecordingEnabled, bool EventImportAuditing, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_Global_ChangeSet_0) {
                 GlobalRow row = (GlobalRow)this.NewRow();
                 object[] values = new object[] { GlobalID, EncryptionPassword, StorePasswords, PasswordMinLength, PasswordMixedCase, PasswordDigit, PasswordSpecial, AllowChangePassword, PasswordExpirySoftDays, PasswordExpiryHardDays, SmtpAddress, SmtpPort, SmtpUserName, SmtpPasswordEncrypted, SmtpEnableSSL, EmailFromDefault, ProcessKillOnExit, ProcessRunTimeout, ProcessMax, ProcessRunSequentially, AuditEnabled, AuditUseRollingFiles, AuditMaxRollingFiles, EventRecordingEnabled, EventImportAuditing, CreatedTime, ModifiedTime, null };
-                if (parentChangeSetRowByFK_Global_ChangeSet_0 != null) {
+                if (parentChangeSetRowByFK_Global_ChangeSet_0 != null)
                     values[27] = parentChangeSetRowByFK_Global_ChangeSet_0["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -1173,30 +1095,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.GlobalRowChanged != null) {
+                if (this.GlobalRowChanged != null)
                     this.GlobalRowChanged(this, new GlobalRowChangeEvent((GlobalRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.GlobalRowChanging != null) {
+                if (this.GlobalRowChanging != null)
                     this.GlobalRowChanging(this, new GlobalRowChangeEvent((GlobalRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.GlobalRowDeleted != null) {
+                if (this.GlobalRowDeleted != null)
                     this.GlobalRowDeleted(this, new GlobalRowChangeEvent((GlobalRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.GlobalRowDeleting != null) {
+                if (this.GlobalRowDeleting != null)
                     this.GlobalRowDeleting(this, new GlobalRowChangeEvent((GlobalRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveGlobalRow(GlobalRow row) {
@@ -1254,127 +1172,91 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public int PasswordExpirySoftDays {
                 get {
-                    if (this.IsNull(this.tableGlobal.PasswordExpirySoftDaysColumn)) {
+                    if (this.IsNull(this.tableGlobal.PasswordExpirySoftDaysColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'PasswordExpirySoftDays' in table 'Global' is DBNull.", null);
-                    }
                     return (int)this[this.tableGlobal.PasswordExpirySoftDaysColumn];
                 }
                 set { this[this.tableGlobal.PasswordExpirySoftDaysColumn] = value; }
             }
 
-            public bool IsPasswordExpirySoftDaysNull() {
-                return this.IsNull(this.tableGlobal.PasswordExpirySoftDaysColumn);
-            }
+            public bool IsPasswordExpirySoftDaysNull() { return this.IsNull(this.tableGlobal.PasswordExpirySoftDaysColumn); }
 
-            public void SetPasswordExpirySoftDaysNull() {
-                this[this.tableGlobal.PasswordExpirySoftDaysColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPasswordExpirySoftDaysNull() { this[this.tableGlobal.PasswordExpirySoftDaysColumn] = global::System.Convert.DBNull; }
 
             public int PasswordExpiryHardDays {
                 get {
-                    if (this.IsNull(this.tableGlobal.PasswordExpiryHardDaysColumn)) {
+                    if (this.IsNull(this.tableGlobal.PasswordExpiryHardDaysColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'PasswordExpiryHardDays' in table 'Global' is DBNull.", null);
-                    }
                     return (int)this[this.tableGlobal.PasswordExpiryHardDaysColumn];
                 }
                 set { this[this.tableGlobal.PasswordExpiryHardDaysColumn] = value; }
             }
 
-            public bool IsPasswordExpiryHardDaysNull() {
-                return this.IsNull(this.tableGlobal.PasswordExpiryHardDaysColumn);
-            }
+            public bool IsPasswordExpiryHardDaysNull() { return this.IsNull(this.tableGlobal.PasswordExpiryHardDaysColumn); }
 
-            public void SetPasswordExpiryHardDaysNull() {
-                this[this.tableGlobal.PasswordExpiryHardDaysColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPasswordExpiryHardDaysNull() { this[this.tableGlobal.PasswordExpiryHardDaysColumn] = global::System.Convert.DBNull; }
 
             public string SmtpAddress {
                 get { return this.IsNull(this.tableGlobal.SmtpAddressColumn) ? null : (string)this[this.tableGlobal.SmtpAddressColumn]; }
                 set { this[this.tableGlobal.SmtpAddressColumn] = value; }
             }
 
-            public bool IsSmtpAddressNull() {
-                return this.IsNull(this.tableGlobal.SmtpAddressColumn);
-            }
+            public bool IsSmtpAddressNull() { return this.IsNull(this.tableGlobal.SmtpAddressColumn); }
 
-            public void SetSmtpAddressNull() {
-                this[this.tableGlobal.SmtpAddressColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSmtpAddressNull() { this[this.tableGlobal.SmtpAddressColumn] = global::System.Convert.DBNull; }
 
             public int SmtpPort {
                 get {
-                    if (this.IsNull(this.tableGlobal.SmtpPortColumn)) {
+                    if (this.IsNull(this.tableGlobal.SmtpPortColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'SmtpPort' in table 'Global' is DBNull.", null);
-                    }
                     return (int)this[this.tableGlobal.SmtpPortColumn];
                 }
                 set { this[this.tableGlobal.SmtpPortColumn] = value; }
             }
 
-            public bool IsSmtpPortNull() {
-                return this.IsNull(this.tableGlobal.SmtpPortColumn);
-            }
+            public bool IsSmtpPortNull() { return this.IsNull(this.tableGlobal.SmtpPortColumn); }
 
-            public void SetSmtpPortNull() {
-                this[this.tableGlobal.SmtpPortColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSmtpPortNull() { this[this.tableGlobal.SmtpPortColumn] = global::System.Convert.DBNull; }
 
             public string SmtpUserName {
                 get { return this.IsNull(this.tableGlobal.SmtpUserNameColumn) ? null : (string)this[this.tableGlobal.SmtpUserNameColumn]; }
                 set { this[this.tableGlobal.SmtpUserNameColumn] = value; }
             }
 
-            public bool IsSmtpUserNameNull() {
-                return this.IsNull(this.tableGlobal.SmtpUserNameColumn);
-            }
+            public bool IsSmtpUserNameNull() { return this.IsNull(this.tableGlobal.SmtpUserNameColumn); }
 
-            public void SetSmtpUserNameNull() {
-                this[this.tableGlobal.SmtpUserNameColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSmtpUserNameNull() { this[this.tableGlobal.SmtpUserNameColumn] = global::System.Convert.DBNull; }
 
             public byte[] SmtpPasswordEncrypted {
                 get { return this.IsNull(this.tableGlobal.SmtpPasswordEncryptedColumn) ? null : (byte[])this[this.tableGlobal.SmtpPasswordEncryptedColumn]; }
                 set { this[this.tableGlobal.SmtpPasswordEncryptedColumn] = value; }
             }
 
-            public bool IsSmtpPasswordEncryptedNull() {
-                return this.IsNull(this.tableGlobal.SmtpPasswordEncryptedColumn);
-            }
+            public bool IsSmtpPasswordEncryptedNull() { return this.IsNull(this.tableGlobal.SmtpPasswordEncryptedColumn); }
 
-            public void SetSmtpPasswordEncryptedNull() {
-                this[this.tableGlobal.SmtpPasswordEncryptedColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSmtpPasswordEncryptedNull() { this[this.tableGlobal.SmtpPasswordEncryptedColumn] = global::System.Convert.DBNull; }
 
             public bool SmtpEnableSSL {
                 get {
-                    if (this.IsNull(this.tableGlobal.SmtpEnableSSLColumn)) {
+                    if (this.IsNull(this.tableGlobal.SmtpEnableSSLColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'SmtpEnableSSL' in table 'Global' is DBNull.", null);
-                    }
                     return (bool)this[this.tableGlobal.SmtpEnableSSLColumn];
                 }
                 set { this[this.tableGlobal.SmtpEnableSSLColumn] = value; }
             }
 
-            public bool IsSmtpEnableSSLNull() {
-                return this.IsNull(this.tableGlobal.SmtpEnableSSLColumn);
-            }
+            public bool IsSmtpEnableSSLNull() { return this.IsNull(this.tableGlobal.SmtpEnableSSLColumn); }
 
-            public void SetSmtpEnableSSLNull() {
-                this[this.tableGlobal.SmtpEnableSSLColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSmtpEnableSSLNull() { this[this.tableGlobal.SmtpEnableSSLColumn] = global::System.Convert.DBNull; }
 
             public string EmailFromDefault {
                 get { return this.IsNull(this.tableGlobal.EmailFromDefaultColumn) ? null : (string)this[this.tableGlobal.EmailFromDefaultColumn]; }
                 set { this[this.tableGlobal.EmailFromDefaultColumn] = value; }
             }
 
-            public bool IsEmailFromDefaultNull() {
-                return this.IsNull(this.tableGlobal.EmailFromDefaultColumn);
-            }
+            public bool IsEmailFromDefaultNull() { return this.IsNull(this.tableGlobal.EmailFromDefaultColumn); }
 
-            public void SetEmailFromDefaultNull() {
-                this[this.tableGlobal.EmailFromDefaultColumn] = global::System.Convert.DBNull;
-            }
+            public void SetEmailFromDefaultNull() { this[this.tableGlobal.EmailFromDefaultColumn] = global::System.Convert.DBNull; }
 
             public bool ProcessKillOnExit {
                 get { return (bool)this[this.tableGlobal.ProcessKillOnExitColumn]; }
@@ -1383,39 +1265,29 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public int ProcessRunTimeout {
                 get {
-                    if (this.IsNull(this.tableGlobal.ProcessRunTimeoutColumn)) {
+                    if (this.IsNull(this.tableGlobal.ProcessRunTimeoutColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ProcessRunTimeout' in table 'Global' is DBNull.", null);
-                    }
                     return (int)this[this.tableGlobal.ProcessRunTimeoutColumn];
                 }
                 set { this[this.tableGlobal.ProcessRunTimeoutColumn] = value; }
             }
 
-            public bool IsProcessRunTimeoutNull() {
-                return this.IsNull(this.tableGlobal.ProcessRunTimeoutColumn);
-            }
+            public bool IsProcessRunTimeoutNull() { return this.IsNull(this.tableGlobal.ProcessRunTimeoutColumn); }
 
-            public void SetProcessRunTimeoutNull() {
-                this[this.tableGlobal.ProcessRunTimeoutColumn] = global::System.Convert.DBNull;
-            }
+            public void SetProcessRunTimeoutNull() { this[this.tableGlobal.ProcessRunTimeoutColumn] = global::System.Convert.DBNull; }
 
             public int ProcessMax {
                 get {
-                    if (this.IsNull(this.tableGlobal.ProcessMaxColumn)) {
+                    if (this.IsNull(this.tableGlobal.ProcessMaxColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ProcessMax' in table 'Global' is DBNull.", null);
-                    }
                     return (int)this[this.tableGlobal.ProcessMaxColumn];
                 }
                 set { this[this.tableGlobal.ProcessMaxColumn] = value; }
             }
 
-            public bool IsProcessMaxNull() {
-                return this.IsNull(this.tableGlobal.ProcessMaxColumn);
-            }
+            public bool IsProcessMaxNull() { return this.IsNull(this.tableGlobal.ProcessMaxColumn); }
 
-            public void SetProcessMaxNull() {
-                this[this.tableGlobal.ProcessMaxColumn] = global::System.Convert.DBNull;
-            }
+            public void SetProcessMaxNull() { this[this.tableGlobal.ProcessMaxColumn] = global::System.Convert.DBNull; }
 
             public bool ProcessRunSequentially {
                 get { return (bool)this[this.tableGlobal.ProcessRunSequentiallyColumn]; }
@@ -1424,93 +1296,68 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public bool AuditEnabled {
                 get {
-                    if (this.IsNull(this.tableGlobal.AuditEnabledColumn)) {
+                    if (this.IsNull(this.tableGlobal.AuditEnabledColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'AuditEnabled' in table 'Global' is DBNull.", null);
-                    }
                     return (bool)this[this.tableGlobal.AuditEnabledColumn];
                 }
                 set { this[this.tableGlobal.AuditEnabledColumn] = value; }
             }
 
-            public bool IsAuditEnabledNull() {
-                return this.IsNull(this.tableGlobal.AuditEnabledColumn);
-            }
+            public bool IsAuditEnabledNull() { return this.IsNull(this.tableGlobal.AuditEnabledColumn); }
 
-            public void SetAuditEnabledNull() {
-                this[this.tableGlobal.AuditEnabledColumn] = global::System.Convert.DBNull;
-            }
+            public void SetAuditEnabledNull() { this[this.tableGlobal.AuditEnabledColumn] = global::System.Convert.DBNull; }
 
             public bool AuditUseRollingFiles {
                 get {
-                    if (this.IsNull(this.tableGlobal.AuditUseRollingFilesColumn)) {
+                    if (this.IsNull(this.tableGlobal.AuditUseRollingFilesColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'AuditUseRollingFiles' in table 'Global' is DBNull.", null);
-                    }
                     return (bool)this[this.tableGlobal.AuditUseRollingFilesColumn];
                 }
                 set { this[this.tableGlobal.AuditUseRollingFilesColumn] = value; }
             }
 
-            public bool IsAuditUseRollingFilesNull() {
-                return this.IsNull(this.tableGlobal.AuditUseRollingFilesColumn);
-            }
+            public bool IsAuditUseRollingFilesNull() { return this.IsNull(this.tableGlobal.AuditUseRollingFilesColumn); }
 
-            public void SetAuditUseRollingFilesNull() {
-                this[this.tableGlobal.AuditUseRollingFilesColumn] = global::System.Convert.DBNull;
-            }
+            public void SetAuditUseRollingFilesNull() { this[this.tableGlobal.AuditUseRollingFilesColumn] = global::System.Convert.DBNull; }
 
             public int AuditMaxRollingFiles {
                 get {
-                    if (this.IsNull(this.tableGlobal.AuditMaxRollingFilesColumn)) {
+                    if (this.IsNull(this.tableGlobal.AuditMaxRollingFilesColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'AuditMaxRollingFiles' in table 'Global' is DBNull.", null);
-                    }
                     return (int)this[this.tableGlobal.AuditMaxRollingFilesColumn];
                 }
                 set { this[this.tableGlobal.AuditMaxRollingFilesColumn] = value; }
             }
 
-            public bool IsAuditMaxRollingFilesNull() {
-                return this.IsNull(this.tableGlobal.AuditMaxRollingFilesColumn);
-            }
+            public bool IsAuditMaxRollingFilesNull() { return this.IsNull(this.tableGlobal.AuditMaxRollingFilesColumn); }
 
-            public void SetAuditMaxRollingFilesNull() {
-                this[this.tableGlobal.AuditMaxRollingFilesColumn] = global::System.Convert.DBNull;
-            }
+            public void SetAuditMaxRollingFilesNull() { this[this.tableGlobal.AuditMaxRollingFilesColumn] = global::System.Convert.DBNull; }
 
             public bool EventRecordingEnabled {
                 get {
-                    if (this.IsNull(this.tableGlobal.EventRecordingEnabledColumn)) {
+                    if (this.IsNull(this.tableGlobal.EventRecordingEnabledColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'EventRecordingEnabled' in table 'Global' is DBNull.", null);
-                    }
                     return (bool)this[this.tableGlobal.EventRecordingEnabledColumn];
                 }
                 set { this[this.tableGlobal.EventRecordingEnabledColumn] = value; }
             }
 
-            public bool IsEventRecordingEnabledNull() {
-                return this.IsNull(this.tableGlobal.EventRecordingEnabledColumn);
-            }
+            public bool IsEventRecordingEnabledNull() { return this.IsNull(this.tableGlobal.EventRecordingEnabledColumn); }
 
-            public void SetEventRecordingEnabledNull() {
-                this[this.tableGlobal.EventRecordingEnabledColumn] = global::System.Convert.DBNull;
-            }
+            public void SetEventRecordingEnabledNull() { this[this.tableGlobal.EventRecordingEnabledColumn] = global::System.Convert.DBNull; }
 
             public bool EventImportAuditing {
                 get {
-                    if (this.IsNull(this.tableGlobal.EventImportAuditingColumn)) {
+                    if (this.IsNull(this.tableGlobal.EventImportAuditingColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'EventImportAuditing' in table 'Global' is DBNull.", null);
-                    }
                     return (bool)this[this.tableGlobal.EventImportAuditingColumn];
                 }
                 set { this[this.tableGlobal.EventImportAuditingColumn] = value; }
             }
 
-            public bool IsEventImportAuditingNull() {
-                return this.IsNull(this.tableGlobal.EventImportAuditingColumn);
-            }
+            public bool IsEventImportAuditingNull() { return this.IsNull(this.tableGlobal.EventImportAuditingColumn); }
 
-            public void SetEventImportAuditingNull() {
-                this[this.tableGlobal.EventImportAuditingColumn] = global::System.Convert.DBNull;
-            }
+            public void SetEventImportAuditingNull() { this[this.tableGlobal.EventImportAuditingColumn] = global::System.Convert.DBNull; }
 
             public global::System.DateTime CreatedTime {
                 get { return (global::System.DateTime)this[this.tableGlobal.CreatedTimeColumn]; }
@@ -1524,21 +1371,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableGlobal.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableGlobal.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'Global' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableGlobal.ChangeSetIDColumn];
                 }
                 set { this[this.tableGlobal.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableGlobal.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableGlobal.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableGlobal.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableGlobal.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public ChangeSetRow ChangeSetRow {
                 get { return (ChangeSetRow)this.GetParentRow(this.Table.ParentRelations["FK_Global_ChangeSet_0"]); }
@@ -1603,9 +1445,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public GroupRow AddGroupRow(global::System.Guid GroupID, string Name, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, bool System, ChangeSetRow parentChangeSetRowByFK_Group_ChangeSet_0) {
                 GroupRow row = (GroupRow)this.NewRow();
                 object[] values = new object[] { GroupID, Name, CreatedTime, ModifiedTime, System, null };
-                if (parentChangeSetRowByFK_Group_ChangeSet_0 != null) {
+                if (parentChangeSetRowByFK_Group_ChangeSet_0 != null)
                     values[5] = parentChangeSetRowByFK_Group_ChangeSet_0["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -1672,30 +1513,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.GroupRowChanged != null) {
+                if (this.GroupRowChanged != null)
                     this.GroupRowChanged(this, new GroupRowChangeEvent((GroupRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.GroupRowChanging != null) {
+                if (this.GroupRowChanging != null)
                     this.GroupRowChanging(this, new GroupRowChangeEvent((GroupRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.GroupRowDeleted != null) {
+                if (this.GroupRowDeleted != null)
                     this.GroupRowDeleted(this, new GroupRowChangeEvent((GroupRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.GroupRowDeleting != null) {
+                if (this.GroupRowDeleting != null)
                     this.GroupRowDeleting(this, new GroupRowChangeEvent((GroupRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveGroupRow(GroupRow row) {
@@ -1738,21 +1575,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableGroup.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableGroup.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'Group' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableGroup.ChangeSetIDColumn];
                 }
                 set { this[this.tableGroup.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableGroup.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableGroup.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableGroup.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableGroup.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public ChangeSetRow ChangeSetRow {
                 get { return (ChangeSetRow)this.GetParentRow(this.Table.ParentRelations["FK_Group_ChangeSet_0"]); }
@@ -1760,23 +1592,20 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public GroupPlugInPermissionRow[] GetGroupPlugInPermissionRows() {
-                if (this.Table.ChildRelations["FK_GroupPlugInPermission_Group_1"] == null) {
+                if (this.Table.ChildRelations["FK_GroupPlugInPermission_Group_1"] == null)
                     return new GroupPlugInPermissionRow[0];
-                }
                 return (GroupPlugInPermissionRow[])base.GetChildRows(this.Table.ChildRelations["FK_GroupPlugInPermission_Group_1"]);
             }
 
             public MembershipRow[] GetMembershipRows() {
-                if (this.Table.ChildRelations["FK_Membership_Group_1"] == null) {
+                if (this.Table.ChildRelations["FK_Membership_Group_1"] == null)
                     return new MembershipRow[0];
-                }
                 return (MembershipRow[])base.GetChildRows(this.Table.ChildRelations["FK_Membership_Group_1"]);
             }
 
             public NodeRow[] GetNodeRows() {
-                if (this.Table.ChildRelations["FK_Node_Group_2"] == null) {
+                if (this.Table.ChildRelations["FK_Node_Group_2"] == null)
                     return new NodeRow[0];
-                }
                 return (NodeRow[])base.GetChildRows(this.Table.ChildRelations["FK_Node_Group_2"]);
             }
         }
@@ -1836,15 +1665,12 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public GroupPlugInPermissionRow AddGroupPlugInPermissionRow(GroupRow parentGroupRowByFK_GroupPlugInPermission_Group_1, PlugInRow parentPlugInRowByFK_GroupPlugInPermission_PlugIn_0, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_GroupPlugInPermission_ChangeSet_2) {
                 GroupPlugInPermissionRow row = (GroupPlugInPermissionRow)this.NewRow();
                 object[] values = new object[] { null, null, CreatedTime, ModifiedTime, null };
-                if (parentGroupRowByFK_GroupPlugInPermission_Group_1 != null) {
+                if (parentGroupRowByFK_GroupPlugInPermission_Group_1 != null)
                     values[0] = parentGroupRowByFK_GroupPlugInPermission_Group_1["GroupID"];
-                }
-                if (parentPlugInRowByFK_GroupPlugInPermission_PlugIn_0 != null) {
+                if (parentPlugInRowByFK_GroupPlugInPermission_PlugIn_0 != null)
                     values[1] = parentPlugInRowByFK_GroupPlugInPermission_PlugIn_0["PlugInID"];
-                }
-                if (parentChangeSetRowByFK_GroupPlugInPermission_ChangeSet_2 != null) {
+                if (parentChangeSetRowByFK_GroupPlugInPermission_ChangeSet_2 != null)
                     values[4] = parentChangeSetRowByFK_GroupPlugInPermission_ChangeSet_2["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -1904,30 +1730,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.GroupPlugInPermissionRowChanged != null) {
+                if (this.GroupPlugInPermissionRowChanged != null)
                     this.GroupPlugInPermissionRowChanged(this, new GroupPlugInPermissionRowChangeEvent((GroupPlugInPermissionRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.GroupPlugInPermissionRowChanging != null) {
+                if (this.GroupPlugInPermissionRowChanging != null)
                     this.GroupPlugInPermissionRowChanging(this, new GroupPlugInPermissionRowChangeEvent((GroupPlugInPermissionRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.GroupPlugInPermissionRowDeleted != null) {
+                if (this.GroupPlugInPermissionRowDeleted != null)
                     this.GroupPlugInPermissionRowDeleted(this, new GroupPlugInPermissionRowChangeEvent((GroupPlugInPermissionRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.GroupPlugInPermissionRowDeleting != null) {
+                if (this.GroupPlugInPermissionRowDeleting != null)
                     this.GroupPlugInPermissionRowDeleting(this, new GroupPlugInPermissionRowChangeEvent((GroupPlugInPermissionRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveGroupPlugInPermissionRow(GroupPlugInPermissionRow row) {
@@ -1965,21 +1787,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableGroupPlugInPermission.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableGroupPlugInPermission.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'GroupPlugInPermission' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableGroupPlugInPermission.ChangeSetIDColumn];
                 }
                 set { this[this.tableGroupPlugInPermission.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableGroupPlugInPermission.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableGroupPlugInPermission.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableGroupPlugInPermission.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableGroupPlugInPermission.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public GroupRow GroupRow {
                 get { return (GroupRow)this.GetParentRow(this.Table.ParentRelations["FK_GroupPlugInPermission_Group_1"]); }
@@ -2056,12 +1873,10 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public HttpHeaderRow AddHttpHeaderRow(global::System.Guid HttpHeaderID, SiteRow parentSiteRowByFK_HttpHeader_Site_0, string Name, string Value, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_HttpHeader_ChangeSet_1) {
                 HttpHeaderRow row = (HttpHeaderRow)this.NewRow();
                 object[] values = new object[] { HttpHeaderID, null, Name, Value, CreatedTime, ModifiedTime, null };
-                if (parentSiteRowByFK_HttpHeader_Site_0 != null) {
+                if (parentSiteRowByFK_HttpHeader_Site_0 != null)
                     values[1] = parentSiteRowByFK_HttpHeader_Site_0["SiteID"];
-                }
-                if (parentChangeSetRowByFK_HttpHeader_ChangeSet_1 != null) {
+                if (parentChangeSetRowByFK_HttpHeader_ChangeSet_1 != null)
                     values[6] = parentChangeSetRowByFK_HttpHeader_ChangeSet_1["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -2131,30 +1946,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.HttpHeaderRowChanged != null) {
+                if (this.HttpHeaderRowChanged != null)
                     this.HttpHeaderRowChanged(this, new HttpHeaderRowChangeEvent((HttpHeaderRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.HttpHeaderRowChanging != null) {
+                if (this.HttpHeaderRowChanging != null)
                     this.HttpHeaderRowChanging(this, new HttpHeaderRowChangeEvent((HttpHeaderRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.HttpHeaderRowDeleted != null) {
+                if (this.HttpHeaderRowDeleted != null)
                     this.HttpHeaderRowDeleted(this, new HttpHeaderRowChangeEvent((HttpHeaderRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.HttpHeaderRowDeleting != null) {
+                if (this.HttpHeaderRowDeleting != null)
                     this.HttpHeaderRowDeleting(this, new HttpHeaderRowChangeEvent((HttpHeaderRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveHttpHeaderRow(HttpHeaderRow row) {
@@ -2190,13 +2001,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableHttpHeader.ValueColumn] = value; }
             }
 
-            public bool IsValueNull() {
-                return this.IsNull(this.tableHttpHeader.ValueColumn);
-            }
+            public bool IsValueNull() { return this.IsNull(this.tableHttpHeader.ValueColumn); }
 
-            public void SetValueNull() {
-                this[this.tableHttpHeader.ValueColumn] = global::System.Convert.DBNull;
-            }
+            public void SetValueNull() { this[this.tableHttpHeader.ValueColumn] = global::System.Convert.DBNull; }
 
             public global::System.DateTime CreatedTime {
                 get { return (global::System.DateTime)this[this.tableHttpHeader.CreatedTimeColumn]; }
@@ -2210,21 +2017,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableHttpHeader.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableHttpHeader.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'HttpHeader' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableHttpHeader.ChangeSetIDColumn];
                 }
                 set { this[this.tableHttpHeader.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableHttpHeader.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableHttpHeader.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableHttpHeader.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableHttpHeader.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public SiteRow SiteRow {
                 get { return (SiteRow)this.GetParentRow(this.Table.ParentRelations["FK_HttpHeader_Site_0"]); }
@@ -2294,9 +2096,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public IPFilterRow AddIPFilterRow(global::System.Guid IPFilterID, string Name, bool IsDenyBeforeAllow, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_IPFilter_ChangeSet_0) {
                 IPFilterRow row = (IPFilterRow)this.NewRow();
                 object[] values = new object[] { IPFilterID, Name, IsDenyBeforeAllow, CreatedTime, ModifiedTime, null };
-                if (parentChangeSetRowByFK_IPFilter_ChangeSet_0 != null) {
+                if (parentChangeSetRowByFK_IPFilter_ChangeSet_0 != null)
                     values[5] = parentChangeSetRowByFK_IPFilter_ChangeSet_0["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -2362,30 +2163,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.IPFilterRowChanged != null) {
+                if (this.IPFilterRowChanged != null)
                     this.IPFilterRowChanged(this, new IPFilterRowChangeEvent((IPFilterRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.IPFilterRowChanging != null) {
+                if (this.IPFilterRowChanging != null)
                     this.IPFilterRowChanging(this, new IPFilterRowChangeEvent((IPFilterRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.IPFilterRowDeleted != null) {
+                if (this.IPFilterRowDeleted != null)
                     this.IPFilterRowDeleted(this, new IPFilterRowChangeEvent((IPFilterRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.IPFilterRowDeleting != null) {
+                if (this.IPFilterRowDeleting != null)
                     this.IPFilterRowDeleting(this, new IPFilterRowChangeEvent((IPFilterRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveIPFilterRow(IPFilterRow row) {
@@ -2423,39 +2220,29 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.DateTime ModifiedTime {
                 get {
-                    if (this.IsNull(this.tableIPFilter.ModifiedTimeColumn)) {
+                    if (this.IsNull(this.tableIPFilter.ModifiedTimeColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ModifiedTime' in table 'IPFilter' is DBNull.", null);
-                    }
                     return (global::System.DateTime)this[this.tableIPFilter.ModifiedTimeColumn];
                 }
                 set { this[this.tableIPFilter.ModifiedTimeColumn] = value; }
             }
 
-            public bool IsModifiedTimeNull() {
-                return this.IsNull(this.tableIPFilter.ModifiedTimeColumn);
-            }
+            public bool IsModifiedTimeNull() { return this.IsNull(this.tableIPFilter.ModifiedTimeColumn); }
 
-            public void SetModifiedTimeNull() {
-                this[this.tableIPFilter.ModifiedTimeColumn] = global::System.Convert.DBNull;
-            }
+            public void SetModifiedTimeNull() { this[this.tableIPFilter.ModifiedTimeColumn] = global::System.Convert.DBNull; }
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableIPFilter.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableIPFilter.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'IPFilter' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableIPFilter.ChangeSetIDColumn];
                 }
                 set { this[this.tableIPFilter.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableIPFilter.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableIPFilter.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableIPFilter.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableIPFilter.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public ChangeSetRow ChangeSetRow {
                 get { return (ChangeSetRow)this.GetParentRow(this.Table.ParentRelations["FK_IPFilter_ChangeSet_0"]); }
@@ -2463,16 +2250,14 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public IPFilterRuleRow[] GetIPFilterRuleRows() {
-                if (this.Table.ChildRelations["FK_IPFilterRule_IPFilter_0"] == null) {
+                if (this.Table.ChildRelations["FK_IPFilterRule_IPFilter_0"] == null)
                     return new IPFilterRuleRow[0];
-                }
                 return (IPFilterRuleRow[])base.GetChildRows(this.Table.ChildRelations["FK_IPFilterRule_IPFilter_0"]);
             }
 
             public SiteRow[] GetSiteRows() {
-                if (this.Table.ChildRelations["FK_Site_IPFilter_1"] == null) {
+                if (this.Table.ChildRelations["FK_Site_IPFilter_1"] == null)
                     return new SiteRow[0];
-                }
                 return (SiteRow[])base.GetChildRows(this.Table.ChildRelations["FK_Site_IPFilter_1"]);
             }
         }
@@ -2540,15 +2325,12 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public IPFilterRuleRow AddIPFilterRuleRow(global::System.Guid IPFilterRuleID, IPFilterRow parentIPFilterRowByFK_IPFilterRule_IPFilter_0, string Mask, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_IPFilterRule_ChangeSet_1, int Action, UserRow parentUserRowByFK_User_IPFilterRule, bool System) {
                 IPFilterRuleRow row = (IPFilterRuleRow)this.NewRow();
                 object[] values = new object[] { IPFilterRuleID, null, Mask, CreatedTime, ModifiedTime, null, Action, null, System };
-                if (parentIPFilterRowByFK_IPFilterRule_IPFilter_0 != null) {
+                if (parentIPFilterRowByFK_IPFilterRule_IPFilter_0 != null)
                     values[1] = parentIPFilterRowByFK_IPFilterRule_IPFilter_0["IPFilterID"];
-                }
-                if (parentChangeSetRowByFK_IPFilterRule_ChangeSet_1 != null) {
+                if (parentChangeSetRowByFK_IPFilterRule_ChangeSet_1 != null)
                     values[5] = parentChangeSetRowByFK_IPFilterRule_ChangeSet_1["ChangeSetID"];
-                }
-                if (parentUserRowByFK_User_IPFilterRule != null) {
+                if (parentUserRowByFK_User_IPFilterRule != null)
                     values[7] = parentUserRowByFK_User_IPFilterRule["UserID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -2627,30 +2409,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.IPFilterRuleRowChanged != null) {
+                if (this.IPFilterRuleRowChanged != null)
                     this.IPFilterRuleRowChanged(this, new IPFilterRuleRowChangeEvent((IPFilterRuleRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.IPFilterRuleRowChanging != null) {
+                if (this.IPFilterRuleRowChanging != null)
                     this.IPFilterRuleRowChanging(this, new IPFilterRuleRowChangeEvent((IPFilterRuleRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.IPFilterRuleRowDeleted != null) {
+                if (this.IPFilterRuleRowDeleted != null)
                     this.IPFilterRuleRowDeleted(this, new IPFilterRuleRowChangeEvent((IPFilterRuleRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.IPFilterRuleRowDeleting != null) {
+                if (this.IPFilterRuleRowDeleting != null)
                     this.IPFilterRuleRowDeleting(this, new IPFilterRuleRowChangeEvent((IPFilterRuleRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveIPFilterRuleRow(IPFilterRuleRow row) {
@@ -2693,21 +2471,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableIPFilterRule.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableIPFilterRule.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'IPFilterRule' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableIPFilterRule.ChangeSetIDColumn];
                 }
                 set { this[this.tableIPFilterRule.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableIPFilterRule.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableIPFilterRule.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableIPFilterRule.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableIPFilterRule.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public int Action {
                 get { return (int)this[this.tableIPFilterRule.ActionColumn]; }
@@ -2716,21 +2489,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid UserID {
                 get {
-                    if (this.IsNull(this.tableIPFilterRule.UserIDColumn)) {
+                    if (this.IsNull(this.tableIPFilterRule.UserIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'UserID' in table 'IPFilterRule' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableIPFilterRule.UserIDColumn];
                 }
                 set { this[this.tableIPFilterRule.UserIDColumn] = value; }
             }
 
-            public bool IsUserIDNull() {
-                return this.IsNull(this.tableIPFilterRule.UserIDColumn);
-            }
+            public bool IsUserIDNull() { return this.IsNull(this.tableIPFilterRule.UserIDColumn); }
 
-            public void SetUserIDNull() {
-                this[this.tableIPFilterRule.UserIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetUserIDNull() { this[this.tableIPFilterRule.UserIDColumn] = global::System.Convert.DBNull; }
 
             public bool System {
                 get { return (bool)this[this.tableIPFilterRule.SystemColumn]; }
@@ -2808,9 +2576,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public LanguageRow AddLanguageRow(string LanguageID, string Name, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_Language_ChangeSet_0) {
                 LanguageRow row = (LanguageRow)this.NewRow();
                 object[] values = new object[] { LanguageID, Name, CreatedTime, ModifiedTime, null };
-                if (parentChangeSetRowByFK_Language_ChangeSet_0 != null) {
+                if (parentChangeSetRowByFK_Language_ChangeSet_0 != null)
                     values[4] = parentChangeSetRowByFK_Language_ChangeSet_0["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -2873,30 +2640,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.LanguageRowChanged != null) {
+                if (this.LanguageRowChanged != null)
                     this.LanguageRowChanged(this, new LanguageRowChangeEvent((LanguageRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.LanguageRowChanging != null) {
+                if (this.LanguageRowChanging != null)
                     this.LanguageRowChanging(this, new LanguageRowChangeEvent((LanguageRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.LanguageRowDeleted != null) {
+                if (this.LanguageRowDeleted != null)
                     this.LanguageRowDeleted(this, new LanguageRowChangeEvent((LanguageRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.LanguageRowDeleting != null) {
+                if (this.LanguageRowDeleting != null)
                     this.LanguageRowDeleting(this, new LanguageRowChangeEvent((LanguageRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveLanguageRow(LanguageRow row) {
@@ -2934,21 +2697,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableLanguage.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableLanguage.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'Language' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableLanguage.ChangeSetIDColumn];
                 }
                 set { this[this.tableLanguage.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableLanguage.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableLanguage.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableLanguage.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableLanguage.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public ChangeSetRow ChangeSetRow {
                 get { return (ChangeSetRow)this.GetParentRow(this.Table.ParentRelations["FK_Language_ChangeSet_0"]); }
@@ -2956,16 +2714,14 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public LanguageMessageRow[] GetLanguageMessageRows() {
-                if (this.Table.ChildRelations["FK_LanguageMessage_Language_1"] == null) {
+                if (this.Table.ChildRelations["FK_LanguageMessage_Language_1"] == null)
                     return new LanguageMessageRow[0];
-                }
                 return (LanguageMessageRow[])base.GetChildRows(this.Table.ChildRelations["FK_LanguageMessage_Language_1"]);
             }
 
             public UserRow[] GetUserRows() {
-                if (this.Table.ChildRelations["FK_Usr_Language_0"] == null) {
+                if (this.Table.ChildRelations["FK_Usr_Language_0"] == null)
                     return new UserRow[0];
-                }
                 return (UserRow[])base.GetChildRows(this.Table.ChildRelations["FK_Usr_Language_0"]);
             }
         }
@@ -3027,15 +2783,12 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public LanguageMessageRow AddLanguageMessageRow(MessageRow parentMessageRowByFK_LanguageMessage_Message_0, LanguageRow parentLanguageRowByFK_LanguageMessage_Language_1, string Text, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_LanguageMessage_ChangeSet_2) {
                 LanguageMessageRow row = (LanguageMessageRow)this.NewRow();
                 object[] values = new object[] { null, null, Text, CreatedTime, ModifiedTime, null };
-                if (parentMessageRowByFK_LanguageMessage_Message_0 != null) {
+                if (parentMessageRowByFK_LanguageMessage_Message_0 != null)
                     values[0] = parentMessageRowByFK_LanguageMessage_Message_0["MessageID"];
-                }
-                if (parentLanguageRowByFK_LanguageMessage_Language_1 != null) {
+                if (parentLanguageRowByFK_LanguageMessage_Language_1 != null)
                     values[1] = parentLanguageRowByFK_LanguageMessage_Language_1["LanguageID"];
-                }
-                if (parentChangeSetRowByFK_LanguageMessage_ChangeSet_2 != null) {
+                if (parentChangeSetRowByFK_LanguageMessage_ChangeSet_2 != null)
                     values[5] = parentChangeSetRowByFK_LanguageMessage_ChangeSet_2["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -3101,30 +2854,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.LanguageMessageRowChanged != null) {
+                if (this.LanguageMessageRowChanged != null)
                     this.LanguageMessageRowChanged(this, new LanguageMessageRowChangeEvent((LanguageMessageRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.LanguageMessageRowChanging != null) {
+                if (this.LanguageMessageRowChanging != null)
                     this.LanguageMessageRowChanging(this, new LanguageMessageRowChangeEvent((LanguageMessageRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.LanguageMessageRowDeleted != null) {
+                if (this.LanguageMessageRowDeleted != null)
                     this.LanguageMessageRowDeleted(this, new LanguageMessageRowChangeEvent((LanguageMessageRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.LanguageMessageRowDeleting != null) {
+                if (this.LanguageMessageRowDeleting != null)
                     this.LanguageMessageRowDeleting(this, new LanguageMessageRowChangeEvent((LanguageMessageRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveLanguageMessageRow(LanguageMessageRow row) {
@@ -3167,21 +2916,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableLanguageMessage.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableLanguageMessage.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'LanguageMessage' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableLanguageMessage.ChangeSetIDColumn];
                 }
                 set { this[this.tableLanguageMessage.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableLanguageMessage.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableLanguageMessage.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableLanguageMessage.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableLanguageMessage.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public MessageRow MessageRow {
                 get { return (MessageRow)this.GetParentRow(this.Table.ParentRelations["FK_LanguageMessage_Message_0"]); }
@@ -3254,15 +2998,12 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public MembershipRow AddMembershipRow(UserRow parentUserRowByFK_Membership_Usr_0, GroupRow parentGroupRowByFK_Membership_Group_1, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_Membership_ChangeSet_2) {
                 MembershipRow row = (MembershipRow)this.NewRow();
                 object[] values = new object[] { null, null, CreatedTime, ModifiedTime, null };
-                if (parentUserRowByFK_Membership_Usr_0 != null) {
+                if (parentUserRowByFK_Membership_Usr_0 != null)
                     values[0] = parentUserRowByFK_Membership_Usr_0["UserID"];
-                }
-                if (parentGroupRowByFK_Membership_Group_1 != null) {
+                if (parentGroupRowByFK_Membership_Group_1 != null)
                     values[1] = parentGroupRowByFK_Membership_Group_1["GroupID"];
-                }
-                if (parentChangeSetRowByFK_Membership_ChangeSet_2 != null) {
+                if (parentChangeSetRowByFK_Membership_ChangeSet_2 != null)
                     values[4] = parentChangeSetRowByFK_Membership_ChangeSet_2["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -3322,30 +3063,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.MembershipRowChanged != null) {
+                if (this.MembershipRowChanged != null)
                     this.MembershipRowChanged(this, new MembershipRowChangeEvent((MembershipRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.MembershipRowChanging != null) {
+                if (this.MembershipRowChanging != null)
                     this.MembershipRowChanging(this, new MembershipRowChangeEvent((MembershipRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.MembershipRowDeleted != null) {
+                if (this.MembershipRowDeleted != null)
                     this.MembershipRowDeleted(this, new MembershipRowChangeEvent((MembershipRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.MembershipRowDeleting != null) {
+                if (this.MembershipRowDeleting != null)
                     this.MembershipRowDeleting(this, new MembershipRowChangeEvent((MembershipRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveMembershipRow(MembershipRow row) {
@@ -3383,21 +3120,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableMembership.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableMembership.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'Membership' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableMembership.ChangeSetIDColumn];
                 }
                 set { this[this.tableMembership.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableMembership.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableMembership.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableMembership.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableMembership.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public UserRow UserRow {
                 get { return (UserRow)this.GetParentRow(this.Table.ParentRelations["FK_Membership_Usr_0"]); }
@@ -3470,9 +3202,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public MessageRow AddMessageRow(string MessageID, string Description, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_Message_ChangeSet_0) {
                 MessageRow row = (MessageRow)this.NewRow();
                 object[] values = new object[] { MessageID, Description, CreatedTime, ModifiedTime, null };
-                if (parentChangeSetRowByFK_Message_ChangeSet_0 != null) {
+                if (parentChangeSetRowByFK_Message_ChangeSet_0 != null)
                     values[4] = parentChangeSetRowByFK_Message_ChangeSet_0["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -3534,30 +3265,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.MessageRowChanged != null) {
+                if (this.MessageRowChanged != null)
                     this.MessageRowChanged(this, new MessageRowChangeEvent((MessageRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.MessageRowChanging != null) {
+                if (this.MessageRowChanging != null)
                     this.MessageRowChanging(this, new MessageRowChangeEvent((MessageRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.MessageRowDeleted != null) {
+                if (this.MessageRowDeleted != null)
                     this.MessageRowDeleted(this, new MessageRowChangeEvent((MessageRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.MessageRowDeleting != null) {
+                if (this.MessageRowDeleting != null)
                     this.MessageRowDeleting(this, new MessageRowChangeEvent((MessageRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveMessageRow(MessageRow row) {
@@ -3583,13 +3310,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableMessage.DescriptionColumn] = value; }
             }
 
-            public bool IsDescriptionNull() {
-                return this.IsNull(this.tableMessage.DescriptionColumn);
-            }
+            public bool IsDescriptionNull() { return this.IsNull(this.tableMessage.DescriptionColumn); }
 
-            public void SetDescriptionNull() {
-                this[this.tableMessage.DescriptionColumn] = global::System.Convert.DBNull;
-            }
+            public void SetDescriptionNull() { this[this.tableMessage.DescriptionColumn] = global::System.Convert.DBNull; }
 
             public global::System.DateTime CreatedTime {
                 get { return (global::System.DateTime)this[this.tableMessage.CreatedTimeColumn]; }
@@ -3603,21 +3326,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableMessage.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableMessage.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'Message' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableMessage.ChangeSetIDColumn];
                 }
                 set { this[this.tableMessage.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableMessage.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableMessage.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableMessage.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableMessage.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public ChangeSetRow ChangeSetRow {
                 get { return (ChangeSetRow)this.GetParentRow(this.Table.ParentRelations["FK_Message_ChangeSet_0"]); }
@@ -3625,9 +3343,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public LanguageMessageRow[] GetLanguageMessageRows() {
-                if (this.Table.ChildRelations["FK_LanguageMessage_Message_0"] == null) {
+                if (this.Table.ChildRelations["FK_LanguageMessage_Message_0"] == null)
                     return new LanguageMessageRow[0];
-                }
                 return (LanguageMessageRow[])base.GetChildRows(this.Table.ChildRelations["FK_LanguageMessage_Message_0"]);
             }
         }
@@ -3693,12 +3410,10 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public MimeTypeRow AddMimeTypeRow(global::System.Guid MimeTypeID, SiteRow parentSiteRowByFK_MimeType_Site_0, string Extension, string ContentType, bool Enabled, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_MimeType_ChangeSet_1) {
                 MimeTypeRow row = (MimeTypeRow)this.NewRow();
                 object[] values = new object[] { MimeTypeID, null, Extension, ContentType, Enabled, CreatedTime, ModifiedTime, null };
-                if (parentSiteRowByFK_MimeType_Site_0 != null) {
+                if (parentSiteRowByFK_MimeType_Site_0 != null)
                     values[1] = parentSiteRowByFK_MimeType_Site_0["SiteID"];
-                }
-                if (parentChangeSetRowByFK_MimeType_ChangeSet_1 != null) {
+                if (parentChangeSetRowByFK_MimeType_ChangeSet_1 != null)
                     values[7] = parentChangeSetRowByFK_MimeType_ChangeSet_1["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -3774,30 +3489,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.MimeTypeRowChanged != null) {
+                if (this.MimeTypeRowChanged != null)
                     this.MimeTypeRowChanged(this, new MimeTypeRowChangeEvent((MimeTypeRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.MimeTypeRowChanging != null) {
+                if (this.MimeTypeRowChanging != null)
                     this.MimeTypeRowChanging(this, new MimeTypeRowChangeEvent((MimeTypeRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.MimeTypeRowDeleted != null) {
+                if (this.MimeTypeRowDeleted != null)
                     this.MimeTypeRowDeleted(this, new MimeTypeRowChangeEvent((MimeTypeRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.MimeTypeRowDeleting != null) {
+                if (this.MimeTypeRowDeleting != null)
                     this.MimeTypeRowDeleting(this, new MimeTypeRowChangeEvent((MimeTypeRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveMimeTypeRow(MimeTypeRow row) {
@@ -3850,21 +3561,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableMimeType.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableMimeType.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'MimeType' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableMimeType.ChangeSetIDColumn];
                 }
                 set { this[this.tableMimeType.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableMimeType.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableMimeType.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableMimeType.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableMimeType.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public SiteRow SiteRow {
                 get { return (SiteRow)this.GetParentRow(this.Table.ParentRelations["FK_MimeType_Site_0"]); }
@@ -3950,18 +3656,14 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public NodeRow AddNodeRow(global::System.Guid NodeID, global::System.Guid ParentNodeID, NodeTypeRow parentNodeTypeRowByFK_Node_NodeType_0, string Name, UserRow parentUserRowByFK_Node_Usr_1, GroupRow parentGroupRowByFK_Node_Group_2, string Permissions, string Configuration, bool Hidden, bool ShowRecursiveListing, bool System, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_Node_ChangeSet_3) {
                 NodeRow row = (NodeRow)this.NewRow();
                 object[] values = new object[] { NodeID, ParentNodeID, null, Name, null, null, Permissions, Configuration, Hidden, ShowRecursiveListing, System, CreatedTime, ModifiedTime, null };
-                if (parentNodeTypeRowByFK_Node_NodeType_0 != null) {
+                if (parentNodeTypeRowByFK_Node_NodeType_0 != null)
                     values[2] = parentNodeTypeRowByFK_Node_NodeType_0["NodeTypeID"];
-                }
-                if (parentUserRowByFK_Node_Usr_1 != null) {
+                if (parentUserRowByFK_Node_Usr_1 != null)
                     values[4] = parentUserRowByFK_Node_Usr_1["UserID"];
-                }
-                if (parentGroupRowByFK_Node_Group_2 != null) {
+                if (parentGroupRowByFK_Node_Group_2 != null)
                     values[5] = parentGroupRowByFK_Node_Group_2["GroupID"];
-                }
-                if (parentChangeSetRowByFK_Node_ChangeSet_3 != null) {
+                if (parentChangeSetRowByFK_Node_ChangeSet_3 != null)
                     values[13] = parentChangeSetRowByFK_Node_ChangeSet_3["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -4058,30 +3760,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.NodeRowChanged != null) {
+                if (this.NodeRowChanged != null)
                     this.NodeRowChanged(this, new NodeRowChangeEvent((NodeRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.NodeRowChanging != null) {
+                if (this.NodeRowChanging != null)
                     this.NodeRowChanging(this, new NodeRowChangeEvent((NodeRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.NodeRowDeleted != null) {
+                if (this.NodeRowDeleted != null)
                     this.NodeRowDeleted(this, new NodeRowChangeEvent((NodeRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.NodeRowDeleting != null) {
+                if (this.NodeRowDeleting != null)
                     this.NodeRowDeleting(this, new NodeRowChangeEvent((NodeRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveNodeRow(NodeRow row) {
@@ -4104,21 +3802,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ParentNodeID {
                 get {
-                    if (this.IsNull(this.tableNode.ParentNodeIDColumn)) {
+                    if (this.IsNull(this.tableNode.ParentNodeIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ParentNodeID' in table 'Node' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableNode.ParentNodeIDColumn];
                 }
                 set { this[this.tableNode.ParentNodeIDColumn] = value; }
             }
 
-            public bool IsParentNodeIDNull() {
-                return this.IsNull(this.tableNode.ParentNodeIDColumn);
-            }
+            public bool IsParentNodeIDNull() { return this.IsNull(this.tableNode.ParentNodeIDColumn); }
 
-            public void SetParentNodeIDNull() {
-                this[this.tableNode.ParentNodeIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetParentNodeIDNull() { this[this.tableNode.ParentNodeIDColumn] = global::System.Convert.DBNull; }
 
             public global::System.Guid NodeTypeID {
                 get { return (global::System.Guid)this[this.tableNode.NodeTypeIDColumn]; }
@@ -4132,65 +3825,47 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid OwnerID {
                 get {
-                    if (this.IsNull(this.tableNode.OwnerIDColumn)) {
+                    if (this.IsNull(this.tableNode.OwnerIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'OwnerID' in table 'Node' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableNode.OwnerIDColumn];
                 }
                 set { this[this.tableNode.OwnerIDColumn] = value; }
             }
 
-            public bool IsOwnerIDNull() {
-                return this.IsNull(this.tableNode.OwnerIDColumn);
-            }
+            public bool IsOwnerIDNull() { return this.IsNull(this.tableNode.OwnerIDColumn); }
 
-            public void SetOwnerIDNull() {
-                this[this.tableNode.OwnerIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetOwnerIDNull() { this[this.tableNode.OwnerIDColumn] = global::System.Convert.DBNull; }
 
             public global::System.Guid GroupID {
                 get {
-                    if (this.IsNull(this.tableNode.GroupIDColumn)) {
+                    if (this.IsNull(this.tableNode.GroupIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'GroupID' in table 'Node' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableNode.GroupIDColumn];
                 }
                 set { this[this.tableNode.GroupIDColumn] = value; }
             }
 
-            public bool IsGroupIDNull() {
-                return this.IsNull(this.tableNode.GroupIDColumn);
-            }
+            public bool IsGroupIDNull() { return this.IsNull(this.tableNode.GroupIDColumn); }
 
-            public void SetGroupIDNull() {
-                this[this.tableNode.GroupIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetGroupIDNull() { this[this.tableNode.GroupIDColumn] = global::System.Convert.DBNull; }
 
             public string Permissions {
                 get { return this.IsNull(this.tableNode.PermissionsColumn) ? null : (string)this[this.tableNode.PermissionsColumn]; }
                 set { this[this.tableNode.PermissionsColumn] = value; }
             }
 
-            public bool IsPermissionsNull() {
-                return this.IsNull(this.tableNode.PermissionsColumn);
-            }
+            public bool IsPermissionsNull() { return this.IsNull(this.tableNode.PermissionsColumn); }
 
-            public void SetPermissionsNull() {
-                this[this.tableNode.PermissionsColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPermissionsNull() { this[this.tableNode.PermissionsColumn] = global::System.Convert.DBNull; }
 
             public string Configuration {
                 get { return this.IsNull(this.tableNode.ConfigurationColumn) ? null : (string)this[this.tableNode.ConfigurationColumn]; }
                 set { this[this.tableNode.ConfigurationColumn] = value; }
             }
 
-            public bool IsConfigurationNull() {
-                return this.IsNull(this.tableNode.ConfigurationColumn);
-            }
+            public bool IsConfigurationNull() { return this.IsNull(this.tableNode.ConfigurationColumn); }
 
-            public void SetConfigurationNull() {
-                this[this.tableNode.ConfigurationColumn] = global::System.Convert.DBNull;
-            }
+            public void SetConfigurationNull() { this[this.tableNode.ConfigurationColumn] = global::System.Convert.DBNull; }
 
             public bool Hidden {
                 get { return (bool)this[this.tableNode.HiddenColumn]; }
@@ -4219,21 +3894,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableNode.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableNode.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'Node' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableNode.ChangeSetIDColumn];
                 }
                 set { this[this.tableNode.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableNode.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableNode.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableNode.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableNode.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public UserRow UserRow {
                 get { return (UserRow)this.GetParentRow(this.Table.ParentRelations["FK_Node_Usr_1"]); }
@@ -4256,16 +3926,14 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public WebAppRow[] GetWebAppRows() {
-                if (this.Table.ChildRelations["FK_WebApp_Node_1"] == null) {
+                if (this.Table.ChildRelations["FK_WebApp_Node_1"] == null)
                     return new WebAppRow[0];
-                }
                 return (WebAppRow[])base.GetChildRows(this.Table.ChildRelations["FK_WebApp_Node_1"]);
             }
 
             public SiteUserRow[] GetSiteUserRows() {
-                if (this.Table.ChildRelations["FK_SiteUser_Node_1"] == null) {
+                if (this.Table.ChildRelations["FK_SiteUser_Node_1"] == null)
                     return new SiteUserRow[0];
-                }
                 return (SiteUserRow[])base.GetChildRows(this.Table.ChildRelations["FK_SiteUser_Node_1"]);
             }
         }
@@ -4333,12 +4001,10 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public NodeTypeRow AddNodeTypeRow(global::System.Guid NodeTypeID, PlugInRow parentPlugInRowByFK_PlugIn_NodeType, string Name, bool CanHaveChildren, bool System, bool Visible, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_NodeType_ChangeSet_1) {
                 NodeTypeRow row = (NodeTypeRow)this.NewRow();
                 object[] values = new object[] { NodeTypeID, null, Name, CanHaveChildren, System, Visible, CreatedTime, ModifiedTime, null };
-                if (parentPlugInRowByFK_PlugIn_NodeType != null) {
+                if (parentPlugInRowByFK_PlugIn_NodeType != null)
                     values[1] = parentPlugInRowByFK_PlugIn_NodeType["PlugInID"];
-                }
-                if (parentChangeSetRowByFK_NodeType_ChangeSet_1 != null) {
+                if (parentChangeSetRowByFK_NodeType_ChangeSet_1 != null)
                     values[8] = parentChangeSetRowByFK_NodeType_ChangeSet_1["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -4419,30 +4085,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.NodeTypeRowChanged != null) {
+                if (this.NodeTypeRowChanged != null)
                     this.NodeTypeRowChanged(this, new NodeTypeRowChangeEvent((NodeTypeRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.NodeTypeRowChanging != null) {
+                if (this.NodeTypeRowChanging != null)
                     this.NodeTypeRowChanging(this, new NodeTypeRowChangeEvent((NodeTypeRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.NodeTypeRowDeleted != null) {
+                if (this.NodeTypeRowDeleted != null)
                     this.NodeTypeRowDeleted(this, new NodeTypeRowChangeEvent((NodeTypeRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.NodeTypeRowDeleting != null) {
+                if (this.NodeTypeRowDeleting != null)
                     this.NodeTypeRowDeleting(this, new NodeTypeRowChangeEvent((NodeTypeRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveNodeTypeRow(NodeTypeRow row) {
@@ -4500,21 +4162,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableNodeType.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableNodeType.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'NodeType' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableNodeType.ChangeSetIDColumn];
                 }
                 set { this[this.tableNodeType.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableNodeType.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableNodeType.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableNodeType.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableNodeType.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public ChangeSetRow ChangeSetRow {
                 get { return (ChangeSetRow)this.GetParentRow(this.Table.ParentRelations["FK_NodeType_ChangeSet_1"]); }
@@ -4527,9 +4184,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public NodeRow[] GetNodeRows() {
-                if (this.Table.ChildRelations["FK_Node_NodeType_0"] == null) {
+                if (this.Table.ChildRelations["FK_Node_NodeType_0"] == null)
                     return new NodeRow[0];
-                }
                 return (NodeRow[])base.GetChildRows(this.Table.ChildRelations["FK_Node_NodeType_0"]);
             }
         }
@@ -4605,12 +4261,10 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public PlugInRow AddPlugInRow(global::System.Guid PlugInID, PlugInTypeRow parentPlugInTypeRowByFK_PlugIn_PlugInType_0, string Name, string ClassName, string AssemblyPath, string Configuration, string ConfigurationPath, string EditorClassName, int MinimumEdition, bool System, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_PlugIn_ChangeSet_1) {
                 PlugInRow row = (PlugInRow)this.NewRow();
                 object[] values = new object[] { PlugInID, null, Name, ClassName, AssemblyPath, Configuration, ConfigurationPath, EditorClassName, MinimumEdition, System, CreatedTime, ModifiedTime, null };
-                if (parentPlugInTypeRowByFK_PlugIn_PlugInType_0 != null) {
+                if (parentPlugInTypeRowByFK_PlugIn_PlugInType_0 != null)
                     values[1] = parentPlugInTypeRowByFK_PlugIn_PlugInType_0["PlugInTypeID"];
-                }
-                if (parentChangeSetRowByFK_PlugIn_ChangeSet_1 != null) {
+                if (parentChangeSetRowByFK_PlugIn_ChangeSet_1 != null)
                     values[12] = parentChangeSetRowByFK_PlugIn_ChangeSet_1["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -4705,30 +4359,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.PlugInRowChanged != null) {
+                if (this.PlugInRowChanged != null)
                     this.PlugInRowChanged(this, new PlugInRowChangeEvent((PlugInRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.PlugInRowChanging != null) {
+                if (this.PlugInRowChanging != null)
                     this.PlugInRowChanging(this, new PlugInRowChangeEvent((PlugInRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.PlugInRowDeleted != null) {
+                if (this.PlugInRowDeleted != null)
                     this.PlugInRowDeleted(this, new PlugInRowChangeEvent((PlugInRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.PlugInRowDeleting != null) {
+                if (this.PlugInRowDeleting != null)
                     this.PlugInRowDeleting(this, new PlugInRowChangeEvent((PlugInRow)e.Row, e.Action));
-                }
             }
 
             public void RemovePlugInRow(PlugInRow row) {
@@ -4769,70 +4419,49 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tablePlugIn.AssemblyPathColumn] = value; }
             }
 
-            public bool IsAssemblyPathNull() {
-                return this.IsNull(this.tablePlugIn.AssemblyPathColumn);
-            }
+            public bool IsAssemblyPathNull() { return this.IsNull(this.tablePlugIn.AssemblyPathColumn); }
 
-            public void SetAssemblyPathNull() {
-                this[this.tablePlugIn.AssemblyPathColumn] = global::System.Convert.DBNull;
-            }
+            public void SetAssemblyPathNull() { this[this.tablePlugIn.AssemblyPathColumn] = global::System.Convert.DBNull; }
 
             public string Configuration {
                 get { return this.IsNull(this.tablePlugIn.ConfigurationColumn) ? null : (string)this[this.tablePlugIn.ConfigurationColumn]; }
                 set { this[this.tablePlugIn.ConfigurationColumn] = value; }
             }
 
-            public bool IsConfigurationNull() {
-                return this.IsNull(this.tablePlugIn.ConfigurationColumn);
-            }
+            public bool IsConfigurationNull() { return this.IsNull(this.tablePlugIn.ConfigurationColumn); }
 
-            public void SetConfigurationNull() {
-                this[this.tablePlugIn.ConfigurationColumn] = global::System.Convert.DBNull;
-            }
+            public void SetConfigurationNull() { this[this.tablePlugIn.ConfigurationColumn] = global::System.Convert.DBNull; }
 
             public string ConfigurationPath {
                 get { return this.IsNull(this.tablePlugIn.ConfigurationPathColumn) ? null : (string)this[this.tablePlugIn.ConfigurationPathColumn]; }
                 set { this[this.tablePlugIn.ConfigurationPathColumn] = value; }
             }
 
-            public bool IsConfigurationPathNull() {
-                return this.IsNull(this.tablePlugIn.ConfigurationPathColumn);
-            }
+            public bool IsConfigurationPathNull() { return this.IsNull(this.tablePlugIn.ConfigurationPathColumn); }
 
-            public void SetConfigurationPathNull() {
-                this[this.tablePlugIn.ConfigurationPathColumn] = global::System.Convert.DBNull;
-            }
+            public void SetConfigurationPathNull() { this[this.tablePlugIn.ConfigurationPathColumn] = global::System.Convert.DBNull; }
 
             public string EditorClassName {
                 get { return this.IsNull(this.tablePlugIn.EditorClassNameColumn) ? null : (string)this[this.tablePlugIn.EditorClassNameColumn]; }
                 set { this[this.tablePlugIn.EditorClassNameColumn] = value; }
             }
 
-            public bool IsEditorClassNameNull() {
-                return this.IsNull(this.tablePlugIn.EditorClassNameColumn);
-            }
+            public bool IsEditorClassNameNull() { return this.IsNull(this.tablePlugIn.EditorClassNameColumn); }
 
-            public void SetEditorClassNameNull() {
-                this[this.tablePlugIn.EditorClassNameColumn] = global::System.Convert.DBNull;
-            }
+            public void SetEditorClassNameNull() { this[this.tablePlugIn.EditorClassNameColumn] = global::System.Convert.DBNull; }
 
             public int MinimumEdition {
                 get {
-                    if (this.IsNull(this.tablePlugIn.MinimumEditionColumn)) {
+                    if (this.IsNull(this.tablePlugIn.MinimumEditionColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'MinimumEdition' in table 'PlugIn' is DBNull.", null);
-                    }
                     return (int)this[this.tablePlugIn.MinimumEditionColumn];
                 }
                 set { this[this.tablePlugIn.MinimumEditionColumn] = value; }
             }
 
-            public bool IsMinimumEditionNull() {
-                return this.IsNull(this.tablePlugIn.MinimumEditionColumn);
-            }
+            public bool IsMinimumEditionNull() { return this.IsNull(this.tablePlugIn.MinimumEditionColumn); }
 
-            public void SetMinimumEditionNull() {
-                this[this.tablePlugIn.MinimumEditionColumn] = global::System.Convert.DBNull;
-            }
+            public void SetMinimumEditionNull() { this[this.tablePlugIn.MinimumEditionColumn] = global::System.Convert.DBNull; }
 
             public bool System {
                 get { return (bool)this[this.tablePlugIn.SystemColumn]; }
@@ -4851,21 +4480,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tablePlugIn.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tablePlugIn.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'PlugIn' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tablePlugIn.ChangeSetIDColumn];
                 }
                 set { this[this.tablePlugIn.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tablePlugIn.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tablePlugIn.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tablePlugIn.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tablePlugIn.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public PlugInTypeRow PlugInTypeRow {
                 get { return (PlugInTypeRow)this.GetParentRow(this.Table.ParentRelations["FK_PlugIn_PlugInType_0"]); }
@@ -4878,37 +4502,32 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public AuthenticatorRow[] GetAuthenticatorRows() {
-                if (this.Table.ChildRelations["FK_Authenticator_PlugIn_2"] == null) {
+                if (this.Table.ChildRelations["FK_Authenticator_PlugIn_2"] == null)
                     return new AuthenticatorRow[0];
-                }
                 return (AuthenticatorRow[])base.GetChildRows(this.Table.ChildRelations["FK_Authenticator_PlugIn_2"]);
             }
 
             public WebAppRow[] GetWebAppRows() {
-                if (this.Table.ChildRelations["FK_WebApp_PlugIn_0"] == null) {
+                if (this.Table.ChildRelations["FK_WebApp_PlugIn_0"] == null)
                     return new WebAppRow[0];
-                }
                 return (WebAppRow[])base.GetChildRows(this.Table.ChildRelations["FK_WebApp_PlugIn_0"]);
             }
 
             public GroupPlugInPermissionRow[] GetGroupPlugInPermissionRows() {
-                if (this.Table.ChildRelations["FK_GroupPlugInPermission_PlugIn_0"] == null) {
+                if (this.Table.ChildRelations["FK_GroupPlugInPermission_PlugIn_0"] == null)
                     return new GroupPlugInPermissionRow[0];
-                }
                 return (GroupPlugInPermissionRow[])base.GetChildRows(this.Table.ChildRelations["FK_GroupPlugInPermission_PlugIn_0"]);
             }
 
             public NodeTypeRow[] GetNodeTypeRows() {
-                if (this.Table.ChildRelations["FK_PlugIn_NodeType"] == null) {
+                if (this.Table.ChildRelations["FK_PlugIn_NodeType"] == null)
                     return new NodeTypeRow[0];
-                }
                 return (NodeTypeRow[])base.GetChildRows(this.Table.ChildRelations["FK_PlugIn_NodeType"]);
             }
 
             public UserPlugInPermissionRow[] GetUserPlugInPermissionRows() {
-                if (this.Table.ChildRelations["FK_UserPlugInPermission_PlugIn_1"] == null) {
+                if (this.Table.ChildRelations["FK_UserPlugInPermission_PlugIn_1"] == null)
                     return new UserPlugInPermissionRow[0];
-                }
                 return (UserPlugInPermissionRow[])base.GetChildRows(this.Table.ChildRelations["FK_UserPlugInPermission_PlugIn_1"]);
             }
         }
@@ -4968,9 +4587,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public PlugInTypeRow AddPlugInTypeRow(int PlugInTypeID, string Name, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_PlugInType_ChangeSet_0) {
                 PlugInTypeRow row = (PlugInTypeRow)this.NewRow();
                 object[] values = new object[] { PlugInTypeID, Name, CreatedTime, ModifiedTime, null };
-                if (parentChangeSetRowByFK_PlugInType_ChangeSet_0 != null) {
+                if (parentChangeSetRowByFK_PlugInType_ChangeSet_0 != null)
                     values[4] = parentChangeSetRowByFK_PlugInType_ChangeSet_0["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -5032,30 +4650,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.PlugInTypeRowChanged != null) {
+                if (this.PlugInTypeRowChanged != null)
                     this.PlugInTypeRowChanged(this, new PlugInTypeRowChangeEvent((PlugInTypeRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.PlugInTypeRowChanging != null) {
+                if (this.PlugInTypeRowChanging != null)
                     this.PlugInTypeRowChanging(this, new PlugInTypeRowChangeEvent((PlugInTypeRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.PlugInTypeRowDeleted != null) {
+                if (this.PlugInTypeRowDeleted != null)
                     this.PlugInTypeRowDeleted(this, new PlugInTypeRowChangeEvent((PlugInTypeRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.PlugInTypeRowDeleting != null) {
+                if (this.PlugInTypeRowDeleting != null)
                     this.PlugInTypeRowDeleting(this, new PlugInTypeRowChangeEvent((PlugInTypeRow)e.Row, e.Action));
-                }
             }
 
             public void RemovePlugInTypeRow(PlugInTypeRow row) {
@@ -5093,21 +4707,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tablePlugInType.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tablePlugInType.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'PlugInType' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tablePlugInType.ChangeSetIDColumn];
                 }
                 set { this[this.tablePlugInType.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tablePlugInType.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tablePlugInType.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tablePlugInType.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tablePlugInType.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public ChangeSetRow ChangeSetRow {
                 get { return (ChangeSetRow)this.GetParentRow(this.Table.ParentRelations["FK_PlugInType_ChangeSet_0"]); }
@@ -5115,9 +4724,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public PlugInRow[] GetPlugInRows() {
-                if (this.Table.ChildRelations["FK_PlugIn_PlugInType_0"] == null) {
+                if (this.Table.ChildRelations["FK_PlugIn_PlugInType_0"] == null)
                     return new PlugInRow[0];
-                }
                 return (PlugInRow[])base.GetChildRows(this.Table.ChildRelations["FK_PlugIn_PlugInType_0"]);
             }
         }
@@ -5199,9 +4807,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public ServerRow AddServerRow(global::System.Guid ServerID, string Name, string MachineName, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, string ActivationKey, string LogLevel, string ConnectionInfo, ChangeSetRow parentChangeSetRowByFK_Server_ChangeSet_0, string LatestMachineID, string IPAddresses, bool SyncEnabled, int SyncPeriod, bool IsPrimary, int AKMachineIDType, int PreferredMachineIDType) {
                 ServerRow row = (ServerRow)this.NewRow();
                 object[] values = new object[] { ServerID, Name, MachineName, CreatedTime, ModifiedTime, ActivationKey, LogLevel, ConnectionInfo, null, LatestMachineID, IPAddresses, SyncEnabled, SyncPeriod, IsPrimary, AKMachineIDType, PreferredMachineIDType };
-                if (parentChangeSetRowByFK_Server_ChangeSet_0 != null) {
+                if (parentChangeSetRowByFK_Server_ChangeSet_0 != null)
                     values[8] = parentChangeSetRowByFK_Server_ChangeSet_0["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -5309,30 +4916,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.ServerRowChanged != null) {
+                if (this.ServerRowChanged != null)
                     this.ServerRowChanged(this, new ServerRowChangeEvent((ServerRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.ServerRowChanging != null) {
+                if (this.ServerRowChanging != null)
                     this.ServerRowChanging(this, new ServerRowChangeEvent((ServerRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.ServerRowDeleted != null) {
+                if (this.ServerRowDeleted != null)
                     this.ServerRowDeleted(this, new ServerRowChangeEvent((ServerRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.ServerRowDeleting != null) {
+                if (this.ServerRowDeleting != null)
                     this.ServerRowDeleting(this, new ServerRowChangeEvent((ServerRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveServerRow(ServerRow row) {
@@ -5363,13 +4966,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableServer.MachineNameColumn] = value; }
             }
 
-            public bool IsMachineNameNull() {
-                return this.IsNull(this.tableServer.MachineNameColumn);
-            }
+            public bool IsMachineNameNull() { return this.IsNull(this.tableServer.MachineNameColumn); }
 
-            public void SetMachineNameNull() {
-                this[this.tableServer.MachineNameColumn] = global::System.Convert.DBNull;
-            }
+            public void SetMachineNameNull() { this[this.tableServer.MachineNameColumn] = global::System.Convert.DBNull; }
 
             public global::System.DateTime CreatedTime {
                 get { return (global::System.DateTime)this[this.tableServer.CreatedTimeColumn]; }
@@ -5386,13 +4985,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableServer.ActivationKeyColumn] = value; }
             }
 
-            public bool IsActivationKeyNull() {
-                return this.IsNull(this.tableServer.ActivationKeyColumn);
-            }
+            public bool IsActivationKeyNull() { return this.IsNull(this.tableServer.ActivationKeyColumn); }
 
-            public void SetActivationKeyNull() {
-                this[this.tableServer.ActivationKeyColumn] = global::System.Convert.DBNull;
-            }
+            public void SetActivationKeyNull() { this[this.tableServer.ActivationKeyColumn] = global::System.Convert.DBNull; }
 
             public string LogLevel {
                 get { return this.IsNull(this.tableServer.LogLevelColumn) ? null : (string)this[this.tableServer.LogLevelColumn]; }
@@ -5404,57 +4999,40 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableServer.ConnectionInfoColumn] = value; }
             }
 
-            public bool IsConnectionInfoNull() {
-                return this.IsNull(this.tableServer.ConnectionInfoColumn);
-            }
+            public bool IsConnectionInfoNull() { return this.IsNull(this.tableServer.ConnectionInfoColumn); }
 
-            public void SetConnectionInfoNull() {
-                this[this.tableServer.ConnectionInfoColumn] = global::System.Convert.DBNull;
-            }
+            public void SetConnectionInfoNull() { this[this.tableServer.ConnectionInfoColumn] = global::System.Convert.DBNull; }
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableServer.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableServer.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'Server' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableServer.ChangeSetIDColumn];
                 }
                 set { this[this.tableServer.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableServer.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableServer.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableServer.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableServer.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public string LatestMachineID {
                 get { return this.IsNull(this.tableServer.LatestMachineIDColumn) ? null : (string)this[this.tableServer.LatestMachineIDColumn]; }
                 set { this[this.tableServer.LatestMachineIDColumn] = value; }
             }
 
-            public bool IsLatestMachineIDNull() {
-                return this.IsNull(this.tableServer.LatestMachineIDColumn);
-            }
+            public bool IsLatestMachineIDNull() { return this.IsNull(this.tableServer.LatestMachineIDColumn); }
 
-            public void SetLatestMachineIDNull() {
-                this[this.tableServer.LatestMachineIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetLatestMachineIDNull() { this[this.tableServer.LatestMachineIDColumn] = global::System.Convert.DBNull; }
 
             public string IPAddresses {
                 get { return this.IsNull(this.tableServer.IPAddressesColumn) ? null : (string)this[this.tableServer.IPAddressesColumn]; }
                 set { this[this.tableServer.IPAddressesColumn] = value; }
             }
 
-            public bool IsIPAddressesNull() {
-                return this.IsNull(this.tableServer.IPAddressesColumn);
-            }
+            public bool IsIPAddressesNull() { return this.IsNull(this.tableServer.IPAddressesColumn); }
 
-            public void SetIPAddressesNull() {
-                this[this.tableServer.IPAddressesColumn] = global::System.Convert.DBNull;
-            }
+            public void SetIPAddressesNull() { this[this.tableServer.IPAddressesColumn] = global::System.Convert.DBNull; }
 
             public bool SyncEnabled {
                 get { return (bool)this[this.tableServer.SyncEnabledColumn]; }
@@ -5473,21 +5051,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public int AKMachineIDType {
                 get {
-                    if (this.IsNull(this.tableServer.AKMachineIDTypeColumn)) {
+                    if (this.IsNull(this.tableServer.AKMachineIDTypeColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'AKMachineIDType' in table 'Server' is DBNull.", null);
-                    }
                     return (int)this[this.tableServer.AKMachineIDTypeColumn];
                 }
                 set { this[this.tableServer.AKMachineIDTypeColumn] = value; }
             }
 
-            public bool IsAKMachineIDTypeNull() {
-                return this.IsNull(this.tableServer.AKMachineIDTypeColumn);
-            }
+            public bool IsAKMachineIDTypeNull() { return this.IsNull(this.tableServer.AKMachineIDTypeColumn); }
 
-            public void SetAKMachineIDTypeNull() {
-                this[this.tableServer.AKMachineIDTypeColumn] = global::System.Convert.DBNull;
-            }
+            public void SetAKMachineIDTypeNull() { this[this.tableServer.AKMachineIDTypeColumn] = global::System.Convert.DBNull; }
 
             public int PreferredMachineIDType {
                 get { return (int)this[this.tableServer.PreferredMachineIDTypeColumn]; }
@@ -5500,16 +5073,14 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public ServerSiteRow[] GetServerSiteRows() {
-                if (this.Table.ChildRelations["FK_ServerSite_Server_1"] == null) {
+                if (this.Table.ChildRelations["FK_ServerSite_Server_1"] == null)
                     return new ServerSiteRow[0];
-                }
                 return (ServerSiteRow[])base.GetChildRows(this.Table.ChildRelations["FK_ServerSite_Server_1"]);
             }
 
             public SyncInfoRow[] GetSyncInfoRows() {
-                if (this.Table.ChildRelations["FK_SyncInfo_Server_0"] == null) {
+                if (this.Table.ChildRelations["FK_SyncInfo_Server_0"] == null)
                     return new SyncInfoRow[0];
-                }
                 return (SyncInfoRow[])base.GetChildRows(this.Table.ChildRelations["FK_SyncInfo_Server_0"]);
             }
         }
@@ -5577,15 +5148,12 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public ServerSiteRow AddServerSiteRow(ServerRow parentServerRowByFK_ServerSite_Server_1, SiteRow parentSiteRowByFK_ServerSite_Site_0, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, string FTPInterfaces, string SFTPInterfaces, string HTTPInterfaces, ChangeSetRow parentChangeSetRowByFK_ServerSite_ChangeSet_2, bool Enabled) {
                 ServerSiteRow row = (ServerSiteRow)this.NewRow();
                 object[] values = new object[] { null, null, CreatedTime, ModifiedTime, FTPInterfaces, SFTPInterfaces, HTTPInterfaces, null, Enabled };
-                if (parentServerRowByFK_ServerSite_Server_1 != null) {
+                if (parentServerRowByFK_ServerSite_Server_1 != null)
                     values[0] = parentServerRowByFK_ServerSite_Server_1["ServerID"];
-                }
-                if (parentSiteRowByFK_ServerSite_Site_0 != null) {
+                if (parentSiteRowByFK_ServerSite_Site_0 != null)
                     values[1] = parentSiteRowByFK_ServerSite_Site_0["SiteID"];
-                }
-                if (parentChangeSetRowByFK_ServerSite_ChangeSet_2 != null) {
+                if (parentChangeSetRowByFK_ServerSite_ChangeSet_2 != null)
                     values[7] = parentChangeSetRowByFK_ServerSite_ChangeSet_2["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -5662,30 +5230,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.ServerSiteRowChanged != null) {
+                if (this.ServerSiteRowChanged != null)
                     this.ServerSiteRowChanged(this, new ServerSiteRowChangeEvent((ServerSiteRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.ServerSiteRowChanging != null) {
+                if (this.ServerSiteRowChanging != null)
                     this.ServerSiteRowChanging(this, new ServerSiteRowChangeEvent((ServerSiteRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.ServerSiteRowDeleted != null) {
+                if (this.ServerSiteRowDeleted != null)
                     this.ServerSiteRowDeleted(this, new ServerSiteRowChangeEvent((ServerSiteRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.ServerSiteRowDeleting != null) {
+                if (this.ServerSiteRowDeleting != null)
                     this.ServerSiteRowDeleting(this, new ServerSiteRowChangeEvent((ServerSiteRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveServerSiteRow(ServerSiteRow row) {
@@ -5726,57 +5290,40 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableServerSite.FTPInterfacesColumn] = value; }
             }
 
-            public bool IsFTPInterfacesNull() {
-                return this.IsNull(this.tableServerSite.FTPInterfacesColumn);
-            }
+            public bool IsFTPInterfacesNull() { return this.IsNull(this.tableServerSite.FTPInterfacesColumn); }
 
-            public void SetFTPInterfacesNull() {
-                this[this.tableServerSite.FTPInterfacesColumn] = global::System.Convert.DBNull;
-            }
+            public void SetFTPInterfacesNull() { this[this.tableServerSite.FTPInterfacesColumn] = global::System.Convert.DBNull; }
 
             public string SFTPInterfaces {
                 get { return this.IsNull(this.tableServerSite.SFTPInterfacesColumn) ? null : (string)this[this.tableServerSite.SFTPInterfacesColumn]; }
                 set { this[this.tableServerSite.SFTPInterfacesColumn] = value; }
             }
 
-            public bool IsSFTPInterfacesNull() {
-                return this.IsNull(this.tableServerSite.SFTPInterfacesColumn);
-            }
+            public bool IsSFTPInterfacesNull() { return this.IsNull(this.tableServerSite.SFTPInterfacesColumn); }
 
-            public void SetSFTPInterfacesNull() {
-                this[this.tableServerSite.SFTPInterfacesColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSFTPInterfacesNull() { this[this.tableServerSite.SFTPInterfacesColumn] = global::System.Convert.DBNull; }
 
             public string HTTPInterfaces {
                 get { return this.IsNull(this.tableServerSite.HTTPInterfacesColumn) ? null : (string)this[this.tableServerSite.HTTPInterfacesColumn]; }
                 set { this[this.tableServerSite.HTTPInterfacesColumn] = value; }
             }
 
-            public bool IsHTTPInterfacesNull() {
-                return this.IsNull(this.tableServerSite.HTTPInterfacesColumn);
-            }
+            public bool IsHTTPInterfacesNull() { return this.IsNull(this.tableServerSite.HTTPInterfacesColumn); }
 
-            public void SetHTTPInterfacesNull() {
-                this[this.tableServerSite.HTTPInterfacesColumn] = global::System.Convert.DBNull;
-            }
+            public void SetHTTPInterfacesNull() { this[this.tableServerSite.HTTPInterfacesColumn] = global::System.Convert.DBNull; }
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableServerSite.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableServerSite.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'ServerSite' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableServerSite.ChangeSetIDColumn];
                 }
                 set { this[this.tableServerSite.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableServerSite.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableServerSite.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableServerSite.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableServerSite.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public bool Enabled {
                 get { return (bool)this[this.tableServerSite.EnabledColumn]; }
@@ -6200,30 +5747,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.SiteRowChanged != null) {
+                if (this.SiteRowChanged != null)
                     this.SiteRowChanged(this, new SiteRowChangeEvent((SiteRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.SiteRowChanging != null) {
+                if (this.SiteRowChanging != null)
                     this.SiteRowChanging(this, new SiteRowChangeEvent((SiteRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.SiteRowDeleted != null) {
+                if (this.SiteRowDeleted != null)
                     this.SiteRowDeleted(this, new SiteRowChangeEvent((SiteRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.SiteRowDeleting != null) {
+                if (this.SiteRowDeleting != null)
                     this.SiteRowDeleting(this, new SiteRowChangeEvent((SiteRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveSiteRow(SiteRow row) {
@@ -6269,121 +5812,87 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableSite.WelcomeMessageColumn] = value; }
             }
 
-            public bool IsWelcomeMessageNull() {
-                return this.IsNull(this.tableSite.WelcomeMessageColumn);
-            }
+            public bool IsWelcomeMessageNull() { return this.IsNull(this.tableSite.WelcomeMessageColumn); }
 
-            public void SetWelcomeMessageNull() {
-                this[this.tableSite.WelcomeMessageColumn] = global::System.Convert.DBNull;
-            }
+            public void SetWelcomeMessageNull() { this[this.tableSite.WelcomeMessageColumn] = global::System.Convert.DBNull; }
 
             public int MaxConnections {
                 get {
-                    if (this.IsNull(this.tableSite.MaxConnectionsColumn)) {
+                    if (this.IsNull(this.tableSite.MaxConnectionsColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'MaxConnections' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.MaxConnectionsColumn];
                 }
                 set { this[this.tableSite.MaxConnectionsColumn] = value; }
             }
 
-            public bool IsMaxConnectionsNull() {
-                return this.IsNull(this.tableSite.MaxConnectionsColumn);
-            }
+            public bool IsMaxConnectionsNull() { return this.IsNull(this.tableSite.MaxConnectionsColumn); }
 
-            public void SetMaxConnectionsNull() {
-                this[this.tableSite.MaxConnectionsColumn] = global::System.Convert.DBNull;
-            }
+            public void SetMaxConnectionsNull() { this[this.tableSite.MaxConnectionsColumn] = global::System.Convert.DBNull; }
 
             public int MaxLoginAttempts {
                 get {
-                    if (this.IsNull(this.tableSite.MaxLoginAttemptsColumn)) {
+                    if (this.IsNull(this.tableSite.MaxLoginAttemptsColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'MaxLoginAttempts' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.MaxLoginAttemptsColumn];
                 }
                 set { this[this.tableSite.MaxLoginAttemptsColumn] = value; }
             }
 
-            public bool IsMaxLoginAttemptsNull() {
-                return this.IsNull(this.tableSite.MaxLoginAttemptsColumn);
-            }
+            public bool IsMaxLoginAttemptsNull() { return this.IsNull(this.tableSite.MaxLoginAttemptsColumn); }
 
-            public void SetMaxLoginAttemptsNull() {
-                this[this.tableSite.MaxLoginAttemptsColumn] = global::System.Convert.DBNull;
-            }
+            public void SetMaxLoginAttemptsNull() { this[this.tableSite.MaxLoginAttemptsColumn] = global::System.Convert.DBNull; }
 
             public int TimeoutStalled {
                 get {
-                    if (this.IsNull(this.tableSite.TimeoutStalledColumn)) {
+                    if (this.IsNull(this.tableSite.TimeoutStalledColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'TimeoutStalled' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.TimeoutStalledColumn];
                 }
                 set { this[this.tableSite.TimeoutStalledColumn] = value; }
             }
 
-            public bool IsTimeoutStalledNull() {
-                return this.IsNull(this.tableSite.TimeoutStalledColumn);
-            }
+            public bool IsTimeoutStalledNull() { return this.IsNull(this.tableSite.TimeoutStalledColumn); }
 
-            public void SetTimeoutStalledNull() {
-                this[this.tableSite.TimeoutStalledColumn] = global::System.Convert.DBNull;
-            }
+            public void SetTimeoutStalledNull() { this[this.tableSite.TimeoutStalledColumn] = global::System.Convert.DBNull; }
 
             public int TimeoutIdle {
                 get {
-                    if (this.IsNull(this.tableSite.TimeoutIdleColumn)) {
+                    if (this.IsNull(this.tableSite.TimeoutIdleColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'TimeoutIdle' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.TimeoutIdleColumn];
                 }
                 set { this[this.tableSite.TimeoutIdleColumn] = value; }
             }
 
-            public bool IsTimeoutIdleNull() {
-                return this.IsNull(this.tableSite.TimeoutIdleColumn);
-            }
+            public bool IsTimeoutIdleNull() { return this.IsNull(this.tableSite.TimeoutIdleColumn); }
 
-            public void SetTimeoutIdleNull() {
-                this[this.tableSite.TimeoutIdleColumn] = global::System.Convert.DBNull;
-            }
+            public void SetTimeoutIdleNull() { this[this.tableSite.TimeoutIdleColumn] = global::System.Convert.DBNull; }
 
             public int TimeoutLogin {
                 get {
-                    if (this.IsNull(this.tableSite.TimeoutLoginColumn)) {
+                    if (this.IsNull(this.tableSite.TimeoutLoginColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'TimeoutLogin' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.TimeoutLoginColumn];
                 }
                 set { this[this.tableSite.TimeoutLoginColumn] = value; }
             }
 
-            public bool IsTimeoutLoginNull() {
-                return this.IsNull(this.tableSite.TimeoutLoginColumn);
-            }
+            public bool IsTimeoutLoginNull() { return this.IsNull(this.tableSite.TimeoutLoginColumn); }
 
-            public void SetTimeoutLoginNull() {
-                this[this.tableSite.TimeoutLoginColumn] = global::System.Convert.DBNull;
-            }
+            public void SetTimeoutLoginNull() { this[this.tableSite.TimeoutLoginColumn] = global::System.Convert.DBNull; }
 
             public int TimeoutPassiveWait {
                 get {
-                    if (this.IsNull(this.tableSite.TimeoutPassiveWaitColumn)) {
+                    if (this.IsNull(this.tableSite.TimeoutPassiveWaitColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'TimeoutPassiveWait' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.TimeoutPassiveWaitColumn];
                 }
                 set { this[this.tableSite.TimeoutPassiveWaitColumn] = value; }
             }
 
-            public bool IsTimeoutPassiveWaitNull() {
-                return this.IsNull(this.tableSite.TimeoutPassiveWaitColumn);
-            }
+            public bool IsTimeoutPassiveWaitNull() { return this.IsNull(this.tableSite.TimeoutPassiveWaitColumn); }
 
-            public void SetTimeoutPassiveWaitNull() {
-                this[this.tableSite.TimeoutPassiveWaitColumn] = global::System.Convert.DBNull;
-            }
+            public void SetTimeoutPassiveWaitNull() { this[this.tableSite.TimeoutPassiveWaitColumn] = global::System.Convert.DBNull; }
 
             public bool FTPSVerifyClient {
                 get { return (bool)this[this.tableSite.FTPSVerifyClientColumn]; }
@@ -6392,34 +5901,25 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public int AnonymousMaxConnections {
                 get {
-                    if (this.IsNull(this.tableSite.AnonymousMaxConnectionsColumn)) {
+                    if (this.IsNull(this.tableSite.AnonymousMaxConnectionsColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'AnonymousMaxConnections' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.AnonymousMaxConnectionsColumn];
                 }
                 set { this[this.tableSite.AnonymousMaxConnectionsColumn] = value; }
             }
 
-            public bool IsAnonymousMaxConnectionsNull() {
-                return this.IsNull(this.tableSite.AnonymousMaxConnectionsColumn);
-            }
+            public bool IsAnonymousMaxConnectionsNull() { return this.IsNull(this.tableSite.AnonymousMaxConnectionsColumn); }
 
-            public void SetAnonymousMaxConnectionsNull() {
-                this[this.tableSite.AnonymousMaxConnectionsColumn] = global::System.Convert.DBNull;
-            }
+            public void SetAnonymousMaxConnectionsNull() { this[this.tableSite.AnonymousMaxConnectionsColumn] = global::System.Convert.DBNull; }
 
             public string DefaultCulture {
                 get { return this.IsNull(this.tableSite.DefaultCultureColumn) ? null : (string)this[this.tableSite.DefaultCultureColumn]; }
                 set { this[this.tableSite.DefaultCultureColumn] = value; }
             }
 
-            public bool IsDefaultCultureNull() {
-                return this.IsNull(this.tableSite.DefaultCultureColumn);
-            }
+            public bool IsDefaultCultureNull() { return this.IsNull(this.tableSite.DefaultCultureColumn); }
 
-            public void SetDefaultCultureNull() {
-                this[this.tableSite.DefaultCultureColumn] = global::System.Convert.DBNull;
-            }
+            public void SetDefaultCultureNull() { this[this.tableSite.DefaultCultureColumn] = global::System.Convert.DBNull; }
 
             public bool FTPEnabled {
                 get { return (bool)this[this.tableSite.FTPEnabledColumn]; }
@@ -6446,44 +5946,31 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableSite.SSLCertificateColumn] = value; }
             }
 
-            public bool IsSSLCertificateNull() {
-                return this.IsNull(this.tableSite.SSLCertificateColumn);
-            }
+            public bool IsSSLCertificateNull() { return this.IsNull(this.tableSite.SSLCertificateColumn); }
 
-            public void SetSSLCertificateNull() {
-                this[this.tableSite.SSLCertificateColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSLCertificateNull() { this[this.tableSite.SSLCertificateColumn] = global::System.Convert.DBNull; }
 
             public string SSLCertificatePassword {
                 get { return this.IsNull(this.tableSite.SSLCertificatePasswordColumn) ? null : (string)this[this.tableSite.SSLCertificatePasswordColumn]; }
                 set { this[this.tableSite.SSLCertificatePasswordColumn] = value; }
             }
 
-            public bool IsSSLCertificatePasswordNull() {
-                return this.IsNull(this.tableSite.SSLCertificatePasswordColumn);
-            }
+            public bool IsSSLCertificatePasswordNull() { return this.IsNull(this.tableSite.SSLCertificatePasswordColumn); }
 
-            public void SetSSLCertificatePasswordNull() {
-                this[this.tableSite.SSLCertificatePasswordColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSLCertificatePasswordNull() { this[this.tableSite.SSLCertificatePasswordColumn] = global::System.Convert.DBNull; }
 
             public global::System.Guid AnonymousUserID {
                 get {
-                    if (this.IsNull(this.tableSite.AnonymousUserIDColumn)) {
+                    if (this.IsNull(this.tableSite.AnonymousUserIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'AnonymousUserID' in table 'Site' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableSite.AnonymousUserIDColumn];
                 }
                 set { this[this.tableSite.AnonymousUserIDColumn] = value; }
             }
 
-            public bool IsAnonymousUserIDNull() {
-                return this.IsNull(this.tableSite.AnonymousUserIDColumn);
-            }
+            public bool IsAnonymousUserIDNull() { return this.IsNull(this.tableSite.AnonymousUserIDColumn); }
 
-            public void SetAnonymousUserIDNull() {
-                this[this.tableSite.AnonymousUserIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetAnonymousUserIDNull() { this[this.tableSite.AnonymousUserIDColumn] = global::System.Convert.DBNull; }
 
             public bool FTPSImplicitEnabled {
                 get { return (bool)this[this.tableSite.FTPSImplicitEnabledColumn]; }
@@ -6492,21 +5979,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public bool AnonymousEnabled {
                 get {
-                    if (this.IsNull(this.tableSite.AnonymousEnabledColumn)) {
+                    if (this.IsNull(this.tableSite.AnonymousEnabledColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'AnonymousEnabled' in table 'Site' is DBNull.", null);
-                    }
                     return (bool)this[this.tableSite.AnonymousEnabledColumn];
                 }
                 set { this[this.tableSite.AnonymousEnabledColumn] = value; }
             }
 
-            public bool IsAnonymousEnabledNull() {
-                return this.IsNull(this.tableSite.AnonymousEnabledColumn);
-            }
+            public bool IsAnonymousEnabledNull() { return this.IsNull(this.tableSite.AnonymousEnabledColumn); }
 
-            public void SetAnonymousEnabledNull() {
-                this[this.tableSite.AnonymousEnabledColumn] = global::System.Convert.DBNull;
-            }
+            public void SetAnonymousEnabledNull() { this[this.tableSite.AnonymousEnabledColumn] = global::System.Convert.DBNull; }
 
             public global::System.DateTime CreatedTime {
                 get { return (global::System.DateTime)this[this.tableSite.CreatedTimeColumn]; }
@@ -6520,70 +6002,51 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid DefaultHomeDirID {
                 get {
-                    if (this.IsNull(this.tableSite.DefaultHomeDirIDColumn)) {
+                    if (this.IsNull(this.tableSite.DefaultHomeDirIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'DefaultHomeDirID' in table 'Site' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableSite.DefaultHomeDirIDColumn];
                 }
                 set { this[this.tableSite.DefaultHomeDirIDColumn] = value; }
             }
 
-            public bool IsDefaultHomeDirIDNull() {
-                return this.IsNull(this.tableSite.DefaultHomeDirIDColumn);
-            }
+            public bool IsDefaultHomeDirIDNull() { return this.IsNull(this.tableSite.DefaultHomeDirIDColumn); }
 
-            public void SetDefaultHomeDirIDNull() {
-                this[this.tableSite.DefaultHomeDirIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetDefaultHomeDirIDNull() { this[this.tableSite.DefaultHomeDirIDColumn] = global::System.Convert.DBNull; }
 
             public int PASVPortMin {
                 get {
-                    if (this.IsNull(this.tableSite.PASVPortMinColumn)) {
+                    if (this.IsNull(this.tableSite.PASVPortMinColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'PASVPortMin' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.PASVPortMinColumn];
                 }
                 set { this[this.tableSite.PASVPortMinColumn] = value; }
             }
 
-            public bool IsPASVPortMinNull() {
-                return this.IsNull(this.tableSite.PASVPortMinColumn);
-            }
+            public bool IsPASVPortMinNull() { return this.IsNull(this.tableSite.PASVPortMinColumn); }
 
-            public void SetPASVPortMinNull() {
-                this[this.tableSite.PASVPortMinColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPASVPortMinNull() { this[this.tableSite.PASVPortMinColumn] = global::System.Convert.DBNull; }
 
             public int PASVPortMax {
                 get {
-                    if (this.IsNull(this.tableSite.PASVPortMaxColumn)) {
+                    if (this.IsNull(this.tableSite.PASVPortMaxColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'PASVPortMax' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.PASVPortMaxColumn];
                 }
                 set { this[this.tableSite.PASVPortMaxColumn] = value; }
             }
 
-            public bool IsPASVPortMaxNull() {
-                return this.IsNull(this.tableSite.PASVPortMaxColumn);
-            }
+            public bool IsPASVPortMaxNull() { return this.IsNull(this.tableSite.PASVPortMaxColumn); }
 
-            public void SetPASVPortMaxNull() {
-                this[this.tableSite.PASVPortMaxColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPASVPortMaxNull() { this[this.tableSite.PASVPortMaxColumn] = global::System.Convert.DBNull; }
 
             public string PASVIP {
                 get { return this.IsNull(this.tableSite.PASVIPColumn) ? null : (string)this[this.tableSite.PASVIPColumn]; }
                 set { this[this.tableSite.PASVIPColumn] = value; }
             }
 
-            public bool IsPASVIPNull() {
-                return this.IsNull(this.tableSite.PASVIPColumn);
-            }
+            public bool IsPASVIPNull() { return this.IsNull(this.tableSite.PASVIPColumn); }
 
-            public void SetPASVIPNull() {
-                this[this.tableSite.PASVIPColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPASVIPNull() { this[this.tableSite.PASVIPColumn] = global::System.Convert.DBNull; }
 
             public bool System {
                 get { return (bool)this[this.tableSite.SystemColumn]; }
@@ -6600,183 +6063,131 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableSite.EncodingColumn] = value; }
             }
 
-            public bool IsEncodingNull() {
-                return this.IsNull(this.tableSite.EncodingColumn);
-            }
+            public bool IsEncodingNull() { return this.IsNull(this.tableSite.EncodingColumn); }
 
-            public void SetEncodingNull() {
-                this[this.tableSite.EncodingColumn] = global::System.Convert.DBNull;
-            }
+            public void SetEncodingNull() { this[this.tableSite.EncodingColumn] = global::System.Convert.DBNull; }
 
             public byte[] SSHKeyPairRSA {
                 get { return this.IsNull(this.tableSite.SSHKeyPairRSAColumn) ? null : (byte[])this[this.tableSite.SSHKeyPairRSAColumn]; }
                 set { this[this.tableSite.SSHKeyPairRSAColumn] = value; }
             }
 
-            public bool IsSSHKeyPairRSANull() {
-                return this.IsNull(this.tableSite.SSHKeyPairRSAColumn);
-            }
+            public bool IsSSHKeyPairRSANull() { return this.IsNull(this.tableSite.SSHKeyPairRSAColumn); }
 
-            public void SetSSHKeyPairRSANull() {
-                this[this.tableSite.SSHKeyPairRSAColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHKeyPairRSANull() { this[this.tableSite.SSHKeyPairRSAColumn] = global::System.Convert.DBNull; }
 
             public byte[] SSHKeyPairDSA {
                 get { return this.IsNull(this.tableSite.SSHKeyPairDSAColumn) ? null : (byte[])this[this.tableSite.SSHKeyPairDSAColumn]; }
                 set { this[this.tableSite.SSHKeyPairDSAColumn] = value; }
             }
 
-            public bool IsSSHKeyPairDSANull() {
-                return this.IsNull(this.tableSite.SSHKeyPairDSAColumn);
-            }
+            public bool IsSSHKeyPairDSANull() { return this.IsNull(this.tableSite.SSHKeyPairDSAColumn); }
 
-            public void SetSSHKeyPairDSANull() {
-                this[this.tableSite.SSHKeyPairDSAColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHKeyPairDSANull() { this[this.tableSite.SSHKeyPairDSAColumn] = global::System.Convert.DBNull; }
 
             public int SSHCipher {
                 get {
-                    if (this.IsNull(this.tableSite.SSHCipherColumn)) {
+                    if (this.IsNull(this.tableSite.SSHCipherColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'SSHCipher' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.SSHCipherColumn];
                 }
                 set { this[this.tableSite.SSHCipherColumn] = value; }
             }
 
-            public bool IsSSHCipherNull() {
-                return this.IsNull(this.tableSite.SSHCipherColumn);
-            }
+            public bool IsSSHCipherNull() { return this.IsNull(this.tableSite.SSHCipherColumn); }
 
-            public void SetSSHCipherNull() {
-                this[this.tableSite.SSHCipherColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHCipherNull() { this[this.tableSite.SSHCipherColumn] = global::System.Convert.DBNull; }
 
             public int SSHCompression {
                 get {
-                    if (this.IsNull(this.tableSite.SSHCompressionColumn)) {
+                    if (this.IsNull(this.tableSite.SSHCompressionColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'SSHCompression' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.SSHCompressionColumn];
                 }
                 set { this[this.tableSite.SSHCompressionColumn] = value; }
             }
 
-            public bool IsSSHCompressionNull() {
-                return this.IsNull(this.tableSite.SSHCompressionColumn);
-            }
+            public bool IsSSHCompressionNull() { return this.IsNull(this.tableSite.SSHCompressionColumn); }
 
-            public void SetSSHCompressionNull() {
-                this[this.tableSite.SSHCompressionColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHCompressionNull() { this[this.tableSite.SSHCompressionColumn] = global::System.Convert.DBNull; }
 
             public int SSHMAC {
                 get {
-                    if (this.IsNull(this.tableSite.SSHMACColumn)) {
+                    if (this.IsNull(this.tableSite.SSHMACColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'SSHMAC' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.SSHMACColumn];
                 }
                 set { this[this.tableSite.SSHMACColumn] = value; }
             }
 
-            public bool IsSSHMACNull() {
-                return this.IsNull(this.tableSite.SSHMACColumn);
-            }
+            public bool IsSSHMACNull() { return this.IsNull(this.tableSite.SSHMACColumn); }
 
-            public void SetSSHMACNull() {
-                this[this.tableSite.SSHMACColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHMACNull() { this[this.tableSite.SSHMACColumn] = global::System.Convert.DBNull; }
 
             public int SSHKeyAlgorithm {
                 get {
-                    if (this.IsNull(this.tableSite.SSHKeyAlgorithmColumn)) {
+                    if (this.IsNull(this.tableSite.SSHKeyAlgorithmColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'SSHKeyAlgorithm' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.SSHKeyAlgorithmColumn];
                 }
                 set { this[this.tableSite.SSHKeyAlgorithmColumn] = value; }
             }
 
-            public bool IsSSHKeyAlgorithmNull() {
-                return this.IsNull(this.tableSite.SSHKeyAlgorithmColumn);
-            }
+            public bool IsSSHKeyAlgorithmNull() { return this.IsNull(this.tableSite.SSHKeyAlgorithmColumn); }
 
-            public void SetSSHKeyAlgorithmNull() {
-                this[this.tableSite.SSHKeyAlgorithmColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHKeyAlgorithmNull() { this[this.tableSite.SSHKeyAlgorithmColumn] = global::System.Convert.DBNull; }
 
             public int SSLCipherSuites {
                 get {
-                    if (this.IsNull(this.tableSite.SSLCipherSuitesColumn)) {
+                    if (this.IsNull(this.tableSite.SSLCipherSuitesColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'SSLCipherSuites' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.SSLCipherSuitesColumn];
                 }
                 set { this[this.tableSite.SSLCipherSuitesColumn] = value; }
             }
 
-            public bool IsSSLCipherSuitesNull() {
-                return this.IsNull(this.tableSite.SSLCipherSuitesColumn);
-            }
+            public bool IsSSLCipherSuitesNull() { return this.IsNull(this.tableSite.SSLCipherSuitesColumn); }
 
-            public void SetSSLCipherSuitesNull() {
-                this[this.tableSite.SSLCipherSuitesColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSLCipherSuitesNull() { this[this.tableSite.SSLCipherSuitesColumn] = global::System.Convert.DBNull; }
 
             public int SSHAuthTypes {
                 get {
-                    if (this.IsNull(this.tableSite.SSHAuthTypesColumn)) {
+                    if (this.IsNull(this.tableSite.SSHAuthTypesColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'SSHAuthTypes' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.SSHAuthTypesColumn];
                 }
                 set { this[this.tableSite.SSHAuthTypesColumn] = value; }
             }
 
-            public bool IsSSHAuthTypesNull() {
-                return this.IsNull(this.tableSite.SSHAuthTypesColumn);
-            }
+            public bool IsSSHAuthTypesNull() { return this.IsNull(this.tableSite.SSHAuthTypesColumn); }
 
-            public void SetSSHAuthTypesNull() {
-                this[this.tableSite.SSHAuthTypesColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHAuthTypesNull() { this[this.tableSite.SSHAuthTypesColumn] = global::System.Convert.DBNull; }
 
             public int SSHKeyExchange {
                 get {
-                    if (this.IsNull(this.tableSite.SSHKeyExchangeColumn)) {
+                    if (this.IsNull(this.tableSite.SSHKeyExchangeColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'SSHKeyExchange' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.SSHKeyExchangeColumn];
                 }
                 set { this[this.tableSite.SSHKeyExchangeColumn] = value; }
             }
 
-            public bool IsSSHKeyExchangeNull() {
-                return this.IsNull(this.tableSite.SSHKeyExchangeColumn);
-            }
+            public bool IsSSHKeyExchangeNull() { return this.IsNull(this.tableSite.SSHKeyExchangeColumn); }
 
-            public void SetSSHKeyExchangeNull() {
-                this[this.tableSite.SSHKeyExchangeColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHKeyExchangeNull() { this[this.tableSite.SSHKeyExchangeColumn] = global::System.Convert.DBNull; }
 
             public global::System.Guid IPFilterID {
                 get {
-                    if (this.IsNull(this.tableSite.IPFilterIDColumn)) {
+                    if (this.IsNull(this.tableSite.IPFilterIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'IPFilterID' in table 'Site' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableSite.IPFilterIDColumn];
                 }
                 set { this[this.tableSite.IPFilterIDColumn] = value; }
             }
 
-            public bool IsIPFilterIDNull() {
-                return this.IsNull(this.tableSite.IPFilterIDColumn);
-            }
+            public bool IsIPFilterIDNull() { return this.IsNull(this.tableSite.IPFilterIDColumn); }
 
-            public void SetIPFilterIDNull() {
-                this[this.tableSite.IPFilterIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetIPFilterIDNull() { this[this.tableSite.IPFilterIDColumn] = global::System.Convert.DBNull; }
 
             public bool SCPEnabled {
                 get { return (bool)this[this.tableSite.SCPEnabledColumn]; }
@@ -6858,13 +6269,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableSite.DefaultDomainColumn] = value; }
             }
 
-            public bool IsDefaultDomainNull() {
-                return this.IsNull(this.tableSite.DefaultDomainColumn);
-            }
+            public bool IsDefaultDomainNull() { return this.IsNull(this.tableSite.DefaultDomainColumn); }
 
-            public void SetDefaultDomainNull() {
-                this[this.tableSite.DefaultDomainColumn] = global::System.Convert.DBNull;
-            }
+            public void SetDefaultDomainNull() { this[this.tableSite.DefaultDomainColumn] = global::System.Convert.DBNull; }
 
             public bool BackslashPathSep {
                 get { return (bool)this[this.tableSite.BackslashPathSepColumn]; }
@@ -6873,34 +6280,25 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableSite.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableSite.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'Site' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableSite.ChangeSetIDColumn];
                 }
                 set { this[this.tableSite.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableSite.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableSite.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableSite.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableSite.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public string HTMLListingTemplate {
                 get { return this.IsNull(this.tableSite.HTMLListingTemplateColumn) ? null : (string)this[this.tableSite.HTMLListingTemplateColumn]; }
                 set { this[this.tableSite.HTMLListingTemplateColumn] = value; }
             }
 
-            public bool IsHTMLListingTemplateNull() {
-                return this.IsNull(this.tableSite.HTMLListingTemplateColumn);
-            }
+            public bool IsHTMLListingTemplateNull() { return this.IsNull(this.tableSite.HTMLListingTemplateColumn); }
 
-            public void SetHTMLListingTemplateNull() {
-                this[this.tableSite.HTMLListingTemplateColumn] = global::System.Convert.DBNull;
-            }
+            public void SetHTMLListingTemplateNull() { this[this.tableSite.HTMLListingTemplateColumn] = global::System.Convert.DBNull; }
 
             public bool ArchiveNavEnabled {
                 get { return (bool)this[this.tableSite.ArchiveNavEnabledColumn]; }
@@ -6912,13 +6310,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableSite.HTMLErrorTemplateColumn] = value; }
             }
 
-            public bool IsHTMLErrorTemplateNull() {
-                return this.IsNull(this.tableSite.HTMLErrorTemplateColumn);
-            }
+            public bool IsHTMLErrorTemplateNull() { return this.IsNull(this.tableSite.HTMLErrorTemplateColumn); }
 
-            public void SetHTMLErrorTemplateNull() {
-                this[this.tableSite.HTMLErrorTemplateColumn] = global::System.Convert.DBNull;
-            }
+            public void SetHTMLErrorTemplateNull() { this[this.tableSite.HTMLErrorTemplateColumn] = global::System.Convert.DBNull; }
 
             public string ArchiveNavSuffix {
                 get { return this.IsNull(this.tableSite.ArchiveNavSuffixColumn) ? null : (string)this[this.tableSite.ArchiveNavSuffixColumn]; }
@@ -6950,13 +6344,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableSite.ExternalHostnameColumn] = value; }
             }
 
-            public bool IsExternalHostnameNull() {
-                return this.IsNull(this.tableSite.ExternalHostnameColumn);
-            }
+            public bool IsExternalHostnameNull() { return this.IsNull(this.tableSite.ExternalHostnameColumn); }
 
-            public void SetExternalHostnameNull() {
-                this[this.tableSite.ExternalHostnameColumn] = global::System.Convert.DBNull;
-            }
+            public void SetExternalHostnameNull() { this[this.tableSite.ExternalHostnameColumn] = global::System.Convert.DBNull; }
 
             public bool HTTPBasicAuth {
                 get { return (bool)this[this.tableSite.HTTPBasicAuthColumn]; }
@@ -6968,13 +6358,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableSite.FilenameFilterColumn] = value; }
             }
 
-            public bool IsFilenameFilterNull() {
-                return this.IsNull(this.tableSite.FilenameFilterColumn);
-            }
+            public bool IsFilenameFilterNull() { return this.IsNull(this.tableSite.FilenameFilterColumn); }
 
-            public void SetFilenameFilterNull() {
-                this[this.tableSite.FilenameFilterColumn] = global::System.Convert.DBNull;
-            }
+            public void SetFilenameFilterNull() { this[this.tableSite.FilenameFilterColumn] = global::System.Convert.DBNull; }
 
             public int MinimumSSLVersion {
                 get { return (int)this[this.tableSite.MinimumSSLVersionColumn]; }
@@ -6983,34 +6369,25 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public int MaxConnectionsPerUser {
                 get {
-                    if (this.IsNull(this.tableSite.MaxConnectionsPerUserColumn)) {
+                    if (this.IsNull(this.tableSite.MaxConnectionsPerUserColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'MaxConnectionsPerUser' in table 'Site' is DBNull.", null);
-                    }
                     return (int)this[this.tableSite.MaxConnectionsPerUserColumn];
                 }
                 set { this[this.tableSite.MaxConnectionsPerUserColumn] = value; }
             }
 
-            public bool IsMaxConnectionsPerUserNull() {
-                return this.IsNull(this.tableSite.MaxConnectionsPerUserColumn);
-            }
+            public bool IsMaxConnectionsPerUserNull() { return this.IsNull(this.tableSite.MaxConnectionsPerUserColumn); }
 
-            public void SetMaxConnectionsPerUserNull() {
-                this[this.tableSite.MaxConnectionsPerUserColumn] = global::System.Convert.DBNull;
-            }
+            public void SetMaxConnectionsPerUserNull() { this[this.tableSite.MaxConnectionsPerUserColumn] = global::System.Convert.DBNull; }
 
             public string Permissions {
                 get { return this.IsNull(this.tableSite.PermissionsColumn) ? null : (string)this[this.tableSite.PermissionsColumn]; }
                 set { this[this.tableSite.PermissionsColumn] = value; }
             }
 
-            public bool IsPermissionsNull() {
-                return this.IsNull(this.tableSite.PermissionsColumn);
-            }
+            public bool IsPermissionsNull() { return this.IsNull(this.tableSite.PermissionsColumn); }
 
-            public void SetPermissionsNull() {
-                this[this.tableSite.PermissionsColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPermissionsNull() { this[this.tableSite.PermissionsColumn] = global::System.Convert.DBNull; }
 
             public bool ShowHiddenFiles {
                 get { return (bool)this[this.tableSite.ShowHiddenFilesColumn]; }
@@ -7024,21 +6401,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid DefaultWebAppID {
                 get {
-                    if (this.IsNull(this.tableSite.DefaultWebAppIDColumn)) {
+                    if (this.IsNull(this.tableSite.DefaultWebAppIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'DefaultWebAppID' in table 'Site' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableSite.DefaultWebAppIDColumn];
                 }
                 set { this[this.tableSite.DefaultWebAppIDColumn] = value; }
             }
 
-            public bool IsDefaultWebAppIDNull() {
-                return this.IsNull(this.tableSite.DefaultWebAppIDColumn);
-            }
+            public bool IsDefaultWebAppIDNull() { return this.IsNull(this.tableSite.DefaultWebAppIDColumn); }
 
-            public void SetDefaultWebAppIDNull() {
-                this[this.tableSite.DefaultWebAppIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetDefaultWebAppIDNull() { this[this.tableSite.DefaultWebAppIDColumn] = global::System.Convert.DBNull; }
 
             public bool AllowOverWriteOnRename {
                 get { return (bool)this[this.tableSite.AllowOverWriteOnRenameColumn]; }
@@ -7050,13 +6422,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableSite.SSHKeyPairsECDSAColumn] = value; }
             }
 
-            public bool IsSSHKeyPairsECDSANull() {
-                return this.IsNull(this.tableSite.SSHKeyPairsECDSAColumn);
-            }
+            public bool IsSSHKeyPairsECDSANull() { return this.IsNull(this.tableSite.SSHKeyPairsECDSAColumn); }
 
-            public void SetSSHKeyPairsECDSANull() {
-                this[this.tableSite.SSHKeyPairsECDSAColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHKeyPairsECDSANull() { this[this.tableSite.SSHKeyPairsECDSAColumn] = global::System.Convert.DBNull; }
 
             public string Label {
                 get { return this.IsNull(this.tableSite.LabelColumn) ? null : (string)this[this.tableSite.LabelColumn]; }
@@ -7073,39 +6441,27 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableSite.PASVWhiteListColumn] = value; }
             }
 
-            public bool IsPASVWhiteListNull() {
-                return this.IsNull(this.tableSite.PASVWhiteListColumn);
-            }
+            public bool IsPASVWhiteListNull() { return this.IsNull(this.tableSite.PASVWhiteListColumn); }
 
-            public void SetPASVWhiteListNull() {
-                this[this.tableSite.PASVWhiteListColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPASVWhiteListNull() { this[this.tableSite.PASVWhiteListColumn] = global::System.Convert.DBNull; }
 
             public byte[] SSHKeyPairEd25519 {
                 get { return this.IsNull(this.tableSite.SSHKeyPairEd25519Column) ? null : (byte[])this[this.tableSite.SSHKeyPairEd25519Column]; }
                 set { this[this.tableSite.SSHKeyPairEd25519Column] = value; }
             }
 
-            public bool IsSSHKeyPairEd25519Null() {
-                return this.IsNull(this.tableSite.SSHKeyPairEd25519Column);
-            }
+            public bool IsSSHKeyPairEd25519Null() { return this.IsNull(this.tableSite.SSHKeyPairEd25519Column); }
 
-            public void SetSSHKeyPairEd25519Null() {
-                this[this.tableSite.SSHKeyPairEd25519Column] = global::System.Convert.DBNull;
-            }
+            public void SetSSHKeyPairEd25519Null() { this[this.tableSite.SSHKeyPairEd25519Column] = global::System.Convert.DBNull; }
 
             public string HostNames {
                 get { return this.IsNull(this.tableSite.HostNamesColumn) ? null : (string)this[this.tableSite.HostNamesColumn]; }
                 set { this[this.tableSite.HostNamesColumn] = value; }
             }
 
-            public bool IsHostNamesNull() {
-                return this.IsNull(this.tableSite.HostNamesColumn);
-            }
+            public bool IsHostNamesNull() { return this.IsNull(this.tableSite.HostNamesColumn); }
 
-            public void SetHostNamesNull() {
-                this[this.tableSite.HostNamesColumn] = global::System.Convert.DBNull;
-            }
+            public void SetHostNamesNull() { this[this.tableSite.HostNamesColumn] = global::System.Convert.DBNull; }
 
             public WebAppRow WebAppRow {
                 get { return (WebAppRow)this.GetParentRow(this.Table.ParentRelations["FK_Site_WebApp_0"]); }
@@ -7128,58 +6484,50 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public AuthenticatorRow[] GetAuthenticatorRows() {
-                if (this.Table.ChildRelations["FK_Authenticator_Site_1"] == null) {
+                if (this.Table.ChildRelations["FK_Authenticator_Site_1"] == null)
                     return new AuthenticatorRow[0];
-                }
                 return (AuthenticatorRow[])base.GetChildRows(this.Table.ChildRelations["FK_Authenticator_Site_1"]);
             }
 
             public HttpHeaderRow[] GetHttpHeaderRows() {
-                if (this.Table.ChildRelations["FK_HttpHeader_Site_0"] == null) {
+                if (this.Table.ChildRelations["FK_HttpHeader_Site_0"] == null)
                     return new HttpHeaderRow[0];
-                }
                 return (HttpHeaderRow[])base.GetChildRows(this.Table.ChildRelations["FK_HttpHeader_Site_0"]);
             }
 
             public MimeTypeRow[] GetMimeTypeRows() {
-                if (this.Table.ChildRelations["FK_MimeType_Site_0"] == null) {
+                if (this.Table.ChildRelations["FK_MimeType_Site_0"] == null)
                     return new MimeTypeRow[0];
-                }
                 return (MimeTypeRow[])base.GetChildRows(this.Table.ChildRelations["FK_MimeType_Site_0"]);
             }
 
             public ServerSiteRow[] GetServerSiteRows() {
-                if (this.Table.ChildRelations["FK_ServerSite_Site_0"] == null) {
+                if (this.Table.ChildRelations["FK_ServerSite_Site_0"] == null)
                     return new ServerSiteRow[0];
-                }
                 return (ServerSiteRow[])base.GetChildRows(this.Table.ChildRelations["FK_ServerSite_Site_0"]);
             }
 
             public SiteUserRow[] GetSiteUserRows() {
-                if (this.Table.ChildRelations["FK_SiteUser_Site_3"] == null) {
+                if (this.Table.ChildRelations["FK_SiteUser_Site_3"] == null)
                     return new SiteUserRow[0];
-                }
                 return (SiteUserRow[])base.GetChildRows(this.Table.ChildRelations["FK_SiteUser_Site_3"]);
             }
 
             public SiteWebAppRow[] GetSiteWebAppRows() {
-                if (this.Table.ChildRelations["FK_SiteWebApp_Site_1"] == null) {
+                if (this.Table.ChildRelations["FK_SiteWebApp_Site_1"] == null)
                     return new SiteWebAppRow[0];
-                }
                 return (SiteWebAppRow[])base.GetChildRows(this.Table.ChildRelations["FK_SiteWebApp_Site_1"]);
             }
 
             public EmailNotificationSiteRow[] GetEmailNotificationSiteRows() {
-                if (this.Table.ChildRelations["FK_EmailNotificationSite_Site_1"] == null) {
+                if (this.Table.ChildRelations["FK_EmailNotificationSite_Site_1"] == null)
                     return new EmailNotificationSiteRow[0];
-                }
                 return (EmailNotificationSiteRow[])base.GetChildRows(this.Table.ChildRelations["FK_EmailNotificationSite_Site_1"]);
             }
 
             public ProcessRuleSiteRow[] GetProcessRuleSiteRows() {
-                if (this.Table.ChildRelations["FK_ProcessRuleSite_Site_1"] == null) {
+                if (this.Table.ChildRelations["FK_ProcessRuleSite_Site_1"] == null)
                     return new ProcessRuleSiteRow[0];
-                }
                 return (ProcessRuleSiteRow[])base.GetChildRows(this.Table.ChildRelations["FK_ProcessRuleSite_Site_1"]);
             }
         }
@@ -7245,21 +6593,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public SiteUserRow AddSiteUserRow(SiteRow parentSiteRowByFK_SiteUser_Site_3, UserRow parentUserRowByFK_SiteUser_Usr_2, NodeRow parentNodeRowByFK_SiteUser_Node_1, WebAppRow parentWebAppRowByFK_SiteUser_WebApp_0, bool Enabled, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_SiteUser_ChangeSet_4) {
                 SiteUserRow row = (SiteUserRow)this.NewRow();
                 object[] values = new object[] { null, null, null, null, Enabled, CreatedTime, ModifiedTime, null };
-                if (parentSiteRowByFK_SiteUser_Site_3 != null) {
+                if (parentSiteRowByFK_SiteUser_Site_3 != null)
                     values[0] = parentSiteRowByFK_SiteUser_Site_3["SiteID"];
-                }
-                if (parentUserRowByFK_SiteUser_Usr_2 != null) {
+                if (parentUserRowByFK_SiteUser_Usr_2 != null)
                     values[1] = parentUserRowByFK_SiteUser_Usr_2["UserID"];
-                }
-                if (parentNodeRowByFK_SiteUser_Node_1 != null) {
+                if (parentNodeRowByFK_SiteUser_Node_1 != null)
                     values[2] = parentNodeRowByFK_SiteUser_Node_1["NodeID"];
-                }
-                if (parentWebAppRowByFK_SiteUser_WebApp_0 != null) {
+                if (parentWebAppRowByFK_SiteUser_WebApp_0 != null)
                     values[3] = parentWebAppRowByFK_SiteUser_WebApp_0["WebAppID"];
-                }
-                if (parentChangeSetRowByFK_SiteUser_ChangeSet_4 != null) {
+                if (parentChangeSetRowByFK_SiteUser_ChangeSet_4 != null)
                     values[7] = parentChangeSetRowByFK_SiteUser_ChangeSet_4["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -7330,30 +6673,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.SiteUserRowChanged != null) {
+                if (this.SiteUserRowChanged != null)
                     this.SiteUserRowChanged(this, new SiteUserRowChangeEvent((SiteUserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.SiteUserRowChanging != null) {
+                if (this.SiteUserRowChanging != null)
                     this.SiteUserRowChanging(this, new SiteUserRowChangeEvent((SiteUserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.SiteUserRowDeleted != null) {
+                if (this.SiteUserRowDeleted != null)
                     this.SiteUserRowDeleted(this, new SiteUserRowChangeEvent((SiteUserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.SiteUserRowDeleting != null) {
+                if (this.SiteUserRowDeleting != null)
                     this.SiteUserRowDeleting(this, new SiteUserRowChangeEvent((SiteUserRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveSiteUserRow(SiteUserRow row) {
@@ -7381,39 +6720,29 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid NodeID {
                 get {
-                    if (this.IsNull(this.tableSiteUser.NodeIDColumn)) {
+                    if (this.IsNull(this.tableSiteUser.NodeIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'NodeID' in table 'SiteUser' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableSiteUser.NodeIDColumn];
                 }
                 set { this[this.tableSiteUser.NodeIDColumn] = value; }
             }
 
-            public bool IsNodeIDNull() {
-                return this.IsNull(this.tableSiteUser.NodeIDColumn);
-            }
+            public bool IsNodeIDNull() { return this.IsNull(this.tableSiteUser.NodeIDColumn); }
 
-            public void SetNodeIDNull() {
-                this[this.tableSiteUser.NodeIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetNodeIDNull() { this[this.tableSiteUser.NodeIDColumn] = global::System.Convert.DBNull; }
 
             public global::System.Guid DefaultWebAppID {
                 get {
-                    if (this.IsNull(this.tableSiteUser.DefaultWebAppIDColumn)) {
+                    if (this.IsNull(this.tableSiteUser.DefaultWebAppIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'DefaultWebAppID' in table 'SiteUser' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableSiteUser.DefaultWebAppIDColumn];
                 }
                 set { this[this.tableSiteUser.DefaultWebAppIDColumn] = value; }
             }
 
-            public bool IsDefaultWebAppIDNull() {
-                return this.IsNull(this.tableSiteUser.DefaultWebAppIDColumn);
-            }
+            public bool IsDefaultWebAppIDNull() { return this.IsNull(this.tableSiteUser.DefaultWebAppIDColumn); }
 
-            public void SetDefaultWebAppIDNull() {
-                this[this.tableSiteUser.DefaultWebAppIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetDefaultWebAppIDNull() { this[this.tableSiteUser.DefaultWebAppIDColumn] = global::System.Convert.DBNull; }
 
             public bool Enabled {
                 get { return (bool)this[this.tableSiteUser.EnabledColumn]; }
@@ -7432,21 +6761,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableSiteUser.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableSiteUser.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'SiteUser' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableSiteUser.ChangeSetIDColumn];
                 }
                 set { this[this.tableSiteUser.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableSiteUser.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableSiteUser.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableSiteUser.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableSiteUser.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public WebAppRow WebAppRow {
                 get { return (WebAppRow)this.GetParentRow(this.Table.ParentRelations["FK_SiteUser_WebApp_0"]); }
@@ -7533,15 +6857,12 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public SiteWebAppRow AddSiteWebAppRow(SiteRow parentSiteRowByFK_SiteWebApp_Site_1, WebAppRow parentWebAppRowByFK_SiteWebApp_WebApp_0, string Path, bool Enabled, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_SiteWebApp_ChangeSet_2) {
                 SiteWebAppRow row = (SiteWebAppRow)this.NewRow();
                 object[] values = new object[] { null, null, Path, Enabled, CreatedTime, ModifiedTime, null };
-                if (parentSiteRowByFK_SiteWebApp_Site_1 != null) {
+                if (parentSiteRowByFK_SiteWebApp_Site_1 != null)
                     values[0] = parentSiteRowByFK_SiteWebApp_Site_1["SiteID"];
-                }
-                if (parentWebAppRowByFK_SiteWebApp_WebApp_0 != null) {
+                if (parentWebAppRowByFK_SiteWebApp_WebApp_0 != null)
                     values[1] = parentWebAppRowByFK_SiteWebApp_WebApp_0["WebAppID"];
-                }
-                if (parentChangeSetRowByFK_SiteWebApp_ChangeSet_2 != null) {
+                if (parentChangeSetRowByFK_SiteWebApp_ChangeSet_2 != null)
                     values[6] = parentChangeSetRowByFK_SiteWebApp_ChangeSet_2["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -7611,30 +6932,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.SiteWebAppRowChanged != null) {
+                if (this.SiteWebAppRowChanged != null)
                     this.SiteWebAppRowChanged(this, new SiteWebAppRowChangeEvent((SiteWebAppRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.SiteWebAppRowChanging != null) {
+                if (this.SiteWebAppRowChanging != null)
                     this.SiteWebAppRowChanging(this, new SiteWebAppRowChangeEvent((SiteWebAppRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.SiteWebAppRowDeleted != null) {
+                if (this.SiteWebAppRowDeleted != null)
                     this.SiteWebAppRowDeleted(this, new SiteWebAppRowChangeEvent((SiteWebAppRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.SiteWebAppRowDeleting != null) {
+                if (this.SiteWebAppRowDeleting != null)
                     this.SiteWebAppRowDeleting(this, new SiteWebAppRowChangeEvent((SiteWebAppRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveSiteWebAppRow(SiteWebAppRow row) {
@@ -7682,21 +6999,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableSiteWebApp.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableSiteWebApp.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'SiteWebApp' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableSiteWebApp.ChangeSetIDColumn];
                 }
                 set { this[this.tableSiteWebApp.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableSiteWebApp.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableSiteWebApp.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableSiteWebApp.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableSiteWebApp.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public WebAppRow WebAppRow {
                 get { return (WebAppRow)this.GetParentRow(this.Table.ParentRelations["FK_SiteWebApp_WebApp_0"]); }
@@ -7763,9 +7075,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public SyncInfoRow AddSyncInfoRow(ServerRow parentServerRowByFK_SyncInfo_Server_0, global::System.Guid ChangeSetID) {
                 SyncInfoRow row = (SyncInfoRow)this.NewRow();
                 object[] values = new object[] { null, ChangeSetID };
-                if (parentServerRowByFK_SyncInfo_Server_0 != null) {
+                if (parentServerRowByFK_SyncInfo_Server_0 != null)
                     values[0] = parentServerRowByFK_SyncInfo_Server_0["ServerID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -7815,30 +7126,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.SyncInfoRowChanged != null) {
+                if (this.SyncInfoRowChanged != null)
                     this.SyncInfoRowChanged(this, new SyncInfoRowChangeEvent((SyncInfoRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.SyncInfoRowChanging != null) {
+                if (this.SyncInfoRowChanging != null)
                     this.SyncInfoRowChanging(this, new SyncInfoRowChangeEvent((SyncInfoRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.SyncInfoRowDeleted != null) {
+                if (this.SyncInfoRowDeleted != null)
                     this.SyncInfoRowDeleted(this, new SyncInfoRowChangeEvent((SyncInfoRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.SyncInfoRowDeleting != null) {
+                if (this.SyncInfoRowDeleting != null)
                     this.SyncInfoRowDeleting(this, new SyncInfoRowChangeEvent((SyncInfoRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveSyncInfoRow(SyncInfoRow row) {
@@ -7923,9 +7230,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public TrashHeap1Row AddTrashHeap1Row(byte TableID, global::System.Guid RowID, global::System.DateTime DeletedTime, ChangeSetRow parentChangeSetRowByFK_TrashHeap1_ChangeSet_0) {
                 TrashHeap1Row row = (TrashHeap1Row)this.NewRow();
                 object[] values = new object[] { TableID, RowID, DeletedTime, null };
-                if (parentChangeSetRowByFK_TrashHeap1_ChangeSet_0 != null) {
+                if (parentChangeSetRowByFK_TrashHeap1_ChangeSet_0 != null)
                     values[3] = parentChangeSetRowByFK_TrashHeap1_ChangeSet_0["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -7981,30 +7287,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.TrashHeap1RowChanged != null) {
+                if (this.TrashHeap1RowChanged != null)
                     this.TrashHeap1RowChanged(this, new TrashHeap1RowChangeEvent((TrashHeap1Row)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.TrashHeap1RowChanging != null) {
+                if (this.TrashHeap1RowChanging != null)
                     this.TrashHeap1RowChanging(this, new TrashHeap1RowChangeEvent((TrashHeap1Row)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.TrashHeap1RowDeleted != null) {
+                if (this.TrashHeap1RowDeleted != null)
                     this.TrashHeap1RowDeleted(this, new TrashHeap1RowChangeEvent((TrashHeap1Row)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.TrashHeap1RowDeleting != null) {
+                if (this.TrashHeap1RowDeleting != null)
                     this.TrashHeap1RowDeleting(this, new TrashHeap1RowChangeEvent((TrashHeap1Row)e.Row, e.Action));
-                }
             }
 
             public void RemoveTrashHeap1Row(TrashHeap1Row row) {
@@ -8037,21 +7339,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableTrashHeap1.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableTrashHeap1.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'TrashHeap1' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableTrashHeap1.ChangeSetIDColumn];
                 }
                 set { this[this.tableTrashHeap1.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableTrashHeap1.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableTrashHeap1.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableTrashHeap1.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableTrashHeap1.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public ChangeSetRow ChangeSetRow {
                 get { return (ChangeSetRow)this.GetParentRow(this.Table.ParentRelations["FK_TrashHeap1_ChangeSet_0"]); }
@@ -8114,9 +7411,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public TrashHeap2Row AddTrashHeap2Row(byte TableID, global::System.Guid RowID1, global::System.Guid RowID2, global::System.DateTime DeletedTime, ChangeSetRow parentChangeSetRowByFK_TrashHeap2_ChangeSet_0) {
                 TrashHeap2Row row = (TrashHeap2Row)this.NewRow();
                 object[] values = new object[] { TableID, RowID1, RowID2, DeletedTime, null };
-                if (parentChangeSetRowByFK_TrashHeap2_ChangeSet_0 != null) {
+                if (parentChangeSetRowByFK_TrashHeap2_ChangeSet_0 != null)
                     values[4] = parentChangeSetRowByFK_TrashHeap2_ChangeSet_0["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -8176,30 +7472,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.TrashHeap2RowChanged != null) {
+                if (this.TrashHeap2RowChanged != null)
                     this.TrashHeap2RowChanged(this, new TrashHeap2RowChangeEvent((TrashHeap2Row)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.TrashHeap2RowChanging != null) {
+                if (this.TrashHeap2RowChanging != null)
                     this.TrashHeap2RowChanging(this, new TrashHeap2RowChangeEvent((TrashHeap2Row)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.TrashHeap2RowDeleted != null) {
+                if (this.TrashHeap2RowDeleted != null)
                     this.TrashHeap2RowDeleted(this, new TrashHeap2RowChangeEvent((TrashHeap2Row)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.TrashHeap2RowDeleting != null) {
+                if (this.TrashHeap2RowDeleting != null)
                     this.TrashHeap2RowDeleting(this, new TrashHeap2RowChangeEvent((TrashHeap2Row)e.Row, e.Action));
-                }
             }
 
             public void RemoveTrashHeap2Row(TrashHeap2Row row) {
@@ -8237,21 +7529,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableTrashHeap2.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableTrashHeap2.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'TrashHeap2' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableTrashHeap2.ChangeSetIDColumn];
                 }
                 set { this[this.tableTrashHeap2.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableTrashHeap2.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableTrashHeap2.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableTrashHeap2.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableTrashHeap2.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public ChangeSetRow ChangeSetRow {
                 get { return (ChangeSetRow)this.GetParentRow(this.Table.ParentRelations["FK_TrashHeap2_ChangeSet_0"]); }
@@ -8322,12 +7609,10 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public UniqueUserRow AddUniqueUserRow(UserRow parentUserRowByFK_UniqueUser_Usr_0, string LoginUserName, string PasswordResetKey, global::System.DateTime PasswordResetTime, string TwoFactorAuthBackupPINs, bool TwoFactorAuthInitialized, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_UniqueUser_ChangeSet_1) {
                 UniqueUserRow row = (UniqueUserRow)this.NewRow();
                 object[] values = new object[] { null, LoginUserName, PasswordResetKey, PasswordResetTime, TwoFactorAuthBackupPINs, TwoFactorAuthInitialized, CreatedTime, ModifiedTime, null };
-                if (parentUserRowByFK_UniqueUser_Usr_0 != null) {
+                if (parentUserRowByFK_UniqueUser_Usr_0 != null)
                     values[0] = parentUserRowByFK_UniqueUser_Usr_0["UserID"];
-                }
-                if (parentChangeSetRowByFK_UniqueUser_ChangeSet_1 != null) {
+                if (parentChangeSetRowByFK_UniqueUser_ChangeSet_1 != null)
                     values[8] = parentChangeSetRowByFK_UniqueUser_ChangeSet_1["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -8403,30 +7688,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.UniqueUserRowChanged != null) {
+                if (this.UniqueUserRowChanged != null)
                     this.UniqueUserRowChanged(this, new UniqueUserRowChangeEvent((UniqueUserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.UniqueUserRowChanging != null) {
+                if (this.UniqueUserRowChanging != null)
                     this.UniqueUserRowChanging(this, new UniqueUserRowChangeEvent((UniqueUserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.UniqueUserRowDeleted != null) {
+                if (this.UniqueUserRowDeleted != null)
                     this.UniqueUserRowDeleted(this, new UniqueUserRowChangeEvent((UniqueUserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.UniqueUserRowDeleting != null) {
+                if (this.UniqueUserRowDeleting != null)
                     this.UniqueUserRowDeleting(this, new UniqueUserRowChangeEvent((UniqueUserRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveUniqueUserRow(UniqueUserRow row) {
@@ -8457,44 +7738,31 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableUniqueUser.PasswordResetKeyColumn] = value; }
             }
 
-            public bool IsPasswordResetKeyNull() {
-                return this.IsNull(this.tableUniqueUser.PasswordResetKeyColumn);
-            }
+            public bool IsPasswordResetKeyNull() { return this.IsNull(this.tableUniqueUser.PasswordResetKeyColumn); }
 
-            public void SetPasswordResetKeyNull() {
-                this[this.tableUniqueUser.PasswordResetKeyColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPasswordResetKeyNull() { this[this.tableUniqueUser.PasswordResetKeyColumn] = global::System.Convert.DBNull; }
 
             public global::System.DateTime PasswordResetTime {
                 get {
-                    if (this.IsNull(this.tableUniqueUser.PasswordResetTimeColumn)) {
+                    if (this.IsNull(this.tableUniqueUser.PasswordResetTimeColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'PasswordResetTime' in table 'UniqueUser' is DBNull.", null);
-                    }
                     return (global::System.DateTime)this[this.tableUniqueUser.PasswordResetTimeColumn];
                 }
                 set { this[this.tableUniqueUser.PasswordResetTimeColumn] = value; }
             }
 
-            public bool IsPasswordResetTimeNull() {
-                return this.IsNull(this.tableUniqueUser.PasswordResetTimeColumn);
-            }
+            public bool IsPasswordResetTimeNull() { return this.IsNull(this.tableUniqueUser.PasswordResetTimeColumn); }
 
-            public void SetPasswordResetTimeNull() {
-                this[this.tableUniqueUser.PasswordResetTimeColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPasswordResetTimeNull() { this[this.tableUniqueUser.PasswordResetTimeColumn] = global::System.Convert.DBNull; }
 
             public string TwoFactorAuthBackupPINs {
                 get { return this.IsNull(this.tableUniqueUser.TwoFactorAuthBackupPINsColumn) ? null : (string)this[this.tableUniqueUser.TwoFactorAuthBackupPINsColumn]; }
                 set { this[this.tableUniqueUser.TwoFactorAuthBackupPINsColumn] = value; }
             }
 
-            public bool IsTwoFactorAuthBackupPINsNull() {
-                return this.IsNull(this.tableUniqueUser.TwoFactorAuthBackupPINsColumn);
-            }
+            public bool IsTwoFactorAuthBackupPINsNull() { return this.IsNull(this.tableUniqueUser.TwoFactorAuthBackupPINsColumn); }
 
-            public void SetTwoFactorAuthBackupPINsNull() {
-                this[this.tableUniqueUser.TwoFactorAuthBackupPINsColumn] = global::System.Convert.DBNull;
-            }
+            public void SetTwoFactorAuthBackupPINsNull() { this[this.tableUniqueUser.TwoFactorAuthBackupPINsColumn] = global::System.Convert.DBNull; }
 
             public bool TwoFactorAuthInitialized {
                 get { return (bool)this[this.tableUniqueUser.TwoFactorAuthInitializedColumn]; }
@@ -8513,21 +7781,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableUniqueUser.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableUniqueUser.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'UniqueUser' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableUniqueUser.ChangeSetIDColumn];
                 }
                 set { this[this.tableUniqueUser.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableUniqueUser.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableUniqueUser.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableUniqueUser.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableUniqueUser.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public UserRow UserRow {
                 get { return (UserRow)this.GetParentRow(this.Table.ParentRelations["FK_UniqueUser_Usr_0"]); }
@@ -8595,15 +7858,12 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public UserPlugInPermissionRow AddUserPlugInPermissionRow(UserRow parentUserRowByFK_UserPlugInPermission_Usr_0, PlugInRow parentPlugInRowByFK_UserPlugInPermission_PlugIn_1, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, ChangeSetRow parentChangeSetRowByFK_UserPlugInPermission_ChangeSet_2) {
                 UserPlugInPermissionRow row = (UserPlugInPermissionRow)this.NewRow();
                 object[] values = new object[] { null, null, CreatedTime, ModifiedTime, null };
-                if (parentUserRowByFK_UserPlugInPermission_Usr_0 != null) {
+                if (parentUserRowByFK_UserPlugInPermission_Usr_0 != null)
                     values[0] = parentUserRowByFK_UserPlugInPermission_Usr_0["UserID"];
-                }
-                if (parentPlugInRowByFK_UserPlugInPermission_PlugIn_1 != null) {
+                if (parentPlugInRowByFK_UserPlugInPermission_PlugIn_1 != null)
                     values[1] = parentPlugInRowByFK_UserPlugInPermission_PlugIn_1["PlugInID"];
-                }
-                if (parentChangeSetRowByFK_UserPlugInPermission_ChangeSet_2 != null) {
+                if (parentChangeSetRowByFK_UserPlugInPermission_ChangeSet_2 != null)
                     values[4] = parentChangeSetRowByFK_UserPlugInPermission_ChangeSet_2["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -8663,30 +7923,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.UserPlugInPermissionRowChanged != null) {
+                if (this.UserPlugInPermissionRowChanged != null)
                     this.UserPlugInPermissionRowChanged(this, new UserPlugInPermissionRowChangeEvent((UserPlugInPermissionRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.UserPlugInPermissionRowChanging != null) {
+                if (this.UserPlugInPermissionRowChanging != null)
                     this.UserPlugInPermissionRowChanging(this, new UserPlugInPermissionRowChangeEvent((UserPlugInPermissionRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.UserPlugInPermissionRowDeleted != null) {
+                if (this.UserPlugInPermissionRowDeleted != null)
                     this.UserPlugInPermissionRowDeleted(this, new UserPlugInPermissionRowChangeEvent((UserPlugInPermissionRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.UserPlugInPermissionRowDeleting != null) {
+                if (this.UserPlugInPermissionRowDeleting != null)
                     this.UserPlugInPermissionRowDeleting(this, new UserPlugInPermissionRowChangeEvent((UserPlugInPermissionRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveUserPlugInPermissionRow(UserPlugInPermissionRow row) {
@@ -8724,21 +7980,16 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableUserPlugInPermission.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableUserPlugInPermission.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'UserPlugInPermission' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableUserPlugInPermission.ChangeSetIDColumn];
                 }
                 set { this[this.tableUserPlugInPermission.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableUserPlugInPermission.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableUserPlugInPermission.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableUserPlugInPermission.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableUserPlugInPermission.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public UserRow UserRow {
                 get { return (UserRow)this.GetParentRow(this.Table.ParentRelations["FK_UserPlugInPermission_Usr_0"]); }
@@ -8885,12 +8136,10 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public UserRow AddUserRow(global::System.Guid UserID, string UserName, string PasswordHash, string AuthenticationTypeID, string AuthorizationTypeID, string FullName, string Description, bool Enabled, LanguageRow parentLanguageRowByFK_Usr_Language_0, global::System.DateTime CreatedTime, global::System.DateTime ModifiedTime, bool System, byte[] SSHPublicKeyRSA, byte[] SSHPublicKeyDSA, byte[] SSLCertificate, byte[] PasswordEncrypted, string Email, bool FTPEnabled, bool FTPSEnabled, bool SFTPEnabled, bool SCPEnabled, long QuotaStorage, long QuotaSpeedDownload, long QuotaSpeedUpload, bool SSHTerminalEnabled, bool HTTPEnabled, bool HTTPSEnabled, string Permissions, global::System.DateTime ExpiryDate, ChangeSetRow parentChangeSetRowByFK_Usr_ChangeSet_1, bool SSHForwardingEnabled, bool JSSEnabled, bool SharingEnabled, int SSHAuthTypes, string SSHTerminalShell, int FileEncryptionMode, bool HomeDirIsRoot, byte[] SSHPublicKeyECDSA, bool ReportDecryptedSize, bool TwoFactorAuthEnabled, global::System.DateTime PasswordChangeTime, byte[] SSHPublicKeyEd25519) {
                 UserRow row = (UserRow)this.NewRow();
                 object[] values = new object[] { UserID, UserName, PasswordHash, AuthenticationTypeID, AuthorizationTypeID, FullName, Description, Enabled, null, CreatedTime, ModifiedTime, System, SSHPublicKeyRSA, SSHPublicKeyDSA, SSLCertificate, PasswordEncrypted, Email, FTPEnabled, FTPSEnabled, SFTPEnabled, SCPEnabled, QuotaStorage, QuotaSpeedDownload, QuotaSpeedUpload, SSHTerminalEnabled, HTTPEnabled, HTTPSEnabled, Permissions, ExpiryDate, null, SSHForwardingEnabled, JSSEnabled, SharingEnabled, SSHAuthTypes, SSHTerminalShell, FileEncryptionMode, HomeDirIsRoot, SSHPublicKeyECDSA, ReportDecryptedSize, TwoFactorAuthEnabled, PasswordChangeTime, SSHPublicKeyEd25519 };
-                if (parentLanguageRowByFK_Usr_Language_0 != null) {
+                if (parentLanguageRowByFK_Usr_Language_0 != null)
                     values[8] = parentLanguageRowByFK_Usr_Language_0["LanguageID"];
-                }
-                if (parentChangeSetRowByFK_Usr_ChangeSet_1 != null) {
+                if (parentChangeSetRowByFK_Usr_ChangeSet_1 != null)
                     values[29] = parentChangeSetRowByFK_Usr_ChangeSet_1["ChangeSetID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -9103,30 +8352,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.UserRowChanged != null) {
+                if (this.UserRowChanged != null)
                     this.UserRowChanged(this, new UserRowChangeEvent((UserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.UserRowChanging != null) {
+                if (this.UserRowChanging != null)
                     this.UserRowChanging(this, new UserRowChangeEvent((UserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.UserRowDeleted != null) {
+                if (this.UserRowDeleted != null)
                     this.UserRowDeleted(this, new UserRowChangeEvent((UserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.UserRowDeleting != null) {
+                if (this.UserRowDeleting != null)
                     this.UserRowDeleting(this, new UserRowChangeEvent((UserRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveUserRow(UserRow row) {
@@ -9157,13 +8402,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableUser.PasswordHashColumn] = value; }
             }
 
-            public bool IsPasswordHashNull() {
-                return this.IsNull(this.tableUser.PasswordHashColumn);
-            }
+            public bool IsPasswordHashNull() { return this.IsNull(this.tableUser.PasswordHashColumn); }
 
-            public void SetPasswordHashNull() {
-                this[this.tableUser.PasswordHashColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPasswordHashNull() { this[this.tableUser.PasswordHashColumn] = global::System.Convert.DBNull; }
 
             public string AuthenticationTypeID {
                 get { return this.IsNull(this.tableUser.AuthenticationTypeIDColumn) ? null : (string)this[this.tableUser.AuthenticationTypeIDColumn]; }
@@ -9175,39 +8416,27 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableUser.AuthorizationTypeIDColumn] = value; }
             }
 
-            public bool IsAuthorizationTypeIDNull() {
-                return this.IsNull(this.tableUser.AuthorizationTypeIDColumn);
-            }
+            public bool IsAuthorizationTypeIDNull() { return this.IsNull(this.tableUser.AuthorizationTypeIDColumn); }
 
-            public void SetAuthorizationTypeIDNull() {
-                this[this.tableUser.AuthorizationTypeIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetAuthorizationTypeIDNull() { this[this.tableUser.AuthorizationTypeIDColumn] = global::System.Convert.DBNull; }
 
             public string FullName {
                 get { return this.IsNull(this.tableUser.FullNameColumn) ? null : (string)this[this.tableUser.FullNameColumn]; }
                 set { this[this.tableUser.FullNameColumn] = value; }
             }
 
-            public bool IsFullNameNull() {
-                return this.IsNull(this.tableUser.FullNameColumn);
-            }
+            public bool IsFullNameNull() { return this.IsNull(this.tableUser.FullNameColumn); }
 
-            public void SetFullNameNull() {
-                this[this.tableUser.FullNameColumn] = global::System.Convert.DBNull;
-            }
+            public void SetFullNameNull() { this[this.tableUser.FullNameColumn] = global::System.Convert.DBNull; }
 
             public string Description {
                 get { return this.IsNull(this.tableUser.DescriptionColumn) ? null : (string)this[this.tableUser.DescriptionColumn]; }
                 set { this[this.tableUser.DescriptionColumn] = value; }
             }
 
-            public bool IsDescriptionNull() {
-                return this.IsNull(this.tableUser.DescriptionColumn);
-            }
+            public bool IsDescriptionNull() { return this.IsNull(this.tableUser.DescriptionColumn); }
 
-            public void SetDescriptionNull() {
-                this[this.tableUser.DescriptionColumn] = global::System.Convert.DBNull;
-            }
+            public void SetDescriptionNull() { this[this.tableUser.DescriptionColumn] = global::System.Convert.DBNull; }
 
             public bool Enabled {
                 get { return (bool)this[this.tableUser.EnabledColumn]; }
@@ -9219,13 +8448,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableUser.LanguageIDColumn] = value; }
             }
 
-            public bool IsLanguageIDNull() {
-                return this.IsNull(this.tableUser.LanguageIDColumn);
-            }
+            public bool IsLanguageIDNull() { return this.IsNull(this.tableUser.LanguageIDColumn); }
 
-            public void SetLanguageIDNull() {
-                this[this.tableUser.LanguageIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetLanguageIDNull() { this[this.tableUser.LanguageIDColumn] = global::System.Convert.DBNull; }
 
             public global::System.DateTime CreatedTime {
                 get { return (global::System.DateTime)this[this.tableUser.CreatedTimeColumn]; }
@@ -9247,65 +8472,45 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableUser.SSHPublicKeyRSAColumn] = value; }
             }
 
-            public bool IsSSHPublicKeyRSANull() {
-                return this.IsNull(this.tableUser.SSHPublicKeyRSAColumn);
-            }
+            public bool IsSSHPublicKeyRSANull() { return this.IsNull(this.tableUser.SSHPublicKeyRSAColumn); }
 
-            public void SetSSHPublicKeyRSANull() {
-                this[this.tableUser.SSHPublicKeyRSAColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHPublicKeyRSANull() { this[this.tableUser.SSHPublicKeyRSAColumn] = global::System.Convert.DBNull; }
 
             public byte[] SSHPublicKeyDSA {
                 get { return this.IsNull(this.tableUser.SSHPublicKeyDSAColumn) ? null : (byte[])this[this.tableUser.SSHPublicKeyDSAColumn]; }
                 set { this[this.tableUser.SSHPublicKeyDSAColumn] = value; }
             }
 
-            public bool IsSSHPublicKeyDSANull() {
-                return this.IsNull(this.tableUser.SSHPublicKeyDSAColumn);
-            }
+            public bool IsSSHPublicKeyDSANull() { return this.IsNull(this.tableUser.SSHPublicKeyDSAColumn); }
 
-            public void SetSSHPublicKeyDSANull() {
-                this[this.tableUser.SSHPublicKeyDSAColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHPublicKeyDSANull() { this[this.tableUser.SSHPublicKeyDSAColumn] = global::System.Convert.DBNull; }
 
             public byte[] SSLCertificate {
                 get { return this.IsNull(this.tableUser.SSLCertificateColumn) ? null : (byte[])this[this.tableUser.SSLCertificateColumn]; }
                 set { this[this.tableUser.SSLCertificateColumn] = value; }
             }
 
-            public bool IsSSLCertificateNull() {
-                return this.IsNull(this.tableUser.SSLCertificateColumn);
-            }
+            public bool IsSSLCertificateNull() { return this.IsNull(this.tableUser.SSLCertificateColumn); }
 
-            public void SetSSLCertificateNull() {
-                this[this.tableUser.SSLCertificateColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSLCertificateNull() { this[this.tableUser.SSLCertificateColumn] = global::System.Convert.DBNull; }
 
             public byte[] PasswordEncrypted {
                 get { return this.IsNull(this.tableUser.PasswordEncryptedColumn) ? null : (byte[])this[this.tableUser.PasswordEncryptedColumn]; }
                 set { this[this.tableUser.PasswordEncryptedColumn] = value; }
             }
 
-            public bool IsPasswordEncryptedNull() {
-                return this.IsNull(this.tableUser.PasswordEncryptedColumn);
-            }
+            public bool IsPasswordEncryptedNull() { return this.IsNull(this.tableUser.PasswordEncryptedColumn); }
 
-            public void SetPasswordEncryptedNull() {
-                this[this.tableUser.PasswordEncryptedColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPasswordEncryptedNull() { this[this.tableUser.PasswordEncryptedColumn] = global::System.Convert.DBNull; }
 
             public string Email {
                 get { return this.IsNull(this.tableUser.EmailColumn) ? null : (string)this[this.tableUser.EmailColumn]; }
                 set { this[this.tableUser.EmailColumn] = value; }
             }
 
-            public bool IsEmailNull() {
-                return this.IsNull(this.tableUser.EmailColumn);
-            }
+            public bool IsEmailNull() { return this.IsNull(this.tableUser.EmailColumn); }
 
-            public void SetEmailNull() {
-                this[this.tableUser.EmailColumn] = global::System.Convert.DBNull;
-            }
+            public void SetEmailNull() { this[this.tableUser.EmailColumn] = global::System.Convert.DBNull; }
 
             public bool FTPEnabled {
                 get { return (bool)this[this.tableUser.FTPEnabledColumn]; }
@@ -9329,57 +8534,42 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public long QuotaStorage {
                 get {
-                    if (this.IsNull(this.tableUser.QuotaStorageColumn)) {
+                    if (this.IsNull(this.tableUser.QuotaStorageColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'QuotaStorage' in table 'User' is DBNull.", null);
-                    }
                     return (long)this[this.tableUser.QuotaStorageColumn];
                 }
                 set { this[this.tableUser.QuotaStorageColumn] = value; }
             }
 
-            public bool IsQuotaStorageNull() {
-                return this.IsNull(this.tableUser.QuotaStorageColumn);
-            }
+            public bool IsQuotaStorageNull() { return this.IsNull(this.tableUser.QuotaStorageColumn); }
 
-            public void SetQuotaStorageNull() {
-                this[this.tableUser.QuotaStorageColumn] = global::System.Convert.DBNull;
-            }
+            public void SetQuotaStorageNull() { this[this.tableUser.QuotaStorageColumn] = global::System.Convert.DBNull; }
 
             public long QuotaSpeedDownload {
                 get {
-                    if (this.IsNull(this.tableUser.QuotaSpeedDownloadColumn)) {
+                    if (this.IsNull(this.tableUser.QuotaSpeedDownloadColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'QuotaSpeedDownload' in table 'User' is DBNull.", null);
-                    }
                     return (long)this[this.tableUser.QuotaSpeedDownloadColumn];
                 }
                 set { this[this.tableUser.QuotaSpeedDownloadColumn] = value; }
             }
 
-            public bool IsQuotaSpeedDownloadNull() {
-                return this.IsNull(this.tableUser.QuotaSpeedDownloadColumn);
-            }
+            public bool IsQuotaSpeedDownloadNull() { return this.IsNull(this.tableUser.QuotaSpeedDownloadColumn); }
 
-            public void SetQuotaSpeedDownloadNull() {
-                this[this.tableUser.QuotaSpeedDownloadColumn] = global::System.Convert.DBNull;
-            }
+            public void SetQuotaSpeedDownloadNull() { this[this.tableUser.QuotaSpeedDownloadColumn] = global::System.Convert.DBNull; }
 
             public long QuotaSpeedUpload {
                 get {
-                    if (this.IsNull(this.tableUser.QuotaSpeedUploadColumn)) {
+                    if (this.IsNull(this.tableUser.QuotaSpeedUploadColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'QuotaSpeedUpload' in table 'User' is DBNull.", null);
-                    }
                     return (long)this[this.tableUser.QuotaSpeedUploadColumn];
                 }
                 set { this[this.tableUser.QuotaSpeedUploadColumn] = value; }
             }
 
-            public bool IsQuotaSpeedUploadNull() {
-                return this.IsNull(this.tableUser.QuotaSpeedUploadColumn);
-            }
+            public bool IsQuotaSpeedUploadNull() { return this.IsNull(this.tableUser.QuotaSpeedUploadColumn); }
 
-            public void SetQuotaSpeedUploadNull() {
-                this[this.tableUser.QuotaSpeedUploadColumn] = global::System.Convert.DBNull;
-            }
+            public void SetQuotaSpeedUploadNull() { this[this.tableUser.QuotaSpeedUploadColumn] = global::System.Convert.DBNull; }
 
             public bool SSHTerminalEnabled {
                 get { return (bool)this[this.tableUser.SSHTerminalEnabledColumn]; }
@@ -9401,49 +8591,35 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableUser.PermissionsColumn] = value; }
             }
 
-            public bool IsPermissionsNull() {
-                return this.IsNull(this.tableUser.PermissionsColumn);
-            }
+            public bool IsPermissionsNull() { return this.IsNull(this.tableUser.PermissionsColumn); }
 
-            public void SetPermissionsNull() {
-                this[this.tableUser.PermissionsColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPermissionsNull() { this[this.tableUser.PermissionsColumn] = global::System.Convert.DBNull; }
 
             public global::System.DateTime ExpiryDate {
                 get {
-                    if (this.IsNull(this.tableUser.ExpiryDateColumn)) {
+                    if (this.IsNull(this.tableUser.ExpiryDateColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ExpiryDate' in table 'User' is DBNull.", null);
-                    }
                     return (global::System.DateTime)this[this.tableUser.ExpiryDateColumn];
                 }
                 set { this[this.tableUser.ExpiryDateColumn] = value; }
             }
 
-            public bool IsExpiryDateNull() {
-                return this.IsNull(this.tableUser.ExpiryDateColumn);
-            }
+            public bool IsExpiryDateNull() { return this.IsNull(this.tableUser.ExpiryDateColumn); }
 
-            public void SetExpiryDateNull() {
-                this[this.tableUser.ExpiryDateColumn] = global::System.Convert.DBNull;
-            }
+            public void SetExpiryDateNull() { this[this.tableUser.ExpiryDateColumn] = global::System.Convert.DBNull; }
 
             public global::System.Guid ChangeSetID {
                 get {
-                    if (this.IsNull(this.tableUser.ChangeSetIDColumn)) {
+                    if (this.IsNull(this.tableUser.ChangeSetIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'ChangeSetID' in table 'User' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableUser.ChangeSetIDColumn];
                 }
                 set { this[this.tableUser.ChangeSetIDColumn] = value; }
             }
 
-            public bool IsChangeSetIDNull() {
-                return this.IsNull(this.tableUser.ChangeSetIDColumn);
-            }
+            public bool IsChangeSetIDNull() { return this.IsNull(this.tableUser.ChangeSetIDColumn); }
 
-            public void SetChangeSetIDNull() {
-                this[this.tableUser.ChangeSetIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetChangeSetIDNull() { this[this.tableUser.ChangeSetIDColumn] = global::System.Convert.DBNull; }
 
             public bool SSHForwardingEnabled {
                 get { return (bool)this[this.tableUser.SSHForwardingEnabledColumn]; }
@@ -9462,34 +8638,25 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public int SSHAuthTypes {
                 get {
-                    if (this.IsNull(this.tableUser.SSHAuthTypesColumn)) {
+                    if (this.IsNull(this.tableUser.SSHAuthTypesColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'SSHAuthTypes' in table 'User' is DBNull.", null);
-                    }
                     return (int)this[this.tableUser.SSHAuthTypesColumn];
                 }
                 set { this[this.tableUser.SSHAuthTypesColumn] = value; }
             }
 
-            public bool IsSSHAuthTypesNull() {
-                return this.IsNull(this.tableUser.SSHAuthTypesColumn);
-            }
+            public bool IsSSHAuthTypesNull() { return this.IsNull(this.tableUser.SSHAuthTypesColumn); }
 
-            public void SetSSHAuthTypesNull() {
-                this[this.tableUser.SSHAuthTypesColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHAuthTypesNull() { this[this.tableUser.SSHAuthTypesColumn] = global::System.Convert.DBNull; }
 
             public string SSHTerminalShell {
                 get { return this.IsNull(this.tableUser.SSHTerminalShellColumn) ? null : (string)this[this.tableUser.SSHTerminalShellColumn]; }
                 set { this[this.tableUser.SSHTerminalShellColumn] = value; }
             }
 
-            public bool IsSSHTerminalShellNull() {
-                return this.IsNull(this.tableUser.SSHTerminalShellColumn);
-            }
+            public bool IsSSHTerminalShellNull() { return this.IsNull(this.tableUser.SSHTerminalShellColumn); }
 
-            public void SetSSHTerminalShellNull() {
-                this[this.tableUser.SSHTerminalShellColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHTerminalShellNull() { this[this.tableUser.SSHTerminalShellColumn] = global::System.Convert.DBNull; }
 
             public int FileEncryptionMode {
                 get { return (int)this[this.tableUser.FileEncryptionModeColumn]; }
@@ -9506,13 +8673,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableUser.SSHPublicKeyECDSAColumn] = value; }
             }
 
-            public bool IsSSHPublicKeyECDSANull() {
-                return this.IsNull(this.tableUser.SSHPublicKeyECDSAColumn);
-            }
+            public bool IsSSHPublicKeyECDSANull() { return this.IsNull(this.tableUser.SSHPublicKeyECDSAColumn); }
 
-            public void SetSSHPublicKeyECDSANull() {
-                this[this.tableUser.SSHPublicKeyECDSAColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSSHPublicKeyECDSANull() { this[this.tableUser.SSHPublicKeyECDSAColumn] = global::System.Convert.DBNull; }
 
             public bool ReportDecryptedSize {
                 get { return (bool)this[this.tableUser.ReportDecryptedSizeColumn]; }
@@ -9526,34 +8689,25 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.DateTime PasswordChangeTime {
                 get {
-                    if (this.IsNull(this.tableUser.PasswordChangeTimeColumn)) {
+                    if (this.IsNull(this.tableUser.PasswordChangeTimeColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'PasswordChangeTime' in table 'User' is DBNull.", null);
-                    }
                     return (global::System.DateTime)this[this.tableUser.PasswordChangeTimeColumn];
                 }
                 set { this[this.tableUser.PasswordChangeTimeColumn] = value; }
             }
 
-            public bool IsPasswordChangeTimeNull() {
-                return this.IsNull(this.tableUser.PasswordChangeTimeColumn);
-            }
+            public bool IsPasswordChangeTimeNull() { return this.IsNull(this.tableUser.PasswordChangeTimeColumn); }
 
-            public void SetPasswordChangeTimeNull() {
-                this[this.tableUser.PasswordChangeTimeColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPasswordChangeTimeNull() { this[this.tableUser.PasswordChangeTimeColumn] = global::System.Convert.DBNull; }
 
             public byte[] SSHPublicKeyEd25519 {
                 get { return this.IsNull(this.tableUser.SSHPublicKeyEd25519Column) ? null : (byte[])this[this.tableUser.SSHPublicKeyEd25519Column]; }
                 set { this[this.tableUser.SSHPublicKeyEd25519Column] = value; }
             }
 
-            public bool IsSSHPublicKeyEd25519Null() {
-                return this.IsNull(this.tableUser.SSHPublicKeyEd25519Column);
-            }
+            public bool IsSSHPublicKeyEd25519Null() { return this.IsNull(this.tableUser.SSHPublicKeyEd25519Column); }
 
-            public void SetSSHPublicKeyEd25519Null() {
-                this[this.tableUser.SSHPublicKeyEd25519Column] = global::System.Convert.DBNull;
-            }
+            public void SetSSHPublicKeyEd25519Null() { this[this.tableUser.SSHPublicKeyEd25519Column] = global::System.Convert.DBNull; }
 
             public LanguageRow LanguageRow {
                 get { return (LanguageRow)this.GetParentRow(this.Table.ParentRelations["FK_Usr_Language_0"]); }
@@ -9566,72 +8720,62 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public AuthenticatorRow[] GetAuthenticatorRows() {
-                if (this.Table.ChildRelations["FK_Authenticator_Usr_0"] == null) {
+                if (this.Table.ChildRelations["FK_Authenticator_Usr_0"] == null)
                     return new AuthenticatorRow[0];
-                }
                 return (AuthenticatorRow[])base.GetChildRows(this.Table.ChildRelations["FK_Authenticator_Usr_0"]);
             }
 
             public IPFilterRuleRow[] GetIPFilterRuleRows() {
-                if (this.Table.ChildRelations["FK_User_IPFilterRule"] == null) {
+                if (this.Table.ChildRelations["FK_User_IPFilterRule"] == null)
                     return new IPFilterRuleRow[0];
-                }
                 return (IPFilterRuleRow[])base.GetChildRows(this.Table.ChildRelations["FK_User_IPFilterRule"]);
             }
 
             public MembershipRow[] GetMembershipRows() {
-                if (this.Table.ChildRelations["FK_Membership_Usr_0"] == null) {
+                if (this.Table.ChildRelations["FK_Membership_Usr_0"] == null)
                     return new MembershipRow[0];
-                }
                 return (MembershipRow[])base.GetChildRows(this.Table.ChildRelations["FK_Membership_Usr_0"]);
             }
 
             public NodeRow[] GetNodeRows() {
-                if (this.Table.ChildRelations["FK_Node_Usr_1"] == null) {
+                if (this.Table.ChildRelations["FK_Node_Usr_1"] == null)
                     return new NodeRow[0];
-                }
                 return (NodeRow[])base.GetChildRows(this.Table.ChildRelations["FK_Node_Usr_1"]);
             }
 
             public SiteRow[] GetSiteRows() {
-                if (this.Table.ChildRelations["FK_Site_Usr_2"] == null) {
+                if (this.Table.ChildRelations["FK_Site_Usr_2"] == null)
                     return new SiteRow[0];
-                }
                 return (SiteRow[])base.GetChildRows(this.Table.ChildRelations["FK_Site_Usr_2"]);
             }
 
             public SiteUserRow[] GetSiteUserRows() {
-                if (this.Table.ChildRelations["FK_SiteUser_Usr_2"] == null) {
+                if (this.Table.ChildRelations["FK_SiteUser_Usr_2"] == null)
                     return new SiteUserRow[0];
-                }
                 return (SiteUserRow[])base.GetChildRows(this.Table.ChildRelations["FK_SiteUser_Usr_2"]);
             }
 
             public UniqueUserRow[] GetUniqueUserRows() {
-                if (this.Table.ChildRelations["FK_UniqueUser_Usr_0"] == null) {
+                if (this.Table.ChildRelations["FK_UniqueUser_Usr_0"] == null)
                     return new UniqueUserRow[0];
-                }
                 return (UniqueUserRow[])base.GetChildRows(this.Table.ChildRelations["FK_UniqueUser_Usr_0"]);
             }
 
             public UserPlugInPermissionRow[] GetUserPlugInPermissionRows() {
-                if (this.Table.ChildRelations["FK_UserPlugInPermission_Usr_0"] == null) {
+                if (this.Table.ChildRelations["FK_UserPlugInPermission_Usr_0"] == null)
                     return new UserPlugInPermissionRow[0];
-                }
                 return (UserPlugInPermissionRow[])base.GetChildRows(this.Table.ChildRelations["FK_UserPlugInPermission_Usr_0"]);
             }
 
             public EmailNotificationUserRow[] GetEmailNotificationUserRows() {
-                if (this.Table.ChildRelations["FK_EmailNotificationUser_Usr_1"] == null) {
+                if (this.Table.ChildRelations["FK_EmailNotificationUser_Usr_1"] == null)
                     return new EmailNotificationUserRow[0];
-                }
                 return (EmailNotificationUserRow[])base.GetChildRows(this.Table.ChildRelations["FK_EmailNotificationUser_Usr_1"]);
             }
 
             public ProcessRuleUserRow[] GetProcessRuleUserRows() {
-                if (this.Table.ChildRelations["FK_ProcessRuleUser_Usr_1"] == null) {
+                if (this.Table.ChildRelations["FK_ProcessRuleUser_Usr_1"] == null)
                     return new ProcessRuleUserRow[0];
-                }
                 return (ProcessRuleUserRow[])base.GetChildRows(this.Table.ChildRelations["FK_ProcessRuleUser_Usr_1"]);
             }
         }
@@ -9744,30 +8888,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.VersionRowChanged != null) {
+                if (this.VersionRowChanged != null)
                     this.VersionRowChanged(this, new VersionRowChangeEvent((VersionRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.VersionRowChanging != null) {
+                if (this.VersionRowChanging != null)
                     this.VersionRowChanging(this, new VersionRowChangeEvent((VersionRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.VersionRowDeleted != null) {
+                if (this.VersionRowDeleted != null)
                     this.VersionRowDeleted(this, new VersionRowChangeEvent((VersionRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.VersionRowDeleting != null) {
+                if (this.VersionRowDeleting != null)
                     this.VersionRowDeleting(this, new VersionRowChangeEvent((VersionRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveVersionRow(VersionRow row) {
@@ -9853,12 +8993,10 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public EmailNotificationUserRow AddEmailNotificationUserRow(EmailNotificationRow parentEmailNotificationRowByFK_EmailNotificationUser_EmailNotification_0, UserRow parentUserRowByFK_EmailNotificationUser_Usr_1) {
                 EmailNotificationUserRow row = (EmailNotificationUserRow)this.NewRow();
                 object[] values = new object[] { null, null };
-                if (parentEmailNotificationRowByFK_EmailNotificationUser_EmailNotification_0 != null) {
+                if (parentEmailNotificationRowByFK_EmailNotificationUser_EmailNotification_0 != null)
                     values[0] = parentEmailNotificationRowByFK_EmailNotificationUser_EmailNotification_0["EmailNotificationID"];
-                }
-                if (parentUserRowByFK_EmailNotificationUser_Usr_1 != null) {
+                if (parentUserRowByFK_EmailNotificationUser_Usr_1 != null)
                     values[1] = parentUserRowByFK_EmailNotificationUser_Usr_1["UserID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -9907,30 +9045,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.EmailNotificationUserRowChanged != null) {
+                if (this.EmailNotificationUserRowChanged != null)
                     this.EmailNotificationUserRowChanged(this, new EmailNotificationUserRowChangeEvent((EmailNotificationUserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.EmailNotificationUserRowChanging != null) {
+                if (this.EmailNotificationUserRowChanging != null)
                     this.EmailNotificationUserRowChanging(this, new EmailNotificationUserRowChangeEvent((EmailNotificationUserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.EmailNotificationUserRowDeleted != null) {
+                if (this.EmailNotificationUserRowDeleted != null)
                     this.EmailNotificationUserRowDeleted(this, new EmailNotificationUserRowChangeEvent((EmailNotificationUserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.EmailNotificationUserRowDeleting != null) {
+                if (this.EmailNotificationUserRowDeleting != null)
                     this.EmailNotificationUserRowDeleting(this, new EmailNotificationUserRowChangeEvent((EmailNotificationUserRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveEmailNotificationUserRow(EmailNotificationUserRow row) {
@@ -10143,30 +9277,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.EmailNotificationRowChanged != null) {
+                if (this.EmailNotificationRowChanged != null)
                     this.EmailNotificationRowChanged(this, new EmailNotificationRowChangeEvent((EmailNotificationRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.EmailNotificationRowChanging != null) {
+                if (this.EmailNotificationRowChanging != null)
                     this.EmailNotificationRowChanging(this, new EmailNotificationRowChangeEvent((EmailNotificationRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.EmailNotificationRowDeleted != null) {
+                if (this.EmailNotificationRowDeleted != null)
                     this.EmailNotificationRowDeleted(this, new EmailNotificationRowChangeEvent((EmailNotificationRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.EmailNotificationRowDeleting != null) {
+                if (this.EmailNotificationRowDeleting != null)
                     this.EmailNotificationRowDeleting(this, new EmailNotificationRowChangeEvent((EmailNotificationRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveEmailNotificationRow(EmailNotificationRow row) {
@@ -10202,65 +9332,45 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableEmailNotification.FromColumn] = value; }
             }
 
-            public bool IsFromNull() {
-                return this.IsNull(this.tableEmailNotification.FromColumn);
-            }
+            public bool IsFromNull() { return this.IsNull(this.tableEmailNotification.FromColumn); }
 
-            public void SetFromNull() {
-                this[this.tableEmailNotification.FromColumn] = global::System.Convert.DBNull;
-            }
+            public void SetFromNull() { this[this.tableEmailNotification.FromColumn] = global::System.Convert.DBNull; }
 
             public string To {
                 get { return this.IsNull(this.tableEmailNotification.ToColumn) ? null : (string)this[this.tableEmailNotification.ToColumn]; }
                 set { this[this.tableEmailNotification.ToColumn] = value; }
             }
 
-            public bool IsToNull() {
-                return this.IsNull(this.tableEmailNotification.ToColumn);
-            }
+            public bool IsToNull() { return this.IsNull(this.tableEmailNotification.ToColumn); }
 
-            public void SetToNull() {
-                this[this.tableEmailNotification.ToColumn] = global::System.Convert.DBNull;
-            }
+            public void SetToNull() { this[this.tableEmailNotification.ToColumn] = global::System.Convert.DBNull; }
 
             public string Subject {
                 get { return this.IsNull(this.tableEmailNotification.SubjectColumn) ? null : (string)this[this.tableEmailNotification.SubjectColumn]; }
                 set { this[this.tableEmailNotification.SubjectColumn] = value; }
             }
 
-            public bool IsSubjectNull() {
-                return this.IsNull(this.tableEmailNotification.SubjectColumn);
-            }
+            public bool IsSubjectNull() { return this.IsNull(this.tableEmailNotification.SubjectColumn); }
 
-            public void SetSubjectNull() {
-                this[this.tableEmailNotification.SubjectColumn] = global::System.Convert.DBNull;
-            }
+            public void SetSubjectNull() { this[this.tableEmailNotification.SubjectColumn] = global::System.Convert.DBNull; }
 
             public string Message {
                 get { return this.IsNull(this.tableEmailNotification.MessageColumn) ? null : (string)this[this.tableEmailNotification.MessageColumn]; }
                 set { this[this.tableEmailNotification.MessageColumn] = value; }
             }
 
-            public bool IsMessageNull() {
-                return this.IsNull(this.tableEmailNotification.MessageColumn);
-            }
+            public bool IsMessageNull() { return this.IsNull(this.tableEmailNotification.MessageColumn); }
 
-            public void SetMessageNull() {
-                this[this.tableEmailNotification.MessageColumn] = global::System.Convert.DBNull;
-            }
+            public void SetMessageNull() { this[this.tableEmailNotification.MessageColumn] = global::System.Convert.DBNull; }
 
             public string PathFilter {
                 get { return this.IsNull(this.tableEmailNotification.PathFilterColumn) ? null : (string)this[this.tableEmailNotification.PathFilterColumn]; }
                 set { this[this.tableEmailNotification.PathFilterColumn] = value; }
             }
 
-            public bool IsPathFilterNull() {
-                return this.IsNull(this.tableEmailNotification.PathFilterColumn);
-            }
+            public bool IsPathFilterNull() { return this.IsNull(this.tableEmailNotification.PathFilterColumn); }
 
-            public void SetPathFilterNull() {
-                this[this.tableEmailNotification.PathFilterColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPathFilterNull() { this[this.tableEmailNotification.PathFilterColumn] = global::System.Convert.DBNull; }
 
             public bool PathFilterInverse {
                 get { return (bool)this[this.tableEmailNotification.PathFilterInverseColumn]; }
@@ -10293,23 +9403,20 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
 
             public EmailNotificationUserRow[] GetEmailNotificationUserRows() {
-                if (this.Table.ChildRelations["FK_EmailNotificationUser_EmailNotification_0"] == null) {
+                if (this.Table.ChildRelations["FK_EmailNotificationUser_EmailNotification_0"] == null)
                     return new EmailNotificationUserRow[0];
-                }
                 return (EmailNotificationUserRow[])base.GetChildRows(this.Table.ChildRelations["FK_EmailNotificationUser_EmailNotification_0"]);
             }
 
             public EmailNotificationEventRow[] GetEmailNotificationEventRows() {
-                if (this.Table.ChildRelations["FK_EmailNotificationEvent_EmailNotification_0"] == null) {
+                if (this.Table.ChildRelations["FK_EmailNotificationEvent_EmailNotification_0"] == null)
                     return new EmailNotificationEventRow[0];
-                }
                 return (EmailNotificationEventRow[])base.GetChildRows(this.Table.ChildRelations["FK_EmailNotificationEvent_EmailNotification_0"]);
             }
 
             public EmailNotificationSiteRow[] GetEmailNotificationSiteRows() {
-                if (this.Table.ChildRelations["FK_EmailNotificationSite_EmailNotification_0"] == null) {
+                if (this.Table.ChildRelations["FK_EmailNotificationSite_EmailNotification_0"] == null)
                     return new EmailNotificationSiteRow[0];
-                }
                 return (EmailNotificationSiteRow[])base.GetChildRows(this.Table.ChildRelations["FK_EmailNotificationSite_EmailNotification_0"]);
             }
         }
@@ -10363,9 +9470,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public EmailNotificationEventRow AddEmailNotificationEventRow(EmailNotificationRow parentEmailNotificationRowByFK_EmailNotificationEvent_EmailNotification_0, string EventType) {
                 EmailNotificationEventRow row = (EmailNotificationEventRow)this.NewRow();
                 object[] values = new object[] { null, EventType };
-                if (parentEmailNotificationRowByFK_EmailNotificationEvent_EmailNotification_0 != null) {
+                if (parentEmailNotificationRowByFK_EmailNotificationEvent_EmailNotification_0 != null)
                     values[0] = parentEmailNotificationRowByFK_EmailNotificationEvent_EmailNotification_0["EmailNotificationID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -10415,30 +9521,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.EmailNotificationEventRowChanged != null) {
+                if (this.EmailNotificationEventRowChanged != null)
                     this.EmailNotificationEventRowChanged(this, new EmailNotificationEventRowChangeEvent((EmailNotificationEventRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.EmailNotificationEventRowChanging != null) {
+                if (this.EmailNotificationEventRowChanging != null)
                     this.EmailNotificationEventRowChanging(this, new EmailNotificationEventRowChangeEvent((EmailNotificationEventRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.EmailNotificationEventRowDeleted != null) {
+                if (this.EmailNotificationEventRowDeleted != null)
                     this.EmailNotificationEventRowDeleted(this, new EmailNotificationEventRowChangeEvent((EmailNotificationEventRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.EmailNotificationEventRowDeleting != null) {
+                if (this.EmailNotificationEventRowDeleting != null)
                     this.EmailNotificationEventRowDeleting(this, new EmailNotificationEventRowChangeEvent((EmailNotificationEventRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveEmailNotificationEventRow(EmailNotificationEventRow row) {
@@ -10519,12 +9621,10 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public EmailNotificationSiteRow AddEmailNotificationSiteRow(EmailNotificationRow parentEmailNotificationRowByFK_EmailNotificationSite_EmailNotification_0, SiteRow parentSiteRowByFK_EmailNotificationSite_Site_1) {
                 EmailNotificationSiteRow row = (EmailNotificationSiteRow)this.NewRow();
                 object[] values = new object[] { null, null };
-                if (parentEmailNotificationRowByFK_EmailNotificationSite_EmailNotification_0 != null) {
+                if (parentEmailNotificationRowByFK_EmailNotificationSite_EmailNotification_0 != null)
                     values[0] = parentEmailNotificationRowByFK_EmailNotificationSite_EmailNotification_0["EmailNotificationID"];
-                }
-                if (parentSiteRowByFK_EmailNotificationSite_Site_1 != null) {
+                if (parentSiteRowByFK_EmailNotificationSite_Site_1 != null)
                     values[1] = parentSiteRowByFK_EmailNotificationSite_Site_1["SiteID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -10573,30 +9673,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.EmailNotificationSiteRowChanged != null) {
+                if (this.EmailNotificationSiteRowChanged != null)
                     this.EmailNotificationSiteRowChanged(this, new EmailNotificationSiteRowChangeEvent((EmailNotificationSiteRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.EmailNotificationSiteRowChanging != null) {
+                if (this.EmailNotificationSiteRowChanging != null)
                     this.EmailNotificationSiteRowChanging(this, new EmailNotificationSiteRowChangeEvent((EmailNotificationSiteRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.EmailNotificationSiteRowDeleted != null) {
+                if (this.EmailNotificationSiteRowDeleted != null)
                     this.EmailNotificationSiteRowDeleted(this, new EmailNotificationSiteRowChangeEvent((EmailNotificationSiteRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.EmailNotificationSiteRowDeleting != null) {
+                if (this.EmailNotificationSiteRowDeleting != null)
                     this.EmailNotificationSiteRowDeleting(this, new EmailNotificationSiteRowChangeEvent((EmailNotificationSiteRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveEmailNotificationSiteRow(EmailNotificationSiteRow row) {
@@ -10826,30 +9922,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.ProcessRuleRowChanged != null) {
+                if (this.ProcessRuleRowChanged != null)
                     this.ProcessRuleRowChanged(this, new ProcessRuleRowChangeEvent((ProcessRuleRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.ProcessRuleRowChanging != null) {
+                if (this.ProcessRuleRowChanging != null)
                     this.ProcessRuleRowChanging(this, new ProcessRuleRowChangeEvent((ProcessRuleRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.ProcessRuleRowDeleted != null) {
+                if (this.ProcessRuleRowDeleted != null)
                     this.ProcessRuleRowDeleted(this, new ProcessRuleRowChangeEvent((ProcessRuleRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.ProcessRuleRowDeleting != null) {
+                if (this.ProcessRuleRowDeleting != null)
                     this.ProcessRuleRowDeleting(this, new ProcessRuleRowChangeEvent((ProcessRuleRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveProcessRuleRow(ProcessRuleRow row) {
@@ -10890,52 +9982,36 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableProcessRule.ProcessPathColumn] = value; }
             }
 
-            public bool IsProcessPathNull() {
-                return this.IsNull(this.tableProcessRule.ProcessPathColumn);
-            }
+            public bool IsProcessPathNull() { return this.IsNull(this.tableProcessRule.ProcessPathColumn); }
 
-            public void SetProcessPathNull() {
-                this[this.tableProcessRule.ProcessPathColumn] = global::System.Convert.DBNull;
-            }
+            public void SetProcessPathNull() { this[this.tableProcessRule.ProcessPathColumn] = global::System.Convert.DBNull; }
 
             public string Arguments {
                 get { return this.IsNull(this.tableProcessRule.ArgumentsColumn) ? null : (string)this[this.tableProcessRule.ArgumentsColumn]; }
                 set { this[this.tableProcessRule.ArgumentsColumn] = value; }
             }
 
-            public bool IsArgumentsNull() {
-                return this.IsNull(this.tableProcessRule.ArgumentsColumn);
-            }
+            public bool IsArgumentsNull() { return this.IsNull(this.tableProcessRule.ArgumentsColumn); }
 
-            public void SetArgumentsNull() {
-                this[this.tableProcessRule.ArgumentsColumn] = global::System.Convert.DBNull;
-            }
+            public void SetArgumentsNull() { this[this.tableProcessRule.ArgumentsColumn] = global::System.Convert.DBNull; }
 
             public string WorkingDirectory {
                 get { return this.IsNull(this.tableProcessRule.WorkingDirectoryColumn) ? null : (string)this[this.tableProcessRule.WorkingDirectoryColumn]; }
                 set { this[this.tableProcessRule.WorkingDirectoryColumn] = value; }
             }
 
-            public bool IsWorkingDirectoryNull() {
-                return this.IsNull(this.tableProcessRule.WorkingDirectoryColumn);
-            }
+            public bool IsWorkingDirectoryNull() { return this.IsNull(this.tableProcessRule.WorkingDirectoryColumn); }
 
-            public void SetWorkingDirectoryNull() {
-                this[this.tableProcessRule.WorkingDirectoryColumn] = global::System.Convert.DBNull;
-            }
+            public void SetWorkingDirectoryNull() { this[this.tableProcessRule.WorkingDirectoryColumn] = global::System.Convert.DBNull; }
 
             public string PathFilter {
                 get { return this.IsNull(this.tableProcessRule.PathFilterColumn) ? null : (string)this[this.tableProcessRule.PathFilterColumn]; }
                 set { this[this.tableProcessRule.PathFilterColumn] = value; }
             }
 
-            public bool IsPathFilterNull() {
-                return this.IsNull(this.tableProcessRule.PathFilterColumn);
-            }
+            public bool IsPathFilterNull() { return this.IsNull(this.tableProcessRule.PathFilterColumn); }
 
-            public void SetPathFilterNull() {
-                this[this.tableProcessRule.PathFilterColumn] = global::System.Convert.DBNull;
-            }
+            public void SetPathFilterNull() { this[this.tableProcessRule.PathFilterColumn] = global::System.Convert.DBNull; }
 
             public bool PathFilterInverse {
                 get { return (bool)this[this.tableProcessRule.PathFilterInverseColumn]; }
@@ -10969,71 +10045,54 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             public global::System.Guid RunAsUserID {
                 get {
-                    if (this.IsNull(this.tableProcessRule.RunAsUserIDColumn)) {
+                    if (this.IsNull(this.tableProcessRule.RunAsUserIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'RunAsUserID' in table 'ProcessRule' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableProcessRule.RunAsUserIDColumn];
                 }
                 set { this[this.tableProcessRule.RunAsUserIDColumn] = value; }
             }
 
-            public bool IsRunAsUserIDNull() {
-                return this.IsNull(this.tableProcessRule.RunAsUserIDColumn);
-            }
+            public bool IsRunAsUserIDNull() { return this.IsNull(this.tableProcessRule.RunAsUserIDColumn); }
 
-            public void SetRunAsUserIDNull() {
-                this[this.tableProcessRule.RunAsUserIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetRunAsUserIDNull() { this[this.tableProcessRule.RunAsUserIDColumn] = global::System.Convert.DBNull; }
 
             public global::System.Guid RunOnSiteID {
                 get {
-                    if (this.IsNull(this.tableProcessRule.RunOnSiteIDColumn)) {
+                    if (this.IsNull(this.tableProcessRule.RunOnSiteIDColumn))
                         throw new global::System.Data.StrongTypingException("The value for column 'RunOnSiteID' in table 'ProcessRule' is DBNull.", null);
-                    }
                     return (global::System.Guid)this[this.tableProcessRule.RunOnSiteIDColumn];
                 }
                 set { this[this.tableProcessRule.RunOnSiteIDColumn] = value; }
             }
 
-            public bool IsRunOnSiteIDNull() {
-                return this.IsNull(this.tableProcessRule.RunOnSiteIDColumn);
-            }
+            public bool IsRunOnSiteIDNull() { return this.IsNull(this.tableProcessRule.RunOnSiteIDColumn); }
 
-            public void SetRunOnSiteIDNull() {
-                this[this.tableProcessRule.RunOnSiteIDColumn] = global::System.Convert.DBNull;
-            }
+            public void SetRunOnSiteIDNull() { this[this.tableProcessRule.RunOnSiteIDColumn] = global::System.Convert.DBNull; }
 
             public string Schedule {
                 get { return this.IsNull(this.tableProcessRule.ScheduleColumn) ? null : (string)this[this.tableProcessRule.ScheduleColumn]; }
                 set { this[this.tableProcessRule.ScheduleColumn] = value; }
             }
 
-            public bool IsScheduleNull() {
-                return this.IsNull(this.tableProcessRule.ScheduleColumn);
-            }
+            public bool IsScheduleNull() { return this.IsNull(this.tableProcessRule.ScheduleColumn); }
 
-            public void SetScheduleNull() {
-                this[this.tableProcessRule.ScheduleColumn] = global::System.Convert.DBNull;
-            }
+            public void SetScheduleNull() { this[this.tableProcessRule.ScheduleColumn] = global::System.Convert.DBNull; }
 
             public ProcessRuleUserRow[] GetProcessRuleUserRows() {
-                if (this.Table.ChildRelations["FK_ProcessRuleUser_ProcessRule_0"] == null) {
+                if (this.Table.ChildRelations["FK_ProcessRuleUser_ProcessRule_0"] == null)
                     return new ProcessRuleUserRow[0];
-                }
                 return (ProcessRuleUserRow[])base.GetChildRows(this.Table.ChildRelations["FK_ProcessRuleUser_ProcessRule_0"]);
             }
 
             public ProcessRuleEventRow[] GetProcessRuleEventRows() {
-                if (this.Table.ChildRelations["FK_ProcessRuleEvent_ProcessRule_0"] == null) {
+                if (this.Table.ChildRelations["FK_ProcessRuleEvent_ProcessRule_0"] == null)
                     return new ProcessRuleEventRow[0];
-                }
                 return (ProcessRuleEventRow[])base.GetChildRows(this.Table.ChildRelations["FK_ProcessRuleEvent_ProcessRule_0"]);
             }
 
             public ProcessRuleSiteRow[] GetProcessRuleSiteRows() {
-                if (this.Table.ChildRelations["FK_ProcessRuleSite_ProcessRule_0"] == null) {
+                if (this.Table.ChildRelations["FK_ProcessRuleSite_ProcessRule_0"] == null)
                     return new ProcessRuleSiteRow[0];
-                }
                 return (ProcessRuleSiteRow[])base.GetChildRows(this.Table.ChildRelations["FK_ProcessRuleSite_ProcessRule_0"]);
             }
         }
@@ -11087,12 +10146,10 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public ProcessRuleUserRow AddProcessRuleUserRow(ProcessRuleRow parentProcessRuleRowByFK_ProcessRuleUser_ProcessRule_0, UserRow parentUserRowByFK_ProcessRuleUser_Usr_1) {
                 ProcessRuleUserRow row = (ProcessRuleUserRow)this.NewRow();
                 object[] values = new object[] { null, null };
-                if (parentProcessRuleRowByFK_ProcessRuleUser_ProcessRule_0 != null) {
+                if (parentProcessRuleRowByFK_ProcessRuleUser_ProcessRule_0 != null)
                     values[0] = parentProcessRuleRowByFK_ProcessRuleUser_ProcessRule_0["ProcessRuleID"];
-                }
-                if (parentUserRowByFK_ProcessRuleUser_Usr_1 != null) {
+                if (parentUserRowByFK_ProcessRuleUser_Usr_1 != null)
                     values[1] = parentUserRowByFK_ProcessRuleUser_Usr_1["UserID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -11141,30 +10198,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.ProcessRuleUserRowChanged != null) {
+                if (this.ProcessRuleUserRowChanged != null)
                     this.ProcessRuleUserRowChanged(this, new ProcessRuleUserRowChangeEvent((ProcessRuleUserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.ProcessRuleUserRowChanging != null) {
+                if (this.ProcessRuleUserRowChanging != null)
                     this.ProcessRuleUserRowChanging(this, new ProcessRuleUserRowChangeEvent((ProcessRuleUserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.ProcessRuleUserRowDeleted != null) {
+                if (this.ProcessRuleUserRowDeleted != null)
                     this.ProcessRuleUserRowDeleted(this, new ProcessRuleUserRowChangeEvent((ProcessRuleUserRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.ProcessRuleUserRowDeleting != null) {
+                if (this.ProcessRuleUserRowDeleting != null)
                     this.ProcessRuleUserRowDeleting(this, new ProcessRuleUserRowChangeEvent((ProcessRuleUserRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveProcessRuleUserRow(ProcessRuleUserRow row) {
@@ -11250,9 +10303,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public ProcessRuleEventRow AddProcessRuleEventRow(ProcessRuleRow parentProcessRuleRowByFK_ProcessRuleEvent_ProcessRule_0, string EventType) {
                 ProcessRuleEventRow row = (ProcessRuleEventRow)this.NewRow();
                 object[] values = new object[] { null, EventType };
-                if (parentProcessRuleRowByFK_ProcessRuleEvent_ProcessRule_0 != null) {
+                if (parentProcessRuleRowByFK_ProcessRuleEvent_ProcessRule_0 != null)
                     values[0] = parentProcessRuleRowByFK_ProcessRuleEvent_ProcessRule_0["ProcessRuleID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -11302,30 +10354,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.ProcessRuleEventRowChanged != null) {
+                if (this.ProcessRuleEventRowChanged != null)
                     this.ProcessRuleEventRowChanged(this, new ProcessRuleEventRowChangeEvent((ProcessRuleEventRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.ProcessRuleEventRowChanging != null) {
+                if (this.ProcessRuleEventRowChanging != null)
                     this.ProcessRuleEventRowChanging(this, new ProcessRuleEventRowChangeEvent((ProcessRuleEventRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.ProcessRuleEventRowDeleted != null) {
+                if (this.ProcessRuleEventRowDeleted != null)
                     this.ProcessRuleEventRowDeleted(this, new ProcessRuleEventRowChangeEvent((ProcessRuleEventRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.ProcessRuleEventRowDeleting != null) {
+                if (this.ProcessRuleEventRowDeleting != null)
                     this.ProcessRuleEventRowDeleting(this, new ProcessRuleEventRowChangeEvent((ProcessRuleEventRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveProcessRuleEventRow(ProcessRuleEventRow row) {
@@ -11406,12 +10454,10 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             public ProcessRuleSiteRow AddProcessRuleSiteRow(ProcessRuleRow parentProcessRuleRowByFK_ProcessRuleSite_ProcessRule_0, SiteRow parentSiteRowByFK_ProcessRuleSite_Site_1) {
                 ProcessRuleSiteRow row = (ProcessRuleSiteRow)this.NewRow();
                 object[] values = new object[] { null, null };
-                if (parentProcessRuleRowByFK_ProcessRuleSite_ProcessRule_0 != null) {
+                if (parentProcessRuleRowByFK_ProcessRuleSite_ProcessRule_0 != null)
                     values[0] = parentProcessRuleRowByFK_ProcessRuleSite_ProcessRule_0["ProcessRuleID"];
-                }
-                if (parentSiteRowByFK_ProcessRuleSite_Site_1 != null) {
+                if (parentSiteRowByFK_ProcessRuleSite_Site_1 != null)
                     values[1] = parentSiteRowByFK_ProcessRuleSite_Site_1["SiteID"];
-                }
                 row.ItemArray = values;
                 this.Rows.Add(row);
                 return row;
@@ -11460,30 +10506,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.ProcessRuleSiteRowChanged != null) {
+                if (this.ProcessRuleSiteRowChanged != null)
                     this.ProcessRuleSiteRowChanged(this, new ProcessRuleSiteRowChangeEvent((ProcessRuleSiteRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.ProcessRuleSiteRowChanging != null) {
+                if (this.ProcessRuleSiteRowChanging != null)
                     this.ProcessRuleSiteRowChanging(this, new ProcessRuleSiteRowChangeEvent((ProcessRuleSiteRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.ProcessRuleSiteRowDeleted != null) {
+                if (this.ProcessRuleSiteRowDeleted != null)
                     this.ProcessRuleSiteRowDeleted(this, new ProcessRuleSiteRowChangeEvent((ProcessRuleSiteRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.ProcessRuleSiteRowDeleting != null) {
+                if (this.ProcessRuleSiteRowDeleting != null)
                     this.ProcessRuleSiteRowDeleting(this, new ProcessRuleSiteRowChangeEvent((ProcessRuleSiteRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveProcessRuleSiteRow(ProcessRuleSiteRow row) {
@@ -11624,30 +10666,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.RuntimeVariableRowChanged != null) {
+                if (this.RuntimeVariableRowChanged != null)
                     this.RuntimeVariableRowChanged(this, new RuntimeVariableRowChangeEvent((RuntimeVariableRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.RuntimeVariableRowChanging != null) {
+                if (this.RuntimeVariableRowChanging != null)
                     this.RuntimeVariableRowChanging(this, new RuntimeVariableRowChangeEvent((RuntimeVariableRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.RuntimeVariableRowDeleted != null) {
+                if (this.RuntimeVariableRowDeleted != null)
                     this.RuntimeVariableRowDeleted(this, new RuntimeVariableRowChangeEvent((RuntimeVariableRow)e.Row, e.Action));
-                }
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.RuntimeVariableRowDeleting != null) {
+                if (this.RuntimeVariableRowDeleting != null)
                     this.RuntimeVariableRowDeleting(this, new RuntimeVariableRowChangeEvent((RuntimeVariableRow)e.Row, e.Action));
-                }
             }
 
             public void RemoveRuntimeVariableRow(RuntimeVariableRow row) {
@@ -11678,13 +10716,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 set { this[this.tableRuntimeVariable.MessageColumn] = value; }
             }
 
-            public bool IsMessageNull() {
-                return this.IsNull(this.tableRuntimeVariable.MessageColumn);
-            }
+            public bool IsMessageNull() { return this.IsNull(this.tableRuntimeVariable.MessageColumn); }
 
-            public void SetMessageNull() {
-                this[this.tableRuntimeVariable.MessageColumn] = global::System.Convert.DBNull;
-            }
+            public void SetMessageNull() { this[this.tableRuntimeVariable.MessageColumn] = global::System.Convert.DBNull; }
         }
 
         /// <summary>Arguments of the RuntimeVariable row-change events.</summary>
