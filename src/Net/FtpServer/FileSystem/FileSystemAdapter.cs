@@ -7,7 +7,6 @@ using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.FileSystem.Virtual;
 using EnterpriseDT.Net.FtpServer.Utility;
-using EnterpriseDT.Net.FtpServer.Utility.Configuration;
 
 namespace EnterpriseDT.Net.FtpServer.FileSystem
 {

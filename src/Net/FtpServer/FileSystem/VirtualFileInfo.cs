@@ -37,6 +37,28 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem
 		}
 		
 		/// <summary>
+		/// Creates a directory entry with the current time.
+		/// </summary>
+		/// <param name="name">Name of the directory</param>
+		public VirtualFileInfo(string name)
+			: this(name, true, 0, false, DateTime.Now, DateTime.Now, null)
+		{
+		}
+
+		/// <summary>
+		/// Creates a new instance of the <see cref="VirtualFileInfo"/> class.
+		/// </summary>
+		/// <param name="name">Name of the file or directory</param>
+		/// <param name="isDirectory">True if a directory</param>
+		/// <param name="length">Length of the object</param>
+		/// <param name="creationTime">Time of creation</param>
+		/// <param name="lastWriteTime">Last modification time</param>
+		public VirtualFileInfo(string name, bool isDirectory, long length, DateTime creationTime, DateTime lastWriteTime)
+			: this(name, isDirectory, length, false, creationTime, lastWriteTime, null)
+		{
+		}
+
+		/// <summary>
 		/// Creates a new instance of the <see cref="VirtualFileInfo"/> class.
 		/// </summary>
 		/// <param name="name">Name of the file or directory</param>

@@ -18,7 +18,7 @@ public class VirtualFileSystemAdapter
 	/// </summary>
 	public override bool DirectoryExists(ISession session, IFileSystemNode node, string path)
 	{
-		return this.GetFile(session, PathUtil.Combine(node.GetPath(session), path)) != null;
+		return this.GetFileSystemProvider().GetFile(session, PathUtil.Combine(node.GetPath(session), path)) != null;
 	}
 
 	/// <summary>

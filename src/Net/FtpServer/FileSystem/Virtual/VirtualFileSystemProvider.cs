@@ -48,12 +48,12 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// <summary>
 		/// The plug-ins
 		/// </summary>
-		private Plugins plugIns;
+		private PlugInManager plugIns;
 
 		/// <summary>
 		/// The configuration store
 		/// </summary>
-		private ConfigurationStore configurationStore;
+		private ConfigStorage.ConfigStore configurationStore;
 
 		/******************************************************************
 		 * Constructors
@@ -83,7 +83,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// Chains to the parameterless constructor first so the dictionaries, content manager and
 		/// root exist before the stores are attached.
 		/// </summary>
-		internal VirtualFileSystemProvider(Plugins plugins, ConfigurationStore configStore) : this()
+		internal VirtualFileSystemProvider(PlugInManager plugins, ConfigStorage.ConfigStore configStore) : this()
 		{
 			configurationStore = configStore;
 			plugIns = plugins;
@@ -285,7 +285,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 				{
 					// The final false asks for a normal instance; the editor overload below passes
 					// true and keeps editors in a separate session table.
-					plugin = plugIns.CreatePlugIn(session, nodeType.PlugInName, false);
+					plugin = plugIns.GetPlugIn((IObjectProvider)session, nodeType.PlugInName, false);
 					((Core.IPlugInProvider)session).AddPlugIn(nodeType.PlugInName, plugin);
 				}
 
@@ -308,7 +308,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 
 				if (plugin == null)
 				{
-					plugin = plugIns.CreatePlugIn(session, nodeType.PlugInName, true);
+					plugin = plugIns.GetPlugIn((IObjectProvider)session, nodeType.PlugInName, true);
 					((Core.IPlugInProvider)session).AddPlugInEditor(nodeType.PlugInName, plugin);
 				}
 
@@ -319,7 +319,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// <summary>
 		/// The configuration store
 		/// </summary>
-		public ConfigurationStore ConfigStore
+		public ConfigStorage.ConfigStore ConfigStore
 		{
 			get
 			{
@@ -336,7 +336,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 			{
 				// Read through on each access, so callers see the store's current data set rather
 				// than a snapshot.
-				return configurationStore.GetConfigDataSet();
+				return configurationStore.ConfigData;
 			}
 		}
 

@@ -6,6 +6,7 @@ using Ionic.Zip;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.Utility.EncryptStream;
 using EnterpriseDT.Util;
+using EnterpriseDT.Util.License;
 
 namespace EnterpriseDT.Net.FtpServer.FileSystem.Windows
 {
@@ -229,7 +230,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Windows
 				base.EnumerateFileInfos(session, node, path, pattern, recursive);
 			// This checks only the configuration flag, not the edition. Here the original zip
 			// entries are kept, and the folder views are appended after all files.
-			if (site.Configuration.ArchiveNavEnabled)
+			if (site != null && site.Configuration.ArchiveNavEnabled)
 			{
 				var zipFiles = files
 					.Where(file => IsZipFile(file.Name))
@@ -490,7 +491,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Windows
 		{
 			// Archive navigation needs both a Professional or higher edition and the configuration
 			// switch to be on.
-			get { return site.Server.License.ConfigEdition >= Edition.Professional && site.Configuration.ArchiveNavEnabled; }
+			get { return site != null && GetFileSystemProvider().ConfigDataSet.ConfigEdition >= Edition.Professional && site.Configuration.ArchiveNavEnabled; }
 		}
 
 		private string ArchiveNavSuffix
