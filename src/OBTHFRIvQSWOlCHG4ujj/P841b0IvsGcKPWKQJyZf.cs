@@ -6,7 +6,7 @@ namespace OBTHFRIvQSWOlCHG4ujj
 	/// </summary>
 	internal interface P841b0IvsGcKPWKQJyZf
 	{
-		EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat UserSession { get; set; }
+		EnterpriseDT.Net.FtpServer.Core.UserSession UserSession { get; set; }
 
 		ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE Connection { get; set; }
 

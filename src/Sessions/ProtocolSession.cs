@@ -18,7 +18,7 @@ namespace Sessions
 
 		private ILogTag logTag;
 
-		private EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat userSession;
+		private UserSession userSession;
 
 		private int closed;
 
@@ -52,11 +52,21 @@ namespace Sessions
 		/// <summary>
 		/// The user session, set by the protocol once a user has logged in; null before.
 		/// </summary>
-		public EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat UserSession
+		public UserSession UserSession
 		{
 			get { return userSession; }
-			protected set { userSession = value; }
+			protected set
+			{
+				userSession = value;
+				if (value != null)
+					value.Listener = Listener;
+			}
 		}
+
+		/// <summary>
+		/// The listener that accepted the connection; set by the listener before Start.
+		/// </summary>
+		internal yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M Listener { get; set; }
 
 		public bool IsClosed
 		{

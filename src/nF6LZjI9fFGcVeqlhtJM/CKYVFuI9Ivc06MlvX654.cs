@@ -5,14 +5,6 @@ using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Util.Debug;
 
-namespace EnterpriseDT.Net.FtpServer.Core
-{
-	/// <summary>
-	/// Told of an address that the auto-banner has just banned.
-	/// </summary>
-	public delegate void AutoBanEventHandler(IPAddress address);
-}
-
 namespace nF6LZjI9fFGcVeqlhtJM
 {
 	/// <summary>

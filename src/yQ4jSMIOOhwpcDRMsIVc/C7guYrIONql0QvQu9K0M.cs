@@ -337,6 +337,7 @@ namespace yQ4jSMIOOhwpcDRMsIVc
 					connection.Close();
 					return;
 				}
+				session.Listener = this;
 				connection.Attach(session);
 				session.Start();
 			}

@@ -41,7 +41,7 @@ namespace ziBNoZINemv6hjlYQmJx
 		/// The logged-in user session, or null before login or when no session serves the
 		/// connection.
 		/// </summary>
-		internal EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat Session
+		internal EnterpriseDT.Net.FtpServer.Core.UserSession Session
 		{
 			get
 			{

@@ -5,7 +5,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 	/// </summary>
 	internal class RequestContext : OBTHFRIvQSWOlCHG4ujj.P841b0IvsGcKPWKQJyZf
 	{
-		private EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat userSession;
+		private UserSession userSession;
 		private ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection;
 		private FileSystem.Virtual.VirtualFileSystemProvider fileSystem;
 		private bool completed;
@@ -17,14 +17,14 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 		}
 
-		public RequestContext(EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat userSession, ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection, FileSystem.Virtual.VirtualFileSystemProvider fileSystem)
+		public RequestContext(UserSession userSession, ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection, FileSystem.Virtual.VirtualFileSystemProvider fileSystem)
 		{
 			this.userSession = userSession;
 			this.connection = connection;
 			this.fileSystem = fileSystem;
 		}
 
-		public EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat UserSession
+		public UserSession UserSession
 		{
 			get { return userSession; }
 			set { userSession = value; }

@@ -17,7 +17,6 @@ using EnterpriseDT.Net.FtpServer.Filter;
 using EnterpriseDT.Util;
 using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Util.License;
-using ConfigStorage;
 
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Cluster;

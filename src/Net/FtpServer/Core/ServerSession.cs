@@ -312,6 +312,12 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		protected UserSession(Site site) : base(site)
 		{
 		}
+
+		/// <summary>
+		/// The listener that accepted the session's connection; the session is no longer valid
+		/// once the listener has left its site.
+		/// </summary>
+		internal yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M Listener { get; set; }
 	}
 
 	/// <summary>

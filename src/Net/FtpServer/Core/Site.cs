@@ -642,10 +642,10 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 		internal void CloseInvalidSessions()
 		{
-			foreach (EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat session in GetSessions())
+			foreach (UserSession session in GetSessions())
 			{
 				// Closes every session for which the check on its returned object fails.
-				if (!session.k7qV7jaxtnZ().dyFIO7Z6D5i())
+				if (!session.Listener.dyFIO7Z6D5i())
 				{
 					session.Close();
 				}
@@ -669,9 +669,9 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			return connections.ToArray();
 		}
 
-		internal EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat[] GetSessions()
+		internal UserSession[] GetSessions()
 		{
-			System.Collections.Generic.List<EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat> sessions= new System.Collections.Generic.List<EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat>();
+			System.Collections.Generic.List<UserSession> sessions= new System.Collections.Generic.List<UserSession>();
 
 			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
 			{
@@ -711,7 +711,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 				{
 					// Sessions without a user are never counted. The name comparison is an exact,
 					// case-sensitive string match.
-					if (connection.Session!=null && connection.Session.User!=null && connection.Session.User.LWYIHBGZh00()==userName)
+					if (connection.Session!=null && connection.Session.User!=null && connection.Session.User.UserName==userName)
 					{ count++; }
 				}
 			}

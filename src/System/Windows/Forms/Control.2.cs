@@ -1,6 +1,5 @@
 // Stand-in part for System.Windows.Forms (no GUI on the server): the members the utility code calls.
 using System;
-using System.Threading;
 
 namespace System.Windows.Forms
 {
@@ -13,18 +12,6 @@ namespace System.Windows.Forms
         public object Invoke(Delegate method)
         {
             return method.DynamicInvoke();
-        }
-    }
-
-    public partial class Application
-    {
-        /// <summary>
-        /// There is no message loop to pump; gives other threads a chance to run, which is
-        /// what callers wait for.
-        /// </summary>
-        public static void DoEvents()
-        {
-            Thread.Yield();
         }
     }
 }

@@ -53,7 +53,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// <summary>
 		/// The configuration store
 		/// </summary>
-		private ConfigStorage.ConfigStore configurationStore;
+		private ConfigStore configurationStore;
 
 		/******************************************************************
 		 * Constructors
@@ -83,7 +83,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// Chains to the parameterless constructor first so the dictionaries, content manager and
 		/// root exist before the stores are attached.
 		/// </summary>
-		internal VirtualFileSystemProvider(PlugInManager plugins, ConfigStorage.ConfigStore configStore) : this()
+		internal VirtualFileSystemProvider(PlugInManager plugins, ConfigStore configStore) : this()
 		{
 			configurationStore = configStore;
 			plugIns = plugins;
@@ -319,7 +319,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// <summary>
 		/// The configuration store
 		/// </summary>
-		public ConfigStorage.ConfigStore ConfigStore
+		public ConfigStore ConfigStore
 		{
 			get
 			{
