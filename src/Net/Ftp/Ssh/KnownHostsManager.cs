@@ -263,7 +263,7 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 			byte[] raw = Encoding.ASCII.GetBytes(pieces[2]);
             raw = Crypto.Encoding.Base64.Decode(raw);
 
-            PublicKey publicKey = publicKeyFactory.GeneratePublicKey(raw, keyAlgorithm);
+            PublicKey publicKey = publicKeyFactory.GetKeyFromBlob(raw, keyAlgorithm);
             Add(hosts, publicKey);
         }
 

@@ -7,7 +7,6 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 	using EnterpriseDT.Net.Ssh;
 	using EnterpriseDT.Net.Ssh.Tallelio.SSHC;
 	using EnterpriseDT.Util.Debug;
-	using EnterpriseDT.Net.Ssh.SSHC;
 	using EnterpriseDT.Net.Ssh.Tallelio;
 	using EnterpriseDT.Net.Ssh.Tallelio.SSHCV2;
     using EnterpriseDT.Net.Ssh.Tallelio.PKI;
@@ -18,7 +17,7 @@ namespace EnterpriseDT.Net.Ftp.Ssh
     /// New OpenSSH private key format supported in OpenSSH 6.5:
     /// https://github.com/openssh/openssh-portable/blob/9118819819c5b2f782ded4b31a48c9f0e1e1da14/PROTOCOL.key
     /// </summary>
-    public class OpenSSHNewPrivateKeyFormat : AbstractPrivateKeyFormat
+    public class OpenSSHNewPrivateKeyFormat : AbstractPrivateKeyFormat, IKeyPairFormat
     {
         private static Logger log = Logger.GetLogger("OpenSSHNewPrivateKeyFormat");
 
@@ -125,7 +124,7 @@ namespace EnterpriseDT.Net.Ftp.Ssh
                     throw new System.IO.IOException("Failed to decrypt key");
                 }
 
-                PublicKey key2 = new PublicKeyFactory().GeneratePublicKey(publickey, null);
+                PublicKey key2 = new PublicKeyFactory().GetKeyFromBlob(publickey, null);
                 string alg = Encoding.UTF8.GetString(pr.ReadString());
                 log.Debug("alg={0}", alg);
                 if (alg == "ecdsa-sha2-nistp256" || alg == "ecdsa-sha2-nistp384" || alg == "ecdsa-sha2-nistp521")
@@ -311,8 +310,8 @@ namespace EnterpriseDT.Net.Ftp.Ssh
                 keyPair.PublicKey.ToBytes(privw);
                 Ed25519KeyPair kp = (Ed25519KeyPair)keyPair;
 
-                byte[] privKeyValue = kp.PrivateParameters;
-                byte[] publicKeyParams = ((Ed25519PublicKey)kp.PublicKey).Parameters.GetEncoded();
+                byte[] privKeyValue = kp.PrivateKeyEncoded;
+                byte[] publicKeyParams = ((Ed25519PublicKey)kp.PublicKey).KeyParameters.GetEncoded();
                 byte[] privww = new byte[privKeyValue.Length + publicKeyParams.Length];
                 Array.Copy(privKeyValue, privww, privKeyValue.Length);
                 Array.Copy(publicKeyParams, 0, privww, privKeyValue.Length, publicKeyParams.Length);

@@ -181,7 +181,7 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
                           Org.BouncyCastle.Math.BigInteger d) {
       kgrnS6fWHx5yY796dXoo.uDlGUNfWbsVSeaE96cIL.RQjVwqP9nGH();
       // The algorithm name is derived from the curve OID, so it follows the curve.
-      PublicKeyAlgorithm algorithm = EkVaGHwFRsoqrcDHovQG.AXU54ywF6yJLv7IYqumQ.GnpwF4pwpyf(namedCurveOID);
+      PublicKeyAlgorithm algorithm = AlgorithmConverter.ConvertFromASN1ObjectIdentifier(namedCurveOID);
       // The domain parameters are rebuilt from the X9 curve data so the point can be wrapped as
       // public key parameters.
       Org.BouncyCastle.Crypto.Parameters.ECDomainParameters ecParameters =
@@ -267,11 +267,11 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
     public byte[] Sign(byte[] data) {
       // The signer name is looked up from KeyAlgorithm.
       var signer = Org.BouncyCastle.Security.SignerUtilities.GetSigner(
-          EkVaGHwFRsoqrcDHovQG.AXU54ywF6yJLv7IYqumQ.IcXwFNfSTUJ(KeyAlgorithm));
+          AlgorithmConverter.ConvertToSignerName(KeyAlgorithm));
       // The private parameters reuse the public key's domain parameters, so d must belong to that
       // curve.
       var privkeyParam = new Org.BouncyCastle.Crypto.Parameters.ECPrivateKeyParameters(_d,
-          _pubkey.yn8wH7QWau2().Parameters);
+          _pubkey.Parameters.Parameters);
       signer.Init(true, privkeyParam);
       signer.BlockUpdate(data, 0, data.Length);
       // The signer emits a DER SEQUENCE of r and s. It is unpacked so r and s can be written as
@@ -284,10 +284,10 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
       // is set.
       byte[] r = rInteger.Value.ToByteArray();
       byte[] s = sInteger.Value.ToByteArray();
-      eb40w3wQte0Sl7vmOOKh.dOrBtvwQFcfQ30X6ne6S serializer = new eb40w3wQte0Sl7vmOOKh.dOrBtvwQFcfQ30X6ne6S();
-      serializer.WDmfmmxFUbR(r);
-      serializer.WDmfmmxFUbR(s);
-      return serializer.MZgw2txH2Er();
+      var serializer = new EnterpriseDT.Net.Ssh.Tallelio.SSHCV2.SSH2DataWriter();
+      serializer.WriteAsString(r);
+      serializer.WriteAsString(s);
+      return serializer.ToByteArray();
     }
 
     /// <summary>

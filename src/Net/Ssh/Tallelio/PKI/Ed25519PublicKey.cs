@@ -48,8 +48,8 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
       }
     }
 
-    internal override void Rj6fmkCcf1F(yVuP76wH4fFTvHJB7f9y.XtBOWpwHoQWaXoYb1s5L writer) {
-      writer.WDmfmmxFUbR(_keyParam.GetEncoded());
+    internal override void ToBytes(EnterpriseDT.Net.Ssh.Tallelio.SSHCV2.SSH2DataWriter writer) {
+      writer.WriteAsString(_keyParam.GetEncoded());
     }
 
     /// <summary>

@@ -1,0 +1,49 @@
+using System;
+using System.Text;
+using EnterpriseDT.Net.Ssh.Tallelio.SSHC;
+
+namespace EnterpriseDT.Net.Ssh.Tallelio.SSHCV2 {
+  /// <summary>
+  /// Reads SSH-2 data, adding multiple-precision integers to the basic types.
+  /// </summary>
+  public class SSH2DataReader : SSHDataReader {
+    public SSH2DataReader(byte[] data) : base(data) {
+    }
+
+    /// <summary>
+    /// Reads an mpint. Key fields are never negative, so the bytes are taken as unsigned.
+    /// </summary>
+    public EnterpriseDT.Util.BigInteger ReadMPInt() {
+      byte[] b = ReadString();
+      if(b.Length == 0)
+        return new EnterpriseDT.Util.BigInteger(0L);
+      return new EnterpriseDT.Util.BigInteger(b);
+    }
+  }
+
+  /// <summary>
+  /// Writes SSH-2 data, adding strings and multiple-precision integers to the basic types.
+  /// </summary>
+  public class SSH2DataWriter : SSHDataWriter {
+    /// <summary>
+    /// Writes a string as UTF-8, length-prefixed.
+    /// </summary>
+    public void Write(string s) {
+      WriteString(Encoding.UTF8.GetBytes(s));
+    }
+
+    /// <summary>
+    /// Writes an mpint.
+    /// </summary>
+    public void Write(EnterpriseDT.Util.BigInteger v) {
+      WriteString(v.ToSignedByteArray());
+    }
+
+    /// <summary>
+    /// Writes the bytes as a length-prefixed string.
+    /// </summary>
+    public void WriteAsString(byte[] data) {
+      WriteString(data);
+    }
+  }
+}
