@@ -13,9 +13,12 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
     private BigInteger _n, _e;
     private PublicKeyAlgorithm _algorithm = PublicKeyAlgorithm.RSA;
 
-    public RSAPublicKey(BigInteger n, BigInteger e) {
-      _n = n;
+    /// <summary>
+    /// The arguments run e, n: the order of the fields in the ssh-rsa key blob.
+    /// </summary>
+    public RSAPublicKey(BigInteger e, BigInteger n) {
       _e = e;
+      _n = n;
     }
 
     public BigInteger N { get { return _n; } }
@@ -96,7 +99,7 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
     }
 
     public RSAKeyPair(BigInteger e, BigInteger d, BigInteger n, BigInteger u, BigInteger p, BigInteger q)
-        : this(new RSAPublicKey(n, e), d, u, p, q) {
+        : this(new RSAPublicKey(e, n), d, u, p, q) {
     }
 
     public BigInteger D { get { return _d; } }

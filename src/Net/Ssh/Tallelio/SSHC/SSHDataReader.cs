@@ -147,6 +147,27 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.SSHC {
       Write(data);
     }
 
+    /// <summary>
+    /// Writes a string as UTF-8, length-prefixed.
+    /// </summary>
+    public void Write(string s) {
+      WriteString(System.Text.Encoding.UTF8.GetBytes(s));
+    }
+
+    /// <summary>
+    /// Writes an mpint.
+    /// </summary>
+    public void Write(EnterpriseDT.Util.BigInteger v) {
+      WriteString(v.ToSignedByteArray());
+    }
+
+    /// <summary>
+    /// Writes the bytes as a length-prefixed string.
+    /// </summary>
+    public void WriteAsString(byte[] data) {
+      WriteString(data);
+    }
+
     public int Length {
       get { return (int)strm.Length; }
     }

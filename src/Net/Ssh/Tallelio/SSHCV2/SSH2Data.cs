@@ -22,28 +22,9 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.SSHCV2 {
   }
 
   /// <summary>
-  /// Writes SSH-2 data, adding strings and multiple-precision integers to the basic types.
+  /// Writes SSH-2 data. The string and mpint writers are in SSHDataWriter so that every Write
+  /// overload is chosen from one class (a byte or int must not bind to the mpint writer).
   /// </summary>
   public class SSH2DataWriter : SSHDataWriter {
-    /// <summary>
-    /// Writes a string as UTF-8, length-prefixed.
-    /// </summary>
-    public void Write(string s) {
-      WriteString(Encoding.UTF8.GetBytes(s));
-    }
-
-    /// <summary>
-    /// Writes an mpint.
-    /// </summary>
-    public void Write(EnterpriseDT.Util.BigInteger v) {
-      WriteString(v.ToSignedByteArray());
-    }
-
-    /// <summary>
-    /// Writes the bytes as a length-prefixed string.
-    /// </summary>
-    public void WriteAsString(byte[] data) {
-      WriteString(data);
-    }
   }
 }
