@@ -2540,7 +2540,7 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 						" public key matching supplied public key");
 					// This mode matches the key against every stored key of the same type,
 					// whatever host it was stored for.
-					foreach (EnterpriseDT.Net.Ssh.Tallelio.PKI.PublicKey key in knownHostsManager.GetKeysOfType(keyType))
+					foreach (EnterpriseDT.Net.Ssh.Tallelio.PKI.PublicKey key in knownHostsManager.GetHostKeys(keyType))
 					{
 						if (key.Equals(hostKey))
 							return true;
@@ -2590,12 +2590,12 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 				" public key of '" + remoteHost + "'");
 			bool foundMatch = false;
 			EnterpriseDT.Net.Ssh.Tallelio.PKI.PublicKey key = 
-				knownHostsManager.HostKey(
+				knownHostsManager.GetHostKey(
 				remoteHost, keyType);
 			// The stored key is looked up by host name first, then by the resolved IP address.
 			if (key == null)
 			{
-				key = knownHostsManager.HostKey(
+				key = knownHostsManager.GetHostKey(
 					remoteIPAddress, 
 					keyType);
 			}

@@ -96,3 +96,17 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
     public abstract PublicKey PublicKey { get; }
   }
 }
+
+namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
+  /// <summary>
+  /// SSH names of public key algorithms.
+  /// </summary>
+  public static class SSHPublicKeySpec {
+    /// <summary>
+    /// Returns the SSH name of the algorithm, e.g. "ssh-rsa".
+    /// </summary>
+    public static string SSHPublicKeyToString(PublicKeyAlgorithm algorithm) {
+      return PublicKeyAlgorithms.ToString(algorithm);
+    }
+  }
+}
