@@ -2201,7 +2201,7 @@ namespace EnterpriseDT.Net.Ftp
 			switch(ftpType){
 				case FileTransferProtocol.FTPSImplicit: return 990;
 				case FileTransferProtocol.SFTP:
-				case FileTransferProtocol.SCP: return SSHSCPClient.DEFAULT_PORT;
+				case FileTransferProtocol.SCP: return SSHSCPClient.defaultControlPort;
 				case FileTransferProtocol.HTTP: return 80;
 				default: return 21;
 			}
