@@ -24,3 +24,18 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.SSHC {
     }
   }
 }
+
+namespace EnterpriseDT.Net.Ssh.Tallelio.SSHC {
+  /// <summary>
+  /// Helpers for objects that log on behalf of an SSH session.
+  /// </summary>
+  public class SessionRelatedObject {
+    /// <summary>
+    /// Returns the bytes as lower-case hex, e.g. a handle "0a1b".
+    /// </summary>
+    public static string FormatHex(byte[] data) {
+      if(data == null) return "null";
+      return Convert.ToHexString(data).ToLowerInvariant();
+    }
+  }
+}
