@@ -642,7 +642,6 @@ namespace EnterpriseDT.Net.Ftp
 			try
 			{
 				MemoryStream ms = new MemoryStream();
-				FTPReply reply;
 				try
 				{
 					Transfer(command, ms, false, null, transferNotifyListings);
