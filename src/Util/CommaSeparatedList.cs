@@ -23,6 +23,21 @@ namespace EnterpriseDT.Util
 			return ToString(values, ", ");
 		}
 
+		/// <summary>Joins the objects' string forms with ", ".</summary>
+		public static string ToString(System.Collections.IEnumerable values)
+		{
+			return ToString(values, ", ");
+		}
+
+		/// <summary>Joins the objects' string forms with the given separator.</summary>
+		public static string ToString(System.Collections.IEnumerable values, string separator)
+		{
+			var list = new List<string>();
+			foreach (object value in values)
+				list.Add(Convert.ToString(value));
+			return ToString(list, separator);
+		}
+
 		/// <summary>Joins the values with the given separator.</summary>
 		public static string ToString(IEnumerable<string> values, string separator)
 		{

@@ -282,7 +282,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
                 // make sure I'm really the primary
                 if (Server.MachineDataSet.MachineServerRow.IsPrimary == false)
                 {
-                    ConfigDataSet.ServerRow prim = Server.MachineDataSet.Server.PrimaryServerRow;
+                    ConfigDataSet.ServerRow prim = Server.MachineDataSet.PrimaryServerRow;
                     if (prim != null)
                         throw new NotPrimaryException(prim.ConnectionInfo);
                     throw new NotPrimaryException();
@@ -673,7 +673,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
                 ConfigDataSet.ServerRow me = Server.MachineDataSet.MachineServerRow;
                 if (me.IsPrimary)
                     return;
-                ConfigDataSet.ServerRow demotedPrimary = Server.MachineDataSet.Server.PrimaryServerRow;
+                ConfigDataSet.ServerRow demotedPrimary = Server.MachineDataSet.PrimaryServerRow;
 
                 ConfigDataSet changes = new ConfigDataSet();
                 if(demotedPrimary != null)

@@ -122,7 +122,7 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
             }
 
             var json = JsonSerializer.SerializeObject(new { Servers = serverInfos }, JsonFormat.Pretty);
-            Console.WriteLine(json);
+            System.Console.WriteLine(json);
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace EnterpriseDT.Net.FtpServer.Config
 	/// <summary>
 	/// The names under which the configuration and the e-mail sender use the global settings.
 	/// </summary>
-	internal partial class Globals : IAutoNotifyConfiguration
+	internal partial class Globals : IAutoNotifyConfiguration, Core.IServerConfig
 	{
 		public int GetVersionMajor()
 		{

@@ -498,7 +498,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 						}
 						else if (!previouslyStarted
 							&& ConfigStore.ConfigData.MachineServerRow.SyncEnabled
-							&& ConfigStore.ConfigData.Server.PrimaryServerRow != null)
+							&& ConfigStore.ConfigData.PrimaryServerRow != null)
 						{
 							// The request runs in the background because it sleeps and retries,
 							// and it runs only on the first start.
@@ -702,7 +702,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		private void RequestClusterSync(ILogTag logTag)
 		{
 			// Try to get primary server
-			ConfigDataSet.ServerRow primary = ConfigStore.ConfigData.Server.PrimaryServerRow;
+			ConfigDataSet.ServerRow primary = ConfigStore.ConfigData.PrimaryServerRow;
 			
 			if (primary == null)
 			{
@@ -769,14 +769,14 @@ namespace EnterpriseDT.Net.FtpServer.Core
 				{
 					log.Error("Server which was primary at last sync is no longer primary.");
 
-					if (ConfigStore.ConfigData.Server.PrimaryServerRow != null)
+					if (ConfigStore.ConfigData.PrimaryServerRow != null)
 					{
 						// Clear primary flag
 						log.Info("Clearing primary flag for {0}",
-							ConfigStore.ConfigData.Server.PrimaryServerRow.Name);
+							ConfigStore.ConfigData.PrimaryServerRow.Name);
 						// Clearing the flag and saving at once makes the stale primary stay
 						// demoted in the stored configuration, not just in memory.
-						ConfigStore.ConfigData.Server.PrimaryServerRow.IsPrimary = false;
+						ConfigStore.ConfigData.PrimaryServerRow.IsPrimary = false;
 						ConfigStore.Save(null, true, true, true);
 					}
 

@@ -23,6 +23,14 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// <summary>Log-in name of the user.</summary>
 		public string UserName { get { return userName; } }
 
+		/// <summary>
+		/// Loads the user's operating-system profile before its environment is read. On Linux the
+		/// environment is the server process's own, so there is nothing to load.
+		/// </summary>
+		public void LoadProfile()
+		{
+		}
+
 		/// <summary>Full name of the user, or null.</summary>
 		public string FullName { get; set; }
 

@@ -256,7 +256,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 		internal FileSystem.Virtual.VirtualFileSystemProvider VirtualFileSystem
 		{
-			get { return server.FileSystem; }
+			get { return server.DataStore; }
 		}
 
 		internal UserManager UserManager
@@ -357,7 +357,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// </summary>
 		internal FileSystem.Virtual.VirtualFile GetHomeFolder(ISession session)
 		{
-			return server.FileSystem.GetFile(session, siteRow.DefaultHomeDirID);
+			return server.DataStore.GetFile(session, siteRow.DefaultHomeDirID);
 		}
 
 		internal void Start()

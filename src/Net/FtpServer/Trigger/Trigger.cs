@@ -147,7 +147,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
             // Throws if the file, its owner or the owner's user record can't be resolved. Callers
             // catch this and use "???" placeholders instead.
             VirtualFile file = session.Site.Server.DataStore.GetFile(session, path);
-            ServerUser owner = session.Site.Server.UserManager.GetUser(file.GetOwner(session));
+            ServerUser owner = session.Site.Server.UserManager.GetUser(file.GetOwnerID(session));
             itemData.AddField(SanitizeReflectionFieldName("%OwnerEmail%"), owner.Email != null ? owner.Email : "");
             itemData.AddField(SanitizeReflectionFieldName("%OwnerFullName%"), owner.FullName != null ? owner.FullName : "");
             itemData.AddField(SanitizeReflectionFieldName("%OwnerUserName%"), owner.UserName);
@@ -240,7 +240,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
                     try
                     {
                         VirtualFile file = session.Site.Server.DataStore.GetFile(session, path);
-                        ServerUser owner = session.Site.Server.UserManager.GetUser(file.GetOwner(session));
+                        ServerUser owner = session.Site.Server.UserManager.GetUser(file.GetOwnerID(session));
                         sb.Replace("%OwnerEmail%", owner.Email != null ? owner.Email : "");
                         sb.Replace("%OwnerFullName%", owner.FullName != null ? owner.FullName : "");
                         sb.Replace("%OwnerUserName%", owner.UserName);
