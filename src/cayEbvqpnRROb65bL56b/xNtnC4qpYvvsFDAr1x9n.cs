@@ -53,6 +53,15 @@ namespace cayEbvqpnRROb65bL56b
 		}
 
 		/// <summary>
+		/// The system type that SYST reports, from the site's listing format.
+		/// </summary>
+		internal EnterpriseDT.Net.FtpServer.Ftp.InfoTypeCode GetInfoTypeCode()
+		{
+			object listingFormatID = siteRow["ListingFormatID"];
+			return EnterpriseDT.Net.FtpServer.Ftp.InfoTypeCode.FromListingFormat(listingFormatID as string);
+		}
+
+		/// <summary>
 		/// The site's server certificate, or null when none is stored or it cannot be read.
 		/// </summary>
 		internal UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0 Y7lIpRK5DuK()

@@ -28,7 +28,8 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		/// </summary>
 		public override Sessions.ProtocolSession CreateSession(Site site, Socket socket, bool secure, ILogTag logTag)
 		{
-			throw new System.NotImplementedException("issue 7");
+			// TLS starts when the client sends AUTH TLS, or at once if the listener asks for it.
+			return new FTPProtocolSession(site, socket, logTag, secure);
 		}
 	}
 }

@@ -28,7 +28,8 @@ namespace EnterpriseDT.Net.FtpServer.Ftps
 		/// </summary>
 		public override Sessions.ProtocolSession CreateSession(Site site, Socket socket, bool secure, ILogTag logTag)
 		{
-			throw new System.NotImplementedException("issue 7");
+			// The session runs the TLS handshake before its greeting.
+			return new EnterpriseDT.Net.FtpServer.Ftp.FTPProtocolSession(site, socket, logTag, true);
 		}
 	}
 }
