@@ -39,8 +39,6 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		public virtual void Close() { throw new NotImplementedException(); }
 		protected void OnSessionClosed() { throw new NotImplementedException(); }
 		public virtual object GetObject(string name) { throw new NotImplementedException(); }
-		/// <summary>SessionInternal (UserCustomCommands calls it)</summary>
-		internal virtual VirtualFileSystemProvider GetFileSystemView() { throw new NotImplementedException(); }
 	}
 
 	public class ServerUser

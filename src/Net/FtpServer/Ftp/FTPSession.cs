@@ -442,7 +442,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 			}
 			if (nodeID == null)
 				return "/";
-			return GetFileSystemView().GetNode(this, nodeID.Value).GetPath(this);
+			return Site.VirtualFileSystem.GetNode(this, nodeID.Value).GetPath(this);
 		}
 
 		/// <summary>
@@ -472,7 +472,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		internal void ChangeDirectory(string path)
 		{
 			string fullPath = FTPPath.Resolve(GetWorkingDirectory(), path);
-			VirtualFile folder = GetFileSystemView().GetFile(this, fullPath);
+			VirtualFile folder = Site.VirtualFileSystem.GetFile(this, fullPath);
 			if (!folder.DirectoryExists(this))
 				throw new VirtualDirectoryNotFoundException(fullPath);
 			SetWorkingDirectory(fullPath);
@@ -485,7 +485,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		/// </summary>
 		internal IVirtualDirectory MapToDirectoryPath(string path)
 		{
-			return (IVirtualDirectory)GetFileSystemView().GetFile(this, FTPPath.Resolve(GetWorkingDirectory(), path));
+			return (IVirtualDirectory)Site.VirtualFileSystem.GetFile(this, FTPPath.Resolve(GetWorkingDirectory(), path));
 		}
 
 		/// <summary>
@@ -493,7 +493,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		/// </summary>
 		internal IVirtualDirectory CreateDirectory(string path)
 		{
-			VirtualFile folder = GetFileSystemView().GetFile(this, FTPPath.Resolve(GetWorkingDirectory(), path));
+			VirtualFile folder = Site.VirtualFileSystem.GetFile(this, FTPPath.Resolve(GetWorkingDirectory(), path));
 			folder.CreateDirectory(this);
 			return (IVirtualDirectory)folder;
 		}
