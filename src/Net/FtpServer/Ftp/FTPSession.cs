@@ -283,14 +283,17 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 			if (outcome == null)
 				outcome = LogInThroughAuthenticators(userName, password);
 
+			MonitorProtocol protocol = implicitTLS ? MonitorProtocol.FTPSImplicit : MonitorProtocol.FTP;
 			if (outcome == MessageID.LoggedIn)
 			{
+				Site.SiteMonitor.Increment(MonitorCounter.Logins, protocol);
 				failedLogins = 0;
 				pendingUserName = null;
 				log.Info("User {0} logged in from {1} ({2})", userName, RemoteEndPoint, ProtocolName);
 			}
 			else
 			{
+				Site.SiteMonitor.Increment(MonitorCounter.FailedLogins, protocol);
 				failedLogins++;
 				log.Warn("Log-in of {0} from {1} refused: {2}", userName, RemoteEndPoint, outcome);
 			}
