@@ -11,10 +11,11 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 	/// A file or folder of the virtual file system: the deepest node on its path plus the rest
 	/// of the path, which the node's adapter resolves.
 	/// </summary>
-	public class VirtualFile
+	public class VirtualFile : IVirtualDirectory
 	{
 		private static readonly Logger log = Logger.GetLogger("VirtualFile");
 
+		private ISession session;
 		private VirtualFileSystemProvider provider;
 		private VirtualNode node;
 		private List<string> parts;
@@ -30,6 +31,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// <param name="offset">The index of the first element the node doesn't cover</param>
 		internal VirtualFile(ISession session, VirtualFileSystemProvider provider, VirtualNode node, List<string> parts, int offset)
 		{
+			this.session = session;
 			this.provider = provider;
 			this.node = node;
 			this.parts = parts;
@@ -189,6 +191,14 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		public Guid GetOwnerID(ISession session)
 		{
 			return GetAdapter(session).GetOwnerID(session, node, AdapterPath);
+		}
+
+		/// <summary>
+		/// The actual path of the file in its adapter's store, for the session it was resolved for
+		/// </summary>
+		public string GetPhysicalFileName()
+		{
+			return GetLocation(session);
 		}
 
 		/// <summary>
