@@ -276,6 +276,7 @@ namespace EnterpriseDT.Net.FtpServer.Config
 				new object[] { SystemGuids.ScriptCommandPlugIn, CustomCommandPlugInType, "Script Command", ns + "Extensions.Javascript.CustomCommandScript" },
 				new object[] { Guid.NewGuid(), WebAppPlugInType, "Login", ns + "Http.WebApps.LoginWebApp" },
 				new object[] { Guid.NewGuid(), WebAppPlugInType, "Logout", ns + "Http.WebApps.LogoutWebApp" },
+				new object[] { SystemGuids.IPFilterInbuilt, IPFilterPlugInType, "IP Filter", ns + "Core.IPFilter" },
 				new object[] { Guid.NewGuid(), IPFilterPlugInType, "IP Filter Script", ns + "Extensions.Javascript.IPFilterScript" },
 			};
 			Dictionary<string, Guid> ids = new Dictionary<string, Guid>();
