@@ -44,6 +44,11 @@ namespace FtpServer.Tests
 		[Fact]
 		public void HelpOnAnAdminGroupListsItsCommandsWithArgumentsAndOptions()
 		{
+			var (groupCode, groupHelp, _) = Run("user", "--help");
+			Assert.Equal(0, groupCode);
+			Assert.Contains("add <userName> <props>", groupHelp);
+			Assert.Contains("remove <userName>", groupHelp);
+
 			var (code, stdout, _) = Run("site", "ipfilter", "add", "--help");
 			Assert.Equal(0, code);
 			Assert.Contains("<siteName>", stdout);
