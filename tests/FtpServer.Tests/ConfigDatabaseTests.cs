@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Config.ConfigDataSetTableAdapters;
 using EnterpriseDT.Net.FtpServer.Core;
+using EnterpriseDT.Net.FtpServer.Ftp;
 using Xunit;
 
 namespace FtpServer.Tests
@@ -104,6 +107,120 @@ namespace FtpServer.Tests
 			Assert.Equal(1, after.Site.Count);
 			Assert.Equal(1, after.ServerSite.Count);
 			Assert.Contains(SystemGuids.DefaultSite, after.FindTrashedRowIDs(after.Site));
+		}
+
+		[Fact]
+		public void DefaultRowsStartASite()
+		{
+			string path = Path.Combine(dir, "config.db");
+			ConfigCreator.Create(path);
+			ConfigDataSet ds = Load(path, new TableAdapterManager());
+
+			Version version = typeof(Server).Assembly.GetName().Version;
+			ConfigDataSet.VersionRow versionRow = Assert.Single(ds.Version);
+			Assert.Equal(new[] { 24, 0, 0 }, new[] { versionRow.Major, versionRow.Middle, versionRow.Minor });
+			Assert.Equal(new[] { version.Major, version.Minor, version.Build }, new[] { versionRow.Major, versionRow.Middle, versionRow.Minor });
+
+			ConfigDataSet.ServerRow server = Assert.Single(ds.Server);
+			Assert.Equal(Environment.MachineName, server.MachineName);
+
+			ConfigDataSet.NodeRow root = Assert.Single(ds.Node, n => n.IsParentNodeIDNull());
+			Assert.Equal(SystemGuids.VirtualFolder, root.NodeTypeID);
+			ConfigDataSet.SiteRow site = ds.Site.FindBySiteID(SystemGuids.DefaultSite);
+			ConfigDataSet.NodeRow home = site.DefaultHomeDirRow;
+			Assert.Equal(root.NodeID, home.ParentNodeID);
+			Assert.Equal(SystemGuids.WindowsFolder, home.NodeTypeID);
+			Assert.Equal("/var/lib/completeftp/users", home.Configuration);
+
+			Assert.True(site.Enabled && site.FTPEnabled && site.SFTPEnabled && site.HTTPEnabled && site.HTTPSEnabled);
+			Assert.Equal(new[] { 21, 22, 80, 443 }, new[] { site.PortFTP, site.PortSFTP, site.PortHTTP, site.PortHTTPS });
+			Assert.NotNull(ds.ServerSite.FindByServerIDSiteID(server.ServerID, SystemGuids.DefaultSite));
+			Assert.NotNull(ds.ServerSite.FindByServerIDSiteID(server.ServerID, SystemGuids.AdminSite));
+			foreach (Guid authenticator in new[] { SystemGuids.DBAuthPlugIn, SystemGuids.AWUAuthPlugIn, SystemGuids.SAMLAuthPlugIn })
+				Assert.False(ds.Authenticator.FindByPlugInIDSiteID(authenticator, site.SiteID).Enabled);
+			Assert.Contains(ds.MimeType, m => m.SiteID == site.SiteID && m.Extension == ".html" && m.ContentType == "text/html");
+
+			foreach (MessageID id in Enum.GetValues(typeof(MessageID)))
+				Assert.Equal(DefaultTextAttribute.GetText(id), ds.GetMessage("en", id.ToString()));
+			Assert.Equal("220 Default Site ready", "220 " + new FTPMessageLogger(ds).GetMessage(MessageID.Welcome, new object[] { site.Name }));
+		}
+
+		/// <summary>
+		/// Built-in plug-ins whose classes are not in the build yet: their files are still on
+		/// the project's Remove list (admin, HTTP web apps, triggers, scripts, authenticators).
+		/// </summary>
+		private static readonly string[] NotYetBuilt =
+		{
+			"Admin Folder", "Admin API", "Database Authenticator", "Windows Users", "SAML Authenticator", "Audit", "Process",
+			"Usage Recorder", "Script Command", "Login", "Logout", "IP Filter Script"
+		};
+
+		[Fact]
+		public void EveryBuiltInPlugInClassResolves()
+		{
+			ConfigDataSet ds = SqliteConfigStore.CreateDefaultConfig();
+			ds.AcceptChanges();
+			ds.SetRuntimeVariables(ds.Server[0].ServerID, false);
+			using (PlugInManager plugIns = new PlugInManager(null, ds, null))
+			{
+				List<string> unresolved = new List<string>();
+				foreach (ConfigDataSet.PlugInRow row in ds.PlugIn)
+				{
+					Assert.True(row.System);
+					if (NotYetBuilt.Contains(row.Name))
+						continue;
+					try
+					{
+						Assert.Equal(row.ClassName, plugIns.GetType(row.Name, false).FullName);
+					}
+					catch (ConfigException e)
+					{
+						unresolved.Add(e.Message);
+					}
+				}
+				Assert.True(unresolved.Count == 0, string.Join("\n", unresolved));
+			}
+		}
+
+		[Fact]
+		public void SelectOnEveryTableReturnsTypedRows()
+		{
+			ConfigDataSet ds = SqliteConfigStore.CreateDefaultConfig();
+			foreach (DataTable table in ds.Tables)
+				Assert.Equal(table.NewRow().GetType(), table.Select().GetType().GetElementType());
+			Assert.Empty(ds.NonSystemGroups);
+			Assert.Equal(2, ((ConfigDataSet.GroupRow[])ds.Group.Select("System")).Length);
+		}
+
+		[Fact]
+		public void UpdateAllInsertsParentsFirstAndDeletesChildrenFirst()
+		{
+			string path = Path.Combine(dir, "config.db");
+			ConfigCreator.Create(path);
+			TableAdapterManager manager = new TableAdapterManager();
+			ConfigDataSet ds = Load(path, manager);
+			ConfigDataSet.ChangeSetRow cs = ds.ChangeSet[0];
+
+			ConfigDataSet.GroupRow group = ds.Group.AddGroupRow(Guid.NewGuid(), "staff", DateTime.Now, DateTime.Now, false, cs);
+			ConfigDataSet.MembershipRow membership = ds.Membership.AddMembershipRow(ds.User.FindByUserID(SystemGuids.WebUser), group, DateTime.Now, DateTime.Now, cs);
+			Guid groupID = group.GroupID;
+			Assert.Equal(2, manager.UpdateAll(ds));
+			ds.AcceptChanges();
+
+			using (IDbCommand pragma = manager.Connection.CreateCommand())
+			{
+				manager.Connection.Open();
+				pragma.CommandText = "PRAGMA foreign_keys";
+				Assert.Equal(1L, Convert.ToInt64(pragma.ExecuteScalar()));
+				manager.Connection.Close();
+			}
+			ConfigDataSet reread = Load(path, new TableAdapterManager());
+			Assert.NotNull(reread.Membership.FindByUserIDGroupID(SystemGuids.WebUser, groupID));
+
+			group.Delete();
+			Assert.Equal(DataRowState.Deleted, membership.RowState);
+			Assert.Equal(2, manager.UpdateAll(ds));
+			Assert.Null(Load(path, new TableAdapterManager()).Group.FindByGroupID(groupID));
 		}
 	}
 }

@@ -22,13 +22,13 @@ namespace EnterpriseDT.Net.FtpServer.Config
 	{
 		private static readonly Logger log = Logger.GetLogger("SqliteConfigStore");
 
-		/// <summary>Plug-in types (PlugInType.PlugInTypeID).</summary>
-		internal const int FileSystemPlugInType = 1;
-		internal const int AuthenticationPlugInType = 2;
-		internal const int AdministrationPlugInType = 3;
-		internal const int EventPlugInType = 4;
-		internal const int CustomCommandPlugInType = 5;
-		internal const int WebAppPlugInType = 6;
+		/// <summary>Plug-in types (PlugInType.PlugInTypeID), numbered as RemoteAccess.GetPlugInBaseType numbers them.</summary>
+		internal const int FileSystemPlugInType = 0;
+		internal const int CustomCommandPlugInType = 1;
+		internal const int EventPlugInType = 2;
+		internal const int AuthenticationPlugInType = 3;
+		internal const int WebAppPlugInType = 4;
+		internal const int AdministrationPlugInType = 5;
 		internal const int IPFilterPlugInType = 7;
 
 		private readonly string path;
@@ -188,9 +188,12 @@ namespace EnterpriseDT.Net.FtpServer.Config
 			server.SetIPAddressesNull();
 			server.SetAKMachineIDTypeNull();
 
-			ds.Language.AddLanguageRow("en", "English", now, now, cs);
-			ds.Message.AddMessageRow("Welcome", "Greeting shown to users after login", now, now, cs);
-			ds.LanguageMessage.AddLanguageMessageRow(ds.Message.FindByMessageID("Welcome"), ds.Language.FindByLanguageID("en"), "Welcome", now, now, cs);
+			ConfigDataSet.LanguageRow english = ds.Language.AddLanguageRow("en", "English", now, now, cs);
+			foreach (Ftp.MessageID id in Enum.GetValues(typeof(Ftp.MessageID)))
+			{
+				ConfigDataSet.MessageRow message = ds.Message.AddMessageRow(id.ToString(), "FTP reply", now, now, cs);
+				ds.LanguageMessage.AddLanguageMessageRow(message, english, Ftp.DefaultTextAttribute.GetText(id), now, now, cs);
+			}
 
 			AddPlugInTypes(ds, now, cs);
 			Dictionary<string, Guid> plugIns = AddPlugIns(ds, now, cs);
@@ -240,7 +243,15 @@ namespace EnterpriseDT.Net.FtpServer.Config
 			AddWebApp(ds, SystemGuids.LogoutWebApp, plugIns["Logout"], "Logout", "/Logout", defaultSite, now, cs);
 
 			foreach (ConfigDataSet.SiteRow site in new[] { adminSite, defaultSite })
+			{
 				AddMimeTypes(ds, site, now, cs);
+				// Every site lists the authenticator plug-ins, switched off until they are configured.
+				foreach (ConfigDataSet.PlugInRow plugIn in ds.PlugIn)
+				{
+					if (plugIn.PlugInTypeID == AuthenticationPlugInType)
+						ds.Authenticator.AddAuthenticatorRow(plugIn, site, null, false, null, now, now, cs);
+				}
+			}
 			return ds;
 		}
 

@@ -73,7 +73,19 @@ namespace EnterpriseDT.Net.FtpServer.Console
                                          getDefaultValue: GetDefaultConfigPath,
                                          description: "Full path of new configuration file")
                 },
-                Handler = CommandHandler.Create((string path) => ConfigCreator.Create(path))
+                Handler = CommandHandler.Create((string path) =>
+                {
+                    try
+                    {
+                        ConfigCreator.Create(path);
+                        return 0;
+                    }
+                    catch (ConfigException ex)
+                    {
+                        System.Console.Error.WriteLine("Error: " + ex.Message);
+                        return 1;
+                    }
+                })
             };
 
             rootCommand.AddCommand(new Command("config", "Configuration file management") { cmd });
