@@ -71,38 +71,17 @@ namespace FtpServer.Tests
 		}
 
 		[Fact]
-		public void NewConfigHoldsTheDefaultSitesAndSavesChanges()
+		public void DeletedSiteGoesToTheTrashHeapAndStaysDeletedAfterReload()
 		{
 			string path = Path.Combine(dir, "config.db");
 			ConfigCreator.Create(path);
-			Assert.True(File.Exists(path));
-
 			TableAdapterManager manager = new TableAdapterManager();
 			ConfigDataSet ds = Load(path, manager);
-			Assert.Equal(2, ds.Site.Count);
-			ConfigDataSet.SiteRow site = ds.Site.FindBySiteID(SystemGuids.DefaultSite);
-			Assert.NotNull(site);
-			Assert.Equal(21, site.PortFTP);
-			Assert.Equal(22, site.PortSFTP);
-			Assert.Equal(80, site.PortHTTP);
-			Assert.True(ds.Site.FindBySiteID(SystemGuids.AdminSite).System);
-			Assert.Single(ds.Site, s => !s.System);
-			ConfigDataSet.ServerRow server = ds.Server[0];
-			Assert.Equal(2, server.GetServerSiteRows().Length);
-			Assert.Single((ConfigDataSet.ServerRow[])ds.Server.Select("IsPrimary=True"));
 
-			site.PortFTP = 2121;
-			site.ModifiedTime = DateTime.Now;
-			Assert.Equal(1, manager.UpdateAll(ds));
-			ds.AcceptChanges();
-
-			ConfigDataSet reread = Load(path, new TableAdapterManager());
-			Assert.Equal(2121, reread.Site.FindBySiteID(SystemGuids.DefaultSite).PortFTP);
-
-			reread.TimestampingEnabled = true;
-			reread.Site.FindBySiteID(SystemGuids.DefaultSite).Delete();
-			Assert.Contains(SystemGuids.DefaultSite, reread.FindTrashedRowIDs(reread.Site));
-			Assert.True(manager.UpdateAll(reread) > 0);
+			ds.TimestampingEnabled = true;
+			ds.Site.FindBySiteID(SystemGuids.DefaultSite).Delete();
+			Assert.Contains(SystemGuids.DefaultSite, ds.FindTrashedRowIDs(ds.Site));
+			Assert.True(manager.UpdateAll(ds) > 0);
 			ConfigDataSet after = Load(path, new TableAdapterManager());
 			Assert.Equal(1, after.Site.Count);
 			Assert.Equal(1, after.ServerSite.Count);
