@@ -211,9 +211,9 @@ namespace EnterpriseDT.Net.FtpServer.Config
 			ConfigDataSet.UserRow anonymous = AddUser(ds, SystemGuids.AnonymousUser, "anonymous", "Anonymous user", false, now, cs);
 			ds.Membership.AddMembershipRow(admin, admins, now, now, cs);
 
-			ConfigDataSet.NodeRow root = AddNode(ds, Guid.NewGuid(), null, virtualType, "", null, false, now, cs);
-			ConfigDataSet.NodeRow home = AddNode(ds, Guid.NewGuid(), root, folderType, "Home", PathManager.GetPath(AppDir.HomeDirectories), false, now, cs);
-			AddNode(ds, SystemGuids.AdminFolder, root, adminType, "Admin", null, true, now, cs);
+			// The root "/" is not a row: top-level folders have no parent.
+			ConfigDataSet.NodeRow home = AddNode(ds, Guid.NewGuid(), null, folderType, "Home", PathManager.GetPath(AppDir.HomeDirectories), false, now, cs);
+			AddNode(ds, SystemGuids.AdminFolder, null, adminType, "Admin", null, true, now, cs);
 
 			ConfigDataSet.SiteRow adminSite = AddSite(ds, SystemGuids.AdminSite, "Admin", true, now, cs, home, anonymous);
 			adminSite.FTPEnabled = adminSite.FTPSEnabled = adminSite.FTPSImplicitEnabled = false;

@@ -158,8 +158,8 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// </summary>
 		public virtual string GetAdapterFilePath(string path)
 		{
-			// Mapping virtual paths to adapter paths is the virtual file system's job.
-			throw new NotImplementedException("issue 6");
+			// A relative path is taken from the root.
+			return site.VirtualFileSystem.GetFile(this, FileSystem.Virtual.VirtualFile.CombinePath("/", path)).GetLocation(this);
 		}
 
 		/// <summary>
@@ -246,8 +246,9 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// </summary>
 		public virtual IDisposable Personate(bool elevate)
 		{
-			// Acting as an operating-system user belongs to the file-system permission work.
-			throw new NotImplementedException("issue 6");
+			// The server process can't change its identity for one thread on Linux, so files are
+			// accessed as the server's own user; null is disposed of by "using" as nothing.
+			return null;
 		}
 
 		/// <summary>

@@ -353,11 +353,31 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 		/// <summary>
 		/// The home folder comes from the site's DefaultHomeDirID, resolved through the server's
-		/// file system for this session.
+		/// file system for this session. A logged-in user's home is the folder of the user's
+		/// membership of the site if it names one, else the folder named after the user inside
+		/// the site's home folder; it is made on disk when missing.
 		/// </summary>
 		internal FileSystem.Virtual.VirtualFile GetHomeFolder(ISession session)
 		{
-			return server.DataStore.GetFile(session, siteRow.DefaultHomeDirID);
+			FileSystem.Virtual.VirtualFile home = server.DataStore.GetFile(session, siteRow.DefaultHomeDirID);
+			ServerUser user = session is ServerSession ? ((ServerSession)session).User : null;
+			if (user == null)
+				return home;
+			Guid? nodeID = null;
+			lock (server.Config)
+			{
+				ConfigDataSet.UserRow userRow = server.Config.User.FindByUserID(user.UserID);
+				if (userRow != null)
+					foreach (ConfigDataSet.SiteUserRow siteUser in userRow.GetSiteUserRows())
+						if (siteUser.SiteID == siteID && !siteUser.IsNodeIDNull())
+							nodeID = siteUser.NodeID;
+			}
+			if (nodeID == null && (user.UserName.IndexOfAny(new char[] { '/', '\\' }) >= 0 || user.UserName.Trim('.').Length == 0))
+				throw new InvalidVirtualPathException("User name {0} can't name a home folder", user.UserName);
+			FileSystem.Virtual.VirtualFile userHome = nodeID != null ? server.DataStore.GetFile(session, nodeID.Value)
+				: server.DataStore.GetFile(session, FileSystem.Virtual.VirtualFile.CombinePath(home.AbsolutePath, user.UserName));
+			userHome.EnsureDirectory(session);
+			return userHome;
 		}
 
 		internal void Start()

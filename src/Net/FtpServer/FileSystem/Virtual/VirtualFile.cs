@@ -186,6 +186,56 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		}
 
 		/// <summary>
+		/// What the session's user may do with the file: the owner, group and all-users rights
+		/// of the node that holds it (see <see cref="VirtualNode.GetAppliedPermissions"/>), as
+		/// far as the user is the node's owner or a member of its group, limited by the rights
+		/// the adapter's own store gives (if it reports any).
+		/// </summary>
+		public EffectivePermissions GetEffectivePermissions(ISession session)
+		{
+			NodePermissions permissions = node.GetAppliedPermissions(session);
+			ServerSession serverSession = session as ServerSession;
+			Guid userID = serverSession != null && serverSession.User != null ? serverSession.User.UserID : Guid.Empty;
+			bool isOwner = userID != Guid.Empty && userID == permissions.OwnerID;
+			bool isInGroup = userID != Guid.Empty && provider.IsMember(userID, permissions.GroupID);
+			EffectivePermissions result = permissions.GetEffectivePermissions(isOwner, isInGroup);
+			if (!IsVirtualFolder())
+			{
+				EffectivePermissions stored = GetAdapter(session).GetPermissions(session, node, AdapterPath);
+				if (stored != null)
+					result = result & stored;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Throws a <see cref="VirtualFilePermissionException"/> unless the session's user has
+		/// the permission on the file.
+		/// </summary>
+		/// <param name="session">The session</param>
+		/// <param name="permission">One permission bit</param>
+		public void CheckPermission(ISession session, PermissionBits permission)
+		{
+			if (!GetEffectivePermissions(session)[permission])
+			{
+				log.Debug("{0} has no {1} permission on {2}", session.UserName, permission, AbsolutePath);
+				throw new VirtualFilePermissionException("Permission denied ({0}): {1}",
+					Permissions.GetReadablePermission(permission), AbsolutePath);
+			}
+		}
+
+		/// <summary>
+		/// Throws a <see cref="VirtualDirectoryNotFoundException"/> if the path leaves the tree:
+		/// an element below a virtual folder that is none of its nodes. The last element may be
+		/// missing (it is what an operation creates); the folder holding it must exist.
+		/// </summary>
+		private void CheckParentInTree(ISession session)
+		{
+			if (parts.Count - offset > 1 && GetAdapter(session) is VirtualFileSystemAdapter)
+				throw new VirtualDirectoryNotFoundException(GetParentPath(AbsolutePath));
+		}
+
+		/// <summary>
 		/// The ID of the file's owner
 		/// </summary>
 		public Guid GetOwnerID(ISession session)
@@ -252,6 +302,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// <returns>The entries</returns>
 		public VirtualFileInfo[] GetFileInfos(ISession session, string pattern)
 		{
+			CheckPermission(session, PermissionBits.DirList);
 			List<VirtualFileInfo> result = new List<VirtualFileInfo>();
 			HashSet<string> nodeNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 			FileSystemAdapter adapter = GetAdapter(session);
@@ -311,6 +362,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// </summary>
 		public void SetModifiedTime(ISession session, DateTime time)
 		{
+			CheckPermission(session, PermissionBits.FileWrite);
 			GetAdapter(session).SetModifiedTime(session, node, AdapterPath, time);
 		}
 
@@ -373,7 +425,23 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// </summary>
 		public void CreateDirectory(ISession session)
 		{
+			CheckParentInTree(session);
+			CheckPermission(session, PermissionBits.DirCreate);
 			GetAdapter(session).CreateDirectory(session, node, AdapterPath);
+		}
+
+		/// <summary>
+		/// Make the folder in the adapter's store if it isn't there. This is the server's own
+		/// action (e.g. for a user's home folder), so the user's permissions are not checked.
+		/// </summary>
+		internal void EnsureDirectory(ISession session)
+		{
+			FileSystemAdapter adapter = GetAdapter(session);
+			if (!adapter.DirectoryExists(session, node, AdapterPath))
+			{
+				log.Info("Creating folder {0}", AbsolutePath);
+				adapter.CreateDirectory(session, node, AdapterPath);
+			}
 		}
 
 		/// <summary>
@@ -381,6 +449,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// </summary>
 		public void DeleteFile(ISession session)
 		{
+			CheckPermission(session, PermissionBits.FileDelete);
 			GetAdapter(session).DeleteFile(session, node, AdapterPath);
 		}
 
@@ -391,6 +460,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		{
 			if (IsVirtualFolder())
 				throw new VirtualFilePermissionException("Cannot delete virtual folder {0}", AbsolutePath);
+			CheckPermission(session, PermissionBits.DirDelete);
 			GetAdapter(session).DeleteDirectory(session, node, AdapterPath);
 		}
 
@@ -402,6 +472,10 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		{
 			if (IsVirtualFolder())
 				throw new VirtualFilePermissionException("Cannot rename virtual folder {0}", AbsolutePath);
+			target.CheckParentInTree(session);
+			PermissionBits rename = DirectoryExists(session) ? PermissionBits.DirRename : PermissionBits.FileRename;
+			CheckPermission(session, rename);
+			target.CheckPermission(session, rename);
 			return GetAdapter(session).MoveFile(session, node, AdapterPath, target.GetAdapter(session), target.node, target.AdapterPath);
 		}
 
@@ -411,6 +485,9 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// <returns>True if copied</returns>
 		public bool CopyTo(ISession session, VirtualFile target)
 		{
+			target.CheckParentInTree(session);
+			CheckPermission(session, PermissionBits.FileRead);
+			target.CheckPermission(session, PermissionBits.FileWrite);
 			return GetAdapter(session).CopyFile(session, node, AdapterPath, target.GetAdapter(session), target.node, target.AdapterPath);
 		}
 
@@ -419,6 +496,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// </summary>
 		public Stream GetInputStream(ISession session)
 		{
+			CheckPermission(session, PermissionBits.FileRead);
 			return GetAdapter(session).GetReadStream(session, node, AdapterPath);
 		}
 
@@ -427,6 +505,8 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// </summary>
 		public Stream GetOutputStream(ISession session, VirtualFileMode mode)
 		{
+			CheckParentInTree(session);
+			CheckPermission(session, mode == VirtualFileMode.Create ? PermissionBits.FileWrite : PermissionBits.FileAppend);
 			return GetAdapter(session).GetWriteStream(session, node, AdapterPath, mode);
 		}
 
@@ -435,6 +515,8 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		/// </summary>
 		public Stream GetOutputStream(ISession session, bool encrypted, VirtualFileMode mode)
 		{
+			CheckParentInTree(session);
+			CheckPermission(session, mode == VirtualFileMode.Create ? PermissionBits.FileWrite : PermissionBits.FileAppend);
 			return GetAdapter(session).GetWriteStream(session, node, AdapterPath, encrypted, mode);
 		}
 

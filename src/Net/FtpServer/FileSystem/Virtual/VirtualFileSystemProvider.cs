@@ -223,13 +223,26 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 			// each ID loaded only once.
 			lock (nodes)
 			{
+				// A cached node is loaded again from its row, so changes to the configuration
+				// (edited, reloaded or removed rows) show at once; the root has no row.
+				VirtualNode cached;
+				if (nodes.TryGetValue(nodeID, out cached) && cached is RootNode)
+					return cached;
+				ConfigDataSet.NodeRow currentRow = ConfigDataSet.Node.FindByNodeID(nodeID);
+				if (currentRow == null || currentRow.RowState == DataRowState.Deleted)
+				{
+					nodes.Remove(nodeID);
+					lock (topLevelNodes)
+						topLevelNodes.Remove(nodeID);
+					throw new Core.ServerErrorException("Could not find node with ID {0}", nodeID);
+				}
+				if (cached != null)
+					cached.Load(currentRow);
+
 				if (!nodes.ContainsKey(nodeID))
 				{
 					// Load node record
-					ConfigDataSet.NodeRow nodeRow = ConfigDataSet.Node.FindByNodeID(nodeID);
-
-					if (nodeRow == null)
-						throw new Core.ServerErrorException("Could not find node with ID {0}", nodeID);
+					ConfigDataSet.NodeRow nodeRow = currentRow;
 
 					// Get type adapter
 					NodeTypeAdapter adapter = GetNodeType(nodeRow.NodeTypeID);
@@ -265,6 +278,24 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 
 				return nodes[nodeID];
 			}
+		}
+
+		/// <summary>
+		/// True if the user is a member of the group (Membership rows)
+		/// </summary>
+		/// <param name="userID">The user ID</param>
+		/// <param name="groupID">The group ID</param>
+		internal bool IsMember(Guid userID, Guid groupID)
+		{
+			ConfigDataSet.UserRow user = ConfigDataSet.User.FindByUserID(userID);
+			if (user == null)
+				return false;
+			foreach (ConfigDataSet.MembershipRow membership in user.GetMembershipRows())
+			{
+				if (membership.RowState != DataRowState.Deleted && membership.GroupID == groupID)
+					return true;
+			}
+			return false;
 		}
 
 		/// <summary>

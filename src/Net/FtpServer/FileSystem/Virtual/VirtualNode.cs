@@ -30,6 +30,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		private Guid groupID;
 		private bool hidden;
 		private DateTime modifiedTime = DateTime.Now;
+		private bool loaded;
 
 		/// <summary>
 		/// Raised when the node is reloaded from its row
@@ -60,23 +61,36 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		}
 
 		/// <summary>
-		/// Load the node's settings from its configuration row
+		/// Load the node's settings from its configuration row. Loading again from a row that
+		/// has changed (the configuration was edited or reloaded) updates the node and raises
+		/// <see cref="Changed"/>; an unchanged row leaves it as it is.
 		/// </summary>
 		/// <param name="row">The Node row</param>
 		internal void Load(ConfigDataSet.NodeRow row)
 		{
+			Guid? newParentID = row.IsParentNodeIDNull() ? (Guid?)null : row.ParentNodeID;
+			string newConfiguration = row.IsConfigurationNull() ? null : row.Configuration;
+			string newPermissionCode = row.IsPermissionsNull() ? null : row.Permissions;
+			Guid newOwnerID = row.IsOwnerIDNull() ? Guid.Empty : row.OwnerID;
+			Guid newGroupID = row.IsGroupIDNull() ? Guid.Empty : row.GroupID;
+			if (loaded && identifier == row.NodeID && name == row.Name && nodeTypeID == row.NodeTypeID
+				&& parentID == newParentID && configuration == newConfiguration && permissionCode == newPermissionCode
+				&& ownerID == newOwnerID && groupID == newGroupID && hidden == row.Hidden)
+				return;
 			identifier = row.NodeID;
 			name = row.Name;
 			nodeTypeID = row.NodeTypeID;
-			parentID = row.IsParentNodeIDNull() ? (Guid?)null : row.ParentNodeID;
-			configuration = row.IsConfigurationNull() ? null : row.Configuration;
-			permissionCode = row.IsPermissionsNull() ? null : row.Permissions;
-			ownerID = row.IsOwnerIDNull() ? Guid.Empty : row.OwnerID;
-			groupID = row.IsGroupIDNull() ? Guid.Empty : row.GroupID;
+			parentID = newParentID;
+			configuration = newConfiguration;
+			permissionCode = newPermissionCode;
+			ownerID = newOwnerID;
+			groupID = newGroupID;
 			hidden = row.Hidden;
 			modifiedTime = DateTime.Now;
-			log.Log(Level.ALL, "Loaded node " + name + " (" + identifier + ")");
-			if (Changed != null)
+			log.Log(Level.ALL, (loaded ? "Reloaded node " : "Loaded node ") + name + " (" + identifier + ")");
+			bool reloaded = loaded;
+			loaded = true;
+			if (reloaded && Changed != null)
 				Changed(this, EventArgs.Empty);
 		}
 
@@ -205,20 +219,19 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		}
 
 		/// <summary>
-		/// The permissions of the node. Permissions, owner and group that the node does not set
-		/// itself come from its parent.
+		/// The permissions of the node. A node that doesn't set all of permissions, owner and
+		/// group takes all three from its parent (and so from the nearest ancestor that sets them,
+		/// or the root).
 		/// </summary>
 		public virtual NodePermissions GetAppliedPermissions(ISession session)
 		{
-			NodePermissions parent = null;
 			if (permissionCode == null || ownerID == Guid.Empty || groupID == Guid.Empty)
-				parent = GetParent(session).GetAppliedPermissions(session);
-			Guid owner = ownerID != Guid.Empty ? ownerID : parent.OwnerID;
-			Guid group = groupID != Guid.Empty ? groupID : parent.GroupID;
-			if (permissionCode != null)
-				return new NodePermissions(identifier, permissionCode, owner, group);
-			return new NodePermissions(identifier, parent.OwnerPermissionBits, parent.GroupPermissionBits,
-				parent.WorldPermissionBits, owner, group);
+			{
+				NodePermissions parent = GetParent(session).GetAppliedPermissions(session);
+				return new NodePermissions(identifier, parent.OwnerPermissionBits, parent.GroupPermissionBits,
+					parent.WorldPermissionBits, parent.OwnerID, parent.GroupID);
+			}
+			return new NodePermissions(identifier, permissionCode, ownerID, groupID);
 		}
 
 		/// <summary>

@@ -273,9 +273,10 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Windows
 		/// <seealso cref='FileSystemAdapter.GetReadStream'/>
 		public override Stream GetReadStream(ISession session, IFileSystemNode node, string path)
 		{
-			string nativePath = GetNativePath(session, node, path).Path;
-			if (!File.Exists(nativePath))
-				throw new VirtualFileNotFoundException("File not found: {0}", GetItemName(nativePath));
+			// FileExists rather than the disk: a subclass may serve files that aren't on disk
+			// (entries of a zip file)
+			if (!FileExists(session, node, path))
+				throw new VirtualFileNotFoundException("File not found: {0}", GetItemName(GetNativePath(session, node, path).Path));
 			IDisposable context = Personate(session, node, path);
 			try
 			{
