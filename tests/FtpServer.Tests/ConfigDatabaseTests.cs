@@ -103,11 +103,10 @@ namespace FtpServer.Tests
 			ConfigDataSet.ServerRow server = Assert.Single(ds.Server);
 			Assert.Equal(Environment.MachineName, server.MachineName);
 
-			ConfigDataSet.NodeRow root = Assert.Single(ds.Node, n => n.IsParentNodeIDNull());
-			Assert.Equal(SystemGuids.VirtualFolder, root.NodeTypeID);
+			// Top-level folders have no parent row: the root "/" is not a row.
 			ConfigDataSet.SiteRow site = ds.Site.FindBySiteID(SystemGuids.DefaultSite);
 			ConfigDataSet.NodeRow home = site.DefaultHomeDirRow;
-			Assert.Equal(root.NodeID, home.ParentNodeID);
+			Assert.True(home.IsParentNodeIDNull());
 			Assert.Equal(SystemGuids.WindowsFolder, home.NodeTypeID);
 			Assert.Equal("/var/lib/completeftp/users", home.Configuration);
 
