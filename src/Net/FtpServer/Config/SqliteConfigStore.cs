@@ -225,6 +225,7 @@ namespace EnterpriseDT.Net.FtpServer.Config
 			adminSite.PortHTTP = 14080;
 			adminSite.PortHTTPS = 14443;
 			ConfigDataSet.SiteRow defaultSite = AddSite(ds, SystemGuids.DefaultSite, "Default Site", false, now, cs, home, anonymous);
+			adminSite.SSLCertificate = defaultSite.SSLCertificate = CreateSiteCertificate();
 
 			foreach (ConfigDataSet.SiteRow site in new[] { adminSite, defaultSite })
 				ds.ServerSite.AddServerSiteRow(server, site, now, now, null, null, null, cs, true);
@@ -273,6 +274,7 @@ namespace EnterpriseDT.Net.FtpServer.Config
 				new object[] { SystemGuids.AuditPlugIn, EventPlugInType, "Audit", ns + "Trigger.AuditTrigger" },
 				new object[] { SystemGuids.ProcessPlugIn, EventPlugInType, "Process", ns + "Trigger.ProcessTrigger" },
 				new object[] { SystemGuids.UsageRecorderPlugIn, EventPlugInType, "Usage Recorder", ns + "Trigger.EventRecorder" },
+				new object[] { Guid.NewGuid(), CustomCommandPlugInType, "User Commands", ns + "Core.UserCustomCommands" },
 				new object[] { SystemGuids.ScriptCommandPlugIn, CustomCommandPlugInType, "Script Command", ns + "Extensions.Javascript.CustomCommandScript" },
 				new object[] { Guid.NewGuid(), WebAppPlugInType, "Login", ns + "Http.WebApps.LoginWebApp" },
 				new object[] { Guid.NewGuid(), WebAppPlugInType, "Logout", ns + "Http.WebApps.LogoutWebApp" },
@@ -299,6 +301,20 @@ namespace EnterpriseDT.Net.FtpServer.Config
 		private static ConfigDataSet.NodeTypeRow AddNodeType(ConfigDataSet ds, Guid id, Guid plugInID, string name, bool canHaveChildren, bool visible, DateTime now, ConfigDataSet.ChangeSetRow cs)
 		{
 			return ds.NodeType.AddNodeTypeRow(id, ds.PlugIn.FindByPlugInID(plugInID), name, canHaveChildren, true, visible, now, now, cs);
+		}
+
+		/// <summary>
+		/// A self-signed certificate (PKCS#12, no password) for the FTPS and HTTPS of the default sites.
+		/// </summary>
+		private static byte[] CreateSiteCertificate()
+		{
+			using (System.Security.Cryptography.RSA rsa = System.Security.Cryptography.RSA.Create(2048))
+			{
+				var request = new System.Security.Cryptography.X509Certificates.CertificateRequest("CN=" + Environment.MachineName, rsa,
+					System.Security.Cryptography.HashAlgorithmName.SHA256, System.Security.Cryptography.RSASignaturePadding.Pkcs1);
+				using (var certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(10)))
+					return certificate.Export(System.Security.Cryptography.X509Certificates.X509ContentType.Pkcs12);
+			}
 		}
 
 		private static ConfigDataSet.UserRow AddUser(ConfigDataSet ds, Guid id, string name, string fullName, bool enabled, DateTime now, ConfigDataSet.ChangeSetRow cs)

@@ -82,7 +82,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		}
 
 		/// <inheritdoc/>
-		public string Password
+		public virtual string Password
 		{
 			get { return password; }
 			set { password = value; }

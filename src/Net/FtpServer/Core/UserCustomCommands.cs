@@ -3,10 +3,10 @@ using System.IO;
 using log4net;
 using EnterpriseDT.Util;
 using EnterpriseDT.Util.Debug;
-using EnterpriseDT.Util.Encryption;
 using EnterpriseDT.Net.FtpServer;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.Config;
+using EnterpriseDT.Net.FtpServer.FileSystem.Virtual;
 using EnterpriseDT.Net.FtpServer.Utility.EncryptStream;
 
 namespace EnterpriseDT.Net.FtpServer.Core
@@ -37,7 +37,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
         {
             // The server-wide setting is checked before the Windows-user check, so when changes
             // are disabled every user gets that message.
-            if( !server.GetServerSettings().AllowChangePassword )
+            if( !server.GetServerConfiguration().AllowChangePassword )
             {    
                 log.Warn( "Changing passwords not permitted - cannot password of user {0}",
                                      null, Session.UserName );

@@ -28,6 +28,14 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		}
 
 		/// <summary>
+		/// Called once the user has logged in: the site lists the session from then on.
+		/// </summary>
+		internal void LoggedIn()
+		{
+			UserSession = session;
+		}
+
+		/// <summary>
 		/// Runs the session on a thread of its own.
 		/// </summary>
 		public override void Start()

@@ -24,7 +24,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		/// <summary>
 		/// Plug-in type of authenticators (PlugInType table).
 		/// </summary>
-		internal const int AUTHENTICATOR_PLUGIN_TYPE = 3;
+		internal const int AUTHENTICATOR_PLUGIN_TYPE = SqliteConfigStore.AuthenticationPlugInType;
 
 		/// <summary>
 		/// Failed log-ins after which the session is closed.
@@ -38,7 +38,13 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 
 		private FTPControlConnection connection;
 
-		private Sessions.ProtocolSession protocolSession;
+		private FTPProtocolSession protocolSession;
+
+		/// <summary>
+		/// Name of the authenticator plug-in that logged the user in, or null for a user of
+		/// the configuration's user table.
+		/// </summary>
+		private string authenticatorName;
 
 		private bool implicitTLS;
 
@@ -58,7 +64,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		/// Creates the session of a connection accepted on the site's FTP port, or on its
 		/// implicit FTPS port when <paramref name="implicitTLS"/> is set.
 		/// </summary>
-		internal FTPSession(Site site, Socket socket, ILogTag logTag, bool implicitTLS, Sessions.ProtocolSession protocolSession)
+		internal FTPSession(Site site, Socket socket, ILogTag logTag, bool implicitTLS, FTPProtocolSession protocolSession)
 			: base(site, logTag)
 		{
 			this.implicitTLS = implicitTLS;
@@ -348,8 +354,8 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 			PlugInManager plugInManager = Site.Server.PlugInManager;
 			foreach (string name in plugInManager.GetPlugInNames(AUTHENTICATOR_PLUGIN_TYPE))
 			{
-				// The configuration's user table is the built-in authenticator, checked already.
-				if (plugInManager.FindPlugIn(name).PlugInID == SystemGuids.DBAuthPlugIn)
+				// Only the authenticators enabled on this site take part.
+				if (!IsAuthenticatorEnabled(plugInManager.FindPlugIn(name).PlugInID))
 					continue;
 				IAuthenticatorPlugIn authenticator;
 				try
@@ -381,6 +387,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 						Tags[tag.Key] = tag.Value;
 					log.Debug("User {0} authenticated by {1} as {2}", userName, name, user.UserName);
 					CompleteLogIn(user, userName, password, null);
+					authenticatorName = name;
 					return MessageID.LoggedIn;
 				}
 				catch (PasswordExpiredException e)
@@ -401,6 +408,19 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 				}
 			}
 			return MessageID.LoginIncorrect;
+		}
+
+		/// <summary>
+		/// True if the site has an enabled authenticator row for the plug-in.
+		/// </summary>
+		private bool IsAuthenticatorEnabled(Guid plugInID)
+		{
+			ConfigDataSet config = Site.Server.Config;
+			lock (config)
+			{
+				var row = config.Authenticator.FindByPlugInIDSiteID(plugInID, SiteID);
+				return row != null && row.Enabled;
+			}
 		}
 
 		/// <summary>
@@ -460,6 +480,74 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 			IsUserLogged(true);
 			homePath = GetHomePath(user.UserID);
 			SetWorkingDirectory(homePath);
+			protocolSession.LoggedIn();
+		}
+
+		/// <summary>
+		/// The password the user logged in with. Setting it once the user is logged in (SITE
+		/// CPWD) changes the user's password: in the configuration's user table, or through the
+		/// authenticator that logged the user in.
+		/// </summary>
+		public override string Password
+		{
+			get { return base.Password; }
+			set
+			{
+				if (IsUserLogged())
+					ChangePassword(base.Password, value);
+				base.Password = value;
+			}
+		}
+
+		/// <summary>
+		/// Changes the logged-in user's password.
+		/// </summary>
+		/// <exception cref="ServerException">the user's password cannot be changed here</exception>
+		private void ChangePassword(string oldPassword, string newPassword)
+		{
+			if (string.IsNullOrEmpty(newPassword))
+				throw new ServerException("The new password is empty");
+			if (authenticatorName != null)
+			{
+				ChangePasswordThroughAuthenticator(oldPassword, newPassword);
+				return;
+			}
+			ConfigDataSet config = Site.Server.Config;
+			lock (config)
+			{
+				var row = config.User.FindByUserID(User.UserID);
+				if (row == null)
+					throw new ServerException("User {0} no longer exists", UserName);
+				DateTime now = DateTime.Now;
+				row.PasswordHash = PasswordHelper.GetPasswordHash(row.UserID.ToString(), newPassword);
+				row.PasswordChangeTime = now;
+				row.ModifiedTime = now;
+				Site.Server.ConfigStore.Save(this, false);
+			}
+			log.Info("User {0} changed its password", UserName);
+		}
+
+		/// <summary>
+		/// Asks the authenticator that logged the user in to change the password.
+		/// </summary>
+		private void ChangePasswordThroughAuthenticator(string oldPassword, string newPassword)
+		{
+			IAuthenticatorPlugIn authenticator = Site.Server.PlugInManager.GetPlugIn(this, SiteID, authenticatorName, false) as IAuthenticatorPlugIn;
+			try
+			{
+				if (authenticator == null || !authenticator.SupportsChangePassword)
+					throw new ServerException("Authenticator {0} cannot change passwords", authenticatorName);
+				FTPAuthenticationInfo info = new FTPAuthenticationInfo(this, UserName, oldPassword);
+				authenticator.CheckUserName(info);
+				authenticator.SetPassword(info, oldPassword, newPassword);
+			}
+			finally
+			{
+				IDisposable disposable = authenticator as IDisposable;
+				if (disposable != null)
+					disposable.Dispose();
+			}
+			log.Info("User {0} changed its password through {1}", UserName, authenticatorName);
 		}
 
 		#endregion

@@ -259,11 +259,15 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		}
 
 		/// <summary>
-		/// Top-level rows are the children of the root
+		/// Top-level rows are the children of the root; so are the children of the
+		/// configuration's root folder (the top-level row with no name), which stands for the root.
 		/// </summary>
 		protected override bool IsParentOf(ConfigDataSet.NodeRow row)
 		{
-			return row.IsParentNodeIDNull();
+			if (row.IsParentNodeIDNull())
+				return !string.IsNullOrEmpty(row.Name);
+			ConfigDataSet.NodeRow parent = Provider.ConfigDataSet.Node.FindByNodeID(row.ParentNodeID);
+			return parent != null && parent.IsParentNodeIDNull() && string.IsNullOrEmpty(parent.Name);
 		}
 
 		/// <summary>

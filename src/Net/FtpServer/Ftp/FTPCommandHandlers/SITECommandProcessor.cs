@@ -21,7 +21,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp.FTPCommandHandlers {
 		/// <summary>
 		/// Plug-in type of custom commands (PlugInType table).
 		/// </summary>
-		internal const int CUSTOM_COMMAND_PLUGIN_TYPE = 1;
+		internal const int CUSTOM_COMMAND_PLUGIN_TYPE = EnterpriseDT.Net.FtpServer.Config.SqliteConfigStore.CustomCommandPlugInType;
 
 		private readonly Logger log = LoggingManager.GetLogger();
 
