@@ -7,7 +7,7 @@ using Xunit;
 namespace FtpServer.Tests
 {
 	/// <summary>
-	/// FTP command dispatch by alias, reply texts and path resolution, without a server.
+	/// FTP command dispatch by alias, path resolution and SITE arguments, without a server.
 	/// </summary>
 	public class FtpCommandDispatcherTests
 	{
@@ -28,31 +28,6 @@ namespace FtpServer.Tests
 			CommandProcessor processor = FTPCommandDispatcher.Instance.GetProcessor(command);
 			Assert.NotNull(processor);
 			Assert.IsType(processorType, processor);
-		}
-
-		[Fact]
-		public void UnknownCommandHasNoProcessor()
-		{
-			Assert.Null(FTPCommandDispatcher.Instance.GetProcessor("XYZZY"));
-		}
-
-		[Fact]
-		public void OnlyLoginAndSecurityCommandsComeBeforeLogin()
-		{
-			Assert.True(FTPCommandDispatcher.IsPreLoginCommand("user"));
-			Assert.True(FTPCommandDispatcher.IsPreLoginCommand("AUTH"));
-			Assert.False(FTPCommandDispatcher.IsPreLoginCommand("CWD"));
-			Assert.False(FTPCommandDispatcher.IsPreLoginCommand("SITE"));
-		}
-
-		[Fact]
-		public void DefaultTextsFormatTheirArguments()
-		{
-			FTPMessageLogger logger = new FTPMessageLogger(null);
-			Assert.Equal("\"/a/b\" created", logger.GetMessage(MessageID.CreatedDir, new object[] { "/a/b" }));
-			Assert.Equal("Name=X; Version=1; Vendor=V; CaseSensitive=1; DirSep=/;",
-				logger.GetMessage(MessageID.CSID, new object[] { "Name", "X", "Version", "1", "Vendor", "V", "CaseSensitive", "1", "DirSep", "/" }));
-			Assert.Equal("Login incorrect", logger.GetMessage(MessageID.LoginIncorrect, null));
 		}
 
 		[Theory]

@@ -15,8 +15,8 @@ namespace FtpServer.Tests
 	/// <summary>
 	/// A server started with `run` on its own temp configuration: the sites on free loopback
 	/// ports, implicit FTPS enabled on the default site, and three users of the default site
-	/// with home folders in the temp folder: alice (password "secret1"), bob (disabled) and
-	/// carol (expired), both with password "secret1" too.
+	/// with home folders in the temp folder, all with the password "secret1": alice and dave
+	/// (who changes his password), bob (disabled) and carol (expired).
 	/// </summary>
 	public class FtpTestServer : IDisposable
 	{
@@ -43,7 +43,7 @@ namespace FtpServer.Tests
 		{
 		}
 
-		internal FtpTestServer(bool allowChangePassword)
+		protected FtpTestServer(bool allowChangePassword)
 		{
 			Directory.CreateDirectory(dir);
 			ConfigCreator.Create(ConfigPath);
@@ -66,6 +66,7 @@ namespace FtpServer.Tests
 			AddUser(ds, defaultSite, "alice", true, null);
 			AddUser(ds, defaultSite, "bob", false, null);
 			AddUser(ds, defaultSite, "carol", true, DateTime.Now.AddDays(-1));
+			AddUser(ds, defaultSite, "dave", true, null);
 			store.Save(null, false);
 			Devart.Data.SQLite.SQLiteConnection.ClearAllPools(true);
 
