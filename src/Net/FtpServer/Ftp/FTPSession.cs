@@ -444,31 +444,6 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		}
 
 		/// <summary>
-		/// The virtual path of the user's home folder on this site: the folder of the user's
-		/// site membership, or the root.
-		/// </summary>
-		private string GetHomePath(Guid userID)
-		{
-			ConfigDataSet config = Site.Server.Config;
-			Guid? nodeID = null;
-			lock (config)
-			{
-				var row = config.User.FindByUserID(userID);
-				if (row != null)
-				{
-					foreach (var siteUser in row.GetSiteUserRows())
-					{
-						if (siteUser.SiteID == SiteID && !siteUser.IsNodeIDNull())
-							nodeID = siteUser.NodeID;
-					}
-				}
-			}
-			if (nodeID == null)
-				return "/";
-			return Site.VirtualFileSystem.GetNode(this, nodeID.Value).GetPath(this);
-		}
-
-		/// <summary>
 		/// Makes the user the session's user and moves to its home folder.
 		/// </summary>
 		private void CompleteLogIn(OleDbUser user, string userName, string password, string languageID)
@@ -478,7 +453,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 			Password = password;
 			messageLogger.LanguageID = languageID;
 			IsUserLogged(true);
-			homePath = GetHomePath(user.UserID);
+			homePath = Site.GetHomeFolder(this).AbsolutePath;
 			SetWorkingDirectory(homePath);
 			protocolSession.LoggedIn();
 		}
@@ -566,6 +541,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 			VirtualFile folder = Site.VirtualFileSystem.GetFile(this, fullPath);
 			if (!folder.DirectoryExists(this))
 				throw new VirtualDirectoryNotFoundException(fullPath);
+			folder.CheckPermission(this, PermissionBits.DirChange);
 			SetWorkingDirectory(fullPath);
 			log.Debug("Working directory of session {0} is {1}", Id, fullPath);
 		}
