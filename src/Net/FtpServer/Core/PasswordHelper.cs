@@ -17,8 +17,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 			if (password == null)
 				throw new ArgumentNullException("password");
-			byte[] data = Encoding.UTF8.GetBytes((salt ?? "") + password);
-			return Convert.ToHexString(SHA256.HashData(data));
+			return EnterpriseDT.Util.Hashing.HashUtil.SHA256((salt ?? "") + password);
 		}
 
 		/// <summary>
