@@ -7,6 +7,7 @@ namespace QvoSSxqse4bi1prHisxd
     using EnterpriseDT.Net.FtpServer.Config;
     using EnterpriseDT.Net.FtpServer.FileSystem;
     using EnterpriseDT.Net.FtpServer.Http;
+    using EnterpriseDT.Net.FtpServer.SecurityServices;
     using EnterpriseDT.Net.FtpServer.Utility;
     using EnterpriseDT.Net.Ssh;
     using EnterpriseDT.Net.Ssh.Tallelio.SSHC;
@@ -31,7 +32,7 @@ namespace QvoSSxqse4bi1prHisxd
         static Logger logger = Logger.GetLogger("JSSConfigAPI");
 
         // Create JSS configuration API
-        public static Dynamo Create(KvtdyqqKgQOW1yMp1yU2.Ei07OQqKJS2pp21oCckT console, RemoteAccess remoteAccess, string context)
+        public static Dynamo Create(EnterpriseDT.Net.FtpServer.Http.Javascript.JavaScriptEngine console, RemoteAccess remoteAccess, string context)
         {
             // One dataset instance is shared by every manager built below. Edits made through
             // users, groups, folders and sites all end up in the same change set.
@@ -81,14 +82,14 @@ namespace QvoSSxqse4bi1prHisxd
                 // the last AcceptChanges.
                 ConfigDataSet changeSet =  (ConfigDataSet)config.GetChanges();
                 if ( changeSet == null)
-                    console.XbLqKin1tSm( "console.log('No changes.')", context);
+                    console.Execute( "console.log('No changes.')", context);
                 else{
                     // The save must come before AcceptChanges. AcceptChanges resets every row
                     // state, so calling it first would leave nothing to send. If the save throws,
                     // the changes stay pending and the next applyChanges retries them.
                     remoteAccess.SaveConfigChanges(changeSet, config.LatestChangeSetID);
                     config.AcceptChanges();
-                    console.XbLqKin1tSm( "console.log('Changes saved')", context);
+                    console.Execute( "console.log('Changes saved')", context);
                 }
 
             });
@@ -349,8 +350,8 @@ namespace QvoSSxqse4bi1prHisxd
                 throw new ConfigException( "A folder already exists at this path: " + path, new object[0]);
 
             // Extract path of parent folder
-            var parentPath = x3H8DKIEhjJPE0pR6FKm.wvxt9gIEigXdZlGDaGfK.iGGI7YhuST2(path.ToString());
-            var name = x3H8DKIEhjJPE0pR6FKm.wvxt9gIEigXdZlGDaGfK.lEdI7to0aUf(path.ToString());
+            var parentPath = PathUtil.GetFolderPath(path.ToString());
+            var name = PathUtil.GetFileName(path.ToString());
 
             if ( String.IsNullOrWhiteSpace(name))
                 throw new ArgumentException("Folder must have a name");
@@ -388,12 +389,12 @@ namespace QvoSSxqse4bi1prHisxd
                 else
                     throw new System.ArgumentException("Invalid user-type: " + type.ToString());
 
-                var userRow = aZFJ8QIBdDUMSRO7SCDv.drKYWAIByAjFgxbtZIPZ.GKjIBsrWP75(config, inbuilt, inbuilt);
+                var userRow = PKIDelegate.Create(config, inbuilt, inbuilt);
                 return JSSConfigAPI.UserToDynamo(config, userRow);
             })
 
             .AddMethod("remove", delegate(string userName) {
-                aZFJ8QIBdDUMSRO7SCDv.drKYWAIByAjFgxbtZIPZ.PF8IBHTnfeO(config, userName.ToString());
+                PKIDelegate.RemoveUser(config, userName.ToString());
             })
 
 
@@ -465,7 +466,7 @@ namespace QvoSSxqse4bi1prHisxd
 
                 .AddProperty<string>("type", () =>
                 {
-                    return uXZMRdIRWBqOvlLnVgnH.yPYhZIIRhoemhZRgRTil.LSTIRa4d67h(row.AuthenticationTypeID).Name;
+                    return AuthenticationTypeID.FromID(row.AuthenticationTypeID).Name;
                 })
 
                 .AddProperty<bool>("inbuilt", () => {
@@ -512,7 +513,7 @@ namespace QvoSSxqse4bi1prHisxd
                 },
                     delegate(string password){
                     // Windows users cannot have a password set through this property.
-                    if ( row.AuthenticationTypeID == uXZMRdIRWBqOvlLnVgnH.yPYhZIIRhoemhZRgRTil.WINDOWS.ID)
+                    if ( row.AuthenticationTypeID == AuthenticationTypeID.WINDOWS.ID)
                         throw new NotSupportedException("Cannot set password of Windows users");
                     else
                         row.Password = password;
@@ -520,7 +521,7 @@ namespace QvoSSxqse4bi1prHisxd
                 )
 
                 .AddMethod("remove", delegate(){
-                    aZFJ8QIBdDUMSRO7SCDv.drKYWAIByAjFgxbtZIPZ.PF8IBHTnfeO(config, row.UserName);
+                    PKIDelegate.RemoveUser(config, row.UserName);
                 })
 
             .AddField("siteMapping", (from m in SiteMappings(config, row) select m).ToArray())
@@ -563,13 +564,13 @@ namespace QvoSSxqse4bi1prHisxd
             })
 
             .AddProperty<string>("accessControl", () => {
-                return S9l4icIUW43lYPncsWu3.RTfSAnIUhmR0Ey5KK8ZE.HacIUabnyCu(row.AuthorizationTypeID).Name;
+                return AuthorizationTypeID.FromID(row.AuthorizationTypeID).Name;
             },
                 delegate(string a) {
-                if ( row.AuthenticationTypeID == S9l4icIUW43lYPncsWu3.RTfSAnIUhmR0Ey5KK8ZE.SERVER.ID)
+                if ( row.AuthenticationTypeID == AuthorizationTypeID.SERVER.ID)
                     throw new ConfigException("Cannot change accessControl property for non-Windows user");
                 else
-                    row.AuthorizationTypeID = S9l4icIUW43lYPncsWu3.RTfSAnIUhmR0Ey5KK8ZE.I9MIUBiSfb6(a).ID;
+                    row.AuthorizationTypeID = AuthorizationTypeID.FromID(a).ID;
             })
 
             .AddProperty<bool>("readOnly", () => {
@@ -629,7 +630,7 @@ namespace QvoSSxqse4bi1prHisxd
             // An unset column yields an empty array. A set column holds all of the user's keys of
             // one algorithm in one byte array.
             if ( !( value is System.DBNull))
-                foreach(PublicKey key in new PublicKeyFactory().TEBwmFGX6mH( (byte[]) row[column]))
+                foreach(PublicKey key in new PublicKeyFactory().getKeysFromBlob( (byte[]) row[column]))
                     retVal.Add( key.ToStringOpenSSH(null) );
             return retVal.ToArray();
         }
@@ -660,19 +661,19 @@ namespace QvoSSxqse4bi1prHisxd
             }
 
             // An empty list clears the column to DBNull rather than storing an empty blob.
-            row[column] = l.Count <= 0 ? (object) DBNull.Value : new PublicKeyFactory().C92wmtaD99a(l.ToArray());
+            row[column] = l.Count <= 0 ? (object) DBNull.Value : new PublicKeyFactory().GetBlobForKeys(l.ToArray());
         }
 
         private static Dynamo CreateGroupManager(ConfigDataSet config)
         {
             return new Dynamo()
             .AddMethod("add", delegate(string groupName){
-                var groupRow = aZFJ8QIBdDUMSRO7SCDv.drKYWAIByAjFgxbtZIPZ.svmIBQ5W9Ro(config, groupName.ToString());
+                var groupRow = PKIDelegate.AddGroup(config, groupName.ToString());
                 return JSSConfigAPI.GroupToDynamo(config, groupRow);
             })
 
             .AddMethod("remove", delegate(string groupName) {
-                aZFJ8QIBdDUMSRO7SCDv.drKYWAIByAjFgxbtZIPZ.ysUIBlGeutA(config, groupName.ToString());
+                PKIDelegate.RemoveGroup(config, groupName.ToString());
             })
             .AddMethod("get", delegate(string groupName) {
                 // Returns the first group whose name matches exactly.
@@ -760,7 +761,7 @@ namespace QvoSSxqse4bi1prHisxd
                 )
 
                 .AddMethod("remove", delegate(){
-                    aZFJ8QIBdDUMSRO7SCDv.drKYWAIByAjFgxbtZIPZ.ysUIBlGeutA(config, row.Name);
+                    PKIDelegate.RemoveGroup(config, row.Name);
                 })
             .AddField("_type", "Group");
 
@@ -791,22 +792,22 @@ namespace QvoSSxqse4bi1prHisxd
                 .AddProperty<bool>( site, "isAdmin", "System", true)
                 .AddField("fileNameFilter", new Dynamo()
                     .AddProperty<bool>("matchingFilesBlocked", delegate(){
-                        return new d1rNuKqBHEaC40MtCHc4.HE8tlGqBbSa6R8FyB1KJ( site.Field<string>("FilenameFilter") ).MatchingFilesBlocked;
+                        return new FilenameFilterSettings( site.Field<string>("FilenameFilter") ).MatchingFilesBlocked;
                     },
                     delegate(bool block){
                         // Each setter starts from the object built from the stored FilenameFilter
                         // string and replaces only one member before storing the result.
-                        site.FilenameFilter = new d1rNuKqBHEaC40MtCHc4.HE8tlGqBbSa6R8FyB1KJ( site.Field<string>("FilenameFilter") ){
+                        site.FilenameFilter = new FilenameFilterSettings( site.Field<string>("FilenameFilter") ){
                             MatchingFilesBlocked = block
-                        }.zKqqBQXS40L();
+                        }.MarshallXML();
                     })
                     .AddArrayProperty("filters", delegate(){
-                        return new d1rNuKqBHEaC40MtCHc4.HE8tlGqBbSa6R8FyB1KJ( site.Field<string>("FilenameFilter") ).Filters.ToArray();
+                        return new FilenameFilterSettings( site.Field<string>("FilenameFilter") ).Filters.ToArray();
                     },
                     delegate(IEnumerable<string> filters){
-                        site.FilenameFilter = new d1rNuKqBHEaC40MtCHc4.HE8tlGqBbSa6R8FyB1KJ( site.Field<string>("FilenameFilter") ){
+                        site.FilenameFilter = new FilenameFilterSettings( site.Field<string>("FilenameFilter") ){
                             Filters = new System.Collections.Generic.List<string>(filters)
-                        }.zKqqBQXS40L();
+                        }.MarshallXML();
                     })
                 )
 
@@ -970,11 +971,11 @@ namespace QvoSSxqse4bi1prHisxd
 
             using ( F94OsWINjvtDhuqgfjkh.unnn6AINuYyl0jQjwANV.ieDIN6MECIE().X0OINc76Z5W() ){
                 // Returns null when the stored value yields no certificate.
-                var c = site.ReadCertificate( R7VVL9Ip7mo6sBGPLBQN.jEFUd0IpEu2dxeaGl1jx.puHIpZE6cYM() );
+                var c = new cayEbvqpnRROb65bL56b.xNtnC4qpYvvsFDAr1x9n(site).Y7lIpRK5DuK();
                 if ( c == null )
                     return null;
 
-                cert = c.mR9w9ukGvVp();
+                cert = c.Certificate;
             }
 
             var dist = new X509DistinguishedName( cert.Subject );

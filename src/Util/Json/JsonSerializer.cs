@@ -68,6 +68,15 @@ namespace EnterpriseDT.Util.Json
 			}
 		}
 
+		/// <summary>
+		/// Reads an object of the given type from JSON (property names matched without regard to case).
+		/// </summary>
+		public static T DeserializeObject<T>(string json)
+		{
+			return System.Text.Json.JsonSerializer.Deserialize<T>(json,
+				new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+		}
+
 		public static string SerializeObject(object value)
 		{
 			return SerializeObject(value, JsonFormat.Compact);

@@ -119,7 +119,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 		{
 			// The duplicate check counts only server-authenticated users, so a
 			// Windows-authenticated user with the same name does not block the add.
-			string filter = String.Format("UserName='{0}' AND AuthenticationTypeID='{1}'", ConfigDataSet.Escape (username), AuthenticationType.SERVER.ID);
+			string filter = String.Format("UserName='{0}' AND AuthenticationTypeID='{1}'", ConfigDataSet.Escape (username), SecurityServices.AuthenticationTypeID.SERVER.ID);
 			if (cds.User.Select (filter).Length == 1 && !fromExisting) 
 			{
 				throw new ConfigException ("User already exists {0}", username);
@@ -143,7 +143,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 			{
 				// The row's UserID is hashed together with the password, so this must run after
 				// Create has produced the row.
-				userRow.PasswordHash = Password.Hash(userRow.UserID.ToString(), password);
+				userRow.PasswordHash = PasswordHelper.GetPasswordHash(userRow.UserID.ToString(), password);
 			}
 
 			if (publicKey != null)
@@ -166,7 +166,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 			try 
 			{
 				// The key text is read as ASCII bytes. Any parse error becomes a ConfigException.
-				EnterpriseDT.Net.Ssh.Tallelio.PKI.PublicKey _key = publicKeyFactory.ParsePublicKey (Util.FileStringTransport (Encoding.ASCII.GetBytes(publicKey)), null); 
+				EnterpriseDT.Net.Ssh.Tallelio.PKI.PublicKey _key = publicKeyFactory.GeneratePublicKey (Encoding.ASCII.GetBytes(publicKey)); 
 				byte[] keyData = _key.ToByteArrayOpenSSH ("");
 				// Only DSA and RSA keys are stored. A key in any other format parses without error
 				// but is kept in neither column.
@@ -227,7 +227,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 					}
 					else
 					{
-						userRow.PasswordHash = Password.Hash(userRow.UserID.ToString(), x.Password);
+						userRow.PasswordHash = PasswordHelper.GetPasswordHash(userRow.UserID.ToString(), x.Password);
 					}
 				}
 				if (x.PublicKey != null)
@@ -393,8 +393,8 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 			ConfigDataSet.UserRow userRow = cds.User.NewUserRow();
 			// The new row is added to the table at once, below, so callers fill in the remaining
 			// fields on a row that is already part of cds.
-			userRow.AuthenticationTypeID = hasWindowsAuth ? AuthenticationType.WINDOWS.ID : AuthenticationType.SERVER.ID;
-			userRow.AuthorizationTypeID = hasWindowsAccess ? AuthorizationType.WINDOWS.ID : AuthorizationType.SERVER.ID;
+			userRow.AuthenticationTypeID = hasWindowsAuth ? SecurityServices.AuthenticationTypeID.WINDOWS.ID : SecurityServices.AuthenticationTypeID.SERVER.ID;
+			userRow.AuthorizationTypeID = hasWindowsAccess ? SecurityServices.AuthorizationTypeID.WINDOWS.ID : SecurityServices.AuthorizationTypeID.SERVER.ID;
 			userRow.HomeDirIsRoot = false;
 			userRow.ReportDecryptedSize = false;
 			cds.User.AddUserRow (userRow);

@@ -24,7 +24,6 @@ using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.FileSystem;
 using EnterpriseDT.Net.FtpServer.Utility;
-using EnterpriseDT.Net.FtpServer.Provider;
 using EnterpriseDT.Net.FtpServer.Trigger;
 using EnterpriseDT.Net.FtpServer.Cluster;
 using EnterpriseDT.Net.FtpServer.Extensions.LDAP;
@@ -134,15 +133,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
         public ConfigDataSet GetDefaultConfig()
         {
-            string tmpFilePath = Server.GetTempFilePath("defaultConfig{0}.db");
-            ConfigFileUpgrader upgrader = new ConfigFileUpgrader(tmpFilePath);
-            upgrader.BackupEnabled = false;
-            upgrader.LoggingEnabled = false;
-            upgrader.Upgrade();
-
-            ConfigStore store = new ConfigStore(tmpFilePath);
-            File.Delete(tmpFilePath);
-            return store.LoadConfig();
+        	throw new NotImplementedException("issue 4");
         }
 
         public ConfigDataSet GetConfigChanges(Guid changeSetRowID)
@@ -202,20 +193,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
         public ServerInfo GetServerInfo()
         {
-            ServerInfo info = new ServerInfo();
-            info.ServerID = Server.MachineDataSet.MachineServerRow.ServerID;
-            info.SyncChangeSetID = GetSyncChangeSetID();
-            info.VersionNumber = GetVersionNumber();
-            if (Server.MachineDataSet.MachineServerRow.IsPrimary)
-            {
-                foreach (SecondaryServerProponent ssp in Server.ClusterManager.GetMonitors())
-                {
-                    Guid sID = ssp.ServerID;
-                    if(sID != Server.MachineDataSet.MachineServerRow.ServerID)
-                        info.LastContactTimes[sID] = ssp.LastContactTime;
-                }
-            }
-            return info;
+        	throw new NotImplementedException("issue 4");
         }
 
 		public bool HasChangedSince(Guid changeSetRowID)
@@ -274,59 +252,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
         /// <param name="secondaryID"></param>
         public void RequestSynchronization(Guid secondaryID)
         {
-            if ((int) LicenseEdition < (int) Edition.Enterprise)
-                throw new ServerErrorException("Updates cannot be requested from servers whose edition is less than {0}", Edition.Enterprise);
-            log.Debug("Secondary {0} requesting update", secondaryID);
-            lock (Server.MachineDataSet)
-            {
-                // make sure I'm really the primary
-                if (Server.MachineDataSet.MachineServerRow.IsPrimary == false)
-                {
-                    ConfigDataSet.ServerRow prim = Server.MachineDataSet.PrimaryServerRow;
-                    if (prim != null)
-                        throw new NotPrimaryException(prim.ConnectionInfo);
-                    throw new NotPrimaryException();
-                }
-
-                // find the secondary that the caller claims to be
-                ConfigDataSet.ServerRow sr = Server.MachineDataSet.Server.FindByServerID(secondaryID);
-                if (sr == null)
-                {
-                    log.Warn("Secondary {0} not recognized", secondaryID);
-                    throw new NotPrimaryException("Server requesting update is not registered.");
-                }
-                if (sr.IsPrimary)
-                    throw new NotPrimaryException("Primary is requesting an update from a secondary");
-
-                // make sure the secondary's current IP is listed
-                log.Debug("Secondary identified as {0}.  Testing is slave's IP is still valid...", sr.Name); 
-                // get the current address of the server requesting the update
-                SecureFTPConnection conn = new SecureFTPConnection();
-                // don't forget to configure the tag
-                conn.LogTag = AdminLogTag;
-                conn.ReadXml(ConnectionInfoConverter.ToXml(sr.ConnectionInfo));
-                try
-                {
-                    Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                    log.Debug("Testing connection to {0}", conn.ServerAddress);
-                    IPAddress hostAddress = AdminConnection.ResolveHostname(conn.ServerAddress);
-                    s.Connect(hostAddress, conn.ServerPort);
-                    s.Close();
-                }
-                catch (SocketException e)
-                {
-					string remoteAddress = Session.ProtocolListener.RemoteEndPoint.Address.ToString();
-					log.Error("Could not connect to secondary using current connection-info, {0}, changing to {1}.",
-						e, conn.ServerAddress, remoteAddress);
-                    conn.ServerAddress = remoteAddress;
-                    lock (Server.MachineDataSet)
-                    {
-                        sr.ConnectionInfo = ConnectionInfoConverter.ToBytes(conn.GetXml());
-                        Server.ConfigStore.Save(Session, false);
-                    }
-                }
-                Server.ClusterManager.SynchronizeServers(secondaryID);
-            }
+        	throw new NotImplementedException("issue 4");
         }
 
         /// <summary>
@@ -617,10 +543,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 		
         public void ForceOverwrite(Guid secondaryServerID)
         {
-            lock (Server.MachineDataSet)
-            {
-                Server.ClusterManager.ForceOverwrite(secondaryServerID);
-            }
+        	throw new NotImplementedException("issue 4");
         }
 
         public void RemoveFromCluster(Guid primaryServerID)
@@ -668,40 +591,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
         /// </summary>
         public void PromoteToPrimary()
         {
-            lock(Server.MachineDataSet)
-            {
-                ConfigDataSet.ServerRow me = Server.MachineDataSet.MachineServerRow;
-                if (me.IsPrimary)
-                    return;
-                ConfigDataSet.ServerRow demotedPrimary = Server.MachineDataSet.PrimaryServerRow;
-
-                ConfigDataSet changes = new ConfigDataSet();
-                if(demotedPrimary != null)
-                {
-                    // save the changes to the primary first (to demote it) before we save locally (promote self)
-                    try
-                    {
-                        ClusterConnection conn = new ClusterConnection(Server.AdminLogTag);
-                        conn.Connection.ReadXml(ConnectionInfoConverter.ToXml(demotedPrimary.ConnectionInfo));
-                        conn.Connection.Connect();
-                        ConfigDataSet cds = conn.DemoteToSecondary(Server.MachineDataSet.LatestSyncChangeSetID);
-                        changes.Merge(cds);
-                    }
-                    catch(Exception e)
-                    {
-                        // ignore any issues - demotedPrimary must have gone offline!
-                        log.Error("Error while demoting existing primary.  Ignoring.", e);
-                        demotedPrimary.IsPrimary = false;
-                    }
-                }
-
-                // merge in details about promoting this server to primary, and
-                // use SaveConfigChanges to force my role to take on primary role
-                changes.Merge(new DataRow[] { me.ChangeSetRow });
-                changes.Merge(new DataRow[] { me });
-                changes.Server[me.ServerID].IsPrimary = true;
-                SaveConfigChanges(changes, Server.MachineDataSet.LatestChangeSetID);
-            }
+        	throw new NotImplementedException("issue 4");
         }
 
         public ConfigDataSet DemoteToSecondary(Guid sinceChangeSetID)
@@ -1020,73 +910,23 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
 	    public ReportingInfo GetReportingInfo()
 	    {
-		    EventRecorder usageRecorder = Session.Site.Server.TriggerManager.FindSiteEvent<EventRecorder>();
-		    if (usageRecorder == null)
-		    {
-			    log.Debug("GetReportingInfo() => no usage recorder");
-			    return new ReportingInfo() { Status = ReportingInfo.ReportingStatus.Error, Error = "Event recorder not found - check logs" };
-		    }
-			if (!usageRecorder.Enabled)
-			{
-				return new ReportingInfo() {Status = ReportingInfo.ReportingStatus.Disabled};
-			}
-
-		    ReportingInfo info = new ReportingInfo();
-		    switch (usageRecorder.AuditImportStatus)
-		    {
-			    case EventRecorder.ImportStatus.Pending:
-					info.Status = ReportingInfo.ReportingStatus.Pending;
-					break;
-			    case EventRecorder.ImportStatus.Disabled:
-					info.Status = ReportingInfo.ReportingStatus.Running;
-					break;
-			    case EventRecorder.ImportStatus.Preparing:
-					info.Status = ReportingInfo.ReportingStatus.Importing;
-					break;
-			    case EventRecorder.ImportStatus.Processing:
-					info.Status = ReportingInfo.ReportingStatus.Importing;
-					break;
-			    case EventRecorder.ImportStatus.Failed:
-					info.Status = ReportingInfo.ReportingStatus.Error;
-					info.Error = usageRecorder.AuditImportError;
-					break;
-				case EventRecorder.ImportStatus.Complete:
-					info.Status = ReportingInfo.ReportingStatus.Running;
-					break;
-		    }
-
-		    info.ImportedFileCount = usageRecorder.AuditFileCount;
-
-			log.Debug("GetReportingInfo() => status = {0}, files = {1}, error = {2}", info.Status, info.ImportedFileCount, info.Error);
-
-		    return info;
+	    	throw new NotImplementedException("issue 4");
 	    }
 
 	    public AuditFileStats GetAuditFileStats()
 	    {
-			return EventRecorder.GetAuditFileStats();
+	    	throw new NotImplementedException("issue 4");
 	    }
 
 		public object[][] QueryEvents(string sql, QueryParameter[] parameters)
 		{
-			EventRecorder usageRecorder = Session.Site.Server.TriggerManager.FindSiteEvent<EventRecorder>();
-			if (usageRecorder == null)
-			{
-				log.Warn("No usage recorder found");
-				return null;
-			}
-
-			return usageRecorder.Query(sql, parameters);
+			throw new NotImplementedException("issue 4");
 		}
 
 		public void DeleteEventDatabaseFile()
 		{
-			EventRecorder usageRecorder = Session.Site.Server.TriggerManager.FindSiteEvent<EventRecorder>();
-			if (usageRecorder != null)
-			{
-				usageRecorder.DeleteDatabaseFile();
-			}
-		}		
+			throw new NotImplementedException("issue 4");
+		}
 
         #region ManageUsage - replacement for node/file-system services
 
@@ -1186,49 +1026,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
         public MonitorData GetMonitorData(long sinceTimeInMsUtc, SiteMonitorSpec[] counters)
         {
-            Dictionary<Guid, List<MonitorSpec>> siteMap = new Dictionary<Guid, List<MonitorSpec>>();
-            // create a map of sites with the called counters
-            foreach (SiteMonitorSpec spec in counters)
-            {
-                if (!siteMap.ContainsKey(spec.SiteID))
-                {
-                    siteMap[spec.SiteID] = new List<MonitorSpec>();
-                }
-                siteMap[spec.SiteID].Add(spec.Spec);
-            }
-
-            // get the local time that corresponds to the time reference passed
-            // in by the client
-            DateTime timeReference = new DateTime(sinceTimeInMsUtc).ToLocalTime();
-            MonitorData result = null;
-            // the zero guid means aggregate all sites
-            if (siteMap.ContainsKey(Guid.Empty))
-            {
-                foreach (Site s in Server.Sites)
-                {
-                    MonitorData resultFromSite = s.Monitor.GetDataSince(timeReference, siteMap[Guid.Empty].ToArray());
-                    if (result == null)
-                        result = new MonitorData(resultFromSite.TimeReference, siteMap[Guid.Empty]);
-                    result.AddData(resultFromSite.AllValues);
-                }
-            }
-            else
-            {
-                foreach (Guid siteID in siteMap.Keys)
-                {
-                    foreach (Site s in Server.Sites)
-                    {
-                        if(s.SiteID == siteID)
-                        {
-                            MonitorData resultFromSite = s.Monitor.GetDataSince(timeReference, siteMap[siteID].ToArray());
-                            if (result == null)
-                                result = new MonitorData(resultFromSite.TimeReference);
-                            result.AppendData(resultFromSite.Specs, resultFromSite.AllValues);
-                        }
-                    }
-                }
-            }
-            return result;
+        	throw new NotImplementedException("issue 4");
         }
 
         #endregion
@@ -1274,7 +1072,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
         public string TestLDAPLogin(LDAPAuthConfig config, string username, string password)
         {
-            return LDAPAuthenticator.TestAuthentication(config, username, password);
+        	throw new NotImplementedException("issue 4");
         }
         
         public string ExecuteAdHocQuery(string connectionString, string providerName, string queryString)
@@ -1334,84 +1132,27 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
         public string[] GetPlugInClassesInAssembly(string assemblyPath, int plugInType)
         {
-            Type type = GetPlugInBaseType(plugInType);
-            Assembly assembly;
-            if(assemblyPath != null)
-            {
-                if (!Path.IsPathRooted(assemblyPath))
-                    assemblyPath = Path.Combine(ExtensionLoader.ExtensionsDirectoryPath, assemblyPath);
-                assembly = Assembly.LoadFile(assemblyPath);
-            } 
-            else if(type == typeof(object))
-            {
-                return null;
-            }
-            else
-            {
-                assembly = GetType().Assembly;
-            }
-
-            List<string> fullClassNames = new List<string>();
-            foreach (Type export in assembly.GetExportedTypes())
-            {
-                if (type != export && !export.IsAbstract && !export.IsInterface && type.IsAssignableFrom(export))
-                {
-                    fullClassNames.Add(export.FullName);
-                }
-            }
-            return fullClassNames.ToArray();
+        	throw new NotImplementedException("issue 4");
         }
 
         private Type GetPlugInBaseType(int plugInType)
         {
-            switch (plugInType)
-            {
-                case 0:
-                    return typeof(FileSystemAdapter);
-                case 1:
-                    return typeof(object);
-                case 2:
-                    return typeof(EventHandlerExtension);
-                case 3:
-                    return typeof(Core.Authenticator);
-                case 4:
-                    return typeof(Http.WebAppExtension);
-                case 5:
-                    return typeof(object);
-                case IPFilterPlugInType:
-                    return typeof(IIPFilter);
-                default:
-                    throw new ArgumentException("Unknown extension type ID");
-            }
+        	throw new NotImplementedException("issue 4");
         }
 
         public PlugInLoadInfo GetPlugInLoadInfo(Guid plugInID)
         {
-            ExtensionLoader.PlugInInfo plugInInfo;
-            lock (ExtensionLoader.PlugInInfoMap)
-            {
-                if (!ExtensionLoader.PlugInInfoMap.TryGetValue(plugInID, out plugInInfo))
-                {
-                    return null;
-                }
-            }
-
-            return new PlugInLoadInfo(plugInInfo.PlugInIdentifier,
-                plugInInfo.AssemblyPath, plugInInfo.PlugInConfigurationPath, plugInInfo.RuntimeAssemblyName,
-                (plugInInfo.Exception != null ? plugInInfo.Exception.Message : null));
+        	throw new NotImplementedException("issue 4");
         }
 
 	    public string GetVariableValue(string variableName)
 	    {
-		    if (variableName == "ExtensionsDirectoryPath")
-			    return ExtensionLoader.ExtensionsDirectoryPath;
-
-			throw new ArgumentException(variableName);
+	    	throw new NotImplementedException("issue 4");
 	    }
 
 	    public string GetIdFromSamlMetadata(byte[] metadata)
         {
-            return dk.nita.saml20.config.IDPEndpoints.Parse(metadata).metadata.EntityId;
+        	throw new NotImplementedException("issue 4");
         }
 
         public void SendMessage(string smtpHost, int smtpPort, bool smtpEnableSSL, string smtpUserName, string smtpPassword, string from, string to, string subject, string body)
@@ -1433,7 +1174,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 	        }
         }
 
-		private UpdateMaster clusterNodeBuilder;
+		private IDisposable clusterNodeBuilder;
 
         /// <summary>
         /// Optional.  Call this prior to ClusterNodeBuildNext.  Used to set to connection to
@@ -1442,116 +1183,22 @@ namespace EnterpriseDT.Net.FtpServer.Admin
         /// </summary>
         public void ClusterNodeBuildPrepare(string nodeConnectionXml, string adminConnectionXml)
         {
-            SecureFTPConnection nodeConnection = new SecureFTPConnection();
-            nodeConnection.LogTag = AdminLogTag;
-
-            try
-            {
-                nodeConnection.ReadXml(nodeConnectionXml);
-            }
-            catch (Exception e)
-            {
-                log.Error("Error deserializing initial remote connection", e);
-                throw;
-            }
-
-            SecureFTPConnection adminConnection = new SecureFTPConnection();
-            adminConnection.LogTag = AdminLogTag;
-
-            try
-            {
-                adminConnection.ReadXml(adminConnectionXml);
-            }
-            catch (Exception e)
-            {
-                log.Error("Error deserializing admin connection", e);
-                throw;
-            }
-
-            ClusterNodeBuildPrepare(nodeConnection, adminConnection);
+        	throw new NotImplementedException("issue 4");
         }
 
         void ClusterNodeBuildPrepare(SecureFTPConnection nodeConnection, SecureFTPConnection adminConnection)
         {
-            try
-            {
-                lock (Server.MachineDataSet)
-                {
-                    // make sure all changes are saved!
-                    if (Server.MachineDataSet.HasChanges())
-                    {
-                        throw new ServerErrorException("Server configuration change in progress.  Please try again in a moment.");
-                    }
-
-                    nodeConnection.Connect();
-                    clusterNodeBuilder = new UpdateMaster(Server.ConfigStore, nodeConnection, adminConnection, Site, Server.ClusterManager, AdminLogTag);
-
-                    // pause the cluster management for a while
-                    Site.Server.ClusterManager.Pause(300000);
-                }
-            }
-            catch (SFTPConnectException e)
-            {
-                if(e.ServerReply != null && e.ServerReply.ToUpper().StartsWith("BLOCKED"))
-                {
-                    throw new ServerErrorException("Connection was blocked by remote server's IP filter.  Connect directly using CompleteFTP Manager and add an allow rule to the Admin site for this server.");
-                }
-                return;
-            }
-            catch(Exception e)
-            {
-                log.Error("Error while testing connection", e);
-                throw;
-            }
-            finally
-            {
-                // close connection - we do this because we don't want to call the
-                // nodeConnection's Build method - that's what the clusterNodeBuilder does
-                // underneath
-                try
-                {
-                    nodeConnection.Close(true);
-                } 
-                catch
-                {}
-            }
+        	throw new NotImplementedException("issue 4");
         }
 
         public string ClusterNodeBuildNext()
         {
-            if (clusterNodeBuilder == null)
-            {
-                throw new ClusterNodeBuildException("Cluster-node builder has not been initialized.");
-            }
-
-            try
-            {
-                string result = clusterNodeBuilder.PerformNextBuildStep();
-
-                if (clusterNodeBuilder.Finished)
-                {
-                    Site.Server.ClusterManager.Resume();
-                }
-
-                log.Debug("Cluster-node build: " + result);
-                return result;
-            }
-            catch (Exception)
-            {
-                Site.Server.ClusterManager.Resume();
-                throw;
-            }
+        	throw new NotImplementedException("issue 4");
         }
 
         public void ClusterNodeBuildAbort()
         {
-            if (clusterNodeBuilder != null)
-            {
-                clusterNodeBuilder.Abort();                
-                clusterNodeBuilder.Dispose();
-                clusterNodeBuilder = null;
-                Site.Server.ClusterManager.Resume();
-            }
+        	throw new NotImplementedException("issue 4");
         }
 
         /// <summary>
@@ -1560,18 +1207,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
         /// </summary>
         public void SetTestMode(bool isTestMode)
         {
-            log.Warn("Setting test-mode to {0} locally", isTestMode);
-            Server.MachineDataSet.OverrideSystemProtection = isTestMode;
-            foreach (Site site in Server.Sites)
-            {
-                if (!site.IsReportingSite)
-                    site.IsTestMode = isTestMode;
-            }
-            foreach (SecondaryServerProponent ssp in Site.Server.ClusterManager.GetMonitors().Where(ssp => ssp.ServerID != Server.ServerID))
-            {
-                log.Warn("Setting test-mode to {0} on secondary {1}", isTestMode, ssp);
-                ssp.SetTestMode(isTestMode);
-            }
+        	throw new NotImplementedException("issue 4");
         }
 
         /// <summary>
@@ -1581,34 +1217,12 @@ namespace EnterpriseDT.Net.FtpServer.Admin
         /// </summary>
         public void UndoDeactivation()
         {
-            Site.Server.SetIsDeactivated(false);
-            Server.MachineDataSet.IsDeactivated = false;
-            log.Info("Undone deactivation");
+        	throw new NotImplementedException("issue 4");
         }
 
         public string Deactivate(string deactivationKey)
         {
-            // check to see if current license is valid
-            if (!Server.MachineDataSet.MachineServerRow.License.IsValid())
-                throw new ServerException("Current activation key is invalid");
-            // check to see if licensing data on deactivation key is right
-            EDTLicenseData license = ConfigDataSet.GetLicense(
-                Site.Server.MachineDataSet.MachineID, Site.Server.MachineDataSet.MachineIDType, deactivationKey);
-            if (!license.IsLegal())
-                throw new ServerException("Invalid deactivation key - could not decrypt");
-            if (license.ExpiryDate < DateTime.Today)
-                throw new ServerException("Invalid deactivation key - expired");
-            // set properties
-            Site.Server.SetIsDeactivated(true);
-            deactivationKey = deactivationKey.Replace("\r", "").Replace("\n", "").Replace(" ", "").Replace("\t", "");
-            Site.Server.MachineDataSet.MachineServerRow.SetActivationKey(deactivationKey);
-            Server.MachineDataSet.IsDeactivated = true;
-            Site.Server.ConfigStore.Save(Session, true);
-            log.Info("Deactivated server");
-
-            // generate key for user using {MachineIDHash}-EDT-{DeactivationKey} hashed using MD5
-            return HashHelper.Hash(
-                Site.Server.MachineDataSet.MachineServerRow.MachineIDHash + "-EDT-" + deactivationKey, "MD5");
+        	throw new NotImplementedException("issue 4");
         }
 
 		#region Helpers

@@ -9,7 +9,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 	/// Server plug-in that gives access to the objects used to
 	/// remotely administer the server.
 	/// </summary>
-	public class RemoteCommands : PlugIn
+	public partial class RemoteCommands : PlugIn
 	{
 		/// <summary>
 		/// Object provider, available after a successful call to initialize().
@@ -115,11 +115,11 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 		/// Gets the user currently logged-in.
 		/// </summary>
 		/// <value>The user.</value>
-		internal User User
+		internal ServerUser User
 		{
 			get
 			{
-				return (User) this.objectProvider.GetObject("user");
+				return (ServerUser) this.objectProvider.GetObject("user");
 			}
 		}
 	}

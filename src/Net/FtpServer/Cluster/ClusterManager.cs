@@ -13,7 +13,7 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
 	/// synchronize their configuration. A server alone in its configuration has no peers and
 	/// sends nothing.
 	/// </summary>
-	internal class ClusterManager
+	internal partial class ClusterManager
 	{
 		private static readonly Logger log = Logger.GetLogger("ClusterManager");
 

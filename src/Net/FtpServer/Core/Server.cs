@@ -32,7 +32,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 	/// The server class.
 	/// Use this class to start and stop the server.
 	/// </summary>
-	public class Server: IObjectProvider
+	public partial class Server: IObjectProvider
 	{
 		#region status fields
 

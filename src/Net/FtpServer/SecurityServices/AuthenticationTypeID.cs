@@ -3,7 +3,7 @@ namespace EnterpriseDT.Net.FtpServer.SecurityServices
 	/// <summary>
 	/// Who checks a user's credentials (stored in User.AuthenticationTypeID).
 	/// </summary>
-	public sealed class AuthenticationTypeID
+	public sealed partial class AuthenticationTypeID
 	{
 		/// <summary>The server's own user database.</summary>
 		public static readonly AuthenticationTypeID SERVER = new AuthenticationTypeID("SERVER");
@@ -26,7 +26,7 @@ namespace EnterpriseDT.Net.FtpServer.SecurityServices
 	/// <summary>
 	/// Who decides what a user may do (stored in User.AuthorizationTypeID).
 	/// </summary>
-	public sealed class AuthorizationTypeID
+	public sealed partial class AuthorizationTypeID
 	{
 		/// <summary>The permissions in the server's configuration.</summary>
 		public static readonly AuthorizationTypeID SERVER = new AuthorizationTypeID("SERVER");

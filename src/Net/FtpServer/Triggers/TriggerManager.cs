@@ -13,7 +13,7 @@ namespace EnterpriseDT.Net.FtpServer.Triggers
 	/// recorder). Events are queued and processed in order on a thread of their own, so that
 	/// the code raising them never waits for a trigger.
 	/// </summary>
-	internal class TriggerManager : IDisposable
+	internal partial class TriggerManager : IDisposable
 	{
 		private static readonly Logger log = Logger.GetLogger("TriggerManager");
 
