@@ -369,7 +369,7 @@ namespace QvoSSxqse4bi1prHisxd
                     throw new ArgumentException("Windows folders must have a mapping-path");
 
                 return JSSConfigAPI.FolderToDynamo(
-                    OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.mHjIaNHhGHr(config, typeID, String.IsNullOrEmpty(parentPath) ? null : new Guid?( OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.vCeIabUYJDu(config, parentPath, true).NodeID ), name, mappingPath != null ? mappingPath.ToString() : null, null, null), config );
+                    OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.mHjIaNHhGHr(config, typeID, String.IsNullOrEmpty(parentPath) || parentPath == "/" ? null : new Guid?( OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.vCeIabUYJDu(config, parentPath, true).NodeID ), name, mappingPath != null ? mappingPath.ToString() : null, null, null), config );
 
             }catch(VirtualFileNotFoundException){
                 throw new ConfigException("The parent folder, " + parentPath + ", does not exist.");
@@ -1241,7 +1241,7 @@ namespace QvoSSxqse4bi1prHisxd
                 pathParts.Insert(0, r.Name );
             }
 
-            return "/" + CommaSeparatedList.ToString(pathParts, "/");
+            return "/" + CommaSeparatedList.ToString(pathParts.Where(p => p.Length > 0), "/");
         }
 
         /// <summary>

@@ -380,6 +380,8 @@ namespace EnterpriseDT.Net.FtpServer.Config
 			site.AnonymousUserID = anonymous.UserID;
 			site.CreatedTime = site.ModifiedTime = now;
 			site.ChangeSetID = cs.ChangeSetID;
+			// each site has its own IP filter (its rules are the site's IP filter rules)
+			site.IPFilterRow = ds.IPFilter.AddIPFilterRow(Guid.NewGuid(), name, false, now, now, cs);
 			ds.Site.AddSiteRow(site);
 			return site;
 		}

@@ -4,6 +4,7 @@ using EnterpriseDT.Util.Debug;
 
 using Jint;
 using Jint.Native;
+using Jint.Runtime.Interop;
 
 namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 	/// <summary>
@@ -22,9 +23,8 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 		public JavaScriptEngine(bool strict) {
 			engine = new Engine(options => options.Strict(strict));
 			var console = new Jint.Native.JsObject(engine);
-			Action<JsValue[]> write = args => Write(args);
 			foreach (string name in new[] { "log", "info", "warn", "error", "debug" })
-				console.Set(name, JsValue.FromObject(engine, write));
+				console.Set(name, new ClrFunction(engine, name, (thisObject, args) => Write(args)));
 			engine.SetValue("console", console);
 		}
 
@@ -64,14 +64,15 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 			return engine.Evaluate(prepared);
 		}
 
-		private void Write(JsValue[] args) {
+		private JsValue Write(JsValue[] args) {
 			var handler = ConsoleWrite;
 			if (handler == null)
-				return;
+				return JsValue.Undefined;
 			var parts = new string[args.Length];
 			for (int i = 0; i < args.Length; i++)
 				parts[i] = args[i].IsString() ? args[i].AsString() : args[i].ToString();
 			handler(string.Join(" ", parts));
+			return JsValue.Undefined;
 		}
 
 		public void Dispose() {
