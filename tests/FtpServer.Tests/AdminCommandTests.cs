@@ -95,6 +95,9 @@ namespace FtpServer.Tests
 		{
 			Stop();
 			Directory.Delete(dir, true);
+			// the socket at the path where the client's named pipe lives
+			File.Delete(Path.Combine(Path.GetTempPath(),
+				"CoreFxPipe_" + EnterpriseDT.Net.FtpServer.Console.NamedPipeChannelClient.ConvertPathToPipeName(SocketPath)));
 		}
 
 		private static void SetFreePorts(string dbPath)
