@@ -1,29 +1,26 @@
 using System;
-using System.Runtime.InteropServices;
-using System.Security.Principal;
 
 namespace F94OsWINjvtDhuqgfjkh
 {
 	/// <summary>
-	/// The identity of the server process, for running code as it (e.g. to read a certificate
-	/// with the process's key store) while a thread may be impersonating a user.
+	/// The identity of the server process, for running code as it (e.g. to read a site
+	/// certificate) rather than as a user a thread impersonates. The server's threads do not
+	/// impersonate on Linux, so the code already runs as the process there.
 	/// </summary>
 	internal class unnn6AINuYyl0jQjwANV
 	{
-		private readonly WindowsIdentity identity;
+		private static readonly unnn6AINuYyl0jQjwANV process = new unnn6AINuYyl0jQjwANV();
 
-		private unnn6AINuYyl0jQjwANV(WindowsIdentity identity)
+		private unnn6AINuYyl0jQjwANV()
 		{
-			this.identity = identity;
 		}
 
 		/// <summary>
-		/// The process's identity (none needed on Linux, where threads do not impersonate).
+		/// The process's identity.
 		/// </summary>
 		internal static unnn6AINuYyl0jQjwANV ieDIN6MECIE()
 		{
-			return new unnn6AINuYyl0jQjwANV(RuntimeInformation.IsOSPlatform(OSPlatform.Windows)
-				? WindowsIdentity.GetCurrent(TokenAccessLevels.Impersonate | TokenAccessLevels.Query) : null);
+			return process;
 		}
 
 		/// <summary>
@@ -31,22 +28,16 @@ namespace F94OsWINjvtDhuqgfjkh
 		/// </summary>
 		internal IDisposable X0OINc76Z5W()
 		{
-			return new Scope(identity);
+			return new Scope();
 		}
 
+		/// <summary>
+		/// Nothing to restore at the end: no impersonation was undone to enter the scope.
+		/// </summary>
 		private sealed class Scope : IDisposable
 		{
-			private readonly WindowsIdentity identity;
-
-			internal Scope(WindowsIdentity identity)
-			{
-				this.identity = identity;
-			}
-
 			public void Dispose()
 			{
-				if (identity != null)
-					identity.Dispose();
 			}
 		}
 	}
