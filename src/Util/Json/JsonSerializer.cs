@@ -184,6 +184,45 @@ namespace EnterpriseDT.Util.Json
 			writer.WriteEndObject();
 		}
 
+		/// <summary>
+		/// Reads JSON into a new T, setting its public properties by name (any case).
+		/// </summary>
+		public static T DeserializeObject<T>(string json)
+		{
+			return DeserializeObject<T>(json, null);
+		}
+
+		/// <summary>
+		/// Reads JSON into a new T, setting its public properties by name; with a lower-camel-case
+		/// strategy the JSON keys are the property names starting lower case.
+		/// </summary>
+		public static T DeserializeObject<T>(string json, PocoJsonSerializerStrategy strategy)
+		{
+			return System.Text.Json.JsonSerializer.Deserialize<T>(json, GetOptions(strategy));
+		}
+
+		/// <summary>
+		/// Writes the object's public properties as JSON, named as the strategy says.
+		/// </summary>
+		public static string SerializeObject(object value, PocoJsonSerializerStrategy strategy)
+		{
+			if (value == null)
+				return "null";
+			return System.Text.Json.JsonSerializer.Serialize(value, value.GetType(), GetOptions(strategy));
+		}
+
+		private static JsonSerializerOptions GetOptions(PocoJsonSerializerStrategy strategy)
+		{
+			return new JsonSerializerOptions
+			{
+				PropertyNameCaseInsensitive = true,
+				AllowTrailingCommas = true,
+				ReadCommentHandling = JsonCommentHandling.Skip,
+				PropertyNamingPolicy = strategy != null && strategy.LowerCamelCase ? JsonNamingPolicy.CamelCase : null,
+				Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping
+			};
+		}
+
 		private static bool IsInteger(object value)
 		{
 			return value is int || value is long || value is short || value is byte || value is sbyte

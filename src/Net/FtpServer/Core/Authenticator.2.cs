@@ -6,22 +6,20 @@ using System.Text;
 using EnterpriseDT.Net.FtpServer;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Core;
-using EnterpriseDT.Net.FtpServer.Impl;
-using EnterpriseDT.Net.FtpServer.DataConn;
-using EnterpriseDT.Net.FtpServer.Users;
 using EnterpriseDT.Util;
 using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Net;
 using EnterpriseDT.Net.Ssh;
 using EnterpriseDT.Net.Ftp;
 using EnterpriseDT.Net.Ssh.Tallelio.SSHC;
+using EnterpriseDT.Net.Ssh.Tallelio.PKI;
 using EnterpriseDT.Net.Ftp.Ssh;
 using System.Reflection;
 namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// A base authenticator implementation that handles generic authenticator
 	/// configuration (ie. SiteID and PlugInID)
-	public class Authenticator : Extension, IAuthenticatorPlugIn
+	public partial class Authenticator : Extension, IAuthenticatorPlugIn
 	{
 		private static Logger log = Logger.GetLogger("Authenticator");
 
@@ -240,7 +238,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 			if(authInfo.AuthenticationMethod == AuthenticationMethod.Password)
 			{
-				authInfo.IsCorrectPassword = AccessHashing.PasswordHashing.VerifyPassword(
+				authInfo.IsCorrectPassword = PasswordHelper.VerifyPassword(
 					loadedUserInfo.PasswordHash,
 					loadedUserInfo.PasswordSalt,
 					authInfo.Password);

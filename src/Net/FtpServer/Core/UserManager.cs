@@ -62,6 +62,21 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			}
 		}
 
+		/// <summary>
+		/// Returns the user with the given name if it may use the site, or null.
+		/// </summary>
+		internal OleDbUser GetUser(Site site, string userName)
+		{
+			ConfigDataSet config = server.Config;
+			lock (config)
+			{
+				ConfigDataSet.UserRow row = config.User[userName];
+				if (row == null)
+					return null;
+				return FindUserById(site, row.UserID);
+			}
+		}
+
 		/// <summary>True if the user is a user of the site.</summary>
 		private static bool IsSiteUser(ConfigDataSet.UserRow row, Guid siteID)
 		{
