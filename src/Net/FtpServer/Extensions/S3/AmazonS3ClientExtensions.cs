@@ -13,7 +13,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.S3
 
 			if (!string.IsNullOrWhiteSpace(config.Directory))
 			{
-				path = Util.PathUtil.Combine(config.Directory, path);
+				path = EnterpriseDT.Util.PathUtil.Combine(config.Directory, path);
 			}
 
 			path = path.Replace("/", @"\");
@@ -27,7 +27,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.S3
 
 			if (!string.IsNullOrWhiteSpace(config.Directory))
 			{
-				path = Util.PathUtil.Combine(config.Directory, path);
+				path = EnterpriseDT.Util.PathUtil.Combine(config.Directory, path);
 			}
 
 			return new S3FileInfo(client, config.Bucket, path);
