@@ -7,7 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using EnterpriseDT.Util;
 using EnterpriseDT.Util.Debug;
-using EnterpriseDT.Util.Security;
+using EnterpriseDT.Util.Json;
 using Devart.Data.SQLite;
 using MySql.Data.MySqlClient;
 using DTRoot = EnterpriseDT.Net.FtpServer;
@@ -300,7 +300,7 @@ public class DatabaseAuthenticator : DTRoot.Core.Authenticator
 
 		// get the correct password hash
 		string storedPw = userRow [0].ToString ();
-		string passwordHash = passwordsHashed ? storedPw : Passwords.ComputeHashWithSalt (salt, storedPw);
+		string passwordHash = passwordsHashed ? storedPw : DTRoot.Core.PasswordHelper.GetPasswordHash (salt, storedPw);
 
 		log.Debug ("User {0}: passwords hashed={1}", userInfo.UserName, passwordsHashed);
 

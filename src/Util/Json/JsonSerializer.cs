@@ -173,12 +173,12 @@ namespace EnterpriseDT.Util.Json
 			{
 				if (!property.CanRead || property.GetIndexParameters().Length > 0)
 					continue;
-				writer.WritePropertyName(property.Name);
+				writer.WritePropertyName(GetJsonName(property));
 				Write(writer, property.GetValue(value), depth + 1);
 			}
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
-				writer.WritePropertyName(field.Name);
+				writer.WritePropertyName(GetJsonName(field));
 				Write(writer, field.GetValue(value), depth + 1);
 			}
 			writer.WriteEndObject();
@@ -221,6 +221,13 @@ namespace EnterpriseDT.Util.Json
 				PropertyNamingPolicy = strategy != null && strategy.LowerCamelCase ? JsonNamingPolicy.CamelCase : null,
 				Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping
 			};
+		}
+
+		/// <summary>The key of a member: its [JsonField] name, or else its own name.</summary>
+		private static string GetJsonName(MemberInfo member)
+		{
+			JsonFieldAttribute field = member.GetCustomAttribute<JsonFieldAttribute>();
+			return field != null ? field.Name : member.Name;
 		}
 
 		private static bool IsInteger(object value)

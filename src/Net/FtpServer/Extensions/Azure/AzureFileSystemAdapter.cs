@@ -573,7 +573,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Azure
     private CloudFileDirectory GetContextDirectory(ISession session, IFileSystemNode node)
     {
       string cs, shareName, contextDoc;
-      if (!AzureConfigParser.TryParseContextPath(node.Configuration, out cs, out shareName, out contextDoc))
+      if (!AzureConfigParser.TryParseConnectionString(node.Configuration, out cs, out shareName, out contextDoc))
         throw new ConfigException(@"Invalid Azure folder configuration");
       // The connection string built from the folder configuration is parsed here. A malformed one
       // throws from Parse, not as ConfigException.
@@ -595,12 +595,12 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Azure
       string directory = null;
 
       // An empty configuration is accepted and yields a folder with every setting unset.
-      if (!String.IsNullOrEmpty(configuration) && !AzureConfigParser.TryParseContextPath(configuration, settings, out shareName, out directory))
+      if (!String.IsNullOrEmpty(configuration) && !AzureConfigParser.TryParse(configuration, settings, out shareName, out directory))
         throw new ArgumentException("configuration", @"Invalid Azure folder configuration");
 
       // The context path is rebuilt each time it is read, so values set through the properties
       // below are included.
-      return new FolderConfiguration(() => AzureConfigParser.ToContextPath(GetSetting("AccountName"), GetSetting("AccountKey"), settings, shareName, directory))
+      return new FolderConfiguration(() => AzureConfigParser.BuildConfigString(GetSetting("AccountName"), GetSetting("AccountKey"), settings, shareName, directory))
           .AddProperty("AccountName", () => GetSetting("AccountName"), value => settings["AccountName"] = value)
           .AddProperty("AccountKey", () => GetSetting("AccountKey"), value => settings["AccountKey"] = value)
           .AddProperty("shareName", () => shareName, value => shareName = value)
