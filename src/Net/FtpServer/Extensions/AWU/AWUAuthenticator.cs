@@ -55,7 +55,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.AWU
       {
         // Below Professional the configuration is ignored entirely, so group filtering, login-as
         // users and home folders are never applied.
-        if (((AuthInitInfo)info).Editions < Edition.PROFESSIONAL)
+        if (((AuthInitInfo)info).ConfigurationEdition < EnterpriseDT.Util.License.Edition.PROFESSIONAL)
         {
           _log.Warn("Automatic Window user filtering by AD group is not available in editions lower than Professional");
           return;
@@ -241,7 +241,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.AWU
       if (_identity == null)
         throw new AuthenticationException("Authentication must include password authentication");
 
-      return new ImpersonationContext(ImpersonationHelper.Impersonate(_identity));
+      return new Security.ImpersonationContext(ImpersonationHelper.Impersonate(_identity));
     }
 
     /// <summary>
@@ -286,10 +286,10 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.AWU
       // Edits through the returned object change awsConfig in place and are saved by
       // re-serializing it.
       return new AuthenticatorConfiguration(() => awsConfig.Serialize())
-        .AddProperties(awsConfig, nameof(AWUAuthConfiguration.AutoCreateHomeOverrides))
+        .AddProperties<bool>(awsConfig, nameof(AWUAuthConfiguration.AutoCreateHomeOverrides))
         .DefineProfiles(() => awsConfig.Groups, (group) => group.ADGroup,
         (group) => new Dynamo()
-          .AddProperties(group, nameof(ADGroupMapping.ADGroup), nameof(ADGroupMapping.LogInAsUser),
+          .AddProperties<string>(group, nameof(ADGroupMapping.ADGroup), nameof(ADGroupMapping.LogInAsUser),
             nameof(ADGroupMapping.HomeFolder))
           .AddProperty("cftpGroups", () => string.Join(",", group.CFTPGroups),
                 (groups) => group.CFTPGroups = groups.Split(',').Select(g => g.Trim()).ToArray())
