@@ -741,6 +741,23 @@ namespace EnterpriseDT.Net.Ftp
 			}
 		}
 
+		/// <summary>
+		/// Appends the stream's content to the server file (APPE); returns the bytes sent.
+		/// </summary>
+		public virtual long Append(Stream srcStream, string remoteFile)
+		{
+			EnsureType();
+			try
+			{
+				return Transfer("APPE " + remoteFile, srcStream, true, remoteFile, true);
+			}
+			finally
+			{
+				if (closeStreamsAfterTransfer)
+					srcStream.Close();
+			}
+		}
+
 		public virtual void Put(string localPath, string remoteFile)
 		{
 			using (FileStream fs = new FileStream(localPath, FileMode.Open, FileAccess.Read, FileShare.Read))

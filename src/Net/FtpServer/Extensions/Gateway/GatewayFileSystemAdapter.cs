@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using EnterpriseDT.Net.Ftp;
-using EnterpriseDT.Net.Ftp.Exceptions;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.FileSystem;
