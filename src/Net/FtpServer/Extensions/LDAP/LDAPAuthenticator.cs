@@ -114,6 +114,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.LDAP
 					cxn.SessionOptions.ProtocolVersion = _config.Version;
 					cxn.SessionOptions.SecureSocketLayer = _config.SSL;
 
+					if (OperatingSystem.IsWindows())
 					cxn.SessionOptions.VerifyServerCertificate = (LdapConnection cxn, X509Certificate cert) =>
 					{
 						if (!_config.Validate)
@@ -200,6 +201,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.LDAP
 					cxn.SessionOptions.ProtocolVersion = config.Version;
 					cxn.SessionOptions.SecureSocketLayer = config.SSL;
 
+					if (OperatingSystem.IsWindows())
 					cxn.SessionOptions.VerifyServerCertificate = (LdapConnection cxn, X509Certificate cert) =>
 					{
 						if (!config.Validate)

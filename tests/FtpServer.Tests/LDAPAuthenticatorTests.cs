@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using EnterpriseDT.Net.FtpServer.Core;
+using EnterpriseDT.Net.FtpServer.Extensions.LDAP;
+using EnterpriseDT.Net.Ssh.Tallelio.SSHC;
+using Xunit;
+
+namespace FtpServer.Tests
+{
+	/// <summary>
+	/// The LDAP authenticator plug-in against a real slapd (Debian's slapd package), started on a
+	/// free loopback port with a directory holding one user.
+	/// </summary>
+	public class LDAPAuthenticatorTests : IDisposable
+	{
+		private readonly string dir = Path.Combine(Path.GetTempPath(), "slapd-" + Guid.NewGuid().ToString("N"));
+		private readonly int port;
+
+		public LDAPAuthenticatorTests()
+		{
+			Directory.CreateDirectory(Path.Combine(dir, "db"));
+			File.WriteAllText(Path.Combine(dir, "slapd.conf"),
+				"include /etc/ldap/schema/core.schema\n" +
+				"include /etc/ldap/schema/cosine.schema\n" +
+				"include /etc/ldap/schema/inetorgperson.schema\n" +
+				"pidfile " + Path.Combine(dir, "slapd.pid") + "\n" +
+				"modulepath /usr/lib/ldap\n" +
+				"moduleload back_mdb\n" +
+				"database mdb\n" +
+				"suffix \"dc=example,dc=com\"\n" +
+				"rootdn \"cn=admin,dc=example,dc=com\"\n" +
+				"rootpw adminpw\n" +
+				"directory " + Path.Combine(dir, "db") + "\n");
+			File.WriteAllText(Path.Combine(dir, "data.ldif"),
+				"dn: dc=example,dc=com\nobjectClass: dcObject\nobjectClass: organization\no: Example\ndc: example\n\n" +
+				"dn: uid=alice,dc=example,dc=com\nobjectClass: inetOrgPerson\nuid: alice\ncn: Alice\nsn: A\nuserPassword: alicepw\n");
+			Exec("/usr/sbin/slapadd", "-f " + Path.Combine(dir, "slapd.conf") + " -l " + Path.Combine(dir, "data.ldif"));
+
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			// slapd goes into the background once it listens
+			Exec("/usr/sbin/slapd", "-f " + Path.Combine(dir, "slapd.conf") + " -h ldap://127.0.0.1:" + port + "/");
+		}
+
+		public void Dispose()
+		{
+			string pidFile = Path.Combine(dir, "slapd.pid");
+			if (File.Exists(pidFile))
+			{
+				using (Process slapd = Process.GetProcessById(int.Parse(File.ReadAllText(pidFile).Trim())))
+				{
+					slapd.Kill();
+					slapd.WaitForExit(10000);
+				}
+			}
+			Directory.Delete(dir, true);
+		}
+
+		private static void Exec(string file, string args)
+		{
+			using (Process p = Process.Start(new ProcessStartInfo(file, args) { RedirectStandardError = true }))
+			{
+				string err = p.StandardError.ReadToEnd();
+				p.WaitForExit();
+				Assert.True(p.ExitCode == 0, file + " failed: " + err);
+			}
+		}
+
+		private LDAPAuthenticator NewAuthenticator()
+		{
+			LDAPAuthConfig config = new LDAPAuthConfig
+			{
+				Server = "127.0.0.1",
+				Port = port,
+				SSL = false,
+				// the service user the authenticator binds as first
+				UserName = "cn=admin,dc=example,dc=com",
+				Password = "adminpw",
+				Query = "uid=%UserName%,dc=example,dc=com"
+			};
+			LDAPAuthenticator authenticator = new LDAPAuthenticator();
+			authenticator.Initialize(new InitInfo(config.Serialize()));
+			return authenticator;
+		}
+
+		[Fact]
+		public void LogsInWithTheDirectoryPassword()
+		{
+			LDAPAuthenticator authenticator = NewAuthenticator();
+			LogIn login = new LogIn("alice", "alicepw");
+			authenticator.CheckUserName(login);
+			Assert.True(login.IsValidUserName);
+			authenticator.Authenticate(login);
+			Assert.True(login.IsCorrectPassword);
+		}
+
+		[Fact]
+		public void RefusesAWrongPasswordAndNamesWithFilterCharacters()
+		{
+			LDAPAuthenticator authenticator = NewAuthenticator();
+			LogIn login = new LogIn("alice", "wrong");
+			authenticator.Authenticate(login);
+			Assert.False(login.IsCorrectPassword);
+			Assert.False(login.IsValidUserName);
+
+			Assert.Throws<ArgumentException>(() => authenticator.Authenticate(new LogIn("alice,dc=example", "alicepw")));
+		}
+
+		/// <summary>What the server hands an authenticator when it is set up for a site.</summary>
+		private class InitInfo : IAuthInitInfo
+		{
+			private readonly string configuration;
+			public InitInfo(string configuration) { this.configuration = configuration; }
+			public Guid SiteID { get { return Guid.Empty; } }
+			public string SiteName { get { return "test"; } }
+			public Guid PlugInID { get { return Guid.Empty; } }
+			public string PlugInName { get { return "LDAP"; } }
+			public Guid LogInAsUserID { get { return Guid.Empty; } }
+			public string LogInAsUserName { get; set; }
+			public string Configuration { get { return configuration; } }
+		}
+
+		/// <summary>A password log-in attempt.</summary>
+		private class LogIn : IAuthenticationInfo
+		{
+			public LogIn(string userName, string password) { UserName = userName; Password = password; }
+			public string UserName { get; private set; }
+			public bool IsValidUserName { get; set; }
+			public string DefaultDomain { get { return null; } }
+			public string HomeDirectory { get; set; }
+			public IPEndPoint RemoteEndPoint { get { return null; } }
+			public ISession Session { get { return null; } }
+			public string SiteName { get { return "test"; } }
+			public AuthenticationMethod AuthenticationMethod { get { return AuthenticationMethod.Password; } }
+			public string Password { get; private set; }
+			public bool IsCorrectPassword { get; set; }
+			public bool MustChangePassword { get; set; }
+			public bool IsValidKey { get; set; }
+			public PublicKeyAlgorithm KeyAlgorithm { get { return default(PublicKeyAlgorithm); } }
+			public byte[] KeyCheckData { get { return null; } }
+			public byte[] SignatureBlob { get { return null; } }
+			public List<string> Groups { get; } = new List<string>();
+			public Dictionary<string, object> Tags { get; } = new Dictionary<string, object>();
+		}
+	}
+}
