@@ -47,6 +47,28 @@ namespace FtpServer.Tests
 			probe.Stop();
 			// slapd goes into the background once it listens
 			Exec("/usr/sbin/slapd", "-f " + Path.Combine(dir, "slapd.conf") + " -h ldap://127.0.0.1:" + port + "/");
+			WaitForListener();
+		}
+
+		/// <summary>Waits (up to 20 s) until slapd accepts connections.</summary>
+		private void WaitForListener()
+		{
+			for (int i = 0; i < 100; i++)
+			{
+				try
+				{
+					using (TcpClient client = new TcpClient())
+					{
+						client.Connect(IPAddress.Loopback, port);
+						return;
+					}
+				}
+				catch (SocketException)
+				{
+					Thread.Sleep(200);
+				}
+			}
+			Assert.Fail("slapd does not listen on port " + port);
 		}
 
 		public void Dispose()
