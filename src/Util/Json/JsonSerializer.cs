@@ -68,15 +68,6 @@ namespace EnterpriseDT.Util.Json
 			}
 		}
 
-		/// <summary>
-		/// Reads an object of the given type from JSON (property names matched without regard to case).
-		/// </summary>
-		public static T DeserializeObject<T>(string json)
-		{
-			return System.Text.Json.JsonSerializer.Deserialize<T>(json,
-				new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-		}
-
 		public static string SerializeObject(object value)
 		{
 			return SerializeObject(value, JsonFormat.Compact);
@@ -182,15 +173,61 @@ namespace EnterpriseDT.Util.Json
 			{
 				if (!property.CanRead || property.GetIndexParameters().Length > 0)
 					continue;
-				writer.WritePropertyName(property.Name);
+				writer.WritePropertyName(GetJsonName(property));
 				Write(writer, property.GetValue(value), depth + 1);
 			}
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
-				writer.WritePropertyName(field.Name);
+				writer.WritePropertyName(GetJsonName(field));
 				Write(writer, field.GetValue(value), depth + 1);
 			}
 			writer.WriteEndObject();
+		}
+
+		/// <summary>
+		/// Reads JSON into a new T, setting its public properties by name (any case).
+		/// </summary>
+		public static T DeserializeObject<T>(string json)
+		{
+			return DeserializeObject<T>(json, null);
+		}
+
+		/// <summary>
+		/// Reads JSON into a new T, setting its public properties by name; with a lower-camel-case
+		/// strategy the JSON keys are the property names starting lower case.
+		/// </summary>
+		public static T DeserializeObject<T>(string json, PocoJsonSerializerStrategy strategy)
+		{
+			return System.Text.Json.JsonSerializer.Deserialize<T>(json, GetOptions(strategy));
+		}
+
+		/// <summary>
+		/// Writes the object's public properties as JSON, named as the strategy says.
+		/// </summary>
+		public static string SerializeObject(object value, PocoJsonSerializerStrategy strategy)
+		{
+			if (value == null)
+				return "null";
+			return System.Text.Json.JsonSerializer.Serialize(value, value.GetType(), GetOptions(strategy));
+		}
+
+		private static JsonSerializerOptions GetOptions(PocoJsonSerializerStrategy strategy)
+		{
+			return new JsonSerializerOptions
+			{
+				PropertyNameCaseInsensitive = true,
+				AllowTrailingCommas = true,
+				ReadCommentHandling = JsonCommentHandling.Skip,
+				PropertyNamingPolicy = strategy != null && strategy.LowerCamelCase ? JsonNamingPolicy.CamelCase : null,
+				Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping
+			};
+		}
+
+		/// <summary>The key of a member: its [JsonField] name, or else its own name.</summary>
+		private static string GetJsonName(MemberInfo member)
+		{
+			JsonFieldAttribute field = member.GetCustomAttribute<JsonFieldAttribute>();
+			return field != null ? field.Name : member.Name;
 		}
 
 		private static bool IsInteger(object value)

@@ -19,7 +19,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// A base authenticator implementation that handles generic authenticator
 	/// configuration (ie. SiteID and PlugInID)
-	public class Authenticator : Extension, IAuthenticatorPlugIn
+	public partial class Authenticator : Extension, IAuthenticatorPlugIn
 	{
 		private static Logger log = Logger.GetLogger("Authenticator");
 
