@@ -112,16 +112,16 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
                     updateSiteCommand.ExecuteNonQuery();
                 }
 
-                // Anonymous objects are used only to shape the JSON output. The machine ID matches
-                // the one written to the database.
+                // Anonymous objects are used only to shape the JSON output, under the names that
+                // cluster run reads. The machine ID matches the one written to the database.
                 serverInfos.Add(new
                 {
-                    ConfigFile = nodeConfigFile,
-                    LatestMachineID = $"ID:{ip}"
+                    configPath = nodeConfigFile,
+                    machineID = $"ID:{ip}"
                 });
             }
 
-            var json = JsonSerializer.SerializeObject(new { Servers = serverInfos }, JsonFormat.Pretty);
+            var json = JsonSerializer.SerializeObject(new { servers = serverInfos }, JsonFormat.Pretty);
             System.Console.WriteLine(json);
         }
 

@@ -12,6 +12,7 @@ using System.IO;
 using System.IO.Pipes;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Xml;
@@ -102,6 +103,7 @@ namespace EnterpriseDT.Net.FtpServer.Console
                 Handler = CommandHandler.Create((string configPath, string machineId, bool enableUds, string udsPath) =>
                 {
                     RunServer(configPath, enableUds, udsPath);
+                    return Environment.ExitCode;
                 })
             };
             rootCommand.Add(runCommand);
@@ -123,6 +125,7 @@ namespace EnterpriseDT.Net.FtpServer.Console
                     Handler = CommandHandler.Create((string clusterFile, bool enableUds, string udsPath) =>
                     {
                         RunServer(null, enableUds, udsPath, clusterFile);
+                        return Environment.ExitCode;
                     }
                     )
                 });
@@ -268,8 +271,16 @@ namespace EnterpriseDT.Net.FtpServer.Console
                 //Ctrl + C handler
                 System.Console.CancelKeyPress += (sender, e) =>
                                                 {
+                                                    e.Cancel = true;
                                                     servers.ForEach(s => s.Stop());
                                                 };
+
+                // SIGTERM stops the servers as Ctrl+C does, so Join returns and the exit code is 0
+                using var sigterm = PosixSignalRegistration.Create(PosixSignal.SIGTERM, c =>
+                                                {
+                                                    c.Cancel = true;
+                                                    servers.ForEach(s => s.Stop());
+                                                });
 
                 // Run consumption loop
                 var message = "Press Ctrl+C to stop";
