@@ -15,6 +15,8 @@ namespace Devart.Data.SQLite
 	{
 		private readonly Inner.SQLiteConnection inner;
 
+		private bool disposed;
+
 		public SQLiteConnection()
 		{
 			inner = new Inner.SQLiteConnection();
@@ -67,9 +69,11 @@ namespace Devart.Data.SQLite
 			inner.Open();
 		}
 
+		/// <summary>Closes the connection; closing a disposed connection does nothing, as in the provider.</summary>
 		public override void Close()
 		{
-			inner.Close();
+			if (!disposed)
+				inner.Close();
 		}
 
 		public new SQLiteTransaction BeginTransaction()
@@ -101,6 +105,7 @@ namespace Devart.Data.SQLite
 		{
 			if (disposing)
 				inner.Dispose();
+			disposed = true;
 			base.Dispose(disposing);
 		}
 

@@ -49,7 +49,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		}
 	}
 
-	public abstract partial class SessionThread
+	public abstract partial class Session
 	{
 		/// <summary>
 		/// What the session is doing now, or null if it has no protocol (yet).

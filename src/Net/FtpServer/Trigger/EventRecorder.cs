@@ -16,9 +16,8 @@ using System.Timers;
 using Admin;
 using Config;
 using Core;
-using Core.Util;
 using Devart.Data.SQLite;
-using Util.Debug;
+using EnterpriseDT.Util.Debug;
 using Timer = System.Timers.Timer;
 
 /// <summary>
@@ -67,7 +66,7 @@ public class EventRecorder : Trigger {
         base.Initialize(info);
         Core.Server server = (Core.Server)info.ObjectProvider.GetObject("server");
         _configStore = server.ConfigStore;
-        ConfigurationFTP cfg = server.GetCurrentConfiguration();
+        Globals cfg = server.Globals;
         Enabled = cfg.EventRecordingEnabled;
         _auditImport = cfg.EventImportAuditing;
         if (Enabled) {
@@ -140,12 +139,12 @@ public class EventRecorder : Trigger {
       
         ISession session = eventInfo.Session;
         string? siteName = null;
-        User? user = null;
+        ServerUser? user = null;
         string? protocol = null;
         if (session is Session s3) {
-            siteName = s3.SiteName;
+            siteName = s3.Site?.Name;
             user = s3.User;
-            protocol = s3.GetCurrentTransferDetails()?.Protocol.Name;
+            protocol = s3.GetCurrentData()?.Protocol.Name;
         }
 
         EventDatum eventDatum = new EventDatum {
