@@ -13,9 +13,9 @@ namespace EnterpriseDT.Util
 		/// </summary>
 		public static string Decrypt(this string encrypted)
 		{
-			// Connection information is only stored for the other servers of a cluster; reading
-			// it is part of the cluster start-up work.
-			throw new NotImplementedException("issue 4");
+			// Connection information is only stored for the other servers of a cluster, by the
+			// administration (RemoteAccess), which decides how it is encrypted.
+			throw new NotImplementedException("issue 5");
 		}
 	}
 }

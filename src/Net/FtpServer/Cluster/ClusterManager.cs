@@ -130,9 +130,9 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
 
 		private void SendSyncCommand(Guid serverID)
 		{
-			// Talking to another server goes over its administration connection; clusters of
-			// several servers are part of the server start-up work.
-			throw new NotImplementedException("issue 4");
+			// Talking to another server goes over its administration connection, whose
+			// connection information the administration (RemoteAccess) writes and reads.
+			throw new NotImplementedException("issue 5");
 		}
 	}
 }

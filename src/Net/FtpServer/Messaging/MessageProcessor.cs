@@ -26,9 +26,9 @@ namespace EnterpriseDT.Net.FtpServer.Messaging
 		/// </summary>
 		internal void RequestSynchronization(Guid serverID)
 		{
-			// The request is an administration command of the remote server; synchronizing
-			// clusters of several servers is part of the server start-up work.
-			throw new NotImplementedException("issue 4");
+			// The request is an administration command of the remote server
+			// (RemoteAccess.RequestSynchronization).
+			throw new NotImplementedException("issue 5");
 		}
 	}
 }
