@@ -122,8 +122,8 @@ namespace FtpServer.Tests
 			for (int i = 0; i < 2; i++)
 			{
 				string copy = Path.Combine(dir, "config-" + ips[i] + ".db");
-				Assert.Contains("\"ConfigFile\": \"" + copy + "\"", stdout);
-				Assert.Contains("\"LatestMachineID\": \"ID:" + ips[i] + "\"", stdout);
+				Assert.Contains("\"configPath\": \"" + copy + "\"", stdout);
+				Assert.Contains("\"machineID\": \"ID:" + ips[i] + "\"", stdout);
 
 				ConfigStore store = new ConfigStore(copy, "ID:" + ips[i], false);
 				ConfigDataSet config = store.Config;
