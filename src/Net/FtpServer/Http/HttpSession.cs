@@ -6,7 +6,6 @@ using EnterpriseDT.Util.Debug;
 
 namespace EnterpriseDT.Net.FtpServer.Http
 {
-[System.Reflection.DefaultMember("Item")]
 internal class HttpSession
 {
 	static Logger log = Logger.GetLogger("HttpSession");

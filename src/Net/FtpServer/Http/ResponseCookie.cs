@@ -30,7 +30,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
         /// <param name="isHttpOnly">True if the cookie is http only.</param>
         /// <param name="secureFlag">True if the cookie has the secure flag set</param>
         /// <param name="sameSite">The same site attribute, or null if not specified</param>
-        public ResponseCookie(string name, string value, DateTime expires, bool isHttpOnly, bool secureFlag, SameSiteType? sameSite) : base(name, value)
+        public ResponseCookie(string name, string value, DateTime expires, bool isHttpOnly, bool secureFlag, SameSiteType? sameSite = null) : base(name, value)
         {
             // DateTime.MinValue means no expiry. No max-age is then written, so the browser keeps
             // the cookie only for the session.

@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using EnterpriseDT.Net.FtpServer.Utility;
-using HttpListener = EnterpriseDT.Net.FtpServer.Utility.HttpListener;
 
 namespace EnterpriseDT.Net.FtpServer.Http
 {

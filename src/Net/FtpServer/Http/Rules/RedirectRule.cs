@@ -2,6 +2,7 @@ using System;
 using EnterpriseDT.Net.FtpServer;
 using EnterpriseDT.Net.FtpServer.Http;
 using EnterpriseDT.Net.FtpServer.Http.Server;
+using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Util.Debug;
 
 namespace EnterpriseDT.Net.FtpServer.Http.Rules {
@@ -64,7 +65,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Rules {
 		/// <see cref="IHTTPRule.Process(IHTTPRequest,IHTTPResponse,HTTPSession,Session)"/>.
 		/// </summary>
 		public virtual bool Process(IHTTPRequest request, 
-			IHTTPResponse response, HTTPSession httpSession, Session userSession) {
+			IHTTPResponse response, HttpSession httpSession, Session userSession) {
 			if (request.Uri.AbsolutePath == FromPath) {
 				if (!Transient) { // permanent
 					// do a forward
