@@ -40,6 +40,23 @@ namespace O7472iq4cGg2eVifLFRJ
 		}
 
 		/// <summary>
+		/// The content type configured for a file extension (given with or without the dot), or
+		/// null if the site has no enabled mapping for it.
+		/// </summary>
+		internal string GetMimeType(string extension)
+		{
+			if (string.IsNullOrEmpty(extension))
+				return null;
+			string ext = extension.StartsWith(".") ? extension : "." + extension;
+			foreach (ConfigDataSet.MimeTypeRow row in siteRow.GetMimeTypeRows())
+			{
+				if (row.Enabled && string.Equals(row.Extension, ext, System.StringComparison.OrdinalIgnoreCase))
+					return row.ContentType;
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// The HTTP port.
 		/// </summary>
 		internal int tnxq4yQn007()

@@ -62,6 +62,57 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			}
 		}
 
+		/// <summary>
+		/// Returns the account of the site's anonymous user. A site without one (or whose
+		/// anonymous user row is missing) gets a disabled account, so anonymous access is refused.
+		/// </summary>
+		internal IUserAccount GetAnonymousAccount(Site site)
+		{
+			ConfigDataSet config = server.Config;
+			lock (config)
+			{
+				ConfigDataSet.UserRow row = null;
+				foreach (ConfigDataSet.SiteRow siteRow in config.Site)
+				{
+					if (siteRow.SiteID == site.SiteID && !siteRow.IsAnonymousUserIDNull())
+						row = config.User.FindByUserID(siteRow.AnonymousUserID);
+				}
+				if (row == null)
+				{
+					log.Debug("Site {0} has no anonymous user", site.Name);
+					return new DisabledAccount("anonymous");
+				}
+				return new UserAccount(row);
+			}
+		}
+
+		/// <summary>
+		/// True if the account's expiry date has passed.
+		/// </summary>
+		internal bool IsExpired(IUserAccount account)
+		{
+			return account.ExpiryDate <= DateTime.Now;
+		}
+
+		/// <summary>
+		/// The account of a user that does not exist: it may not log in over any protocol.
+		/// </summary>
+		private class DisabledAccount : IUserAccount
+		{
+			private readonly string userName;
+
+			internal DisabledAccount(string userName)
+			{
+				this.userName = userName;
+			}
+
+			public string UserName { get { return userName; } }
+			public bool Enabled { get { return false; } }
+			public DateTime ExpiryDate { get { return DateTime.MaxValue; } }
+			public bool HTTPEnabled { get { return false; } }
+			public bool HTTPSEnabled { get { return false; } }
+		}
+
 		/// <summary>True if the user is a user of the site.</summary>
 		private static bool IsSiteUser(ConfigDataSet.UserRow row, Guid siteID)
 		{

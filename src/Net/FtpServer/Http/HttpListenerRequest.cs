@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using System.IO;
 using System.Net;
 
 namespace EnterpriseDT.Net.FtpServer.Http
@@ -17,6 +18,8 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		private Uri url;
 		private string rawMethod;
 		private IPEndPoint remoteEndPoint;
+		private string contentType;
+		private Stream body;
 
 		/// <summary>
 		/// Request headers; names are matched without regard to case.
@@ -78,6 +81,24 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		{
 			get { return remoteEndPoint; }
 			set { remoteEndPoint = value; }
+		}
+	
+		/// <summary>
+		/// Content type of the body, or null.
+		/// </summary>
+		public string ContentType
+		{
+			get { return contentType; }
+			set { contentType = value; }
+		}
+
+		/// <summary>
+		/// The body, positioned at its start, or null if there is none.
+		/// </summary>
+		public Stream Body
+		{
+			get { return body; }
+			set { body = value; }
 		}
 	}
 }

@@ -12,8 +12,6 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		private string httpVersion;
 		private ConnectionType connection = ConnectionType.NotSet;
 		private long contentLength = -1;
-		private string contentType;
-		private Stream body;
 
 		/// <summary>
 		/// "HTTP/1.0" or "HTTP/1.1".
@@ -43,30 +41,12 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		}
 
 		/// <summary>
-		/// Content type of the body, or null.
-		/// </summary>
-		public string ContentType
-		{
-			get { return contentType; }
-			set { contentType = value; }
-		}
-
-		/// <summary>
-		/// The body, positioned at its start, or null if there is none.
-		/// </summary>
-		public Stream Body
-		{
-			get { return body; }
-			set { body = value; }
-		}
-
-		/// <summary>
 		/// Deletes the body and the temporary files of uploads.
 		/// </summary>
 		public void Dispose()
 		{
-			if (body != null)
-				body.Dispose();
+			if (Body != null)
+				Body.Dispose();
 			Form.Dispose();
 		}
 

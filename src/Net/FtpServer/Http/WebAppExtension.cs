@@ -3,6 +3,7 @@ using System.Security.Principal;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.FileSystem;
+using EnterpriseDT.Net.FtpServer.FileSystem.Virtual;
 using EnterpriseDT.Util;
 using EnterpriseDT.Util.Debug;
 
@@ -519,7 +520,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
             }
             // An HTTPS connection is judged only by HTTPSEnabled, and any other connection only by
             // HTTPEnabled.
-            if (connection.Protocol is SecureHttpProtocol) 
+            if (connection.Protocol is Https.HttpsProtocol) 
             {
                 if (anonymousUser.HTTPSEnabled)
                     return true;

@@ -7,7 +7,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
     /// <summary>
     /// An HTTP request from a web browser.
     /// </summary>
-    public class WebAppRequest
+    public partial class WebAppRequest
     {
         private Uri uri;
         private IPEndPoint remoteEndPoint;
@@ -72,6 +72,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
             uri = request.Url;
             method = request.RawMethod;
             remoteEndPoint = request.RemoteEndPoint;
+            body = request.Body;
         }
 
         /// <summary>

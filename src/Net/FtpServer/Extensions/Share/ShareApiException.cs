@@ -11,6 +11,14 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
         private int code;
 
         /// <summary>
+        /// Creates the exception with a SITE SHARE error code and its message.
+        /// </summary>
+        public ShareApiException(int code, string message) : base("{0}", message)
+        {
+            this.code = code;
+        }
+
+        /// <summary>
         /// The SITE SHARE error code
         /// </summary>
         public int Code

@@ -1,7 +1,5 @@
 using EnterpriseDT.Net.FtpServer.Core;
 using log4net.Config;
-using EnterpriseDT.Net.FtpServer.Backend;
-using EnterpriseDT.Net.FtpServer.Localization;
 using System.Net.Http.Headers;
 using System.Linq;
 using EnterpriseDT.Util.Debug;

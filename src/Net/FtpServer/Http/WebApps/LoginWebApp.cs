@@ -1,6 +1,5 @@
 using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Net.FtpServer;
-using EnterpriseDT.Net.FtpServer.Backend;
 using EnterpriseDT.Net.FtpServer.Http.Server;
 using EnterpriseDT.Net.FtpServer.Core;
 
