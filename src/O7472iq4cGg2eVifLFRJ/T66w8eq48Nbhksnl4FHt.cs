@@ -57,6 +57,44 @@ namespace O7472iq4cGg2eVifLFRJ
 		}
 
 		/// <summary>
+		/// Seconds an idle keep-alive connection is kept open (the site's HTTP time-out), as
+		/// announced in the Keep-Alive header.
+		/// </summary>
+		internal int vDnq4kUYUBG()
+		{
+			return (int)System.Math.Min(siteRow.TimeoutHTTP, int.MaxValue);
+		}
+
+		/// <summary>
+		/// True if the site names a default web app, where a folder request is sent when the
+		/// user has none of their own.
+		/// </summary>
+		internal bool fJMq4pawuKM()
+		{
+			return Td2q4L7D1qJ() != null;
+		}
+
+		/// <summary>
+		/// The path of the site's default web app, or null if it has none.
+		/// </summary>
+		internal string Td2q4L7D1qJ()
+		{
+			if (siteRow.IsDefaultWebAppIDNull())
+				return null;
+			ConfigDataSet config = (ConfigDataSet)siteRow.Table.DataSet;
+			ConfigDataSet.SiteWebAppRow webApp = config.SiteWebApp.FindBySiteIDWebAppID(siteRow.SiteID, siteRow.DefaultWebAppID);
+			return webApp != null ? webApp.Path : null;
+		}
+
+		/// <summary>
+		/// The site's HTML template of folder listings, or null to use the built-in one.
+		/// </summary>
+		internal string f3Pq4tnaD3q()
+		{
+			return siteRow.IsHTMLListingTemplateNull() ? null : siteRow.HTMLListingTemplate;
+		}
+
+		/// <summary>
 		/// The HTTP port.
 		/// </summary>
 		internal int tnxq4yQn007()

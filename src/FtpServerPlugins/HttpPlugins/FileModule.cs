@@ -13,14 +13,14 @@ using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Util;
 using Logger=EnterpriseDT.Util.Debug.Logger;
 using HttpPlugInBase=UXt9J0qnF4XBJSXcv9o9.ykGpCZqnKFilIUuECsLs;
-using HttpRequest=k6vsppqOVcQXLlMmPrJs.zghelpqOfklR0IhNOlli;
-using HttpResponse=xiQpnOqy268aOL7r7Tm5.r3uVqcqypsrLxuxqif5o;
-using WebAppContext=QuNFJEqN4tf0ZdtIakA6.rwOBtHqNoOoDL39seP6F;
-using IUserSession=OYYtqRITlu86W83OkV6h.nIgvVcITQSI7xn9hisyT;
-using UserSession=EROVuEId7TyfUsC4WWUK.ebGp4hIdEnxxsQFRRGat;
+using HttpRequest=EnterpriseDT.Net.FtpServer.Http.HttpRequest;
+using HttpResponse=EnterpriseDT.Net.FtpServer.Http.HttpResponse;
+using WebAppContext=EnterpriseDT.Net.FtpServer.Http.WebAppContext;
+using IUserSession=EnterpriseDT.Net.FtpServer.Core.UserSession;
+using UserSession=EnterpriseDT.Net.FtpServer.Core.UserSession;
 using ILoggedSession=rYy045qx58leXiIoIAXg.hvpx22qxe2eaKVt3sSDI;
-using HttpSession=pRRaWOqSqjDyacQMr2Ks.snYxcjqSwmx8xHnXeKaa;
-using VirtualFile=x3H8DKIEhjJPE0pR6FKm.wvxt9gIEigXdZlGDaGfK;
+using HttpSession=EnterpriseDT.Net.FtpServer.Http.HttpSession;
+using VirtualFile=EnterpriseDT.Net.FtpServer.FileSystem.Virtual.VirtualFile;
 using ScriptFileChecks=FMWKAHqbIKE0LBE8xGVF.lbiRPKqbq47kRIuCpF5R;
 using ListingTemplate=poNthcqP5ec15sLELyWC.CSuRDZqPewDaVx2sWZSD;
 using EventStream=hLwdWGqhLeDD3PkPsD75.fBxFEYqhg228asXW21pC;
@@ -92,7 +92,7 @@ namespace FtpServerPlugins.HttpPlugins
 		{
 			List<string> names = new List<string>();
 			names.AddRange(new string[] { "index.html", "index.htm", "default.htm", "default.html" });
-			names.AddRange(WebAppExtension.MFwqv6P4UhS);
+			names.AddRange(WebAppExtension.indexFiles);
 			DefaultFileNames = names.ToArray();
 		}
 
@@ -316,14 +316,14 @@ namespace FtpServerPlugins.HttpPlugins
 			HttpResponse response, WebAppContext context)
 		{
 			// check it is a GET, POST or HEAD request
-			if (request.j19qOWmi1Uu() != "GET" && request.j19qOWmi1Uu() != "HEAD" && 
-				request.j19qOWmi1Uu() != "POST")
+			if (request.RawMethod != "GET" && request.RawMethod != "HEAD" && 
+				request.RawMethod != "POST")
 			{
 				return false;
 			}
 
 			// see if request matches extensions for our plug-in
-			if (!jerqntBn4jg(request.sEsqOmxWVm7()))
+			if (!jerqntBn4jg(request.Url))
 			{
 				return false;				
 			}
@@ -332,9 +332,9 @@ namespace FtpServerPlugins.HttpPlugins
 			try 
 			{
 				// fetch the path from the request
-				string path = iT3qnYJ7OJf(request.sEsqOmxWVm7());
+				string path = iT3qnYJ7OJf(request.Url);
 
-				using (context.UserSession.VHFV78lTu8I(false))
+				using (context.UserSession.Personate(false))
 				{
 					// extract the file extension
 					string fileExt = GetFileExtension(path);
@@ -343,12 +343,11 @@ namespace FtpServerPlugins.HttpPlugins
 					if (fileExt == null)
 					{
 						// default is binary file
-						response.GONqdx06xk1(null);
+						response.ContentType = null;
 					}
 					else
 					{
-						response.GONqdx06xk1(
-							context.UserSession.Site.HTTPConfiguration.DK4q4olI74Y(fileExt));
+						response.ContentType = context.UserSession.Site.HTTPConfiguration.GetMimeType(fileExt);
 					}
 
 					Stream stream = null;
@@ -366,35 +365,34 @@ namespace FtpServerPlugins.HttpPlugins
 							"No web-app to process request.");
 
 					// set src request attributes
-					context.WLJqNvZDFTM(new WebAppRequest(request));
+					context.SetRequest(new WebAppRequest(request));
 
 					// set download flag
-					context.GeaqNbW4TyK().ForceDownload = forceDownload;
+					context.GetResponse().ForceDownload = forceDownload;
 
 					// invoke the webapp to perform server processing
-					if (!context.GeaqNbW4TyK().SQgqvdHxGMt())
+					if (!context.GetResponse().HasResponse())
 						context.WebApp.Process(context);
 
 					// try index files
-					if (context.GeaqNbW4TyK().DownloadFile != null &&
-						context.GeaqNbW4TyK().DownloadFile.EndsWith("/"))
+					if (context.GetResponse().DownloadFile != null &&
+						context.GetResponse().DownloadFile.EndsWith("/"))
 					{
 						foreach(string f in DefaultFileNames)
 						{
-							VirtualFile file2 = context.UserSession.rIUfzUR1mHK().GetFile(
-								(ISession)context.UserSession, context.GeaqNbW4TyK().DownloadFile)
-								.xTqIEPYqh3h(context.UserSession, f);
-							if (file2.UgLIEzSeDju(context.UserSession))
+							VirtualFile file2 = context.UserSession.Site.VirtualFileSystem.GetFile(
+								(ISession)context.UserSession, VirtualFile.Combine(context.GetResponse().DownloadFile, f));
+							if (file2.Exists(context.UserSession))
 							{
 								// for JS files, check they are in Javascript mime types
-								if (!ScriptFileChecks.xS9qbfnQVO0(file2.CffI7kW1Gqk()) 
+								if (!ScriptFileChecks.xS9qbfnQVO0(file2.AbsolutePath) 
 									|| ScriptFileChecks.kXPqbVn2Ebh(context.UserSession, 
-										file2, context.HttpRequest.sEsqOmxWVm7().AbsolutePath))
+										file2, context.HttpRequest.Url.AbsolutePath))
 								{
-									context.GeaqNbW4TyK().DownloadFile = file2.CffI7kW1Gqk();
-									context.GeaqNbW4TyK().ContentType = 
+									context.GetResponse().DownloadFile = file2.AbsolutePath;
+									context.GetResponse().ContentType = 
 										Constants.MIME_TYPES["html"];
-									log.Debug("Using index file " + file2.CffI7kW1Gqk());
+									log.Debug("Using index file " + file2.AbsolutePath);
 									break;
 								}
 							}
@@ -402,22 +400,22 @@ namespace FtpServerPlugins.HttpPlugins
 					}
 
 					// serve file with custom code
-					if (!context.GeaqNbW4TyK().ForceDownload 
-						&& context.GeaqNbW4TyK().DownloadFile != null)
+					if (!context.GetResponse().ForceDownload 
+						&& context.GetResponse().DownloadFile != null)
 					{
 						List<string> pathsSeen = new List<string>();
-						string nextPath = context.GeaqNbW4TyK().DownloadFile;
+						string nextPath = context.GetResponse().DownloadFile;
 						while (nextPath != null)
 						{
-							var nextScriptFile = context.UserSession.gXkVE78CQd4(nextPath, false);
+							var nextScriptFile = context.UserSession.GetFilePath(nextPath, false);
 
 							// If we are going to access a folder, we need to make sure the user, and all parents,
 							// have read rights, or can access or is owner of that folder
-							if (!nextScriptFile.UgLIEzSeDju(context.UserSession))
+							if (!nextScriptFile.Exists(context.UserSession))
 							{
 								EffectivePermissions effectivePermissions;
-								WebAppExtension.d4UqvjETBhc(
-									context.GeaqNbW4TyK().DownloadFile,
+								WebAppExtension.FileIsIndexForVisibleFolder(
+									context.GetResponse().DownloadFile,
 									context.UserSession,
 									out nextScriptFile,
 									out effectivePermissions);
@@ -428,23 +426,23 @@ namespace FtpServerPlugins.HttpPlugins
 								{
 									log.Warn(
 										"User does not have read permission to {0} or one of the folders in the REST path",
-										nextScriptFile.CffI7kW1Gqk());
+										nextScriptFile.AbsolutePath);
 									throw new 
 										VirtualFilePermissionException(
 											PermissionBits.FileRead, 
-											nextScriptFile.CffI7kW1Gqk());
+											nextScriptFile.AbsolutePath);
 								}
 							}
 
-							context.GeaqNbW4TyK().NextScriptPath = null;
-							context.GeaqNbW4TyK().PreviousScriptPath = pathsSeen.FirstOrDefault();
+							context.GetResponse().NextScriptPath = null;
+							context.GetResponse().PreviousScriptPath = pathsSeen.FirstOrDefault();
 
 							if (nextScriptFile == null)
 								break;
 
 							// handle circular forwarding
-							bool seen = pathsSeen.Contains(nextScriptFile.CffI7kW1Gqk());
-							pathsSeen.Add(nextScriptFile.CffI7kW1Gqk());
+							bool seen = pathsSeen.Contains(nextScriptFile.AbsolutePath);
+							pathsSeen.Add(nextScriptFile.AbsolutePath);
 							if (seen)
 							{
 								throw new ServerErrorException(
@@ -456,19 +454,19 @@ namespace FtpServerPlugins.HttpPlugins
 							if (nextScriptFile != null && ScriptFileChecks.kXPqbVn2Ebh(
 								context.UserSession,
 								nextScriptFile,
-								context.HttpRequest.sEsqOmxWVm7().AbsolutePath))
+								context.HttpRequest.Url.AbsolutePath))
 							{
 								context.JavascriptProcessor.Process(
-									context.CKIqNSJc3H4(), 
-									context.GeaqNbW4TyK(), 
+									context.GetRequest(), 
+									context.GetResponse(), 
 									nextScriptFile);
 							}
 
 							// multi-js stuff, check if delegated further
-							nextPath = context.GeaqNbW4TyK().NextScriptPath;
+							nextPath = context.GetResponse().NextScriptPath;
 							if (nextPath != null && !nextPath.StartsWith("/"))
-								nextPath = VirtualFile.JosI7nFwkno(
-									nextScriptFile.B8TI7aiK6UR(), nextPath);
+								nextPath = VirtualFile.Combine(
+									VirtualFile.GetParentPath(nextScriptFile.AbsolutePath), nextPath);
 						}
 					}
 
@@ -477,50 +475,50 @@ namespace FtpServerPlugins.HttpPlugins
 					// - DownloadFile has been set to download a file
 					// - Stream has been set with response to return
 					// - Set no response
-					if (context.GeaqNbW4TyK().RedirectUrl != null)
+					if (context.GetResponse().RedirectUrl != null)
 					{
 						log.Debug("Redirecting because RedirectUrl is set");
-						response.B2JqyiomiP7(context.GeaqNbW4TyK().RedirectUrl);
+						response.SendRedirect(context.GetResponse().RedirectUrl);
 						return true;
 					}
 					
-					stream = context.GeaqNbW4TyK().i97qvxRdHFG();
+					stream = context.GetResponse().GetResponseStream();
 					IUserSession user = context.UserSession;
 					string downloadName = null;
 					if (stream != null)
 					{
-						lastModified = context.GeaqNbW4TyK().GetLastWriteTime();
-						responseLength = context.GeaqNbW4TyK().qSlqv4yD6VK();
-						if (context.GeaqNbW4TyK().Status.HasValue)
-							response.WETqd8UjfjI(context.GeaqNbW4TyK().Status.Value);
-						response.GONqdx06xk1(context.GeaqNbW4TyK().ContentType);
-						response.WAtqyecH5ev(context.GeaqNbW4TyK().Headers);
-						closeDelegate = context.GeaqNbW4TyK().StreamCloseCallback;
+						lastModified = context.GetResponse().GetLastWriteTime();
+						responseLength = context.GetResponse().GetLength();
+						if (context.GetResponse().Status.HasValue)
+							response.StatusCode = context.GetResponse().Status.Value;
+						response.ContentType = context.GetResponse().ContentType;
+						response.SendHeaders(context.GetResponse().Headers);
+						closeDelegate = context.GetResponse().StreamCloseCallback;
 					}
-					else if (context.GeaqNbW4TyK().DownloadFile != null)
+					else if (context.GetResponse().DownloadFile != null)
 					{
-						path = context.GeaqNbW4TyK().DownloadFile;
-						if (context.GeaqNbW4TyK().OoVqvNmHyM4() != null)
-							user = context.GeaqNbW4TyK().OoVqvNmHyM4();
+						path = context.GetResponse().DownloadFile;
+						if (context.GetResponse().GetForceDownloadVFile() != null)
+							user = (IUserSession)context.GetResponse().GetForceDownloadVFile();
 						responseLength = 
-							context.GeaqNbW4TyK().qSlqv4yD6VK();
-						if (context.GeaqNbW4TyK().ContentType != null)
-							response.GONqdx06xk1(context.GeaqNbW4TyK().ContentType);
-						response.WAtqyecH5ev(context.GeaqNbW4TyK().Headers);
-						forceDownload = context.GeaqNbW4TyK().ForceDownload;
-						downloadName = context.GeaqNbW4TyK().DownloadName;
+							context.GetResponse().GetLength();
+						if (context.GetResponse().ContentType != null)
+							response.ContentType = context.GetResponse().ContentType;
+						response.SendHeaders(context.GetResponse().Headers);
+						forceDownload = context.GetResponse().ForceDownload;
+						downloadName = context.GetResponse().DownloadName;
 
 						// perform download via a redirect to the file
-						if (context.GeaqNbW4TyK().DownloadRedirect)
+						if (context.GetResponse().DownloadRedirect)
 						{
 							if (forceDownload)
 							{
-								path += context.GeaqNbW4TyK()
+								path += context.GetResponse()
 									.DownloadFile.Contains("?") ? "&" : "?";
 								path += ForceDownloadParam;
 							}
 							log.Debug("Download redirect");
-							response.B2JqyiomiP7(path);
+							response.SendRedirect(path);
 							return true;
 						}
 					}
@@ -535,23 +533,23 @@ namespace FtpServerPlugins.HttpPlugins
 					{
 						if (forceDownload)
 						{
-							response.L2kqy3jP8gA(downloadName ?? PathUtil.GetFileName(path),
-								context.UserSession.Site.HTTPConfiguration.DK4q4olI74Y(PathUtil.GetExtension(path)));
+							response.SendAttachment(downloadName ?? PathUtil.GetFileName(path),
+								context.UserSession.Site.HTTPConfiguration.GetMimeType(PathUtil.GetExtension(path)));
 						}
 					}
 					else
 					{
-						file = user.gXkVE78CQd4(path, false);
+						file = user.GetFilePath(path, false);
 
 						if (forceDownload)
 						{
-							string delimiter = file.tLlIEDqVQig(user);
+							string delimiter = file.GetAdapter(user).PathDelimiter;
 							if (delimiter.Length != 1)
-								throw new InvalidOperationException("Delimiters must be a single character");
+								throw new System.InvalidOperationException("Delimiters must be a single character");
 							string fileName = downloadName ?? 
-								PathUtil.GetFileName(delimiter[0], file.LlsIEmEX8q7(user));
-							response.L2kqy3jP8gA(fileName,
-								user.Site.HTTPConfiguration.DK4q4olI74Y(PathUtil.GetExtension(path)));
+								PathUtil.GetFileName(delimiter[0], file.GetLocation(user));
+							response.SendAttachment(fileName,
+								user.Site.HTTPConfiguration.GetMimeType(PathUtil.GetExtension(path)));
 						}
 
 						// serve a directory listing
@@ -563,11 +561,11 @@ namespace FtpServerPlugins.HttpPlugins
 							{
 								log.Debug(
 									"Redirecting to append / to URL '" + 
-									request.sEsqOmxWVm7().AbsolutePath + "'");
+									request.Url.AbsolutePath + "'");
 
-								string newUrl = request.sEsqOmxWVm7().PathAndQuery;
-								newUrl = newUrl.Replace(request.sEsqOmxWVm7().AbsolutePath, PathUtil.EnsureTrailingSeparator(request.sEsqOmxWVm7().AbsolutePath));
-								response.B2JqyiomiP7(newUrl);
+								string newUrl = request.Url.PathAndQuery;
+								newUrl = newUrl.Replace(request.Url.AbsolutePath, PathUtil.EnsureTrailingSeparator(request.Url.AbsolutePath));
+								response.SendRedirect(newUrl);
 								return true;
 							}
 							listing = true;
@@ -579,7 +577,7 @@ namespace FtpServerPlugins.HttpPlugins
 						}
 
 						// serve a file
-						if (!file.UgLIEzSeDju(user))
+						if (!file.Exists(user))
 						{
 							if (path.EndsWith(ServiceRequestPaths.elWqxbj4bSv))
 							{
@@ -592,53 +590,53 @@ namespace FtpServerPlugins.HttpPlugins
 								log.Warn(
 									"File does not exist '" + path + "'");
 								throw new NotFoundException(
-									"Page not found: " + request.sEsqOmxWVm7().AbsolutePath);
+									"Page not found: " + request.Url.AbsolutePath);
 							}
 						}
 						else 
 						{
-							lastModified = file.yheI7SmwxDK(user);
+							lastModified = file.GetModifiedTime(user);
 							if (responseLength < 0)
 							{
-								if (file.ndDI7O7NhOH(user))
-									responseLength = file.Length(user);
+								if (file.IsLengthKnown(user))
+									responseLength = file.GetLength(user);
 								else 
 									responseLength = -1; // unknown length
 							}
 
 							// set callback to notify when stream closed
-							closeDelegate = delegate(ISession sess, Stream s, Exception ex) {file.JURI78pE8l3(sess, s, bytesTransferred, ex);};
+							closeDelegate = delegate(ISession sess, Stream s, Exception ex) {file.NotifyDownloadClosed(sess, s, bytesTransferred, ex);};
 
 							// open the file for reading
-							stream = file.UpiI7CBFdre(user);
+							stream = file.GetInputStream(user);
 						}
 					}
 
 					// return not modified?
-					if (!String.IsNullOrEmpty(request.dUdqOJGl9tU()["if-Modified-Since"]))
+					if (!String.IsNullOrEmpty(request.Headers["if-Modified-Since"]))
 					{
 						if (DateTime.Parse(
-							request.dUdqOJGl9tU()["if-Modified-Since"]).CompareTo(lastModified) <= 0)
+							request.Headers["if-Modified-Since"]).CompareTo(lastModified) <= 0)
 						{
-							response.WETqd8UjfjI(HttpStatusCode.NotModified);
+							response.StatusCode = HttpStatusCode.NotModified;
 						}
 					}
 					
 					if (useLastModified)
-						response.VAkqyMXDanT("Last-modified", lastModified.ToUniversalTime().ToString("r"));
+						response.SendHeader("Last-modified", lastModified.ToUniversalTime().ToString("r"));
 					
-					response.jvZqdTREjUf(responseLength);
+					response.ContentLength = responseLength;
 					if (responseLength < 0)
-						response.XlPqyG0EH17(true);
-					response.hGZqygNhlsu(context.UserSession.Site.HTTPConfiguration.vDnq4kUYUBG());
+						response.Chunked = true;
+					response.KeepAliveTimeout = context.UserSession.Site.HTTPConfiguration.vDnq4kUYUBG();
 
 					// write out the file
-					if (response.WtlqdjOQFvf() != HttpStatusCode.NotModified)
+					if (response.StatusCode != HttpStatusCode.NotModified)
 					{
 						Exception ex = null;
 						try 
 						{
-							if (request.j19qOWmi1Uu() != "HEAD")
+							if (request.RawMethod != "HEAD")
 								SendFile(file, stream, response, path, context);
 						}
 						catch (Exception e)
@@ -674,7 +672,7 @@ namespace FtpServerPlugins.HttpPlugins
 							throw ex;
 
 						// increment downloaded file count
-						if (request.j19qOWmi1Uu() != "HEAD")
+						if (request.RawMethod != "HEAD")
 							context.UserSession.Site.SiteMonitor.Increment(
 								MonitorCounter.FilesDownloaded, MonitorProtocol.HTTP);
 					}
@@ -690,23 +688,23 @@ namespace FtpServerPlugins.HttpPlugins
 			}
 			catch (InvalidVirtualPathException e)
 			{
-				log.Warn("Invalid path '" + request.sEsqOmxWVm7().AbsolutePath + "': " + e.Message);
-				throw new NotFoundException("Page not found: " + request.sEsqOmxWVm7().AbsolutePath, e);
+				log.Warn("Invalid path '" + request.Url.AbsolutePath + "': " + e.Message);
+				throw new NotFoundException("Page not found: " + request.Url.AbsolutePath, e);
 			}
 			catch (VirtualFilePermissionException e)
 			{
-				log.Warn("Permission problem '" + request.sEsqOmxWVm7().AbsolutePath + "': " + e.Message);
+				log.Warn("Permission problem '" + request.Url.AbsolutePath + "': " + e.Message);
 				throw new UnauthorizedException(e.Message, e);
 			}
 			catch (VirtualNotFoundException e)
 			{
-				log.Warn("Invalid path '" + request.sEsqOmxWVm7().AbsolutePath + "': " + e.Message);
-				throw new NotFoundException("Page not found: " + request.sEsqOmxWVm7().AbsolutePath, e);
+				log.Warn("Invalid path '" + request.Url.AbsolutePath + "': " + e.Message);
+				throw new NotFoundException("Page not found: " + request.Url.AbsolutePath, e);
 			}
 			catch (PlugInPermissionException e)
 			{
-				log.Warn("Permission problem '" + request.sEsqOmxWVm7().AbsolutePath + "': " + e.Message);
-				throw new UnauthorizedException("Permission to web-app denied: " + request.sEsqOmxWVm7().AbsolutePath, e);
+				log.Warn("Permission problem '" + request.Url.AbsolutePath + "': " + e.Message);
+				throw new UnauthorizedException("Permission to web-app denied: " + request.Url.AbsolutePath, e);
 			}
 			catch (UnauthorizedException)
 			{
@@ -719,13 +717,13 @@ namespace FtpServerPlugins.HttpPlugins
 			catch (Exception e)
 			{
 				// just ignore known entities here
-				if (!request.sEsqOmxWVm7().AbsolutePath.ToLower().EndsWith("/favicon.ico"))
+				if (!request.Url.AbsolutePath.ToLower().EndsWith("/favicon.ico"))
 				{
 					log.Warn("Failed to process file '" + 
-						request.sEsqOmxWVm7().AbsolutePath + "': " + e.Message);
+						request.Url.AbsolutePath + "': " + e.Message);
 				}
 				throw new InternalServerException("Failed to process file: " + 
-					request.sEsqOmxWVm7().AbsolutePath, e);
+					request.Url.AbsolutePath, e);
 			}
 
 			return true;
@@ -746,12 +744,12 @@ namespace FtpServerPlugins.HttpPlugins
 
 			if (!path.EndsWith("/"))
 			{
-				log.Debug("Redirecting to append / to URL '{0}'", request.sEsqOmxWVm7().AbsolutePath);
-				redirectUrl = PathUtil.EnsureTrailingSeparator(request.sEsqOmxWVm7().AbsolutePath);
+				log.Debug("Redirecting to append / to URL '{0}'", request.Url.AbsolutePath);
+				redirectUrl = PathUtil.EnsureTrailingSeparator(request.Url.AbsolutePath);
 			}
-			else if (session.User.TxTVZ38Y54X(session.Site))
+			else if (session.User.HasDefaultWebApp(session.Site))
 			{
-				string dir = session.User.vAxVZMrFuoU(session.Site);
+				string dir = session.User.GetDefaultWebAppPath(session.Site);
 
 				// ensure path has a trailing slash
 				dir = PathUtil.EnsureTrailingSeparator(dir);
@@ -779,19 +777,19 @@ namespace FtpServerPlugins.HttpPlugins
 
 			if (redirectUrl != null)
 			{
-				response.B2JqyiomiP7(redirectUrl);
+				response.SendRedirect(redirectUrl);
 				return;
 			}
 
 			// return directory listing
-			log.Debug("Listing " + file.CffI7kW1Gqk());
+			log.Debug("Listing " + file.AbsolutePath);
 			String text = GenerateFilelistHtml(
-				session, request.sEsqOmxWVm7().AbsolutePath, file);
+				session, request.Url.AbsolutePath, file);
 			byte[] body = System.Text.Encoding.UTF8.GetBytes(text);
-			response.jvZqdTREjUf(body.Length);
-			response.GONqdx06xk1("text/html");
-			response.hGZqygNhlsu(session.Site.HTTPConfiguration.vDnq4kUYUBG());
-			response.FYxqyrs54W0(
+			response.ContentLength = body.Length;
+			response.ContentType = "text/html";
+			response.KeepAliveTimeout = session.Site.HTTPConfiguration.vDnq4kUYUBG();
+			response.WriteContent(
 				body, 0, body.Length);
 			session.Site.SiteMonitor.Add(MonitorCounter.BytesDownloaded, MonitorProtocol.HTTP, body.Length);
 		}
@@ -805,10 +803,10 @@ namespace FtpServerPlugins.HttpPlugins
 		/// <returns>HTML representing the folder listing</returns>
 		private String GenerateFilelistHtml(IUserSession session, String path, VirtualFile file)
 		{
-			ListingTemplate context = session.rIUfzUR1mHK().bNTqzKTFGTE();
+			ListingTemplate context = new ListingTemplate();
 
 			// add file listing to context
-			List<VirtualFileInfo> list = file.GetFileInfos(session, null);
+			List<VirtualFileInfo> list = new List<VirtualFileInfo>(file.GetFileInfos(session, null));
 			list.ForEach(delegate(VirtualFileInfo f) { if (f.IsDirectory) f.Name += "/"; });
 
 			// Sort the list so that folders appear first in the UI
@@ -911,7 +909,7 @@ namespace FtpServerPlugins.HttpPlugins
 			{
 				// set log tag per thread 
 				state = (SendState) ar.AsyncState;
-				Logger.SetTag(state.Session.LogTag);
+				Logger.SetTag(((ILoggedSession)(object)state.Session).LogTag);
 
 				// check for error during this call
 				if (state.Exception != null)
@@ -988,7 +986,7 @@ namespace FtpServerPlugins.HttpPlugins
 						{
                             try
                             {
-                                Logger.SetTag(state.Session.LogTag);
+                                Logger.SetTag(((ILoggedSession)(object)state.Session).LogTag);
 								state.GetStream().BeginRead(state.GetBuffer(), 0, state.GetBuffer().Length, new AsyncCallback(this.OnRead), state);
                             }
                             catch (Exception e)
@@ -1004,10 +1002,10 @@ namespace FtpServerPlugins.HttpPlugins
 					}
 
 					// write (copy) takes no time, so do it synchronously here
-					state.Response.FYxqyrs54W0(output, 0, bytesRead);
+					state.Response.WriteContent(output, 0, bytesRead);
 
 					// reset timeout after successful send
-					state.HttpSession.IhGqSVc3w18(
+					state.HttpSession.Refresh(
 						state.Session.Site.HTTPConfiguration.TimeoutHTTP,
 						null);
 
@@ -1064,7 +1062,7 @@ namespace FtpServerPlugins.HttpPlugins
 							Thread.Sleep(10);
 
 							// check if connection gone
-							if (state.Response.KSMqyXUxHKU().EQUqAvjeJZu())
+							if (state.Response.RequestContext.IsClosed)
 							{
 								throw new IOException("HTTP connection is closed - aborting file send");
 							}
@@ -1097,7 +1095,7 @@ namespace FtpServerPlugins.HttpPlugins
 						{
                             try
                             {
-                                Logger.SetTag(state.Session.LogTag);
+                                Logger.SetTag(((ILoggedSession)(object)state.Session).LogTag);
 								state.GetStream().BeginRead(state.GetBuffer(), 0, state.GetBuffer().Length, new AsyncCallback(this.OnRead), state);
                             }
                             catch (Exception e)

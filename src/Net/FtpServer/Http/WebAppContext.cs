@@ -5,7 +5,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 	/// written to it, the request and response as the web app sees them, the browser's HTTP
 	/// session and the user's server session.
 	/// </summary>
-	internal class WebAppContext
+	internal partial class WebAppContext
 	{
 		private readonly HttpRequest httpRequest;
 		private readonly HttpResponse httpResponse;

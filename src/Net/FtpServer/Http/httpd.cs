@@ -16,7 +16,7 @@ using EnterpriseDT.Net.FtpServer.Utility;
 
 namespace EnterpriseDT.Net.FtpServer.Http
 {
-	internal class HttpResponse : IDisposable
+	internal partial class HttpResponse : IDisposable
 	{
 		static Logger log = Logger.GetLogger("HttpResponse");
 		private Stream outputStream;
