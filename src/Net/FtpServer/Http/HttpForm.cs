@@ -12,7 +12,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		/// <summary>
 		/// A form without fields or files.
 		/// </summary>
-		public static readonly HttpForm EmptyForm = new HttpForm(string.Empty);
+		public static readonly HttpForm EmptyForm = (HttpForm)new HttpForm(string.Empty).Lock();
 
 		private readonly Dictionary<string, List<HttpFile>> files = new Dictionary<string, List<HttpFile>>();
 
@@ -37,8 +37,8 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		/// </summary>
 		public void AddFile(HttpFile file)
 		{
-			if (this == EmptyForm)
-				throw new InvalidOperationException("The empty form cannot be changed");
+			if (IsReadOnly)
+				throw new InvalidOperationException("The shared empty form cannot be changed");
 			List<HttpFile> list;
 			if (!files.TryGetValue(file.Name, out list))
 			{

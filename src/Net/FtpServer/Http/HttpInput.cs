@@ -150,11 +150,12 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		/// <summary>
 		/// An input without arguments.
 		/// </summary>
-		public static readonly HttpInput Empty = new HttpInput("Empty", string.Empty);
+		public static readonly HttpInput Empty = new HttpInput("Empty", string.Empty).Lock();
 
 		private readonly string name;
 		private readonly string raw;
 		private readonly OrderedDictionary<string, HttpInputItem> items = new OrderedDictionary<string, HttpInputItem>();
+		private bool readOnly;
 
 		/// <summary>
 		/// Creates an empty input.
@@ -190,9 +191,26 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		{
 			if (itemName == null)
 				throw new ArgumentNullException("itemName");
-			if (this == Empty)
-				throw new InvalidOperationException("The empty input cannot be changed");
+			if (readOnly)
+				throw new InvalidOperationException("The shared empty input cannot be changed");
 			HttpInputItem.AddNested(items, itemName, value);
+		}
+
+		/// <summary>
+		/// Makes the input read-only (for the shared empty instances) and returns it.
+		/// </summary>
+		internal HttpInput Lock()
+		{
+			readOnly = true;
+			return this;
+		}
+
+		/// <summary>
+		/// True once the input is read-only.
+		/// </summary>
+		internal bool IsReadOnly
+		{
+			get { return readOnly; }
 		}
 
 		/// <summary>
