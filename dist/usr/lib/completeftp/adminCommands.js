@@ -88,6 +88,16 @@ var User = {
 		if (enabled != null)
 			user.enabled = enabled;
 		setProperties(user, props, "A user");
+		// As the server's own user creation does: with no home given, a folder named after the
+		// user inside the users' home folder, owned by the user, is its home on each site.
+		if (home == null) {
+			var root = config.folders.get("/Home");
+			if (root != null && root.mappingPath) {
+				var folder = root.add(userName, "Windows Folder", root.mappingPath + "/" + userName);
+				folder.access.owner.userName = userName;
+				home = folder.fullPath;
+			}
+		}
 		if (home != null) {
 			var mappings = toArray(user.siteMapping);
 			for (var i = 0; i < mappings.length; i++)

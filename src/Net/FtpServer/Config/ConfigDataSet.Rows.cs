@@ -247,7 +247,10 @@ namespace EnterpriseDT.Net.FtpServer.Config
 
 		public partial class UserRow
 		{
-			/// <summary>The password, kept encrypted with the configuration's encryption password.</summary>
+			/// <summary>
+			/// The password, kept encrypted with the configuration's encryption password; setting it
+			/// also sets the salted hash that log-ins are checked against.
+			/// </summary>
 			public string Password
 			{
 				get
@@ -259,9 +262,15 @@ namespace EnterpriseDT.Net.FtpServer.Config
 				set
 				{
 					if (value == null)
+					{
 						SetPasswordEncryptedNull();
+						SetPasswordHashNull();
+					}
 					else
+					{
 						PasswordEncrypted = ((ConfigDataSet)Table.DataSet).Encrypt(value);
+						PasswordHash = Core.PasswordHelper.GetPasswordHash(UserID.ToString(), value);
+					}
 				}
 			}
 
