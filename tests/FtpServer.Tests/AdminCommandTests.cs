@@ -175,6 +175,36 @@ namespace FtpServer.Tests
 		}
 
 		[Fact]
+		public void AUserAddedByTheAdminCommandsLogsInAndWritesInItsOwnHome()
+		{
+			string name = "fay" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			server.Ok("user", "add", name, "password=Secret123!");
+			int port;
+			using (var connection = new SQLiteConnection("Data Source=" + server.DbPath))
+			{
+				connection.Open();
+				using (var select = new SQLiteCommand("SELECT PortFTP FROM Site WHERE System=0", connection))
+					port = Convert.ToInt32(select.ExecuteScalar());
+			}
+			SQLiteConnection.ClearAllPools();
+			string home = Path.Combine("/var/lib/completeftp/users", name);
+			try
+			{
+				using (var client = new FtpTestClient(port, false))
+				{
+					Assert.StartsWith("230", client.LogIn(name, "Secret123!"));
+					Assert.StartsWith("257", client.Send("MKD made"));
+				}
+				Assert.True(Directory.Exists(Path.Combine(home, "made")));
+			}
+			finally
+			{
+				if (Directory.Exists(home))
+					Directory.Delete(home, true);
+			}
+		}
+
+		[Fact]
 		public void RemovingAUserThatDoesNotExistPrintsTheErrorAndExits2()
 		{
 			var (code, stdout, stderr) = server.Run("user", "remove", "nobody-here");
