@@ -6,7 +6,7 @@ using EnterpriseDT.Net.FtpServer;
 /// <summary>
 /// Exception to raise when permissions are not sufficient to perform a file operation.
 /// </summary>
-public class VirtualFilePermissionException
+public partial class VirtualFilePermissionException
 	: VirtualFileSystemException
 {
 	/// <summary>

@@ -11,7 +11,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 	/// A file or folder of the virtual file system: the deepest node on its path plus the rest
 	/// of the path, which the node's adapter resolves.
 	/// </summary>
-	public class VirtualFile : IVirtualDirectory
+	public partial class VirtualFile : IVirtualDirectory
 	{
 		private static readonly Logger log = Logger.GetLogger("VirtualFile");
 
