@@ -25,6 +25,7 @@ using ScriptFileChecks=FMWKAHqbIKE0LBE8xGVF.lbiRPKqbq47kRIuCpF5R;
 using ListingTemplate=poNthcqP5ec15sLELyWC.CSuRDZqPewDaVx2sWZSD;
 using EventStream=hLwdWGqhLeDD3PkPsD75.fBxFEYqhg228asXW21pC;
 using ServiceRequestPaths=L9hEGkq4D6XbgQQESFII.bk2LBcq4mcvjttU2QgdY;
+using Constants=EnterpriseDT.Net.FtpServer.Http.Constants;
 
 namespace FtpServerPlugins.HttpPlugins
 {

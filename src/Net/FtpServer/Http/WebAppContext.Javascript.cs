@@ -1,0 +1,23 @@
+namespace EnterpriseDT.Net.FtpServer.Http
+{
+	/// <summary>
+	/// The part of a request context that runs server-side script pages.
+	/// </summary>
+	internal partial class WebAppContext
+	{
+		private JavascriptProcessor javascriptProcessor;
+
+		/// <summary>
+		/// Runs the script pages (.jss, .htmljss) of this request, made on first use.
+		/// </summary>
+		internal JavascriptProcessor JavascriptProcessor
+		{
+			get
+			{
+				if (javascriptProcessor == null)
+					javascriptProcessor = new JavascriptProcessor(this);
+				return javascriptProcessor;
+			}
+		}
+	}
+}
