@@ -41,6 +41,14 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		}
 
 		/// <summary>
+		/// The requested URL.
+		/// </summary>
+		public Uri UrlAsUri
+		{
+			get { return Url; }
+		}
+
+		/// <summary>
 		/// Deletes the body and the temporary files of uploads.
 		/// </summary>
 		public void Dispose()

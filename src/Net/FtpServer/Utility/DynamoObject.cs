@@ -40,7 +40,7 @@ namespace EnterpriseDT.Net.FtpServer.Utility
 	/// Base of the dynamic objects handed to scripts: members are plain fields, properties
 	/// (getter and optional setter) or methods (delegates), stored by their script names.
 	/// </summary>
-	public abstract class DynamoObject : DynamicObject
+	public abstract partial class DynamoObject : DynamicObject
 	{
 		/// <summary>A property: a getter and, unless read-only, a setter.</summary>
 		public class ObjectProperty

@@ -10,14 +10,13 @@ using EnterpriseDT.Net.FtpServer.Utility;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.Admin;
 using EnterpriseDT.Net.FtpServer;
-using EnterpriseDT.Merlin;
+using EnterpriseDT.Net.FtpServer.Http.Javascript;
 using Jint;
 using Jint.Native.Symbol;
 using EnterpriseDT.Net.FtpServer.FileSystem;
 using Jint.Native.Array;
 using Jint.Native.Object;
 using Jint.Native;
-using EnterpriseDT.Net.FtpServer.Configuration;
 using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Util.Json;
 using Jint.Native.Function;
@@ -28,7 +27,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.AdminAPI
     {
         private Logger _log;
 
-        static object ProcessPath(IHttpContext context, IEnumerable<string> parts, EnterpriseDT.Merlin.Engine engine, object obj, List<object> args)
+        static object ProcessPath(IHttpContext context, IEnumerable<string> parts, JavaScriptEngine engine, object obj, List<object> args)
         {
             string currentPath = "";
             foreach (string part in parts)
@@ -69,14 +68,14 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.AdminAPI
                         if (((ObjectInstance)obj)["_get"] is Function)
                         {
                             var func = (Function)((ObjectInstance)obj)["_get"];
-                            var result = engine.CallFunction(func, part);
+                            var result = engine.Engine.Invoke(func, part);
                             if (result is JsValue)
                             {
                                 current = (JsValue)result;
                             }
                             else
                             {
-                                current = JsValue.FromObject(engine.GetGlobalScope(), result);
+                                current = JsValue.FromObject(engine.Engine, result);
                             }
                         }
                         if(current == null || current.IsNull()) {
@@ -102,7 +101,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.AdminAPI
             }
             if(((obj is ObjectInstance)) && !(obj is JsArray) && !(obj is Function)) {
                 var d = ((ObjectInstance)obj)["_list"];
-                if(d != null && !d.IsNullOrUndefined()) {
+                if(d != null && !d.IsNull() && !d.IsUndefined()) {
                     obj = ((ObjectInstance)obj)["_list"];
                     args.Clear();
                     args.Add(false);
@@ -111,7 +110,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.AdminAPI
             return obj;
         }
 
-        static void ApplyJsonArgs(JsonObject data, EnterpriseDT.Merlin.Engine engine, List<object> args)
+        static void ApplyJsonArgs(JsonObject data, JavaScriptEngine engine, List<object> args)
         {
             if (data != null && data.ContainsKey("arguments"))
             {
@@ -132,7 +131,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.AdminAPI
             }
         }
 
-        void ApplyFtpSiteConfig(DynamoObject root, JsonObject dataMap, EnterpriseDT.Merlin.Engine engine)
+        void ApplyFtpSiteConfig(DynamoObject root, JsonObject dataMap, JavaScriptEngine engine)
         {
             foreach (var pair in dataMap)
             {
