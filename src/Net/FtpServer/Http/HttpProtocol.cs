@@ -24,18 +24,12 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		}
 
 		/// <summary>
-		/// HTTP sessions are not part of this build, so the connection is logged and closed.
+		/// Hands an accepted connection to a new HTTP connection, which serves the site's web
+		/// apps.
 		/// </summary>
 		public override Sessions.ProtocolSession CreateSession(Site site, Socket socket, bool secure, ILogTag logTag)
 		{
-			return RefuseHttpSession(socket);
-		}
-
-		private Sessions.ProtocolSession RefuseHttpSession(Socket socket)
-		{
-			log.Warn("HTTP sessions are not available - closing connection from {0}", socket.RemoteEndPoint);
-			socket.Close();
-			return null;
+			return new HttpConnection(site, socket, logTag, this);
 		}
 	}
 }

@@ -24,18 +24,12 @@ namespace EnterpriseDT.Net.FtpServer.Https
 		}
 
 		/// <summary>
-		/// HTTPS sessions are not part of this build, so the connection is logged and closed.
+		/// Hands an accepted connection to a new HTTP connection, which serves the site's web
+		/// apps over TLS.
 		/// </summary>
 		public override Sessions.ProtocolSession CreateSession(Site site, Socket socket, bool secure, ILogTag logTag)
 		{
-			return RefuseHttpsSession(socket);
-		}
-
-		private Sessions.ProtocolSession RefuseHttpsSession(Socket socket)
-		{
-			log.Warn("HTTPS sessions are not available - closing connection from {0}", socket.RemoteEndPoint);
-			socket.Close();
-			return null;
+			return new Http.HttpConnection(site, socket, logTag, this);
 		}
 	}
 }

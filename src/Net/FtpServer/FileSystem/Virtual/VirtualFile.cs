@@ -84,11 +84,16 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		}
 
 		/// <summary>
-		/// Same as <see cref="CombinePath"/>
+		/// Join a path below a folder: the second path is taken relative to the first even if it
+		/// starts with "/", and a trailing "/" (naming a folder) is kept, so ("/a", "/") gives
+		/// "/a/" and ("/a", "b/") gives "/a/b/". "." and ".." are resolved.
 		/// </summary>
 		public static string Combine(string path, string relativePath)
 		{
-			return CombinePath(path, relativePath);
+			string combined = CombinePath(path, relativePath == null ? null : relativePath.TrimStart('/'));
+			if (relativePath != null && relativePath.EndsWith("/") && !combined.EndsWith("/"))
+				combined += "/";
+			return combined;
 		}
 
 		/// <summary>
