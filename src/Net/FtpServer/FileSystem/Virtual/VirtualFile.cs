@@ -11,7 +11,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 	/// A file or folder of the virtual file system: the deepest node on its path plus the rest
 	/// of the path, which the node's adapter resolves.
 	/// </summary>
-	public class VirtualFile : IVirtualDirectory
+	public partial class VirtualFile : IVirtualDirectory
 	{
 		private static readonly Logger log = Logger.GetLogger("VirtualFile");
 
@@ -84,11 +84,16 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		}
 
 		/// <summary>
-		/// Same as <see cref="CombinePath"/>
+		/// Join a path below a folder: the second path is taken relative to the first even if it
+		/// starts with "/", and a trailing "/" (naming a folder) is kept, so ("/a", "/") gives
+		/// "/a/" and ("/a", "b/") gives "/a/b/". "." and ".." are resolved.
 		/// </summary>
 		public static string Combine(string path, string relativePath)
 		{
-			return CombinePath(path, relativePath);
+			string combined = CombinePath(path, relativePath == null ? null : relativePath.TrimStart('/'));
+			if (relativePath != null && relativePath.EndsWith("/") && !combined.EndsWith("/"))
+				combined += "/";
+			return combined;
 		}
 
 		/// <summary>
