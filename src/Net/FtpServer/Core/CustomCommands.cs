@@ -32,7 +32,19 @@ namespace EnterpriseDT.Net.FtpServer.Core {
 			return commands;
 		}
 
+		/// <summary>
+		/// The commands of a plug-in: those it lists itself if it has dynamic commands, else its
+		/// methods.
+		/// </summary>
+		public static ICollection<CustomCommandInfo> GetCustomCommandInfos(IPlugIn plugIn) {
+			IDynamicCommands dynamicCommands = plugIn as IDynamicCommands;
+			return dynamicCommands != null ? dynamicCommands.GetCustomCommandInfos() : GetCustomCommandInfos(plugIn.GetType());
+		}
+
 		public static object Invoke(object plugIn, string methodName, object[] arguments) {
+			IDynamicCommands dynamicCommands = plugIn as IDynamicCommands;
+			if (dynamicCommands != null)
+				return dynamicCommands.Invoke(methodName, arguments);
 			// Only public instance methods can be invoked here, so a non-public method listed by
 			// GetCustomCommandInfos cannot be called through this method.
 			return plugIn.GetType().InvokeMember(methodName,

@@ -57,7 +57,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 				IPlugIn plugIn = plugInManager.GetPlugIn(session, name, false);
 				try
 				{
-					foreach (CustomCommandInfo info in CustomCommands.GetCustomCommandInfos(plugIn.GetType()))
+					foreach (CustomCommandInfo info in CustomCommands.GetCustomCommandInfos(plugIn))
 					{
 						object[] arguments;
 						if (!Matches(info, command, args, out arguments))

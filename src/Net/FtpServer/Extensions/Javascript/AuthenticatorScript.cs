@@ -19,10 +19,10 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
         private Logger logger = Logger.GetLogger("AuthenticatorScript");
         private JavascriptEngineHelper jsHelper = new JavascriptEngineHelper();
 
-        private PluginManager m_pluginManager;
+        private PlugInManager m_pluginManager;
         private Session m_session;
 
-        private Server Server => jsHelper.Server;
+        private JavaScriptEngine Server => jsHelper.Server;
 
         /// <summary>
         /// Initializes this plugin and supplies all relevant info.

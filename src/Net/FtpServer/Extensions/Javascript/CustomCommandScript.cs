@@ -20,7 +20,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
         /// </summary>
         private Logger logger = Logger.GetLogger("CustomCommandScript");
 
-        private PluginManager m_pluginManager;
+        private PlugInManager m_pluginManager;
 
         private JavascriptEngineHelper jsHelper;
 

@@ -53,7 +53,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp.FTPCommandHandlers {
 					continue;
 				}
 				try {
-					foreach (CustomCommandInfo info in CustomCommands.GetCustomCommandInfos(plugIn.GetType())) {
+					foreach (CustomCommandInfo info in CustomCommands.GetCustomCommandInfos(plugIn)) {
 						if (help) {
 							if (info.HelpText != null && !helpLines.Contains(" " + info.HelpText))
 								helpLines.Add(" " + info.HelpText);
