@@ -43,7 +43,7 @@ namespace FtpServer.Tests
 		{
 		}
 
-		protected FtpTestServer(bool allowChangePassword)
+		protected FtpTestServer(bool allowChangePassword, Action<ConfigDataSet> configure = null)
 		{
 			Directory.CreateDirectory(dir);
 			ConfigCreator.Create(ConfigPath);
@@ -67,6 +67,7 @@ namespace FtpServer.Tests
 			AddUser(ds, defaultSite, "bob", false, null);
 			AddUser(ds, defaultSite, "carol", true, DateTime.Now.AddDays(-1));
 			AddUser(ds, defaultSite, "dave", true, null);
+			configure?.Invoke(ds);
 			store.Save(null, false);
 			Devart.Data.SQLite.SQLiteConnection.ClearAllPools(true);
 
