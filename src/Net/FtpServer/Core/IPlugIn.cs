@@ -118,13 +118,13 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		public string AssemblyPath { get { return assemblyPath; } }
 
 		/// <inheritdoc/>
-		public Exception Exception { get { return exception; } }
+		public Exception Exception { get { return exception; } set { exception = value; } }
 
 		/// <inheritdoc/>
 		public string RuntimeAssemblyName { get { return runtimeAssemblyName; } }
 
 		/// <summary>When this status was recorded.</summary>
-		public DateTime Time { get { return time; } }
+		public DateTime Time { get { return time; } set { time = value; } }
 
 		/// <inheritdoc/>
 		public string Status

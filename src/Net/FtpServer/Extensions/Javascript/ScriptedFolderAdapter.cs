@@ -1,7 +1,6 @@
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.FileSystem;
 using EnterpriseDT.Net.FtpServer.FileSystem.Windows;
-using EnterpriseDT.Net.FtpServer.Javascript;
 
 namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
 {

@@ -1,7 +1,7 @@
 using System;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Core;
-using EnterpriseDT.Net.FtpServer.Javascript;
+using EnterpriseDT.Net.FtpServer.Http.Javascript;
 using EnterpriseDT.Net.FtpServer.Trigger;
 using EnterpriseDT.Net.FtpServer.Utility;
 using EnterpriseDT.Util.Debug;
@@ -38,24 +38,24 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
 		public override void OnTriggerEvent(TriggerEvent eventInfo)
 		{
 			base.OnTriggerEvent(eventInfo);
-			ScriptHelper scriptHelper;
+			JavascriptEngineHelper scriptHelper;
 			if (eventInfo.Session.Tags.ContainsKey("triggerScriptHelper"))
 			{
-				scriptHelper = (ScriptHelper)eventInfo.Session.Tags["triggerScriptHelper"];
+				scriptHelper = (JavascriptEngineHelper)eventInfo.Session.Tags["triggerScriptHelper"];
 			}
 			else
 			{
-				scriptHelper = new ScriptHelper();
+				scriptHelper = new JavascriptEngineHelper();
 				scriptHelper.Initialize(eventInfo.Session, pluginId, pluginName, pluginConfiguration,
 					pluginConfigurationPath, null);
 				eventInfo.Session.Tags["triggerScriptHelper"] = scriptHelper;
 			}
 
 			// A script without handleEvent is allowed; the event is then ignored.
-			Function function = scriptHelper.Engine.GetFunction("handleEvent");
+			Function function = scriptHelper.Server.GetFunction("handleEvent");
 			if (function != null)
 			{
-				ScriptEngine engine = scriptHelper.Engine;
+				JavaScriptEngine engine = scriptHelper.Server;
 				try
 				{
 					Dynamo param = new Dynamo().AddField("bytesTransferred", eventInfo.BytesTransferred)
@@ -63,13 +63,13 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
 						.AddField("exception",
 							(eventInfo.Exception != null) ? eventInfo.Exception.Message : null)
 						.AddField("oldPath", eventInfo.OldPath).AddField("path", eventInfo.Path)
-						.AddField("session", ScriptSessionWrapper.Wrap(engine, eventInfo.Session))
+						.AddField("session", engine.ToDynamo(eventInfo.Session))
 						.AddField("succeeded", eventInfo.Succeeded);
-					engine.CallFunction(function, param);
+					engine.Invoke(function, param);
 				}
 				catch (JavaScriptException ex)
 				{
-					scriptHelper.Engine.LogException(ex);
+					scriptHelper.Server.LogScriptEngineException(ex);
 					// Script errors are logged with script detail and surfaced as a server error
 					// rather than a raw Jint exception.
 					throw new ServerErrorException("Javascript exception: " + ex.Message);

@@ -19,7 +19,6 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 	public class JavascriptEngineHelper : IDisposable {
 		private static readonly Logger log = Logger.GetLogger("JavascriptEngineHelper");
 
-		private Session session;
 		private Guid plugInId;
 		private string extensionName;
 		private string scriptPath;
@@ -53,15 +52,15 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 		/// taken from the application directory) if it exists, else <paramref name="script"/>, else
 		/// nothing.
 		/// </summary>
-		/// <param name="session">The session the plug-in serves.</param>
+		/// <param name="session">The session the plug-in serves (the engine offers scripts no
+		/// session objects, so it is not used).</param>
 		/// <param name="id">The plug-in's ID.</param>
 		/// <param name="name">The plug-in's name.</param>
 		/// <param name="script">The script stored in the plug-in's configuration.</param>
 		/// <param name="path">The path of the script file, or null.</param>
-		/// <param name="userID">The user the script runs for; null for the session's user (the
-		/// engine offers scripts no user-specific objects, so it is not used).</param>
-		public void Initialize(Session session, Guid id, string name, string script, string path, Guid? userID) {
-			this.session = session;
+		/// <param name="userID">The user the script runs for; null for the session's user (not
+		/// used either, for the same reason).</param>
+		public void Initialize(ISession session, Guid id, string name, string script, string path, Guid? userID) {
 			plugInId = id;
 			extensionName = name;
 			Configure(script, path);
@@ -160,6 +159,12 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 		/// Runs a script in a fresh engine; errors are logged, leaving the engine with what ran.
 		/// </summary>
 		private void LoadScript(string script) {
+			PlugInStatus status;
+			lock (PlugInManager.GetPlugInStatuses()) {
+				PlugInManager.GetPlugInStatuses().TryGetValue(plugInId, out status);
+			}
+			if (status != null)
+				status.Time = DateTime.Now;
 			try {
 				// Recorded before running so that a failing script is not retried until its text
 				// changes.
@@ -168,14 +173,28 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 				RaiseEvent(PropertyChanged);
 				engine.Execute(script, extensionName);
 				RaiseEvent(PendingChanges);
+				if (status != null)
+					status.Exception = null;
 				log.Debug("{0} - parsed OK", scriptBaseName ?? "script stored in server configuration");
 			} catch (JavaScriptException ex) {
+				SetException(status, ex);
 				engine.LogScriptEngineException(ex);
 			} catch (ParserException ex) {
+				SetException(status, ex);
 				engine.LogScriptEngineException(ex);
 			} catch (Exception ex) {
+				SetException(status, ex);
 				log.Error("Error initializing plug-in {0}", ex, extensionName);
 			}
+		}
+
+		/// <summary>
+		/// Records a script error on the plug-in's status, where the plug-in and the
+		/// administration find it.
+		/// </summary>
+		private static void SetException(PlugInStatus status, Exception ex) {
+			if (status != null)
+				status.Exception = ex;
 		}
 
 		private void RaiseEvent(EventHandler handler) {
