@@ -130,7 +130,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 
 			// A null column means no keys and yields an empty array.
 			if (!(value is DBNull)) {
-				foreach (var publicKey in new PublicKeyFactory().GeneratePublicKeys((byte[]) userRow[columnName])) {
+				foreach (var publicKey in new PublicKeyFactory().getKeysFromBlob((byte[]) userRow[columnName])) {
 					list.Add(publicKey.ToStringOpenSSH());
 				}
 			}
@@ -166,7 +166,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 			}
 
 			// Else, we serialize the byte array, then make sure it's different from the current value before updating it
-			byte[] serializedKeys = new PublicKeyFactory().SerializePublicKeys(publicKeys.ToArray());
+			byte[] serializedKeys = new PublicKeyFactory().GetBlobForKeys(publicKeys.ToArray());
 
 			// Writes only when the serialized bytes differ, so an unchanged group leaves the row's
 			// stored value as it was.
