@@ -12,7 +12,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
     /// Utility class to aid parsing and acting on events whose schedules
     /// are determined by crontab syntax.
     /// </summary>
-    public class EventSchedule
+    public partial class EventSchedule
     {
         /// <summary>
         /// Returns false and leaves times untouched unless the schedule starts with "timestamps:".

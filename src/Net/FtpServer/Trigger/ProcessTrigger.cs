@@ -389,7 +389,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
         }
       }
       if (eventInfo.Session is FtpSession session
-          && Util.QueryAnds(session.User?.UserID,
+          && TriggerFilter.IsFilteredOut(session.User?.UserID,
                              rule.GetProcessRuleUserRows().Select(u => u.UserID),
                              rule.UserFilterInverse,
                              session.Site?.SiteID,
@@ -447,7 +447,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
         {
           // Do not resolve variables when the arguments are javascript. That would just be weird.
           args = rule.ProcessType != EnterpriseDT.Net.FtpServer.ConfigSchema.ProcessType.Javascript ?
-            ResolveVariables(rule.Arguments, eventInfo.Path, eventInfo.EventType.ToString(), rule.PathFilter, (FtpSession)eventInfo.Session, eventInfo.IPAddress, _server.Name, eventInfo.SiteName, eventInfo.Succeeded, "%ProcessRule%", rule.Name) :
+            ParseString(rule.Arguments, eventInfo.Path, eventInfo.EventType.ToString(), rule.PathFilter, (FtpSession)eventInfo.Session, eventInfo.IPAddress, _server.Name, eventInfo.SiteName, eventInfo.Succeeded, "%ProcessRule%", rule.Name) :
             rule.Arguments;
         }
 
@@ -466,6 +466,12 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
             writer.Close();
           }
           startInfo.FileName = scriptFile.Name;
+          if (!OperatingSystem.IsWindows())
+          {
+            // on Linux the batch script is a shell script run by /bin/sh
+            startInfo.FileName = "/bin/sh";
+            startInfo.Arguments = "\"" + scriptFile.Name + "\"";
+          }
           stdin = scriptFile.Name;
           shell = true;
         }
@@ -672,6 +678,23 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
 
     private void KillTreeRecursive(int ProcessID)
     {
+      if (!OperatingSystem.IsWindows())
+      {
+        // WMI is Windows-only; .NET kills the whole tree on Linux
+        try
+        {
+          Process.GetProcessById(ProcessID).Kill(true);
+        }
+        catch (ArgumentException)
+        {
+          // Ignore, process is already dead.
+        }
+        catch (Exception x)
+        {
+          logger.Warn("Failed to kill process {0}: {1}", ProcessID, x.Message);
+        }
+        return;
+      }
       ManagementObjectSearcher Searcher = new ManagementObjectSearcher("Select * From Win32_Process Where ParentProcessID=" + ProcessID.ToString());
       ManagementObjectCollection ManCollection = Searcher.Get();
 
@@ -696,6 +719,18 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
 
     private string GetPowershellPath()
     {
+      if (!OperatingSystem.IsWindows())
+      {
+        // no registry on Linux: PowerShell is pwsh on the PATH
+        foreach (string dir in (Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator))
+        {
+          if (dir.Length > 0 && File.Exists(Path.Combine(dir, "pwsh")))
+          {
+            return Path.Combine(dir, "pwsh");
+          }
+        }
+        throw new ServerErrorException("Could not find pwsh on the PATH");
+      }
       RegistryKey subkey = null;
       try
       {
@@ -797,7 +832,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
 
             scripting.InitializePlugInScope(getWorkingDir: getWorkingDir, serverInstance: scriptingServerInstance, userInstance: null, pluginName: rule.Name, ruleID: ruleID, description: null);
 
-            ResolveVariables(eventInfo.Path, eventInfo.OldPath, eventInfo.EventType.ToString(), session, _server.Name, eventInfo.SiteName, eventInfo.Succeeded, eventInfo.IPAddress, "%ProcessRule%", rule.Name, scripting);
+            FillDynamo(eventInfo.Path, eventInfo.OldPath, eventInfo.EventType.ToString(), session, _server.Name, eventInfo.SiteName, eventInfo.Succeeded, eventInfo.IPAddress, "%ProcessRule%", rule.Name, scripting.ScriptEvent);
             scripting.RunScript(stdin, rule.Name);
           }
           catch (JavaScriptException jex)
@@ -837,14 +872,14 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
     {
       if (!rule.IsRunOnSiteIDNull())
       {
-        Site selectedSite = _server.SiteManager.SiteList.Find(s => s.SiteID == rule.RunOnSiteID);
+        Site selectedSite = _server.Sites.Find(s => s.SiteID == rule.RunOnSiteID);
         if (selectedSite != null)
         {
           return selectedSite;
         }
         logger.Warn("Could not find site selected for trigger {0} - using default non-system", rule.Name);
       }
-      return _server.SiteManager.SiteList.Find(s => !s.IsSystem);
+      return _server.Sites.Find(s => !s.IsSystem);
     }
 
     /// <summary>
