@@ -576,6 +576,8 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
           process.Start();
           _currentProcessList.Add(process);
         }
+        // taken now: on Linux StartTime can no longer be read once the process has exited
+        DateTime startTime = DateTime.Now;
 
         // pipe input to process via STDIN
         if (!shell && stdin != null)
@@ -600,14 +602,14 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
           // has process timed out?
           else if (_processRunTimeout > 0)
           {
-            if (DateTime.Now.Subtract(process.StartTime).TotalMilliseconds > _processRunTimeout)
+            if (DateTime.Now.Subtract(startTime).TotalMilliseconds > _processRunTimeout)
             {
               processTimedOut = true;
             }
           }
         }
 
-        double duration = Math.Round(DateTime.Now.Subtract(process.StartTime).TotalSeconds, 3);
+        double duration = Math.Round(DateTime.Now.Subtract(startTime).TotalSeconds, 3);
         if (processFinished)
         {
           logger.Debug("Finished process for rule {1} ({0}) after {4} seconds", rule.ProcessRuleID, rule.Name, startInfo.FileName, startInfo.Arguments, duration);
@@ -672,8 +674,9 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
     private void KillProcess(Process process, string reason)
     {
       logger.Debug("Killing process due to {2}: {0} {1}", process.StartInfo.FileName, process.StartInfo.Arguments, reason);
+      double seconds = Math.Round(DateTime.Now.Subtract(process.StartTime).TotalSeconds, 3);
       KillTreeRecursive(process.Id);
-      logger.Info("Process killed after {2} seconds: {0} {1}", process.StartInfo.FileName, process.StartInfo.Arguments, Math.Round(DateTime.Now.Subtract(process.StartTime).TotalSeconds, 3));
+      logger.Info("Process killed after {2} seconds: {0} {1}", process.StartInfo.FileName, process.StartInfo.Arguments, seconds);
     }
 
     private void KillTreeRecursive(int ProcessID)
