@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Net;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Core;
-using EnterpriseDT.Net.FtpServer.Javascript;
-using EnterpriseDT.Net.FtpServer.Users;
+using EnterpriseDT.Net.FtpServer.Http.Javascript;
 using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Util.Json;
 using Jint;
@@ -19,7 +18,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
 	{
 		private readonly Logger log = Logger.GetLogger("IPFilterScript");
 
-		private ScriptHelper helper;
+		private JavascriptEngineHelper helper;
 
 		private string pluginName;
 
@@ -29,15 +28,15 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
 
 		private Core.Site site;
 
-		private IUserManager userManager;
+		private UserManager userManager;
 
-		private ScriptEngine Engine => helper.Engine;
+		private JavaScriptEngine Engine => helper.Server;
 
 		public string Reason => reason;
 
 		public IPFilterScript()
 		{
-			helper = new ScriptHelper();
+			helper = new JavascriptEngineHelper();
 		}
 
 		public override void Initialize(IPlugInInfo info)
@@ -45,8 +44,8 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
 			pluginName = info.PlugInName;
 			Core.Server server = (Core.Server)info.ObjectProvider.GetObject("server");
 			site = (Core.Site)info.ObjectProvider.GetObject("site");
-			Configuration.UserConfig userConfig = server.UserManager.GetUser(site, SystemGuids.ScriptUserConfig);
-			Configuration.LiteralConfig literalConfig = new Configuration.LiteralConfig(site, server.CreateLogTag());
+			OleDbUser userConfig = server.UserManager.FindUserById(site, SystemGuids.ScriptUserConfig);
+			Configuration.LiteralConfig literalConfig = new Configuration.LiteralConfig(site, GetLogTag());
 			literalConfig.Enabled = true;
 			literalConfig.User = userConfig;
 			literalConfig.Lazy = true;
@@ -54,7 +53,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
 				info.PlugInConfigurationPath, null);
 			// Script load errors are recorded on the registration rather than thrown by the
 			// helper, so they are rethrown here to fail plug-in start-up.
-			if (info is Core.PlugInRegistration { Exception: not null } plugInRegistration)
+			if (info is Core.PlugInStatus { Exception: not null } plugInRegistration)
 			{
 				throw plugInRegistration.Exception;
 			}
@@ -62,12 +61,12 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
 			plugInManager = server.PlugInManager;
 			// Subscribes the helper to plug-in updates so edits to the script are picked up;
 			// Dispose undoes this.
-			plugInManager.PlugInUpdated(base.PlugInIdentifier, helper.OnPlugInUpdated);
+			plugInManager.PlugInUpdated(base.PlugInIdentifier, helper.OnPlugInUpdate);
 		}
 
 		public override void Dispose()
 		{
-			plugInManager.PlugInUnsubscribing(base.PlugInIdentifier, helper.OnPlugInUpdated);
+			plugInManager.PlugInUnsubscribing(base.PlugInIdentifier, helper.OnPlugInUpdate);
 		}
 
 		public IPFilterAction GetFilterAction(IPAddress address)
@@ -84,7 +83,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
 					                          ", has an error or no getFilterAction function");
 				}
 
-				object result = Engine.CallFunction(function, address.ToString());
+				object result = Engine.Invoke(function, address.ToString());
 				IPFilterAction? iPFilterAction = ParseFilterAction(result);
 				if (!iPFilterAction.HasValue)
 				{
@@ -96,7 +95,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
 			}
 			catch (JavaScriptException ex)
 			{
-				helper.Engine.LogException(ex);
+				helper.Server.LogScriptEngineException(ex);
 				throw new ServerErrorException("Javascript exception: " + ex.Message);
 			}
 		}
@@ -113,7 +112,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
 					return flag ? IPFilterAction.Allow : IPFilterAction.Deny;
 				case JsBoolean jsBoolean:
 					return jsBoolean.AsBoolean() ? IPFilterAction.Allow : IPFilterAction.Deny;
-				case StringInstance:
+				case JsString:
 				case string:
 				{
 					string text = value.ToString().ToLower();
@@ -170,7 +169,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
 			string text = "";
 			try
 			{
-				text = JsonSerializer.SerializeObject(ScriptUtils.DecomposeObject(value));
+				text = JsonSerializer.SerializeObject(JavaScriptEngine.DecomposeObject(value));
 			}
 			catch
 			{

@@ -145,6 +145,28 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 		}
 
 		/// <summary>
+		/// Turns a script value into plain .NET values that serialize as JSON: objects become
+		/// dictionaries, arrays become lists, recursively; other values are kept.
+		/// </summary>
+		public static object DecomposeObject(object value) {
+			if (value is JsValue jsValue)
+				value = jsValue.ToObject();
+			if (value is IDictionary<string, object> dictionary) {
+				var result = new Dictionary<string, object>();
+				foreach (var item in dictionary)
+					result[item.Key] = DecomposeObject(item.Value);
+				return result;
+			}
+			if (value is System.Collections.IEnumerable items && !(value is string)) {
+				var result = new List<object>();
+				foreach (object item in items)
+					result.Add(DecomposeObject(item));
+				return result;
+			}
+			return value;
+		}
+
+		/// <summary>
 		/// Logs a script error, with the script location and stack where the engine gives them.
 		/// </summary>
 		public void LogScriptEngineException(Exception ex) {

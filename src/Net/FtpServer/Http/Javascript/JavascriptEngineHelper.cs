@@ -24,6 +24,10 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 		private string scriptPath;
 		private string scriptBaseName;
 		private JavaScriptEngine engine;
+		private ILogTag logTag;
+		private bool pending;
+		private string pendingScript;
+		private string pendingPath;
 		private FileSystemWatcher watcher;
 		private bool running = true;
 		private bool reloading;
@@ -44,7 +48,14 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 		/// The engine holding the loaded script.
 		/// </summary>
 		public JavaScriptEngine Server {
-			get { return engine; }
+			get {
+				// A lazily configured script is loaded on first use.
+				if (pending) {
+					pending = false;
+					Configure(pendingScript, pendingPath);
+				}
+				return engine;
+			}
 		}
 
 		/// <summary>
@@ -64,6 +75,28 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 			plugInId = id;
 			extensionName = name;
 			Configure(script, path);
+		}
+
+		/// <summary>
+		/// Loads the script of a plug-in that runs outside any session, as
+		/// <see cref="Initialize(ISession, Guid, string, string, string, Guid?)"/> does, but only
+		/// if the context is enabled (else the engine stays empty), on first use of
+		/// <see cref="Server"/> if it is lazy, and logging the load under the context's tag.
+		/// </summary>
+		public void Initialize(EnterpriseDT.Net.FtpServer.Configuration.LiteralConfig config, Guid id, string name, string script, string path, Guid? userID) {
+			plugInId = id;
+			extensionName = name;
+			logTag = config.LogTag;
+			if (!config.Enabled) {
+				ResetEngine();
+			} else if (config.Lazy) {
+				ResetEngine();
+				pendingScript = script;
+				pendingPath = path;
+				pending = true;
+			} else {
+				Configure(script, path);
+			}
 		}
 
 		/// <summary>
@@ -89,6 +122,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 		/// Sets up the script source and loads it; runs again on every configuration update.
 		/// </summary>
 		private void Configure(string script, string path) {
+			pending = false;
 			DetachWatcher();
 			if (path != null) {
 				string home = PathManager.GetPath(AppDir.App);
@@ -159,6 +193,9 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 		/// Runs a script in a fresh engine; errors are logged, leaving the engine with what ran.
 		/// </summary>
 		private void LoadScript(string script) {
+			ILogTag previousTag = Logger.GetTag();
+			if (logTag != null)
+				Logger.SetTag(logTag);
 			PlugInStatus status;
 			lock (PlugInManager.GetPlugInStatuses()) {
 				PlugInManager.GetPlugInStatuses().TryGetValue(plugInId, out status);
@@ -185,6 +222,13 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 			} catch (Exception ex) {
 				SetException(status, ex);
 				log.Error("Error initializing plug-in {0}", ex, extensionName);
+			} finally {
+				if (logTag != null) {
+					if (previousTag != null)
+						Logger.SetTag(previousTag);
+					else
+						Logger.ClearTag();
+				}
 			}
 		}
 
