@@ -389,7 +389,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
         }
       }
       if (eventInfo.Session is FtpSession session
-          && Util.QueryAnds(session.User?.UserID,
+          && TriggerFilter.IsFilteredOut(session.User?.UserID,
                              rule.GetProcessRuleUserRows().Select(u => u.UserID),
                              rule.UserFilterInverse,
                              session.Site?.SiteID,
@@ -447,7 +447,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
         {
           // Do not resolve variables when the arguments are javascript. That would just be weird.
           args = rule.ProcessType != EnterpriseDT.Net.FtpServer.ConfigSchema.ProcessType.Javascript ?
-            ResolveVariables(rule.Arguments, eventInfo.Path, eventInfo.EventType.ToString(), rule.PathFilter, (FtpSession)eventInfo.Session, eventInfo.IPAddress, _server.Name, eventInfo.SiteName, eventInfo.Succeeded, "%ProcessRule%", rule.Name) :
+            ParseString(rule.Arguments, eventInfo.Path, eventInfo.EventType.ToString(), rule.PathFilter, (FtpSession)eventInfo.Session, eventInfo.IPAddress, _server.Name, eventInfo.SiteName, eventInfo.Succeeded, "%ProcessRule%", rule.Name) :
             rule.Arguments;
         }
 
@@ -466,6 +466,12 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
             writer.Close();
           }
           startInfo.FileName = scriptFile.Name;
+          if (!OperatingSystem.IsWindows())
+          {
+            // on Linux the batch script is a shell script run by /bin/sh
+            startInfo.FileName = "/bin/sh";
+            startInfo.Arguments = "\"" + scriptFile.Name + "\"";
+          }
           stdin = scriptFile.Name;
           shell = true;
         }
@@ -570,6 +576,8 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
           process.Start();
           _currentProcessList.Add(process);
         }
+        // taken now: on Linux StartTime can no longer be read once the process has exited
+        DateTime startTime = DateTime.Now;
 
         // pipe input to process via STDIN
         if (!shell && stdin != null)
@@ -594,14 +602,14 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
           // has process timed out?
           else if (_processRunTimeout > 0)
           {
-            if (DateTime.Now.Subtract(process.StartTime).TotalMilliseconds > _processRunTimeout)
+            if (DateTime.Now.Subtract(startTime).TotalMilliseconds > _processRunTimeout)
             {
               processTimedOut = true;
             }
           }
         }
 
-        double duration = Math.Round(DateTime.Now.Subtract(process.StartTime).TotalSeconds, 3);
+        double duration = Math.Round(DateTime.Now.Subtract(startTime).TotalSeconds, 3);
         if (processFinished)
         {
           logger.Debug("Finished process for rule {1} ({0}) after {4} seconds", rule.ProcessRuleID, rule.Name, startInfo.FileName, startInfo.Arguments, duration);
@@ -666,12 +674,30 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
     private void KillProcess(Process process, string reason)
     {
       logger.Debug("Killing process due to {2}: {0} {1}", process.StartInfo.FileName, process.StartInfo.Arguments, reason);
+      double seconds = Math.Round(DateTime.Now.Subtract(process.StartTime).TotalSeconds, 3);
       KillTreeRecursive(process.Id);
-      logger.Info("Process killed after {2} seconds: {0} {1}", process.StartInfo.FileName, process.StartInfo.Arguments, Math.Round(DateTime.Now.Subtract(process.StartTime).TotalSeconds, 3));
+      logger.Info("Process killed after {2} seconds: {0} {1}", process.StartInfo.FileName, process.StartInfo.Arguments, seconds);
     }
 
     private void KillTreeRecursive(int ProcessID)
     {
+      if (!OperatingSystem.IsWindows())
+      {
+        // WMI is Windows-only; .NET kills the whole tree on Linux
+        try
+        {
+          Process.GetProcessById(ProcessID).Kill(true);
+        }
+        catch (ArgumentException)
+        {
+          // Ignore, process is already dead.
+        }
+        catch (Exception x)
+        {
+          logger.Warn("Failed to kill process {0}: {1}", ProcessID, x.Message);
+        }
+        return;
+      }
       ManagementObjectSearcher Searcher = new ManagementObjectSearcher("Select * From Win32_Process Where ParentProcessID=" + ProcessID.ToString());
       ManagementObjectCollection ManCollection = Searcher.Get();
 
@@ -696,6 +722,18 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
 
     private string GetPowershellPath()
     {
+      if (!OperatingSystem.IsWindows())
+      {
+        // no registry on Linux: PowerShell is pwsh on the PATH
+        foreach (string dir in (Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator))
+        {
+          if (dir.Length > 0 && File.Exists(Path.Combine(dir, "pwsh")))
+          {
+            return Path.Combine(dir, "pwsh");
+          }
+        }
+        throw new ServerErrorException("Could not find pwsh on the PATH");
+      }
       RegistryKey subkey = null;
       try
       {
@@ -797,7 +835,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
 
             scripting.InitializePlugInScope(getWorkingDir: getWorkingDir, serverInstance: scriptingServerInstance, userInstance: null, pluginName: rule.Name, ruleID: ruleID, description: null);
 
-            ResolveVariables(eventInfo.Path, eventInfo.OldPath, eventInfo.EventType.ToString(), session, _server.Name, eventInfo.SiteName, eventInfo.Succeeded, eventInfo.IPAddress, "%ProcessRule%", rule.Name, scripting);
+            FillDynamo(eventInfo.Path, eventInfo.OldPath, eventInfo.EventType.ToString(), session, _server.Name, eventInfo.SiteName, eventInfo.Succeeded, eventInfo.IPAddress, "%ProcessRule%", rule.Name, scripting.ScriptEvent);
             scripting.RunScript(stdin, rule.Name);
           }
           catch (JavaScriptException jex)
@@ -837,14 +875,14 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
     {
       if (!rule.IsRunOnSiteIDNull())
       {
-        Site selectedSite = _server.SiteManager.SiteList.Find(s => s.SiteID == rule.RunOnSiteID);
+        Site selectedSite = _server.Sites.Find(s => s.SiteID == rule.RunOnSiteID);
         if (selectedSite != null)
         {
           return selectedSite;
         }
         logger.Warn("Could not find site selected for trigger {0} - using default non-system", rule.Name);
       }
-      return _server.SiteManager.SiteList.Find(s => !s.IsSystem);
+      return _server.Sites.Find(s => !s.IsSystem);
     }
 
     /// <summary>
