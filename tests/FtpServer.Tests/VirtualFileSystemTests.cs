@@ -170,6 +170,13 @@ namespace FtpServer.Tests
 				Assert.Equal("hello", reader.ReadToEnd());
 		}
 
+		/// <summary>A folder entry ("docs/", as zip tools write) and a file entry in it.</summary>
+		private static ZipArchiveEntry CreateFolderAndFileEntries(ZipArchive zip)
+		{
+			zip.CreateEntry("docs/");
+			return zip.CreateEntry("docs/b.txt");
+		}
+
 		[Fact]
 		public void ZipFileIsEnteredAsAFolderWhenTheSiteAllowsIt()
 		{
@@ -177,12 +184,13 @@ namespace FtpServer.Tests
 			string data = Path.Combine(dir, "data");
 			AddFolder(null, "data", data, "rwxr-xr-x", SystemGuids.AdminUser, SystemGuids.AdminsGroup);
 			using (ZipArchive zip = ZipFile.Open(Path.Combine(data, "a.zip"), ZipArchiveMode.Create))
-			using (StreamWriter writer = new StreamWriter(zip.CreateEntry("docs/b.txt").Open()))
+			using (StreamWriter writer = new StreamWriter(CreateFolderAndFileEntries(zip).Open()))
 				writer.Write("inside");
 			config.Site.FindBySiteID(site.SiteID).ArchiveNavEnabled = true;
 
 			Assert.Contains(GetFile(bob, "/data").GetFileInfos(bob, null), i => i.Name == "a.zip!" && i.IsDirectory);
 			Assert.True(GetFile(bob, "/data/a.zip!").DirectoryExists(bob));
+			Assert.True(GetFile(bob, "/data/a.zip!/docs").DirectoryExists(bob));
 			Assert.Contains(GetFile(bob, "/data/a.zip!/docs").GetFileInfos(bob, null), i => i.Name == "b.txt" && !i.IsDirectory);
 			using (StreamReader reader = new StreamReader(GetFile(bob, "/data/a.zip!/docs/b.txt").GetInputStream(bob)))
 				Assert.Equal("inside", reader.ReadToEnd());
