@@ -14,6 +14,9 @@ namespace FtpServer.Tests
 	/// The jobs of the configuration database: `config new`, loading and saving through the
 	/// store and the server, and `cluster build`.
 	/// </summary>
+	// Both classes use the default configuration path /var/lib/completeftp/config/config.db, so
+	// they must not run at the same time.
+	[Collection("DefaultConfigPath")]
 	public class ConfigCommandTests : IDisposable
 	{
 		private readonly string dir = Directory.CreateTempSubdirectory("configcmd-").FullName;

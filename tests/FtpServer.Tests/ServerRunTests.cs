@@ -20,6 +20,9 @@ namespace FtpServer.Tests
 	/// Starts the server as a process (`run`, `cluster run`) on configuration databases made by
 	/// `config new`, with free ports, and stops it with a signal.
 	/// </summary>
+	// Both classes use the default configuration path /var/lib/completeftp/config/config.db, so
+	// they must not run at the same time.
+	[Collection("DefaultConfigPath")]
 	public class ServerRunTests : IDisposable
 	{
 		private const int SIGINT = 2;
