@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using System.Web;
 using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Util.Json;
+using EnterpriseDT.Util.License;
 
 namespace EnterpriseDT.Net.FtpServer.Licensing
 {

@@ -3,6 +3,7 @@ using System;
 using EnterpriseDT.Util.Json;
 using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Net.FtpServer.Core;
+using EnterpriseDT.Net.FtpServer.CompleteBox.Shares;
 
 namespace EnterpriseDT.Net.FtpServer.Extensions.Share
 {

@@ -8,12 +8,9 @@ using System.Xml.Serialization;
 
 using EnterpriseDT.Util.Json;
 using EnterpriseDT.Util.Debug;
-using EnterpriseDT.Util.Xml;
 using EnterpriseDT.Net.FtpServer.Core;
-using EnterpriseDT.Net.FtpServer.Core.Impl;
 using EnterpriseDT.Net.FtpServer.FileSystem;
 using EnterpriseDT.Net.FtpServer.Config;
-using EnterpriseDT.Net.FtpServer.FileSystem.Impl;
 using EnterpriseDT.Net.FtpServer.FileSystem.Windows;
 using EnterpriseDT.Net.FtpServer.Utility;
 using NativePath = EnterpriseDT.Net.FtpServer.FileSystem.Windows.NativePath;
@@ -98,7 +95,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
         {
             if (password == null) return null;
 
-            return Hash.ComputeHash(password, "MD5");
+            return EnterpriseDT.Util.Passwords.PasswordHasher.HexStringHashPW(password, "MD5");
         }
 
         internal Server Server
@@ -121,7 +118,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
         {
             get
             {
-                return Session.Site.Configuration.IsShareEnabled();
+                return Session.Site.Configuration.IsSharingEnabled();
             }
         }
 
@@ -266,7 +263,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
             string path = PathForShares(session, virtualPath);
             if (!Directory.Exists(path))
             {
-                EnterpriseDT.Net.FtpServer.Utility.Directory.CreateDirectory(path);
+                Directory.CreateDirectory(path);
             }
 
             foreach (string dir in Directory.GetDirectories(path))
@@ -294,7 +291,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
 
         private static void ParseUserIDAndShareID(string folderName, out uint userID, out int shareID)
         {
-            byte[] data = Char64Encoding.ToByteArray(Char64Encoding.Decode(folderName));
+            byte[] data = Char64Encoding.Decode(folderName);
 
             userID = BitConverter.ToUInt32(data, 0);
             shareID = BitConverter.ToInt32(data, 4);
