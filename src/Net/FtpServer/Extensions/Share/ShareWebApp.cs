@@ -1,14 +1,13 @@
 using System;
 using System.IO.Compression;
-
-using Nustache.Core;
+using EnterpriseDT.Util;
 using EnterpriseDT.Net.FtpServer.Http;
 using EnterpriseDT.Util.Debug;
-using EnterpriseDT.Net.FtpServer.Core.Impl;
+using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.FileSystem.Windows;
 using EnterpriseDT.Net.FtpServer.FileSystem;
 using EnterpriseDT.Net.FtpServer.Config;
-using EnterpriseDT.Net.FtpServer.FileSystem.Impl;
+using EnterpriseDT.Net.FtpServer.FileSystem.Virtual;
 using EnterpriseDT.Net.FtpServer.Utility;
 
 namespace EnterpriseDT.Net.FtpServer.Extensions.Share
@@ -34,18 +33,18 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
             if (fsPath != null)
             {
                 var session = (Session)Session;
-                VirtualFlatFile file = session.GetFileSystem().GetFile(session, fsPath);
-                if (file.Extension != null)
+                VirtualFile file = session.GetFilePath(fsPath, false);
+                if (PathUtil.GetExtension(file.Name) != null)
                 {
-                    mimeType = GetMimeType(file.Extension);
+                    mimeType = GetMimeType(PathUtil.GetExtension(file.Name));
                 }
 
-                var fs = file.GetFileSystemAdapterForPath(session);
+                var fs = file.GetAdapter(session);
                 if (fs is ShareFolderAdapter)
                 {
                     var adpt = (ShareFolderAdapter)fs;
                     string path = null;
-                    adpt.GetPathAndWrapper(session, file.GetFileSystemNodeForPath(session), file.VirtualPath, ref path, ref item);
+                    adpt.GetPathAndWrapper(session, file.GetNode(session), file.AdapterPath, ref path, ref item);
                 }
             }
 
