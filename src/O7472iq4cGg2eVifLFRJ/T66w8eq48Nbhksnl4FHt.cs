@@ -5,7 +5,7 @@ namespace O7472iq4cGg2eVifLFRJ
 	/// <summary>
 	/// The HTTP and HTTPS settings of a site, read from its configuration row at each access.
 	/// </summary>
-	internal class T66w8eq48Nbhksnl4FHt
+	internal partial class T66w8eq48Nbhksnl4FHt
 	{
 		private ConfigDataSet.SiteRow siteRow;
 

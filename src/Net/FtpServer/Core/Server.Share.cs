@@ -11,5 +11,21 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 			return Config;
 		}
+
+		/// <summary>
+		/// The configuration in use, as the source of the server's run-time properties (edition, licence).
+		/// </summary>
+		internal ConfigDataSet GetRuntimeProperties()
+		{
+			return Config;
+		}
+
+		/// <summary>
+		/// The virtual file system of the server.
+		/// </summary>
+		internal FileSystem.Virtual.VirtualFileSystemProvider GetFileSystemManager()
+		{
+			return DataStore;
+		}
 	}
 }

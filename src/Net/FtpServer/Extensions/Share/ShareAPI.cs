@@ -5,14 +5,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Security.AccessControl;
 using EnterpriseDT.Net.FtpServer.CompleteBox.Shares;
-using EnterpriseDT.Net.FtpServer.CompleteBox.Web;
 using EnterpriseDT.Net.FtpServer.FileSystem;
 using EnterpriseDT.Util;
 using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Util.Json;
 using System.IO.Compression;
 using EnterpriseDT.Net.FtpServer.Security;
-using EnterpriseDT.Util.Cryptography;
 
 namespace EnterpriseDT.Net.FtpServer.Extensions.Share
 {
@@ -142,7 +140,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
                     }
                     if (newShareInfo.Password != null)
                     {
-                        itemWrapper.Shares.GetDefault().PasswordHash = CHF.Hash(newShareInfo.Password, "MD5");
+                        itemWrapper.Shares.GetDefault().PasswordHash = EnterpriseDT.Util.Passwords.PasswordHasher.HexStringHashPW(newShareInfo.Password, "MD5");
                     }
                     else
                     {
@@ -235,7 +233,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
                 if (setPassword)
                 {
                     //clear password if null specified
-                    itemWrapper.Shares.GetDefault().PasswordHash = password == null ? null : CHF.Hash(password, "MD5");
+                    itemWrapper.Shares.GetDefault().PasswordHash = password == null ? null : EnterpriseDT.Util.Passwords.PasswordHasher.HexStringHashPW(password, "MD5");
                 }
 
                 itemWrapper.ModifiedDateUTC = DateTime.UtcNow;
@@ -396,11 +394,11 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
         {
             try
             {
-                var siteFile = Session.GetWorkingDirectory().GetFile(Session, fullSharePath);
-                var parentFolder = (ShareFolderAdapter)siteFile.ParentFile(Session);
+                var siteFile = Session.GetFilePath(fullSharePath, false);
+                var parentFolder = (ShareFolderAdapter)siteFile.GetAdapter(Session);
                 string md5Used = null;
                 ItemWrapper wrapper = null;
-                parentFolder.CheckFileForShareFromPath(Session, siteFile.GetVirtualPath(Session), PathUtil.GetFileName(fullSharePath), ref md5Used, ref wrapper);
+                parentFolder.CheckFileForShareFromPath(Session, siteFile.AbsolutePath, PathUtil.GetFileName(fullSharePath), ref md5Used, ref wrapper);
                 if (wrapper == null) {
                     throw new VirtualFileNotFoundException(fullSharePath);
                 }
@@ -416,7 +414,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
         void CheckLicenseAndConfig()
         {
 
-            if (Session.Site.Server.GetRuntimeProperties().ConfigEdition < ConfigEdition.Business)
+            if (Session.Site.Server.GetRuntimeProperties().ConfigEdition < EnterpriseDT.Util.License.Edition.Business)
             {
                 throw new ShareApiException(ERROR_SHARING_UNAVAILABLE, "File-sharing is not supported by this version.");
             }
@@ -494,7 +492,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
                                                    " (" + "%UserName%" + ")";
                     string shareDirPath = Path.Combine(sitesFolder.GetFolderPath(session), shareDirectoryPattern);
 
-                    folder = Server.GetFileSystemManager().CreateFolderFromTemplate(session, session.HomeDirectory, "Shares",
+                    folder = Server.GetFileSystemManager().CreateNode(session, session.HomeDirectory, "Shares",
                                                                                                    SystemGuids.NetworkMacroFolder, shareDirPath);
 
                     var diskFolderPath = folder.GetFolderPath(session);

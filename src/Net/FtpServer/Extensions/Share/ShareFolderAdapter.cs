@@ -21,7 +21,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
     /// <summary>
     /// Overlay file system that allows share-specific access to normally restricted data 
     /// </summary>
-    public class ShareFolderAdapter : FolderAdapter
+    public partial class ShareFolderAdapter : FolderAdapter
     {
         private static Logger log = Logger.GetLogger("ShareFolderAdapter");
         private IObjectProvider objectProvider;
