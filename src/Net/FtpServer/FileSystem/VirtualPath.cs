@@ -3,7 +3,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem;
 /// <summary>
 /// An absolute path in the virtual file system, as reported with file-system errors.
 /// </summary>
-internal class VirtualPath
+internal partial class VirtualPath
 {
 	/// <summary>
 	/// Creates a virtual path

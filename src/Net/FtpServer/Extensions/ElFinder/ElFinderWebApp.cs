@@ -11,7 +11,7 @@ using EnterpriseDT.Net.FtpServer.Extensions.ElFinder.DTO;
 using EnterpriseDT.Net.FtpServer.Extensions.ElFinder.Helpers;
 using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Net.FtpServer.FileSystem;
-using EnterpriseDT.Net.FtpServer.Accounts;
+using EnterpriseDT.Net.FtpServer.FileSystem.Virtual;
 using EnterpriseDT.Net.FtpServer.Utility;
 
 namespace EnterpriseDT.Net.FtpServer.Extensions.ElFinder {
@@ -59,8 +59,8 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.ElFinder {
     /// connector.
     /// </summary>
     private void InitDriver() {
-      VirtualFileSystemManager mgr = (VirtualFileSystemManager)((Server)objectProvider.GetObject("server"))
-          .VirtualFileSystemManager;
+      VirtualFileSystemProvider mgr = ((Server)objectProvider.GetObject("server"))
+          .DataStore;
       ElFinderDriver driver = new ElFinderDriver(this, mgr, Session);
 
       // Create root.
@@ -69,9 +69,9 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.ElFinder {
       connector = new Connector(driver);
     }
 
-    private void SetRoot(VirtualFileSystemManager mgr, ElFinderDriver driver, string root) {
+    private void SetRoot(VirtualFileSystemProvider mgr, ElFinderDriver driver, string root) {
       // Mount home directory as root.
-      IVirtualFile directory = mgr.GetFile(Session, root);
+      VirtualFile directory = mgr.GetFile(Session, root);
       // The alias shown in the browser is the path relative to the user's root, so absolute server
       // paths do not appear in the file manager.
       string rootPath = Session.GetUserRootRelativePath(root);
