@@ -86,6 +86,17 @@ namespace EnterpriseDT.Net.FtpServer.Http
             try
             {
                 object result = call(method, arguments.ToArray());
+                // A method that builds its own JSON-RPC reply gives its error or its result.
+                if (result is JsonRpcError)
+                {
+                    Dictionary<string, object> errorReply = new Dictionary<string, object>();
+                    errorReply["jsonrpc"] = "2.0";
+                    errorReply["error"] = ((JsonRpcError)result).Error;
+                    errorReply["id"] = id;
+                    return errorReply;
+                }
+                if (result is JsonRpcResult)
+                    result = ((JsonRpcResult)result).Result;
                 Dictionary<string, object> reply = new Dictionary<string, object>();
                 reply["jsonrpc"] = "2.0";
                 reply["result"] = result;
