@@ -5,9 +5,11 @@ using System.Linq;
 using System.Text;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.FileSystem;
+using EnterpriseDT.Net.FtpServer.Http.Javascript;
 using EnterpriseDT.Net.FtpServer.Utility;
 using EnterpriseDT.Util;
 using EnterpriseDT.Util.Debug;
+using Jint;
 
 // ReSharper disable RedundantDelegateCreation
 namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
@@ -84,9 +86,9 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
             plugInManager.AddListener(PlugInIdentifier, jsService.OnPlugInEvent);
 
             // Find the base type for the delegating FileSystemAdapter.
-            Type delegateType = typeof (WindowsFolderAdapter);
+            Type delegateType = typeof (FileSystem.Windows.FolderAdapter);
             // With no getBaseType function the delegate is the Windows folder adapter.
-            if (Js.GetValue("getBaseType") != null)
+            if (!Js.GetValue("getBaseType").IsUndefined())
             {
                 try
                 {
@@ -101,13 +103,13 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
                         if (delegateType == null)
                         {
                             // If the type wasn't found, hack it in by finding the classname of the filesystem with the registered name
-                            delegateType = Type.GetType(session.Site.Server.GetFileSystemProvider().NodeType.FindMatchingNodeType(typeName).PlugInRow.ClassName);
+                            delegateType = Type.GetType(session.Site.Server.DataStore.ConfigDataSet.NodeType.FindMatchingNodeType(typeName).PlugInRow.ClassName);
                         }
                     }
                 }
                 catch (Jint.Runtime.JavaScriptException jsex)
                 {
-                    JavascriptScriptingService.LogJavaScriptException(jsService.GetEngine(), jsex);
+                    jsService.Server.LogScriptEngineException(jsex);
                     throw new ServerErrorException("Javascript exception: " + jsex.Message);
                 }
             }
@@ -193,7 +195,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
                 returnValue = null;
                 // A handler the script does not define yields false, so each caller falls back to
                 // the delegate adapter or to the cached listing.
-                if (Js.GetValue(functionName) == null)
+                if (Js.GetValue(functionName).IsUndefined())
                 {
                     return false;
                 }
@@ -202,7 +204,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
                 args = ConvertArgsToJs(session, args);
 
                 returnValue = Js.Invoke(functionName, args);
-                returnValue = JavascriptScriptingService.DecomposeObject(returnValue);
+                returnValue = JavaScriptEngine.DecomposeObject(returnValue);
                 // Booleans, DateTimes, strings and null are returned as they are. Any other type
                 // is passed through unconverted, and a cast at the call site may then fail.
                 switch (returnValue)
@@ -261,12 +263,12 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
             }
             catch (Jint.Runtime.JavaScriptException jsex)
             {
-                JavascriptScriptingService.LogJavaScriptException(Js, jsex);
+                jsService.Server.LogScriptEngineException(jsex);
                 throw new ServerErrorException("Javascript exception: " + jsex.Message);
             }
             catch (Esprima.ParserException parsex)
             {
-                JavascriptScriptingService.LogJavaScriptException(Js, parsex);
+                jsService.Server.LogScriptEngineException(parsex);
                 throw new ServerErrorException("Javascript exception: " + parsex.Message);
             }
         }
@@ -658,7 +660,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
             // The script's write handler runs only when the stream came from CreateStream and the
             // script defines write. A stream from onWriteBegin's string or "file" key is a
             // FileStream and goes to the delegate instead.
-            if (stream is JavaScriptStream jsStream && Js.GetValue("write") != null)
+            if (stream is JavaScriptStream jsStream && !Js.GetValue("write").IsUndefined())
             {
                 // The "type" and "stream" entries set in CreateStream are read back here, so both
                 // sides must keep the same keys.
