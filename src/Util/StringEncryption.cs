@@ -13,9 +13,9 @@ namespace EnterpriseDT.Util
 		/// </summary>
 		public static string Decrypt(this string encrypted)
 		{
-			// Connection information is only stored for the other servers of a cluster, by the
-			// administration (RemoteAccess), which decides how it is encrypted.
-			throw new NotImplementedException("issue 5");
+			// Connection information of the other servers of a cluster is stored as the
+			// administration (RemoteAccess, ConnectionInfoConverter) encrypts it.
+			return EnterpriseDT.Net.FtpServer.Utility.SecurityUtil.Decrypt(encrypted);
 		}
 	}
 }

@@ -84,6 +84,12 @@ namespace EnterpriseDT.Util.License
 			return false;
 		}
 
+		/// <summary>Whom the licence covers. A key that does not verify covers one machine only.</summary>
+		public LicenseType ToLicenseType()
+		{
+			return LicenseType.Single;
+		}
+
 		/// <summary>Why the licence does not hold.</summary>
 		public string GetErrorMessage()
 		{

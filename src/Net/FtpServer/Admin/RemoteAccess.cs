@@ -133,7 +133,15 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
         public ConfigDataSet GetDefaultConfig()
         {
-        	throw new NotImplementedException("issue 4");
+            string tmpFilePath = Server.GetTempFilePath("defaultConfig{0}.db");
+            ConfigFileUpgrader upgrader = new ConfigFileUpgrader(tmpFilePath);
+            upgrader.BackupEnabled = false;
+            upgrader.LoggingEnabled = false;
+            upgrader.Upgrade();
+
+            ConfigStore store = new ConfigStore(tmpFilePath);
+            File.Delete(tmpFilePath);
+            return store.LoadConfig();
         }
 
         public ConfigDataSet GetConfigChanges(Guid changeSetRowID)
@@ -193,7 +201,20 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
         public ServerInfo GetServerInfo()
         {
-        	throw new NotImplementedException("issue 4");
+            ServerInfo info = new ServerInfo();
+            info.ServerID = Server.MachineDataSet.MachineServerRow.ServerID;
+            info.SyncChangeSetID = GetSyncChangeSetID();
+            info.VersionNumber = GetVersionNumber();
+            if (Server.MachineDataSet.MachineServerRow.IsPrimary)
+            {
+                foreach (SecondaryServerProponent ssp in Server.ClusterManager.GetMonitors())
+                {
+                    Guid sID = ssp.ServerID;
+                    if(sID != Server.MachineDataSet.MachineServerRow.ServerID)
+                        info.LastContactTimes[sID] = ssp.LastContactTime;
+                }
+            }
+            return info;
         }
 
 		public bool HasChangedSince(Guid changeSetRowID)
@@ -252,7 +273,59 @@ namespace EnterpriseDT.Net.FtpServer.Admin
         /// <param name="secondaryID"></param>
         public void RequestSynchronization(Guid secondaryID)
         {
-        	throw new NotImplementedException("issue 4");
+            if ((int) LicenseEdition < (int) Edition.Enterprise)
+                throw new ServerErrorException("Updates cannot be requested from servers whose edition is less than {0}", Edition.Enterprise);
+            log.Debug("Secondary {0} requesting update", secondaryID);
+            lock (Server.MachineDataSet)
+            {
+                // make sure I'm really the primary
+                if (Server.MachineDataSet.MachineServerRow.IsPrimary == false)
+                {
+                    ConfigDataSet.ServerRow prim = Server.MachineDataSet.PrimaryServerRow;
+                    if (prim != null)
+                        throw new NotPrimaryException(prim.ConnectionInfo);
+                    throw new NotPrimaryException();
+                }
+
+                // find the secondary that the caller claims to be
+                ConfigDataSet.ServerRow sr = Server.MachineDataSet.Server.FindByServerID(secondaryID);
+                if (sr == null)
+                {
+                    log.Warn("Secondary {0} not recognized", secondaryID);
+                    throw new NotPrimaryException("Server requesting update is not registered.");
+                }
+                if (sr.IsPrimary)
+                    throw new NotPrimaryException("Primary is requesting an update from a secondary");
+
+                // make sure the secondary's current IP is listed
+                log.Debug("Secondary identified as {0}.  Testing is slave's IP is still valid...", sr.Name); 
+                // get the current address of the server requesting the update
+                SecureFTPConnection conn = new SecureFTPConnection();
+                // don't forget to configure the tag
+                conn.LogTag = AdminLogTag;
+                conn.ReadXml(ConnectionInfoConverter.ToXml(sr.ConnectionInfo));
+                try
+                {
+                    Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                    log.Debug("Testing connection to {0}", conn.ServerAddress);
+                    IPAddress hostAddress = AdminConnection.ResolveHostname(conn.ServerAddress);
+                    s.Connect(hostAddress, conn.ServerPort);
+                    s.Close();
+                }
+                catch (SocketException e)
+                {
+					string remoteAddress = Session.ProtocolListener.RemoteEndPoint.Address.ToString();
+					log.Error("Could not connect to secondary using current connection-info, {0}, changing to {1}.",
+						e, conn.ServerAddress, remoteAddress);
+                    conn.ServerAddress = remoteAddress;
+                    lock (Server.MachineDataSet)
+                    {
+                        sr.ConnectionInfo = ConnectionInfoConverter.ToBytes(conn.GetXml());
+                        Server.ConfigStore.Save(Session, false);
+                    }
+                }
+                Server.ClusterManager.SynchronizeServers(secondaryID);
+            }
         }
 
         /// <summary>
@@ -543,7 +616,10 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 		
         public void ForceOverwrite(Guid secondaryServerID)
         {
-        	throw new NotImplementedException("issue 4");
+            lock (Server.MachineDataSet)
+            {
+                Server.ClusterManager.ForceOverwrite(secondaryServerID);
+            }
         }
 
         public void RemoveFromCluster(Guid primaryServerID)
@@ -591,7 +667,40 @@ namespace EnterpriseDT.Net.FtpServer.Admin
         /// </summary>
         public void PromoteToPrimary()
         {
-        	throw new NotImplementedException("issue 4");
+            lock(Server.MachineDataSet)
+            {
+                ConfigDataSet.ServerRow me = Server.MachineDataSet.MachineServerRow;
+                if (me.IsPrimary)
+                    return;
+                ConfigDataSet.ServerRow demotedPrimary = Server.MachineDataSet.PrimaryServerRow;
+
+                ConfigDataSet changes = new ConfigDataSet();
+                if(demotedPrimary != null)
+                {
+                    // save the changes to the primary first (to demote it) before we save locally (promote self)
+                    try
+                    {
+                        ClusterConnection conn = new ClusterConnection(Server.AdminLogTag);
+                        conn.Connection.ReadXml(ConnectionInfoConverter.ToXml(demotedPrimary.ConnectionInfo));
+                        conn.Connection.Connect();
+                        ConfigDataSet cds = conn.DemoteToSecondary(Server.MachineDataSet.LatestSyncChangeSetID);
+                        changes.Merge(cds);
+                    }
+                    catch(Exception e)
+                    {
+                        // ignore any issues - demotedPrimary must have gone offline!
+                        log.Error("Error while demoting existing primary.  Ignoring.", e);
+                        demotedPrimary.IsPrimary = false;
+                    }
+                }
+
+                // merge in details about promoting this server to primary, and
+                // use SaveConfigChanges to force my role to take on primary role
+                changes.Merge(new DataRow[] { me.ChangeSetRow });
+                changes.Merge(new DataRow[] { me });
+                changes.Server[me.ServerID].IsPrimary = true;
+                SaveConfigChanges(changes, Server.MachineDataSet.LatestChangeSetID);
+            }
         }
 
         public ConfigDataSet DemoteToSecondary(Guid sinceChangeSetID)
@@ -910,23 +1019,73 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
 	    public ReportingInfo GetReportingInfo()
 	    {
-	    	throw new NotImplementedException("issue 4");
+		    EventRecorder usageRecorder = Session.Site.Server.TriggerManager.FindSiteEvent<EventRecorder>();
+		    if (usageRecorder == null)
+		    {
+			    log.Debug("GetReportingInfo() => no usage recorder");
+			    return new ReportingInfo() { Status = ReportingInfo.ReportingStatus.Error, Error = "Event recorder not found - check logs" };
+		    }
+			if (!usageRecorder.Enabled)
+			{
+				return new ReportingInfo() {Status = ReportingInfo.ReportingStatus.Disabled};
+			}
+
+		    ReportingInfo info = new ReportingInfo();
+		    switch (usageRecorder.AuditImportStatus)
+		    {
+			    case EventRecorder.ImportStatus.Pending:
+					info.Status = ReportingInfo.ReportingStatus.Pending;
+					break;
+			    case EventRecorder.ImportStatus.Disabled:
+					info.Status = ReportingInfo.ReportingStatus.Running;
+					break;
+			    case EventRecorder.ImportStatus.Preparing:
+					info.Status = ReportingInfo.ReportingStatus.Importing;
+					break;
+			    case EventRecorder.ImportStatus.Processing:
+					info.Status = ReportingInfo.ReportingStatus.Importing;
+					break;
+			    case EventRecorder.ImportStatus.Failed:
+					info.Status = ReportingInfo.ReportingStatus.Error;
+					info.Error = usageRecorder.AuditImportError;
+					break;
+				case EventRecorder.ImportStatus.Complete:
+					info.Status = ReportingInfo.ReportingStatus.Running;
+					break;
+		    }
+
+		    info.ImportedFileCount = usageRecorder.AuditFileCount;
+
+			log.Debug("GetReportingInfo() => status = {0}, files = {1}, error = {2}", info.Status, info.ImportedFileCount, info.Error);
+
+		    return info;
 	    }
 
 	    public AuditFileStats GetAuditFileStats()
 	    {
-	    	throw new NotImplementedException("issue 4");
+			return EventRecorder.GetAuditFileStats();
 	    }
 
 		public object[][] QueryEvents(string sql, QueryParameter[] parameters)
 		{
-			throw new NotImplementedException("issue 4");
+			EventRecorder usageRecorder = Session.Site.Server.TriggerManager.FindSiteEvent<EventRecorder>();
+			if (usageRecorder == null)
+			{
+				log.Warn("No usage recorder found");
+				return null;
+			}
+
+			return usageRecorder.Query(sql, parameters);
 		}
 
 		public void DeleteEventDatabaseFile()
 		{
-			throw new NotImplementedException("issue 4");
-		}
+			EventRecorder usageRecorder = Session.Site.Server.TriggerManager.FindSiteEvent<EventRecorder>();
+			if (usageRecorder != null)
+			{
+				usageRecorder.DeleteDatabaseFile();
+			}
+		}		
 
         #region ManageUsage - replacement for node/file-system services
 
@@ -1026,7 +1185,49 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
         public MonitorData GetMonitorData(long sinceTimeInMsUtc, SiteMonitorSpec[] counters)
         {
-        	throw new NotImplementedException("issue 4");
+            Dictionary<Guid, List<MonitorSpec>> siteMap = new Dictionary<Guid, List<MonitorSpec>>();
+            // create a map of sites with the called counters
+            foreach (SiteMonitorSpec spec in counters)
+            {
+                if (!siteMap.ContainsKey(spec.SiteID))
+                {
+                    siteMap[spec.SiteID] = new List<MonitorSpec>();
+                }
+                siteMap[spec.SiteID].Add(spec.Spec);
+            }
+
+            // get the local time that corresponds to the time reference passed
+            // in by the client
+            DateTime timeReference = new DateTime(sinceTimeInMsUtc).ToLocalTime();
+            MonitorData result = null;
+            // the zero guid means aggregate all sites
+            if (siteMap.ContainsKey(Guid.Empty))
+            {
+                foreach (Site s in Server.Sites)
+                {
+                    MonitorData resultFromSite = s.SiteMonitor.GetData(timeReference, siteMap[Guid.Empty].ToArray());
+                    if (result == null)
+                        result = new MonitorData(resultFromSite.TimeReference, siteMap[Guid.Empty]);
+                    result.AddData(resultFromSite.AllValues);
+                }
+            }
+            else
+            {
+                foreach (Guid siteID in siteMap.Keys)
+                {
+                    foreach (Site s in Server.Sites)
+                    {
+                        if(s.SiteID == siteID)
+                        {
+                            MonitorData resultFromSite = s.SiteMonitor.GetData(timeReference, siteMap[siteID].ToArray());
+                            if (result == null)
+                                result = new MonitorData(resultFromSite.TimeReference);
+                            result.AppendData(resultFromSite.Specs, resultFromSite.AllValues);
+                        }
+                    }
+                }
+            }
+            return result;
         }
 
         #endregion
@@ -1072,7 +1273,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
         public string TestLDAPLogin(LDAPAuthConfig config, string username, string password)
         {
-        	throw new NotImplementedException("issue 4");
+            return LDAPAuthenticator.TestAuthentication(config, username, password);
         }
         
         public string ExecuteAdHocQuery(string connectionString, string providerName, string queryString)
@@ -1132,27 +1333,84 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
         public string[] GetPlugInClassesInAssembly(string assemblyPath, int plugInType)
         {
-        	throw new NotImplementedException("issue 4");
+            Type type = GetPlugInBaseType(plugInType);
+            Assembly assembly;
+            if(assemblyPath != null)
+            {
+                if (!Path.IsPathRooted(assemblyPath))
+                    assemblyPath = Path.Combine(PlugInManager.pluginsLibrary, assemblyPath);
+                assembly = Assembly.LoadFile(assemblyPath);
+            } 
+            else if(type == typeof(object))
+            {
+                return null;
+            }
+            else
+            {
+                assembly = GetType().Assembly;
+            }
+
+            List<string> fullClassNames = new List<string>();
+            foreach (Type export in assembly.GetExportedTypes())
+            {
+                if (type != export && !export.IsAbstract && !export.IsInterface && type.IsAssignableFrom(export))
+                {
+                    fullClassNames.Add(export.FullName);
+                }
+            }
+            return fullClassNames.ToArray();
         }
 
         private Type GetPlugInBaseType(int plugInType)
         {
-        	throw new NotImplementedException("issue 4");
+            switch (plugInType)
+            {
+                case 0:
+                    return typeof(FileSystemAdapter);
+                case 1:
+                    return typeof(object);
+                case 2:
+                    return typeof(Trigger.Trigger);
+                case 3:
+                    return typeof(Core.Authenticator);
+                case 4:
+                    return typeof(Http.WebAppExtension);
+                case 5:
+                    return typeof(object);
+                case IPFilterPlugInType:
+                    return typeof(IIPFilter);
+                default:
+                    throw new ArgumentException("Unknown extension type ID");
+            }
         }
 
         public PlugInLoadInfo GetPlugInLoadInfo(Guid plugInID)
         {
-        	throw new NotImplementedException("issue 4");
+            PlugInStatus plugInInfo;
+            lock (PlugInManager.GetPlugInStatuses())
+            {
+                if (!PlugInManager.GetPlugInStatuses().TryGetValue(plugInID, out plugInInfo))
+                {
+                    return null;
+                }
+            }
+
+            return new PlugInLoadInfo(plugInInfo.PlugInIdentifier,
+                plugInInfo.AssemblyPath, plugInInfo.PlugInConfigurationPath, plugInInfo.Time,
+                (plugInInfo.Exception != null ? plugInInfo.Exception.Message : null));
         }
 
 	    public string GetVariableValue(string variableName)
 	    {
-	    	throw new NotImplementedException("issue 4");
+		    if (variableName == "ExtensionsDirectoryPath")
+			    return PlugInManager.pluginsLibrary;
+
+			throw new ArgumentException(variableName);
 	    }
 
 	    public string GetIdFromSamlMetadata(byte[] metadata)
         {
-        	throw new NotImplementedException("issue 4");
+            return dk.nita.saml20.config.IDPEndpoints.Parse(metadata).metadata.EntityId;
         }
 
         public void SendMessage(string smtpHost, int smtpPort, bool smtpEnableSSL, string smtpUserName, string smtpPassword, string from, string to, string subject, string body)
@@ -1174,7 +1432,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 	        }
         }
 
-		private IDisposable clusterNodeBuilder;
+		private UpdateMaster clusterNodeBuilder;
 
         /// <summary>
         /// Optional.  Call this prior to ClusterNodeBuildNext.  Used to set to connection to
@@ -1183,22 +1441,116 @@ namespace EnterpriseDT.Net.FtpServer.Admin
         /// </summary>
         public void ClusterNodeBuildPrepare(string nodeConnectionXml, string adminConnectionXml)
         {
-        	throw new NotImplementedException("issue 4");
+            SecureFTPConnection nodeConnection = new SecureFTPConnection();
+            nodeConnection.LogTag = AdminLogTag;
+
+            try
+            {
+                nodeConnection.ReadXml(nodeConnectionXml);
+            }
+            catch (Exception e)
+            {
+                log.Error("Error deserializing initial remote connection", e);
+                throw;
+            }
+
+            SecureFTPConnection adminConnection = new SecureFTPConnection();
+            adminConnection.LogTag = AdminLogTag;
+
+            try
+            {
+                adminConnection.ReadXml(adminConnectionXml);
+            }
+            catch (Exception e)
+            {
+                log.Error("Error deserializing admin connection", e);
+                throw;
+            }
+
+            ClusterNodeBuildPrepare(nodeConnection, adminConnection);
         }
 
         void ClusterNodeBuildPrepare(SecureFTPConnection nodeConnection, SecureFTPConnection adminConnection)
         {
-        	throw new NotImplementedException("issue 4");
+            try
+            {
+                lock (Server.MachineDataSet)
+                {
+                    // make sure all changes are saved!
+                    if (Server.MachineDataSet.HasChanges())
+                    {
+                        throw new ServerErrorException("Server configuration change in progress.  Please try again in a moment.");
+                    }
+
+                    nodeConnection.Connect();
+                    clusterNodeBuilder = new UpdateMaster(Server.ConfigStore, nodeConnection, adminConnection, Site, Server.ClusterManager, AdminLogTag);
+
+                    // pause the cluster management for a while
+                    Site.Server.ClusterManager.Pause(300000);
+                }
+            }
+            catch (SFTPConnectException e)
+            {
+                if(e.ServerReply != null && e.ServerReply.ToUpper().StartsWith("BLOCKED"))
+                {
+                    throw new ServerErrorException("Connection was blocked by remote server's IP filter.  Connect directly using CompleteFTP Manager and add an allow rule to the Admin site for this server.");
+                }
+                return;
+            }
+            catch(Exception e)
+            {
+                log.Error("Error while testing connection", e);
+                throw;
+            }
+            finally
+            {
+                // close connection - we do this because we don't want to call the
+                // nodeConnection's Build method - that's what the clusterNodeBuilder does
+                // underneath
+                try
+                {
+                    nodeConnection.Close(true);
+                } 
+                catch
+                {}
+            }
         }
 
         public string ClusterNodeBuildNext()
         {
-        	throw new NotImplementedException("issue 4");
+            if (clusterNodeBuilder == null)
+            {
+                throw new ClusterNodeBuildException("Cluster-node builder has not been initialized.");
+            }
+
+            try
+            {
+                string result = clusterNodeBuilder.PerformNextBuildStep();
+
+                if (clusterNodeBuilder.Finished)
+                {
+                    Site.Server.ClusterManager.Resume();
+                }
+
+                log.Debug("Cluster-node build: " + result);
+                return result;
+            }
+            catch (Exception)
+            {
+                Site.Server.ClusterManager.Resume();
+                throw;
+            }
         }
 
         public void ClusterNodeBuildAbort()
         {
-        	throw new NotImplementedException("issue 4");
+            if (clusterNodeBuilder != null)
+            {
+                clusterNodeBuilder.Abort();                
+                clusterNodeBuilder.Dispose();
+                clusterNodeBuilder = null;
+                Site.Server.ClusterManager.Resume();
+            }
         }
 
         /// <summary>
@@ -1207,7 +1559,18 @@ namespace EnterpriseDT.Net.FtpServer.Admin
         /// </summary>
         public void SetTestMode(bool isTestMode)
         {
-        	throw new NotImplementedException("issue 4");
+            log.Warn("Setting test-mode to {0} locally", isTestMode);
+            Server.MachineDataSet.OverrideSystemProtection = isTestMode;
+            foreach (Site site in Server.Sites)
+            {
+                if (!site.IsReportingSite)
+                    site.IsTestMode = isTestMode;
+            }
+            foreach (SecondaryServerProponent ssp in Site.Server.ClusterManager.GetMonitors().Where(ssp => ssp.ServerID != Server.ServerID))
+            {
+                log.Warn("Setting test-mode to {0} on secondary {1}", isTestMode, ssp);
+                ssp.SetTestMode(isTestMode);
+            }
         }
 
         /// <summary>
@@ -1217,12 +1580,34 @@ namespace EnterpriseDT.Net.FtpServer.Admin
         /// </summary>
         public void UndoDeactivation()
         {
-        	throw new NotImplementedException("issue 4");
+            Site.Server.SetIsDeactivated(false);
+            Server.MachineDataSet.IsDeactivated = false;
+            log.Info("Undone deactivation");
         }
 
         public string Deactivate(string deactivationKey)
         {
-        	throw new NotImplementedException("issue 4");
+            // check to see if current license is valid
+            if (!Server.MachineDataSet.MachineServerRow.License.IsValid())
+                throw new ServerException("Current activation key is invalid");
+            // check to see if licensing data on deactivation key is right
+            EDTLicenseData license = ConfigDataSet.GetLicense(
+                Site.Server.MachineDataSet.MachineID, Site.Server.MachineDataSet.MachineIDType, deactivationKey);
+            if (!license.IsLegal())
+                throw new ServerException("Invalid deactivation key - could not decrypt");
+            if (license.ExpiryDate < DateTime.Today)
+                throw new ServerException("Invalid deactivation key - expired");
+            // set properties
+            Site.Server.SetIsDeactivated(true);
+            deactivationKey = deactivationKey.Replace("\r", "").Replace("\n", "").Replace(" ", "").Replace("\t", "");
+            Site.Server.MachineDataSet.MachineServerRow.SetActivationKey(deactivationKey);
+            Server.MachineDataSet.IsDeactivated = true;
+            Site.Server.ConfigStore.Save(Session, true);
+            log.Info("Deactivated server");
+
+            // generate key for user using {MachineIDHash}-EDT-{DeactivationKey} hashed using MD5
+            return EnterpriseDT.Util.Passwords.PasswordHasher.HexStringHashPW(
+                Site.Server.MachineDataSet.MachineServerRow.MachineIDHash + "-EDT-" + deactivationKey, "MD5");
         }
 
 		#region Helpers

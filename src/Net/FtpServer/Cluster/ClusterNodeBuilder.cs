@@ -213,7 +213,7 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
                 try
                 {
                     var newIP = IPFilter.ParseIPAddress(origIPAddress);
-                    check = (newIP != null) && (adminSite.IPFilter.GetFilterAction(newIP) != FilterAction.Deny);
+                    check = (newIP != null) && (adminSite.IPFilter.GetFilterAction(newIP) != IPFilterAction.Deny);
                 }
                 catch (Exception e)
                 {
@@ -222,14 +222,14 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
                 if (!check)
                 {
                     yield return "Adding IP filter rule to admin site for new secondary";
-                    localCDS.IPFilterRule.AddIPFilterRuleRow(Guid.NewGuid(), primaryFilterRow, origIPAddress, DateTime.Now, DateTime.Now, null, (int)FilterAction.Allow, null, false);
+                    localCDS.IPFilterRule.AddIPFilterRuleRow(Guid.NewGuid(), primaryFilterRow, origIPAddress, DateTime.Now, DateTime.Now, null, (int)IPFilterAction.Allow, null, false);
                 }
                 // Add ip filter entry for primary on new server
                 check = false;
                 try
                 {
                     var primIP = IPFilter.ParseIPAddress(callingIPAddress);
-                    check = (primIP != null) && (adminSite.IPFilter.GetFilterAction(primIP) != FilterAction.Deny);
+                    check = (primIP != null) && (adminSite.IPFilter.GetFilterAction(primIP) != IPFilterAction.Deny);
                 }
                 catch (Exception e)
                 {
@@ -238,7 +238,7 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
                 if (!check)
                 {
                     yield return "Adding IP filter rule to admin site for primary";
-                    localCDS.IPFilterRule.AddIPFilterRuleRow(Guid.NewGuid(), primaryFilterRow, callingIPAddress, DateTime.Now, DateTime.Now, null, (int)FilterAction.Allow, null, false);
+                    localCDS.IPFilterRule.AddIPFilterRuleRow(Guid.NewGuid(), primaryFilterRow, callingIPAddress, DateTime.Now, DateTime.Now, null, (int)IPFilterAction.Allow, null, false);
                 }
 
                 // Apply configuration to remote server - this should force remote server restart

@@ -46,7 +46,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// </summary>
 		internal bool IsSystemDeactivated
 		{
-			get { return IsDeactivated; }
+			get { return IsDeactivated || deactivatedLocally; }
 		}
 
 		/// <summary>
