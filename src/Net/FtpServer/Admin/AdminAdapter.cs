@@ -176,9 +176,9 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 			// Check if server's hidden xml is requested
 			if (path == this.HiddenXMLFile())
 			{
-				License.Edition edition = ((Session)session).Site.Server.GetConfigDBDataSet().ConfigEdition;
-				if (edition < License.Edition.Professional)
-					throw new EnterpriseDT.Net.FtpServer.FileSystem.VirtualFilePermissionException("Feature not available in CompleteFTP {0}.  Requires CompleteFTP {1} or higher", new object[] { edition, License.Edition.Professional });
+				Edition edition = ((Session)session).Site.Server.GetConfigDBDataSet().ConfigEdition;
+				if (edition < Edition.Professional)
+					throw new EnterpriseDT.Net.FtpServer.FileSystem.VirtualFilePermissionException("Feature not available in CompleteFTP {0}.  Requires CompleteFTP {1} or higher", new object[] { edition, Edition.Professional });
 				return StreamFromXMLDocument(serverAsUserXML(session, true));
 			}
 
@@ -331,7 +331,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 				if (path == LOG_DIRECTORY)
 				{
 					// add log/Audit
-					if (((Session)session).Site.Server.GetConfigDBDataSet().ConfigEdition >= License.Edition.Professional)
+					if (((Session)session).Site.Server.GetConfigDBDataSet().ConfigEdition >= Edition.Professional)
 						items.Add(new VirtualFileInfo(AdminAdapter.AUDIT_DIRECTORY));
 
 					items.Add(new VirtualFileInfo(REALTIME_FILE, 1000000, DateTime.Now, DateTime.Now, null));
@@ -737,7 +737,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
 			EnterpriseDT.Net.FtpServer.Core.Server server = ((Session)session).Site.Server;
 
-			foreach (User user in server.UserManager.GetAllUsers())
+			foreach (OleDbUser user in server.UserManager.GetAllUsers())
 			{
 				XmlElement userElement = xml.CreateElement("User");
 				userElement.SetAttribute("UserName", user.UserName);
@@ -776,7 +776,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 				{
 					XmlElement elementPublicKey = xml.CreateElement("PublicKey");
 					userElement.AppendChild(elementPublicKey);
-					foreach (EnterpriseDT.Net.Ssh.PublicKeyDSA pubkey in user.SSHPublicKeyDSA)
+					foreach (EnterpriseDT.Net.Ssh.Tallelio.PKI.DSAPublicKey pubkey in user.SSHPublicKeyDSA)
 					{
 						XmlElement elementPubKey = xml.CreateElement("PublicKey");
 						elementPublicKey.AppendChild(elementPubKey);
@@ -789,7 +789,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 				{
 					XmlElement elementPublicKey = xml.CreateElement("PublicKey");
 					userElement.AppendChild(elementPublicKey);
-					foreach (EnterpriseDT.Net.Ssh.PublicKeyRSA pubkey in user.SSHPublicKeyRSA)
+					foreach (EnterpriseDT.Net.Ssh.Tallelio.PKI.RSAPublicKey pubkey in user.SSHPublicKeyRSA)
 					{
 						XmlElement elementPubKey = xml.CreateElement("PublicKey");
 						elementPublicKey.AppendChild(elementPubKey);
@@ -802,7 +802,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 				{
 					XmlElement elementPublicKey = xml.CreateElement("PublicKey");
 					userElement.AppendChild(elementPublicKey);
-					foreach (EnterpriseDT.Net.Ssh.PublicKeyEd25519 pubkey in user.SSHPublicKeyEd25519)
+					foreach (EnterpriseDT.Net.Ssh.Tallelio.PKI.Ed25519PublicKey pubkey in user.SSHPublicKeyEd25519)
 					{
 						XmlElement elementPubKey = xml.CreateElement("PublicKey");
 						elementPublicKey.AppendChild(elementPubKey);
@@ -815,7 +815,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 				{
 					XmlElement elementPublicKey = xml.CreateElement("PublicKey");
 					userElement.AppendChild(elementPublicKey);
-					foreach (EnterpriseDT.Net.Ssh.PublicKeyECDSA pubkey in user.SSHPublicKeyECDSA)
+					foreach (EnterpriseDT.Net.Ssh.Tallelio.PKI.ECDSAPublicKey pubkey in user.SSHPublicKeyECDSA)
 					{
 						XmlElement elementPubKey = xml.CreateElement("PublicKey");
 						elementPublicKey.AppendChild(elementPubKey);

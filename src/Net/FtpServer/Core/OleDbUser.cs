@@ -15,6 +15,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 			FullName = row.IsFullNameNull() ? null : row.FullName;
 			enabled = row.Enabled;
+			userRow = row;
 		}
 
 		/// <summary>True if the user may log in.</summary>

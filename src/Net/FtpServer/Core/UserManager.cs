@@ -8,7 +8,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 	/// <summary>
 	/// Looks up the users of the server in its configuration.
 	/// </summary>
-	internal class UserManager
+	internal partial class UserManager
 	{
 		private static readonly Logger log = Logger.GetLogger("UserManager");
 

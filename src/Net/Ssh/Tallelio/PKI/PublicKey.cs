@@ -44,6 +44,13 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
       return s;
     }
 
+    /// <summary>
+    /// Returns the Base64 text of the SSH key blob (the middle part of an OpenSSH public key line).
+    /// </summary>
+    public string FormatBase64EncodedPublicKeyBody() {
+      return Convert.ToBase64String(GetBlob());
+    }
+
     public string ToStringOpenSSH() {
       return ToStringOpenSSH(null);
     }
