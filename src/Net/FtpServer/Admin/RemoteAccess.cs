@@ -1588,7 +1588,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
         public string Deactivate(string deactivationKey)
         {
             // check to see if current license is valid
-            if (!Server.MachineDataSet.MachineServerRow.License.IsValid())
+            if (Server.MachineDataSet.MachineServerRow.License?.IsValid() != true)
                 throw new ServerException("Current activation key is invalid");
             // check to see if licensing data on deactivation key is right
             EDTLicenseData license = ConfigDataSet.GetLicense(
