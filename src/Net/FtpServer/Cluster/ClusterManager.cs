@@ -107,6 +107,12 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
 					{
 						if (stopEvent.WaitOne(delayMs))
 							return;
+						// while a server is being added the cluster is left alone
+						while (IsPaused)
+						{
+							if (stopEvent.WaitOne(1000))
+								return;
+						}
 						SendSyncCommand(id);
 					}
 					catch (Exception e)

@@ -25,12 +25,26 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
 
 		/// <summary>
 		/// Runs the next build step and returns its progress message (null after the last step).
+		/// A failed step ends the build.
 		/// </summary>
 		public string PerformNextBuildStep()
 		{
 			if (disposed)
 				throw new ClusterNodeBuildException("Cluster-node build has been aborted.");
-			return builder.GetNextRegistrationAction();
+			try
+			{
+				return builder.GetNextRegistrationAction();
+			}
+			catch (ClusterNodeBuildException)
+			{
+				// a failed step has already aborted (and disposed) the builder
+				if (!builder.Finished)
+				{
+					disposed = true;
+					log.Warn("Cluster-node build failed");
+				}
+				throw;
+			}
 		}
 
 		/// <summary>True once every build step has run.</summary>
