@@ -138,7 +138,7 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
 		{
 			// Talking to another server goes over its administration connection, whose
 			// connection information the administration (RemoteAccess) writes and reads.
-			throw new NotImplementedException("issue 5");
+			throw new NotImplementedException("issue 4");
 		}
 	}
 }

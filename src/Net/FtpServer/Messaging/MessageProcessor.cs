@@ -28,7 +28,7 @@ namespace EnterpriseDT.Net.FtpServer.Messaging
 		{
 			// The request is an administration command of the remote server
 			// (RemoteAccess.RequestSynchronization).
-			throw new NotImplementedException("issue 5");
+			throw new NotImplementedException("issue 4");
 		}
 	}
 }
