@@ -30,9 +30,16 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
 		/// </summary>
 		public ConfigDataSet DemoteToSecondary(Guid sinceChangeSetID)
 		{
-			// Calling RemoteAccess.DemoteToSecondary on another server of the cluster is part of
-			// the cluster work of the server start-up.
-			throw new NotImplementedException("issue 4");
+			ConfigurationConnectionAccessor remote = new ConfigurationConnectionAccessor(connection);
+			try
+			{
+				remote.Connect();
+				return remote.DemoteToSecondary(sinceChangeSetID);
+			}
+			finally
+			{
+				remote.Close();
+			}
 		}
 	}
 }

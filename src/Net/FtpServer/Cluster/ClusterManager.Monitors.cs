@@ -51,7 +51,7 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
 			SecondaryServerProponent ssp;
 			if (!monitors.TryGetValue(row.ServerID, out ssp))
 			{
-				ssp = new SecondaryServerProponent(row.ServerID, row.Name);
+				ssp = new SecondaryServerProponent(this, row.ServerID, row.Name);
 				monitors[row.ServerID] = ssp;
 			}
 			else
@@ -103,9 +103,31 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
 		/// </summary>
 		internal void ForceOverwrite(Guid secondaryServerID)
 		{
-			// Sending the configuration to another server of the cluster is part of the cluster
-			// work of the server start-up.
-			throw new NotImplementedException("issue 4");
+			if (!IsPrimary)
+				throw new NotPrimaryException();
+			if (secondaryServerID == config.MachineServerRow.ServerID)
+				throw new ClusterSyncException("A server cannot overwrite its own configuration");
+			ConfigurationConnectionAccessor remote = ConnectTo(secondaryServerID);
+			try
+			{
+				ConfigDataSet copy;
+				lock (config)
+				{
+					copy = (ConfigDataSet) config.Copy();
+				}
+				log.Info("Overwriting the configuration of server {0}", secondaryServerID);
+				remote.OverwriteConfig(copy);
+				lock (config)
+				{
+					ConfigDataSet.ServerRow row = config.Server.FindByServerID(secondaryServerID);
+					if (row != null)
+						KeyWatcher(row).UpdateUseiTime(DateTime.Now);
+				}
+			}
+			finally
+			{
+				remote.Close();
+			}
 		}
 	}
 }

@@ -9,9 +9,9 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
 		/// </summary>
 		internal void BeginSynchronize()
 		{
-			// Holding the other servers of a cluster while the primary saves is part of the
-			// cluster work of the server start-up.
-			throw new NotImplementedException("issue 4");
+			// sync commands wait until the save has ended (SynchronizeServers)
+			notSaving.Reset();
+			log.Debug("Sync commands held while the configuration is saved");
 		}
 
 		/// <summary>
@@ -19,6 +19,7 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
 		/// </summary>
 		internal void SynchronizeServers(Guid? serverID)
 		{
+			notSaving.Set();
 			SendSyncCommand(serverID, 0);
 		}
 	}

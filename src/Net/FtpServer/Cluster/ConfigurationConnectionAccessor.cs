@@ -1,6 +1,7 @@
 using System;
 using EnterpriseDT.Net.Ftp;
 using EnterpriseDT.Net.FtpServer.Config;
+using EnterpriseDT.Net.FtpServer.Messaging;
 
 namespace EnterpriseDT.Net.FtpServer.Cluster
 {
@@ -12,43 +13,96 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
 	{
 		private readonly SecureFTPConnection connection;
 
+		private readonly MessageProcessor processor;
+
+		private Guid serverID = Guid.Empty;
+
 		public ConfigurationConnectionAccessor(SecureFTPConnection connection)
 		{
 			if (connection == null)
 				throw new ArgumentNullException("connection");
 			this.connection = connection;
+			processor = new MessageProcessor(connection);
 		}
 
-		/// <summary>Opens the administration channel over the connection.</summary>
+		/// <summary>
+		/// Opens the administration channel over the connection (connecting it if needed) and
+		/// reads the ID of the remote server.
+		/// </summary>
 		public void Connect()
 		{
-			// The administration channel between servers of a cluster is part of the cluster work
-			// of the server start-up.
-			throw new NotImplementedException("issue 4");
+			if (!connection.IsConnected)
+				connection.Connect();
+			serverID = (Guid) processor.Invoke("GetServerID");
+		}
+
+		/// <summary>ID of the remote server (known after <see cref="Connect"/>).</summary>
+		public Guid ServerID
+		{
+			get { return serverID; }
 		}
 
 		/// <summary>Version of the remote server.</summary>
 		public Version GetVersionNumber()
 		{
-			throw new NotImplementedException("issue 4");
+			// "version" is the SITE name of RemoteAccess.GetVersionNumber
+			string reply = connection.InvokeAdminCommand("version");
+			Version version;
+			if (reply == null || !Version.TryParse(reply.Trim(), out version))
+				throw new ClusterSyncException("Unexpected version from {0}: {1}", connection.ServerAddress, reply);
+			return version;
 		}
 
 		/// <summary>The address from which the remote server sees this server calling.</summary>
 		public string GetCallingIPAddress()
 		{
-			throw new NotImplementedException("issue 4");
+			return (string) processor.Invoke("GetCallingIPAddress");
 		}
 
 		/// <summary>The remote server's configuration.</summary>
 		public ConfigDataSet GetConfig()
 		{
-			throw new NotImplementedException("issue 4");
+			return (ConfigDataSet) processor.Invoke("GetConfig");
 		}
 
 		/// <summary>Replaces the remote server's configuration (the remote server restarts).</summary>
 		public void OverwriteConfig(ConfigDataSet config)
 		{
-			throw new NotImplementedException("issue 4");
+			processor.Invoke("OverwriteConfig", config);
+		}
+
+		/// <summary>The change-set up to which the remote server's configuration is synchronized.</summary>
+		public Guid GetSyncChangeSetID()
+		{
+			return (Guid) processor.Invoke("GetSyncChangeSetID");
+		}
+
+		/// <summary>Applies configuration changes of the primary on the remote (secondary) server.</summary>
+		public void UpdateConfig(ConfigDataSet changes)
+		{
+			processor.Invoke("UpdateConfig", changes);
+		}
+
+		/// <summary>
+		/// Makes the remote (primary) server a secondary and returns its changes since the given
+		/// change-set (null if it was not the primary).
+		/// </summary>
+		public ConfigDataSet DemoteToSecondary(Guid sinceChangeSetID)
+		{
+			return (ConfigDataSet) processor.Invoke("DemoteToSecondary", sinceChangeSetID);
+		}
+
+		/// <summary>Switches test mode on or off on the remote server.</summary>
+		public void SetTestMode(bool isTestMode)
+		{
+			processor.Invoke("SetTestMode", isTestMode);
+		}
+
+		/// <summary>Closes the connection.</summary>
+		public void Close()
+		{
+			if (connection.IsConnected)
+				connection.Close();
 		}
 	}
 }

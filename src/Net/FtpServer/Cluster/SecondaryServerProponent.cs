@@ -13,10 +13,13 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
 
 		private readonly object syncLock = new object();
 
+		private readonly ClusterManager manager;
+
 		private DateTime lastContactTime = DateTime.MinValue;
 
-		public SecondaryServerProponent(Guid serverID, string name)
+		public SecondaryServerProponent(ClusterManager manager, Guid serverID, string name)
 		{
+			this.manager = manager;
 			ServerID = serverID;
 			Name = name;
 		}
@@ -53,9 +56,22 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
 		/// <summary>Switches test mode on or off on the server.</summary>
 		public void SetTestMode(bool isTestMode)
 		{
-			// Telling another server of the cluster to change its mode goes over its administration
-			// connection, which is part of the cluster work of the server start-up.
-			throw new NotImplementedException("issue 4");
+			// only the primary passes the mode on, so a secondary does not send it back
+			if (!manager.IsPrimary)
+			{
+				log.Debug("Not the primary: test mode of {0} left alone", this);
+				return;
+			}
+			ConfigurationConnectionAccessor remote = manager.ConnectTo(ServerID);
+			try
+			{
+				remote.SetTestMode(isTestMode);
+				UpdateUseiTime(DateTime.Now);
+			}
+			finally
+			{
+				remote.Close();
+			}
 		}
 
 		public override string ToString()

@@ -1,15 +1,33 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization;
 using EnterpriseDT.Net.Ftp;
+using EnterpriseDT.Net.FtpServer.Cluster;
+using EnterpriseDT.Net.FtpServer.Config;
+using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Util.Debug;
 
 namespace EnterpriseDT.Net.FtpServer.Messaging
 {
 	/// <summary>
-	/// Exchanges cluster messages with another server over an administration connection.
+	/// Exchanges cluster messages with another server over an administration connection. A
+	/// message is a call of one of the remote server's administration operations (RemoteAccess):
+	/// the call is sent as the admin command DC64, a base-64 data-contract <see cref="DataContractMethod"/>,
+	/// and the answer is a base-64 <see cref="DataContractMethodResponse"/>.
 	/// </summary>
 	internal class MessageProcessor
 	{
 		private static readonly Logger log = Logger.GetLogger("MessageProcessor");
+
+		/// <summary>Name of the administration plug-in whose operations are called.</summary>
+		internal const string PLUGIN_NAME = "RemoteAccess";
+
+		/// <summary>Admin command that carries a data-contract call.</summary>
+		internal const string DATA_CONTRACT_COMMAND = "DC64";
+
+		/// <summary>Types that may appear as arguments or results of cluster messages.</summary>
+		private static readonly Type[] knownTypes = new Type[] { typeof(ConfigDataSet), typeof(Guid), typeof(Version) };
 
 		private readonly SecureFTPConnection connection;
 
@@ -26,9 +44,68 @@ namespace EnterpriseDT.Net.FtpServer.Messaging
 		/// </summary>
 		internal void RequestSynchronization(Guid serverID)
 		{
-			// The request is an administration command of the remote server
-			// (RemoteAccess.RequestSynchronization).
-			throw new NotImplementedException("issue 4");
+			Invoke("RequestSynchronization", serverID);
+		}
+
+		/// <summary>
+		/// Calls the named administration operation of the remote server and returns its result.
+		/// An exception thrown by the operation is thrown here again (as a
+		/// <see cref="ClusterSyncException"/> if its type cannot be rebuilt).
+		/// </summary>
+		internal object Invoke(string methodName, params object[] arguments)
+		{
+			log.Debug("Calling {0}.{1} on {2}", PLUGIN_NAME, methodName, connection.ServerAddress);
+			DataContractMethod method = new DataContractMethod();
+			method.PlugInName = PLUGIN_NAME;
+			method.MethodName = methodName;
+			method.Arguments = arguments;
+			string request;
+			using (MemoryStream m = new MemoryStream())
+			{
+				new DataContractSerializer(typeof(DataContractMethod), knownTypes).WriteObject(m, method);
+				request = Convert.ToBase64String(m.ToArray());
+			}
+
+			string reply = connection.InvokeAdminCommand(DATA_CONTRACT_COMMAND, request);
+			byte[] data;
+			try
+			{
+				data = Convert.FromBase64String(reply == null ? "" : reply.Trim());
+			}
+			catch (FormatException)
+			{
+				throw new ClusterSyncException("Unexpected reply to {0}: {1}", methodName, reply);
+			}
+			DataContractMethodResponse response;
+			using (MemoryStream m = new MemoryStream(data))
+			{
+				response = (DataContractMethodResponse) new DataContractSerializer(
+					typeof(DataContractMethodResponse), knownTypes).ReadObject(m);
+			}
+			if (response.IsException)
+				throw ToException(methodName, response.ExceptionData);
+			return response.Result;
+		}
+
+		/// <summary>
+		/// The exception the remote operation threw, as far as it can be rebuilt here.
+		/// </summary>
+		private static Exception ToException(string methodName, DataContractException data)
+		{
+			Dictionary<string, object> values = data == null ? null : data.SerializationData;
+			object message = null;
+			if (values != null)
+				values.TryGetValue("Message", out message);
+			string typeName = data == null || data.TypeName == null ? "" : data.TypeName;
+			if (typeName.StartsWith(typeof(NotPrimaryException).FullName + ","))
+			{
+				object connectionInfo = null;
+				if (values != null)
+					values.TryGetValue("ConnectionInfo", out connectionInfo);
+				return new NotPrimaryException(connectionInfo as string);
+			}
+			return new ClusterSyncException("{0} failed on the remote server: {1}", methodName,
+				message != null ? message : typeName);
 		}
 	}
 }
