@@ -26,9 +26,6 @@ namespace EnterpriseDT.Net.FtpServer.Messaging
 		/// <summary>Admin command that carries a data-contract call.</summary>
 		internal const string DATA_CONTRACT_COMMAND = "DC64";
 
-		/// <summary>Types that may appear as arguments or results of cluster messages.</summary>
-		private static readonly Type[] knownTypes = new Type[] { typeof(ConfigDataSet), typeof(Guid), typeof(Version) };
-
 		private readonly SecureFTPConnection connection;
 
 		/// <summary>Creates the processor over a connected administration connection.</summary>
@@ -59,28 +56,15 @@ namespace EnterpriseDT.Net.FtpServer.Messaging
 			method.PlugInName = PLUGIN_NAME;
 			method.MethodName = methodName;
 			method.Arguments = arguments;
-			string request;
-			using (MemoryStream m = new MemoryStream())
-			{
-				new DataContractSerializer(typeof(DataContractMethod), knownTypes).WriteObject(m, method);
-				request = Convert.ToBase64String(m.ToArray());
-			}
-
-			string reply = connection.InvokeAdminCommand(DATA_CONTRACT_COMMAND, request);
-			byte[] data;
+			string reply = connection.InvokeAdminCommand(DATA_CONTRACT_COMMAND, DataContractCodec.EncodeMethod(method));
+			DataContractMethodResponse response;
 			try
 			{
-				data = Convert.FromBase64String(reply == null ? "" : reply.Trim());
+				response = DataContractCodec.DecodeResponse(reply);
 			}
 			catch (FormatException)
 			{
 				throw new ClusterSyncException("Unexpected reply to {0}: {1}", methodName, reply);
-			}
-			DataContractMethodResponse response;
-			using (MemoryStream m = new MemoryStream(data))
-			{
-				response = (DataContractMethodResponse) new DataContractSerializer(
-					typeof(DataContractMethodResponse), knownTypes).ReadObject(m);
 			}
 			if (response.IsException)
 				throw ToException(methodName, response.ExceptionData);

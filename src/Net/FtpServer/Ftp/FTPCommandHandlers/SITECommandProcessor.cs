@@ -38,6 +38,15 @@ namespace EnterpriseDT.Net.FtpServer.Ftp.FTPCommandHandlers {
 			}
 			string command = words[0];
 			words.RemoveAt(0);
+			if (string.Equals(command, EnterpriseDT.Net.FtpServer.Messaging.MessageProcessor.DATA_CONTRACT_COMMAND, StringComparison.OrdinalIgnoreCase) && words.Count == 1) {
+				try {
+					return new ProcessResult(FTPResponseCode.C_200_CommandOK, EnterpriseDT.Net.FtpServer.Messaging.DataContractDispatcher.Dispatch(s, words[0]));
+				} catch (Exception exc) {
+					log.Warn("SITE {0} refused: {1}", command, exc.Message);
+					return CreateProcessResult(s.GetMessageLogger(), FTPResponseCode.C_550_TLSRequired,
+						MessageID.CustomCommandFailed, new object[] { command.ToUpperInvariant(), exc.Message });
+				}
+			}
 
 			PlugInManager plugInManager = s.Site.Server.PlugInManager;
 			bool help = string.Equals(command, "HELP", StringComparison.OrdinalIgnoreCase) && words.Count == 0;

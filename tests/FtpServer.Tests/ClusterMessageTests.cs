@@ -1,0 +1,122 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using EnterpriseDT.Net.Ftp;
+using EnterpriseDT.Net.FtpServer.Cluster;
+using EnterpriseDT.Net.FtpServer.Config;
+using EnterpriseDT.Net.FtpServer.Core;
+using EnterpriseDT.Net.FtpServer.Messaging;
+using Xunit;
+
+namespace FtpServer.Tests
+{
+	/// <summary>
+	/// A test server whose admin site also takes FTP, where the admin user logs in with the
+	/// test password.
+	/// </summary>
+	public class AdminFtpTestServer : FtpTestServer
+	{
+		internal int AdminPort { get; private set; }
+		internal Guid ServerID { get; private set; }
+
+		public AdminFtpTestServer() : this(new object[2])
+		{
+		}
+
+		private AdminFtpTestServer(object[] found) : base(true, ds =>
+		{
+			ConfigDataSet.SiteRow adminSite = ds.Site.FindBySiteID(SystemGuids.AdminSite);
+			adminSite.FTPEnabled = true;
+			ConfigDataSet.UserRow admin = ds.User.FindByUserID(SystemGuids.AdminUser);
+			admin.PasswordHash = PasswordHelper.GetPasswordHash(admin.UserID.ToString(), Password);
+			found[0] = adminSite.PortFTP;
+			found[1] = ds.MachineServerRow.ServerID;
+		})
+		{
+			AdminPort = (int) found[0];
+			ServerID = (Guid) found[1];
+		}
+	}
+
+	/// <summary>
+	/// Cluster messages (admin command DC64) sent to a running server's admin site, as a peer
+	/// of the cluster sends them.
+	/// </summary>
+	public class ClusterMessageTests : IClassFixture<AdminFtpTestServer>
+	{
+		private readonly AdminFtpTestServer server;
+
+		public ClusterMessageTests(AdminFtpTestServer server)
+		{
+			this.server = server;
+		}
+
+		private SecureFTPConnection ConnectAdmin()
+		{
+			SecureFTPConnection connection = new SecureFTPConnection();
+			connection.Protocol = FileTransferProtocol.FTP;
+			connection.ServerAddress = "127.0.0.1";
+			connection.ServerPort = server.AdminPort;
+			connection.UserName = "admin";
+			connection.Password = FtpTestServer.Password;
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (true)
+			{
+				try
+				{
+					connection.Connect();
+					return connection;
+				}
+				catch (SocketException) when (DateTime.Now < end)
+				{
+					Thread.Sleep(200);
+				}
+			}
+		}
+
+		[Fact]
+		public void PeerReadsTheServerID()
+		{
+			SecureFTPConnection connection = ConnectAdmin();
+			try
+			{
+				ConfigurationConnectionAccessor remote = new ConfigurationConnectionAccessor(connection);
+				remote.Connect();
+				Assert.Equal(server.ServerID, remote.ServerID);
+			}
+			finally
+			{
+				connection.Close();
+			}
+		}
+
+		[Fact]
+		public void ExceptionOfTheOperationReachesTheCaller()
+		{
+			// a primary server refuses to answer a primary's check
+			SecureFTPConnection connection = ConnectAdmin();
+			try
+			{
+				MessageProcessor processor = new MessageProcessor(connection);
+				Assert.Throws<NotPrimaryException>(() => processor.Invoke("CheckPrimaryServer", Guid.NewGuid()));
+				ClusterSyncException e = Assert.Throws<ClusterSyncException>(() => processor.Invoke("NoSuchOperation"));
+				Assert.Contains("NoSuchOperation", e.Message);
+			}
+			finally
+			{
+				connection.Close();
+			}
+		}
+
+		[Fact]
+		public void UserOutsideTheAdminSiteIsRefused()
+		{
+			using (FtpTestClient client = server.Connect())
+			{
+				Assert.StartsWith("230 ", client.LogIn("alice", FtpTestServer.Password));
+				Assert.StartsWith("550 ", client.Send("SITE DC64 AAAA"));
+			}
+		}
+	}
+}
