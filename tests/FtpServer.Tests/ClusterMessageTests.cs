@@ -30,6 +30,16 @@ namespace FtpServer.Tests
 			adminSite.FTPEnabled = true;
 			ConfigDataSet.UserRow admin = ds.User.FindByUserID(SystemGuids.AdminUser);
 			admin.PasswordHash = PasswordHelper.GetPasswordHash(admin.UserID.ToString(), Password);
+			// alice (not an admin) may also log in to the admin site
+			ConfigDataSet.UserRow alice = ds.User.Select("UserName = 'alice'")[0] as ConfigDataSet.UserRow;
+			ConfigDataSet.SiteUserRow aliceOnDefault = ds.SiteUser.FindBySiteIDUserID(SystemGuids.DefaultSite, alice.UserID);
+			ConfigDataSet.SiteUserRow aliceOnAdmin = ds.SiteUser.NewSiteUserRow();
+			aliceOnAdmin.SiteID = adminSite.SiteID;
+			aliceOnAdmin.UserID = alice.UserID;
+			aliceOnAdmin.NodeID = aliceOnDefault.NodeID;
+			aliceOnAdmin.Enabled = true;
+			aliceOnAdmin.CreatedTime = aliceOnAdmin.ModifiedTime = aliceOnDefault.CreatedTime;
+			ds.SiteUser.AddSiteUserRow(aliceOnAdmin);
 			found[0] = adminSite.PortFTP;
 			found[1] = ds.MachineServerRow.ServerID;
 		})
@@ -92,6 +102,24 @@ namespace FtpServer.Tests
 		}
 
 		[Fact]
+		public void PeerReadsTheConfiguration()
+		{
+			// the whole configuration travels as a data-contract result
+			SecureFTPConnection connection = ConnectAdmin();
+			try
+			{
+				ConfigurationConnectionAccessor remote = new ConfigurationConnectionAccessor(connection);
+				ConfigDataSet config = remote.GetConfig();
+				Assert.Equal(server.AdminPort, config.Site.FindBySiteID(SystemGuids.AdminSite).PortFTP);
+				Assert.NotNull(config.Server.FindByServerID(server.ServerID));
+			}
+			finally
+			{
+				connection.Close();
+			}
+		}
+
+		[Fact]
 		public void ExceptionOfTheOperationReachesTheCaller()
 		{
 			// a primary server refuses to answer a primary's check
@@ -115,7 +143,18 @@ namespace FtpServer.Tests
 			using (FtpTestClient client = server.Connect())
 			{
 				Assert.StartsWith("230 ", client.LogIn("alice", FtpTestServer.Password));
-				Assert.StartsWith("550 ", client.Send("SITE DC64 AAAA"));
+				Assert.Matches("^550 .*administrators", client.Send("SITE DC64 AAAA"));
+			}
+		}
+
+		[Fact]
+		public void UserOutsideTheAdminsGroupIsRefused()
+		{
+			ConnectAdmin().Close();
+			using (FtpTestClient client = new FtpTestClient(server.AdminPort, false))
+			{
+				Assert.StartsWith("230 ", client.LogIn("alice", FtpTestServer.Password));
+				Assert.Matches("^550 .*administrators", client.Send("SITE DC64 AAAA"));
 			}
 		}
 	}
