@@ -151,7 +151,7 @@ namespace FtpServer.Tests
 			return port;
 		}
 
-		private void WaitForPort(int port)
+		protected void WaitForPort(int port)
 		{
 			DateTime end = DateTime.Now.AddSeconds(60);
 			while (DateTime.Now < end && !process.HasExited)

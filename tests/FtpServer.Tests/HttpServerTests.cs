@@ -1,15 +1,11 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Core;
-using EnterpriseDT.Net.FtpServer.SecurityServices;
 using Xunit;
 
 namespace FtpServer.Tests
@@ -67,110 +63,38 @@ namespace FtpServer.Tests
 		}
 
 		/// <summary>
-		/// A server started with `run` on its own temp configuration (all sites on free ports,
-		/// only HTTP of the default site enabled).
+		/// The FTP test server with HTTP on the default site and a file-server web app at /files
+		/// bound to alice's home folder, which holds hello.txt.
 		/// </summary>
-		public class Server : IDisposable
+		public class Server : FtpTestServer
 		{
-			internal const string Password = "secret1";
-
-			private readonly string dir = Path.Combine(Path.GetTempPath(), "httptest-" + Guid.NewGuid().ToString("N"));
-			private readonly Process process;
-
 			internal int HttpPort { get; private set; }
 
-			public Server()
+			public Server() : base(true, Configure)
 			{
-				Directory.CreateDirectory(dir);
-				string configPath = Path.Combine(dir, "config.db");
-				ConfigCreator.Create(configPath);
-				ConfigStore store = new ConfigStore(configPath);
-				ConfigDataSet ds = store.ConfigData;
-				foreach (ConfigDataSet.SiteRow site in ds.Site)
+				using (var connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + ConfigPath))
 				{
-					site.PortFTP = FreePort();
-					site.PortFTPSImplicit = FreePort();
-					site.PortSFTP = FreePort();
-					site.PortHTTP = FreePort();
-					site.PortHTTPS = FreePort();
-					site.FTPEnabled = site.FTPSEnabled = site.FTPSImplicitEnabled = false;
-					site.SFTPEnabled = site.HTTPSEnabled = false;
-					site.HTTPEnabled = site.SiteID == SystemGuids.DefaultSite;
+					connection.Open();
+					using (var select = new System.Data.SQLite.SQLiteCommand("SELECT PortHTTP FROM Site WHERE SiteID=@id", connection))
+					{
+						select.Parameters.AddWithValue("@id", SystemGuids.DefaultSite);
+						HttpPort = Convert.ToInt32(select.ExecuteScalar());
+					}
 				}
-				ConfigDataSet.SiteRow defaultSite = ds.Site.FindBySiteID(SystemGuids.DefaultSite);
-				HttpPort = defaultSite.PortHTTP;
-				ConfigDataSet.NodeRow home = AddUser(ds, defaultSite, "alice");
-				File.WriteAllText(Path.Combine(home.Configuration, "hello.txt"), "hello over http");
-				AddFileServerWebApp(ds, defaultSite, home, "/files");
-				store.Save(null, false);
-				Devart.Data.SQLite.SQLiteConnection.ClearAllPools(true);
-
-				var info = new ProcessStartInfo("dotnet")
-				{
-					RedirectStandardOutput = true,
-					RedirectStandardError = true,
-					UseShellExecute = false
-				};
-				info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "FtpServer.dll"));
-				info.ArgumentList.Add("run");
-				info.ArgumentList.Add("--config-path");
-				info.ArgumentList.Add(configPath);
-				process = Process.Start(info);
-				process.OutputDataReceived += (s, e) => { };
-				process.ErrorDataReceived += (s, e) => { };
-				process.BeginOutputReadLine();
-				process.BeginErrorReadLine();
+				System.Data.SQLite.SQLiteConnection.ClearAllPools();
 				WaitForPort(HttpPort);
 			}
 
-			/// <summary>
-			/// A user of the site with a home folder node (owner-only permissions) in the temp
-			/// folder.
-			/// </summary>
-			private ConfigDataSet.NodeRow AddUser(ConfigDataSet ds, ConfigDataSet.SiteRow site, string name)
+			private static void Configure(ConfigDataSet ds)
 			{
-				DateTime now = DateTime.Now;
-				ConfigDataSet.UserRow user = ds.User.NewUserRow();
-				user.UserID = Guid.NewGuid();
-				user.UserName = user.FullName = name;
-				user.PasswordHash = PasswordHelper.GetPasswordHash(user.UserID.ToString(), Password);
-				user.AuthenticationTypeID = AuthenticationTypeID.DEFAULT.ID;
-				user.AuthorizationTypeID = AuthorizationTypeID.DEFAULT.ID;
-				user.Enabled = true;
-				user.System = false;
-				user.FTPEnabled = user.FTPSEnabled = user.SFTPEnabled = user.SCPEnabled = true;
-				user.HTTPEnabled = user.HTTPSEnabled = true;
-				user.SSHTerminalEnabled = user.SSHForwardingEnabled = false;
-				user.JSSEnabled = user.SharingEnabled = false;
-				user.FileEncryptionMode = (int)FileEncryptionMode.Inherit;
-				user.HomeDirIsRoot = user.ReportDecryptedSize = user.TwoFactorAuthEnabled = false;
-				user.LanguageID = "en";
-				user.CreatedTime = user.ModifiedTime = now;
-				ds.User.AddUserRow(user);
-
-				string path = Path.Combine(dir, "home", name);
-				Directory.CreateDirectory(path);
-				ConfigDataSet.NodeRow node = ds.Node.NewNodeRow();
-				node.NodeID = Guid.NewGuid();
-				node.ParentNodeID = site.DefaultHomeDirID;
-				node.NodeTypeID = SystemGuids.WindowsFolder;
-				node.Name = name;
-				node.Configuration = path;
-				node.Hidden = node.ShowRecursiveListing = node.System = false;
-				node.Permissions = "700";
-				node.OwnerID = user.UserID;
-				node.GroupID = SystemGuids.UsersGroup;
-				node.CreatedTime = node.ModifiedTime = now;
-				ds.Node.AddNodeRow(node);
-
-				ConfigDataSet.SiteUserRow siteUser = ds.SiteUser.NewSiteUserRow();
-				siteUser.SiteID = site.SiteID;
-				siteUser.UserID = user.UserID;
-				siteUser.NodeID = node.NodeID;
-				siteUser.Enabled = true;
-				siteUser.CreatedTime = siteUser.ModifiedTime = now;
-				ds.SiteUser.AddSiteUserRow(siteUser);
-				return node;
+				ConfigDataSet.SiteRow site = ds.Site.FindBySiteID(SystemGuids.DefaultSite);
+				site.HTTPEnabled = true;
+				ConfigDataSet.NodeRow home = null;
+				foreach (ConfigDataSet.NodeRow node in ds.Node)
+					if (node.Name == "alice" && !node.IsParentNodeIDNull() && node.ParentNodeID == site.DefaultHomeDirID)
+						home = node;
+				File.WriteAllText(Path.Combine(home.Configuration, "hello.txt"), "hello over http");
+				AddFileServerWebApp(ds, site, home, "/files");
 			}
 
 			/// <summary>
@@ -198,47 +122,6 @@ namespace FtpServer.Tests
 				webApp.CreatedTime = webApp.ModifiedTime = now;
 				ds.WebApp.AddWebAppRow(webApp);
 				ds.SiteWebApp.AddSiteWebAppRow(site, webApp, path, true, now, now, null);
-			}
-
-			private static int FreePort()
-			{
-				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-				return port;
-			}
-
-			private void WaitForPort(int port)
-			{
-				DateTime end = DateTime.Now.AddSeconds(60);
-				while (DateTime.Now < end && !process.HasExited)
-				{
-					try
-					{
-						using (TcpClient client = new TcpClient())
-						{
-							client.Connect(IPAddress.Loopback, port);
-							return;
-						}
-					}
-					catch (SocketException)
-					{
-						Thread.Sleep(200);
-					}
-				}
-				throw new InvalidOperationException("The server did not listen on port " + port);
-			}
-
-			public void Dispose()
-			{
-				if (!process.HasExited)
-					process.Kill(true);
-				process.WaitForExit(10000);
-				process.Dispose();
-				Devart.Data.SQLite.SQLiteConnection.ClearAllPools(true);
-				if (Directory.Exists(dir))
-					Directory.Delete(dir, true);
 			}
 		}
 	}
