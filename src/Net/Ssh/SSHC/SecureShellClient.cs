@@ -1,8 +1,17 @@
 namespace EnterpriseDT.Net.Ssh.SSHC
 {
 	using System;
+	using System.Collections.Generic;
+	using System.IO;
+	using System.Linq;
+	using System.Net;
 	using System.Net.Sockets;
 	using System.Text;
+	using System.Threading.Tasks;
+	using EnterpriseDT.Net.Ftp.Ssh;
+	using EnterpriseDT.Net.Ssh.Tallelio.PKI;
+	using Renci.SshNet;
+	using Renci.SshNet.Common;
 	using EnterpriseDT.Net.Ftp.Ssh.Tallelio.Streams;
 	using EnterpriseDT.Net.Ssh.Tallelio.SSHC;
 	using EnterpriseDT.Util.Debug;
@@ -234,17 +243,24 @@ namespace EnterpriseDT.Net.Ssh.SSHC
 
 	/// <summary>
 	/// An SSH-2 client connection: key exchange, user authentication and channels over a
-	/// connected socket.
+	/// connected socket. The SSH protocol itself is SSH.NET's; because SSH.NET opens its own
+	/// connection, it is pointed at a loopback relay that carries its bytes over the socket.
 	/// </summary>
 	public class SecureShellClient : SSHConnectionBase
 	{
 		private static readonly Logger log = Logger.GetLogger("SecureShellClient");
 
+		private ServerValidator validator;
+		private KbIntHandler kbiHandler;
+		private SshClient client;
+		private SftpClient sftpClient;
 		private bool autoClose = true;
 		private bool closed;
 
-		private SecureShellClient()
+		private SecureShellClient(ServerValidator validator, KbIntHandler kbiHandler)
 		{
+			this.validator = validator;
+			this.kbiHandler = kbiHandler;
 		}
 
 		/// <summary>
@@ -252,9 +268,126 @@ namespace EnterpriseDT.Net.Ssh.SSHC
 		/// </summary>
 		public static SecureShellClient Open(ServerValidator validator, KbIntHandler kbiHandler, Socket socket, ILogTag logTag)
 		{
-			// The SSH-2 client transport (key exchange, ciphers, user authentication) is not
-			// part of this build.
-			throw new NotImplementedException("issue 4");
+			SecureShellClient c = new SecureShellClient(validator, kbiHandler);
+			c.client = c.Connect(socket, info => new SshClient(info));
+			return c;
+		}
+
+		/// <summary>
+		/// Opens an SFTP session, with the same settings, over a second connected socket.
+		/// </summary>
+		public SftpClient OpenSFTPChannel(Socket socket)
+		{
+			sftpClient = Connect(socket, info => new SftpClient(info));
+			return sftpClient;
+		}
+
+		private T Connect<T>(Socket socket, Func<ConnectionInfo, T> create) where T : BaseClient
+		{
+			TcpListener relay = new TcpListener(IPAddress.Loopback, 0);
+			relay.Start();
+			Relay(relay, socket);
+			T c = create(CreateConnectionInfo(((IPEndPoint)relay.LocalEndpoint).Port));
+			c.HostKeyReceived += delegate(object sender, HostKeyEventArgs e)
+			{
+				PublicKey key = new PublicKeyFactory().GetKeyFromBlob(e.HostKey, null);
+				e.CanTrust = validator.GetServerKeyCheckHandler() == null ||
+					validator.GetServerKeyCheckHandler()(new ServerKeyArguments(key));
+			};
+			try
+			{
+				c.Connect();
+				return c;
+			}
+			catch (SshAuthenticationException e)
+			{
+				c.Dispose();
+				throw new SSHAuthenticationException(e.Message);
+			}
+			catch (Exception e) when (e is SshException || e is SocketException || e is ProxyException)
+			{
+				c.Dispose();
+				throw new SSHException(e.Message, e);
+			}
+			finally
+			{
+				relay.Stop();
+			}
+		}
+
+		/// <summary>
+		/// Carries the bytes of the first connection to the relay over the socket, both ways.
+		/// </summary>
+		private static async void Relay(TcpListener relay, Socket socket)
+		{
+			try
+			{
+				using (NetworkStream local = new NetworkStream(await relay.AcceptSocketAsync(), true))
+				using (NetworkStream remote = new NetworkStream(socket, true))
+				{
+					relay.Stop();
+					await Task.WhenAny(local.CopyToAsync(remote), remote.CopyToAsync(local));
+				}
+			}
+			catch (Exception e)
+			{
+				log.Debug("SSH relay closed: " + e.Message);
+				socket.Close();
+			}
+		}
+
+		/// <summary>
+		/// The validator's user, authentication, algorithms and timeout as SSH.NET settings.
+		/// </summary>
+		private ConnectionInfo CreateConnectionInfo(int port)
+		{
+			string user = validator.UserName;
+			List<AuthenticationMethod> methods = new List<AuthenticationMethod>();
+			AuthenticationType type = validator.GetAuthenticationType();
+			if (type == AuthenticationType.PublicKey || type == AuthenticationType.PublicKeyAndPassword)
+			{
+				PrivateKeyFile key = validator.GetPrivateKeyBytes() != null ?
+					new PrivateKeyFile(new MemoryStream(validator.GetPrivateKeyBytes()), validator.GetPrivateKeyPassphrase()) :
+					new PrivateKeyFile(validator.GetPrivateKeyFile(), validator.GetPrivateKeyPassphrase());
+				methods.Add(new PrivateKeyAuthenticationMethod(user, key));
+			}
+			if (type == AuthenticationType.Password || type == AuthenticationType.PublicKeyAndPassword)
+				methods.Add(new PasswordAuthenticationMethod(user, validator.Password ?? ""));
+			if (type == AuthenticationType.KeyboardInteractive)
+			{
+				KeyboardInteractiveAuthenticationMethod kbi = new KeyboardInteractiveAuthenticationMethod(user);
+				kbi.AuthenticationPrompt += delegate(object sender, AuthenticationPromptEventArgs e)
+				{
+					string[] requests = e.Prompts.Select(p => p.Request).ToArray();
+					string[] responses = kbiHandler.GetResponses(requests) ?? new string[requests.Length];
+					for (int i = 0; i < requests.Length; i++)
+						e.Prompts[i].Response = responses[i] ?? "";
+				};
+				methods.Add(kbi);
+			}
+			ConnectionInfo info = new ConnectionInfo(IPAddress.Loopback.ToString(), port, user, methods.ToArray());
+			if (validator.Timeout > 0)
+				info.Timeout = TimeSpan.FromMilliseconds(validator.Timeout);
+			Keep(info.KeyExchangeAlgorithms, validator.GetKeyExchangeMethods());
+			Keep(info.HostKeyAlgorithms, validator.GetHostKeyAlgorithms());
+			Keep(info.Encryptions, validator.GetCipherAlgorithms());
+			Keep(info.HmacAlgorithms, validator.GetMACAlgorithms());
+			Keep(info.CompressionAlgorithms, validator.GetCompressionAlgorithms());
+			info.AuthenticationBanner += delegate(object sender, AuthenticationBannerEventArgs e)
+			{
+				welcomeMessage = e.BannerMessage;
+			};
+			return info;
+		}
+
+		/// <summary>
+		/// Drops the algorithms that the client's settings don't name.
+		/// </summary>
+		private static void Keep<T>(IDictionary<string, T> algorithms, string[] names)
+		{
+			if (names != null)
+				foreach (string name in algorithms.Keys.Where(n => !names.Contains(n)).ToList())
+					algorithms.Remove(name);
 		}
 
 		public void SetAutoClose(bool autoClose)
@@ -262,30 +395,174 @@ namespace EnterpriseDT.Net.Ssh.SSHC
 			this.autoClose = autoClose;
 		}
 
+		/// <summary>
+		/// Runs a command in an exec channel; its output goes to the callback.
+		/// </summary>
 		public IChannel ExecCommand(StringChannelCallback callback, string command)
 		{
-			throw new NotImplementedException("issue 4");
+			CommandChannel channel = new CommandChannel(client.CreateCommand(command));
+			channel.Command.ExecuteAsync().ContinueWith(t =>
+			{
+				byte[] output = Encoding.UTF8.GetBytes(channel.Command.Result + channel.Command.Error);
+				callback.OnData(output, 0, output.Length);
+				callback.OnClosed(!t.IsFaulted && !t.IsCanceled && channel.Command.ExitStatus == 0);
+			});
+			callback.OnOpened();
+			return channel;
 		}
 
+		/// <summary>
+		/// Runs an "scp -f" or "scp -t" command and returns the channel that speaks its protocol.
+		/// </summary>
 		public ISCPChannel OpenSCPChannel(StreamConnection connection, string command)
 		{
-			throw new NotImplementedException("issue 4");
+			SCPChannel channel = new SCPChannel(client.CreateCommand(command));
+			connection.OnChannelOpened();
+			return channel;
 		}
 
 		public void Disconnect(string message)
 		{
 			log.Debug("Disconnect: " + message);
-			closed = true;
+			Close();
 		}
 
 		public void Close()
 		{
 			closed = true;
+			if (sftpClient != null)
+				sftpClient.Dispose();
+			client.Dispose();
 		}
 
 		public bool IsClosed()
 		{
-			return closed;
+			return closed || !client.IsConnected;
+		}
+
+		/// <summary>
+		/// An exec channel running one command.
+		/// </summary>
+		private class CommandChannel : IChannel
+		{
+			internal readonly SshCommand Command;
+
+			internal CommandChannel(SshCommand command)
+			{
+				Command = command;
+			}
+
+			public void Close()
+			{
+				Command.Dispose();
+			}
+		}
+
+		/// <summary>
+		/// The SCP protocol over the input and output of an "scp -f" or "scp -t" command: each
+		/// step is answered with a 0 byte, or with 1 or 2 and an error line.
+		/// </summary>
+		private class SCPChannel : ISCPChannel
+		{
+			private SshCommand command;
+			private Task execution;
+			private Stream input, output;
+
+			internal SCPChannel(SshCommand command)
+			{
+				this.command = command;
+				execution = command.ExecuteAsync();
+				input = command.CreateInputStream();
+				output = command.OutputStream;
+			}
+
+			public byte[] TransferBuffer { set { } }
+
+			public long ReceiveFileSize()
+			{
+				SendAck();
+				string header = ReadLine(ReadByte());
+				if (!header.StartsWith("C"))
+					throw new SSHException(header.Substring(1));
+				SendAck();
+				return long.Parse(header.Split(' ')[1]);
+			}
+
+			public int Read(byte[] buffer, int offset, int length)
+			{
+				int n = output.Read(buffer, offset, length);
+				return n == 0 ? -1 : n;
+			}
+
+			public void CompleteDownload()
+			{
+				WaitForAck();
+				SendAck();
+			}
+
+			public void WaitForAck()
+			{
+				int b = ReadByte();
+				if (b != 0)
+					throw new SSHException(ReadLine(b).Substring(1));
+			}
+
+			public void SendFileHeader(string name, long size)
+			{
+				byte[] header = Encoding.UTF8.GetBytes("C0644 " + size + " " + name + "\n");
+				Write(header, 0, header.Length);
+				WaitForAck();
+			}
+
+			public void Write(byte[] buffer, int offset, int length)
+			{
+				input.Write(buffer, offset, length);
+				input.Flush();
+			}
+
+			public void CompleteUpload()
+			{
+				SendAck();
+				WaitForAck();
+			}
+
+			public void Close()
+			{
+				input.Dispose();
+				try
+				{
+					execution.Wait();
+				}
+				catch (AggregateException e)
+				{
+					log.Debug("SCP command ended: " + e.InnerException.Message);
+				}
+				command.Dispose();
+			}
+
+			private void SendAck()
+			{
+				Write(new byte[] { 0 }, 0, 1);
+			}
+
+			private int ReadByte()
+			{
+				int b = output.ReadByte();
+				if (b < 0)
+					throw new SSHException("SCP channel closed: " + command.Error);
+				return b;
+			}
+
+			/// <summary>
+			/// Reads the rest of a line that began with the given byte.
+			/// </summary>
+			private string ReadLine(int first)
+			{
+				List<byte> line = new List<byte> { (byte)first };
+				for (int b = ReadByte(); b != '\n'; b = ReadByte())
+					line.Add((byte)b);
+				return Encoding.UTF8.GetString(line.ToArray());
+			}
 		}
 	}
 }
