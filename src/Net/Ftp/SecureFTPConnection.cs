@@ -204,6 +204,7 @@ namespace EnterpriseDT.Net.Ftp
 				bool changed = UserName != value;
 				sshFTPClient.UserName = value;
 				sshSCPClient.UserName = value;
+				httpClient.UserName = value;
 				base.UserName = value;
 				if (changed)
 					OnPropertyChanged("UserName");
@@ -226,6 +227,7 @@ namespace EnterpriseDT.Net.Ftp
 				bool changed = Password != value;
 				sshFTPClient.Password = value;
 				sshSCPClient.Password = value;
+				httpClient.Password = value;
 				base.Password = value;
 				if (changed)
 					OnPropertyChanged("Password");
