@@ -59,7 +59,10 @@ namespace Sessions
 			{
 				userSession = value;
 				if (value != null)
+				{
 					value.Listener = Listener;
+					value.ProtocolListener = Connection;
+				}
 			}
 		}
 
@@ -67,6 +70,11 @@ namespace Sessions
 		/// The listener that accepted the connection; set by the listener before Start.
 		/// </summary>
 		internal yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M Listener { get; set; }
+
+		/// <summary>
+		/// The accepted connection the session serves; set when the listener attaches it.
+		/// </summary>
+		internal ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE Connection { get; set; }
 
 		public bool IsClosed
 		{

@@ -9,7 +9,7 @@ namespace ziBNoZINemv6hjlYQmJx
 	/// One accepted client connection of a protocol listener, with the protocol session that
 	/// serves it once the protocol has created one.
 	/// </summary>
-	internal class zGZHAjINMRixOsJ7ScWE
+	internal class zGZHAjINMRixOsJ7ScWE : EnterpriseDT.Net.FtpServer.Core.IProtocolListener
 	{
 		private static readonly Logger log = Logger.GetLogger("Connection");
 
@@ -90,6 +90,7 @@ namespace ziBNoZINemv6hjlYQmJx
 		internal void Attach(Sessions.ProtocolSession session)
 		{
 			protocolSession = session;
+			session.Connection = this;
 			session.Closed += OnSessionClosed;
 		}
 
@@ -128,6 +129,36 @@ namespace ziBNoZINemv6hjlYQmJx
 			}
 			listener.RemoveConnection(this);
 		}
+
+		EnterpriseDT.Net.FtpServer.Core.ServerSession EnterpriseDT.Net.FtpServer.Core.IProtocolListener.Session
+		{
+			get { return Session; }
+		}
+
+		DateTime EnterpriseDT.Net.FtpServer.Core.IProtocolListener.ConnectTime
+		{
+			get { return connectTime; }
+		}
+
+		IPEndPoint EnterpriseDT.Net.FtpServer.Core.IProtocolListener.LocalEndPoint
+		{
+			get { return localEndPoint; }
+		}
+
+		IPEndPoint EnterpriseDT.Net.FtpServer.Core.IProtocolListener.RemoteEndPoint
+		{
+			get { return remoteEndPoint; }
+		}
+
+		string EnterpriseDT.Net.FtpServer.Core.IProtocolListener.Protocol
+		{
+			get { return Protocol; }
+		}
+
+		/// <summary>
+		/// Whether the session is kept when the server stops.
+		/// </summary>
+		public bool SaveSession { get; set; }
 
 		public override string ToString()
 		{

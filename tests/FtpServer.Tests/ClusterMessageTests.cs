@@ -120,6 +120,27 @@ namespace FtpServer.Tests
 		}
 
 		[Fact]
+		public void PeerSeesItsOwnConnection()
+		{
+			// the operations read the caller's connection from the session's protocol listener
+			SecureFTPConnection connection = ConnectAdmin();
+			try
+			{
+				MessageProcessor processor = new MessageProcessor(connection);
+				Assert.Equal("127.0.0.1", processor.Invoke("GetCallingIPAddress"));
+				EnterpriseDT.Net.FtpServer.Admin.ConnectionInfo[] connections =
+					(EnterpriseDT.Net.FtpServer.Admin.ConnectionInfo[]) processor.Invoke("GetConnections", SystemGuids.AdminSite);
+				EnterpriseDT.Net.FtpServer.Admin.ConnectionInfo mine = Assert.Single(connections, c => c.UserName == "admin");
+				Assert.Equal("127.0.0.1", mine.RemoteAddress);
+				Assert.Equal(server.AdminPort, mine.LocalPort);
+			}
+			finally
+			{
+				connection.Close();
+			}
+		}
+
+		[Fact]
 		public void ExceptionOfTheOperationReachesTheCaller()
 		{
 			// a primary server refuses to answer a primary's check

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Core;
@@ -13,8 +15,14 @@ namespace EnterpriseDT.Net.FtpServer.Messaging
 	/// </summary>
 	internal static class DataContractCodec
 	{
-		/// <summary>Types that may appear as arguments or results of cluster messages.</summary>
-		private static readonly Type[] knownTypes = new Type[] { typeof(ConfigDataSet), typeof(Guid), typeof(Version) };
+		/// <summary>Types that may appear as arguments or results of cluster messages: those of the
+		/// RemoteAccess operations.</summary>
+		private static readonly Type[] knownTypes = typeof(Admin.RemoteAccess)
+			.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+			.SelectMany(m => m.GetParameters().Select(p => p.ParameterType).Append(m.ReturnType))
+			.Where(t => t != typeof(void))
+			.Append(typeof(Version))
+			.Distinct().ToArray();
 
 		/// <summary>Encodes a call.</summary>
 		internal static string EncodeMethod(DataContractMethod method)
