@@ -120,6 +120,25 @@ namespace FtpServer.Tests
 		}
 
 		[Fact]
+		public void PeerSendsConfigurationChanges()
+		{
+			// a call that carries a configuration is far longer than a command line before log-in
+			SecureFTPConnection connection = ConnectAdmin();
+			try
+			{
+				ConfigurationConnectionAccessor remote = new ConfigurationConnectionAccessor(connection);
+				ConfigDataSet config = remote.GetConfig();
+				config.Site.FindBySiteID(SystemGuids.DefaultSite).WelcomeMessage = "Changed by a peer";
+				remote.UpdateConfig((ConfigDataSet) config.GetChanges());
+				Assert.Equal("Changed by a peer", remote.GetConfig().Site.FindBySiteID(SystemGuids.DefaultSite).WelcomeMessage);
+			}
+			finally
+			{
+				connection.Close();
+			}
+		}
+
+		[Fact]
 		public void PeerSeesItsOwnConnection()
 		{
 			// the operations read the caller's connection from the session's protocol listener

@@ -19,9 +19,17 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		private static readonly Logger log = Logger.GetLogger("FTPControlConnection");
 
 		/// <summary>
-		/// Longest command line accepted.
+		/// Longest command line accepted before log-in.
 		/// </summary>
 		private const int MAX_LINE = 8192;
+
+		/// <summary>
+		/// Longest command line accepted from a logged-in user: a cluster message (SITE DC64)
+		/// carries a whole configuration.
+		/// </summary>
+		private const int MAX_LOGGED_IN_LINE = 64 * 1024 * 1024;
+
+		private int maxLine = MAX_LINE;
 
 		private Socket socket;
 
@@ -92,6 +100,14 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		}
 
 		/// <summary>
+		/// Lets the logged-in user send the longer command lines.
+		/// </summary>
+		internal void LoggedIn()
+		{
+			maxLine = MAX_LOGGED_IN_LINE;
+		}
+
+		/// <summary>
 		/// Reads one command line (without its CR LF), or returns null when the client has
 		/// closed the connection.
 		/// </summary>
@@ -105,8 +121,8 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 					return line.Length > 0 ? Decode(line) : null;
 				if (b == '\n')
 					return Decode(line);
-				if (line.Length >= MAX_LINE)
-					throw new IOException("Command line longer than " + MAX_LINE + " bytes");
+				if (line.Length >= maxLine)
+					throw new IOException("Command line longer than " + maxLine + " bytes");
 				line.WriteByte((byte)b);
 			}
 		}

@@ -455,6 +455,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 			IsUserLogged(true);
 			homePath = Site.GetHomeFolder(this).AbsolutePath;
 			SetWorkingDirectory(homePath);
+			connection.LoggedIn();
 			protocolSession.LoggedIn();
 		}
 
