@@ -62,6 +62,25 @@ namespace FtpServer.Tests
 				Assert.Equal(HttpStatusCode.NotFound, client.GetAsync("/files/missing.txt").Result.StatusCode);
 		}
 
+		[Fact]
+		public void HeadAnswersWithHeadersAlone()
+		{
+			// the next answer on the same connection must follow the headers directly
+			using (System.Net.Sockets.TcpClient tcp = new System.Net.Sockets.TcpClient("127.0.0.1", server.HttpPort))
+			{
+				string headers = "HTTP/1.1\r\nHost: x\r\nAuthorization: Basic " +
+					Convert.ToBase64String(Encoding.UTF8.GetBytes("alice:" + Server.Password)) + "\r\n";
+				byte[] requests = Encoding.ASCII.GetBytes("HEAD /files/missing.txt " + headers + "\r\n" +
+					"HEAD /files/ " + headers + "\r\n" + "GET /nowhere " + headers + "Connection: close\r\n\r\n");
+				tcp.GetStream().Write(requests, 0, requests.Length);
+				string answers = new StreamReader(tcp.GetStream(), Encoding.ASCII).ReadToEnd();
+				string[] parts = answers.Split("\r\n\r\n");
+				Assert.StartsWith("HTTP/1.1 404", parts[0]);
+				Assert.StartsWith("HTTP/1.1 200", parts[1]);
+				Assert.StartsWith("HTTP/1.1 404", parts[2]);
+			}
+		}
+
 		/// <summary>
 		/// The FTP test server with HTTP on the default site and a file-server web app at /files
 		/// bound to alice's home folder, which holds hello.txt.

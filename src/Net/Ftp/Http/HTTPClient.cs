@@ -475,8 +475,7 @@ namespace EnterpriseDT.Net.Ftp.Http
 
 		/// <summary>
 		/// Sends the request (following up to five redirects), raising CommandSent with the
-		/// request line and ReplyReceived with the status line. A HEAD asks the server to close
-		/// the connection after, as the server may send a body with it.
+		/// request line and ReplyReceived with the status line.
 		/// </summary>
 		private HttpResponseMessage Send(HttpClient http, HttpMethod method, string path, bool anyStatus)
 		{
@@ -484,8 +483,6 @@ namespace EnterpriseDT.Net.Ftp.Http
 			for (int redirects = 0; ; redirects++)
 			{
 				HttpRequestMessage request = new HttpRequestMessage(method, uri);
-				if (method == HttpMethod.Head)
-					request.Headers.ConnectionClose = true;
 				OnCommandSent(method + " " + uri.PathAndQuery);
 				HttpResponseMessage response;
 				try

@@ -196,7 +196,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 
 			using (request)
 			{
-				HttpResponse response = new HttpResponse(requestContext, request);
+				HttpResponse response = new HttpResponse(requestContext, request) { HeadOnly = request.RawMethod == "HEAD" };
 				try
 				{
 					Serve(request, response);
@@ -211,7 +211,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 						log.Debug("Request {0} from {1}: {2}", request, remoteEndPoint, e.Message);
 					if (response.SendingHeader)
 						return false; // part of the answer has gone: only closing tells the client
-					response = new HttpResponse(requestContext, request);
+					response = new HttpResponse(requestContext, request) { HeadOnly = request.RawMethod == "HEAD" };
 					SendError(response, httpException);
 				}
 				return response.Connection != ConnectionType.Close && !requestContext.IsClosed;

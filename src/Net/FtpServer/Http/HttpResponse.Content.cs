@@ -8,15 +8,21 @@ namespace EnterpriseDT.Net.FtpServer.Http
 	internal partial class HttpResponse
 	{
 		/// <summary>
+		/// True for the answer to a HEAD request: headers only.
+		/// </summary>
+		internal bool HeadOnly { get; set; }
+
+		/// <summary>
 		/// Writes part of the body to the connection, sending the headers first if they have
 		/// not been sent. Used for bodies too large to buffer (files), after the status, length
-		/// and headers are set.
+		/// and headers are set. The answer to a HEAD request gets the headers alone.
 		/// </summary>
 		public void WriteContent(byte[] buf, int offset, int count)
 		{
 			if (!SendingHeader)
 				SendHeaders(new Dictionary<string, string>());
-			Write(buf, offset, count);
+			if (!HeadOnly)
+				Write(buf, offset, count);
 		}
 	}
 }
