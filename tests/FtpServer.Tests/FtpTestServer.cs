@@ -142,7 +142,7 @@ namespace FtpServer.Tests
 			ds.SiteUser.AddSiteUserRow(siteUser);
 		}
 
-		private static int FreePort()
+		internal static int FreePort()
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();

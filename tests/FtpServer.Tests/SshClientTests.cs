@@ -136,10 +136,7 @@ namespace FtpServer.Tests
 				UserKey = NewKey("user", "key secret");
 				OtherKey = NewKey("other", "key secret");
 				HostPublicKey = hostKey + ".pub";
-				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
+				Port = FtpTestServer.FreePort();
 				File.WriteAllText(Path.Combine(dir, "sshd_config"),
 					"ListenAddress 127.0.0.1\nPort " + Port + "\nHostKey " + hostKey + "\n" +
 					"AuthorizedKeysFile " + UserKey + ".pub\nPermitRootLogin prohibit-password\n" +
