@@ -291,8 +291,7 @@ namespace EnterpriseDT.Net.Ssh.SSHC
 			c.HostKeyReceived += delegate(object sender, HostKeyEventArgs e)
 			{
 				PublicKey key = new PublicKeyFactory().GetKeyFromBlob(e.HostKey, null);
-				e.CanTrust = validator.GetServerKeyCheckHandler() == null ||
-					validator.GetServerKeyCheckHandler()(new ServerKeyArguments(key));
+				e.CanTrust = validator.GetServerKeyCheckHandler()(new ServerKeyArguments(key));
 			};
 			try
 			{
