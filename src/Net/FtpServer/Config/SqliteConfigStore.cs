@@ -399,6 +399,11 @@ namespace EnterpriseDT.Net.FtpServer.Config
 			site.AutoBanTriggerPeriod = 60;
 			site.AutoBanDuration = 600;
 			site.TimeoutHTTP = 1200;
+			// timeouts in milliseconds, read as non-null by the protocols
+			site.TimeoutStalled = 120000;
+			site.TimeoutIdle = 600000;
+			site.TimeoutLogin = 60000;
+			site.TimeoutPassiveWait = 30000;
 			site.MaxConnectionsHTTP = 100;
 			site.ArchiveNavSuffix = "!";
 			site.MinimumSSLVersion = 0;
