@@ -515,8 +515,10 @@ namespace QvoSSxqse4bi1prHisxd
                     // Windows users cannot have a password set through this property.
                     if ( row.AuthenticationTypeID == AuthenticationTypeID.WINDOWS.ID)
                         throw new NotSupportedException("Cannot set password of Windows users");
-                    else
-                        row.Password = password;
+                    string policyError = password == null ? null : config.Globals.ValidatePassword(password);
+                    if ( policyError != null )
+                        throw new ArgumentException(policyError);
+                    row.Password = password;
                 }
                 )
 

@@ -37,6 +37,14 @@ namespace cayEbvqpnRROb65bL56b
 		}
 
 		/// <summary>
+		/// The site's welcome message, or null when none is set.
+		/// </summary>
+		internal string WelcomeMessage
+		{
+			get { return siteRow.IsWelcomeMessageNull() || siteRow.WelcomeMessage.Length == 0 ? null : siteRow.WelcomeMessage; }
+		}
+
+		/// <summary>
 		/// The FTP port.
 		/// </summary>
 		internal int LbLqpahlnoi()

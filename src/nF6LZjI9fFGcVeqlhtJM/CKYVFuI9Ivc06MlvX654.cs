@@ -54,6 +54,9 @@ namespace nF6LZjI9fFGcVeqlhtJM
 			int triggerCount = siteRow.AutoBanTriggerCount;
 			if (triggerCount <= 0)
 				return false;
+			// bans are checked against the IPv4 form that the listeners see
+			if (address.IsIPv4MappedToIPv6)
+				address = address.MapToIPv4();
 			DateTime now = DateTime.Now;
 			TimeSpan period = TimeSpan.FromSeconds(siteRow.AutoBanTriggerPeriod);
 			AutoBanEventHandler handler;

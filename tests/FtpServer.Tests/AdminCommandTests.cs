@@ -50,6 +50,21 @@ namespace FtpServer.Tests
 			return stdout;
 		}
 
+		/// <summary>The FTP port of the default site.</summary>
+		public int FtpPort()
+		{
+			using (var connection = new SQLiteConnection("Data Source=" + DbPath))
+			{
+				connection.Open();
+				using (var select = new SQLiteCommand("SELECT PortFTP FROM Site WHERE System=0", connection))
+				{
+					int port = Convert.ToInt32(select.ExecuteScalar());
+					SQLiteConnection.ClearAllPools();
+					return port;
+				}
+			}
+		}
+
 		/// <summary>Runs an admin command with -j and parses its JSON output.</summary>
 		public JsonElement Json(params string[] args)
 		{
@@ -179,14 +194,7 @@ namespace FtpServer.Tests
 		{
 			string name = "fay" + Guid.NewGuid().ToString("N").Substring(0, 8);
 			server.Ok("user", "add", name, "password=Secret123!");
-			int port;
-			using (var connection = new SQLiteConnection("Data Source=" + server.DbPath))
-			{
-				connection.Open();
-				using (var select = new SQLiteCommand("SELECT PortFTP FROM Site WHERE System=0", connection))
-					port = Convert.ToInt32(select.ExecuteScalar());
-			}
-			SQLiteConnection.ClearAllPools();
+			int port = server.FtpPort();
 			string home = Path.Combine("/var/lib/completeftp/users", name);
 			try
 			{
@@ -265,8 +273,12 @@ namespace FtpServer.Tests
 			foreach (JsonElement s in server.Json("site", "list").EnumerateArray())
 				names.Add(s.GetProperty("name").GetString());
 			Assert.Equal(new[] { "Default Site", "Admin" }, names);
+			using (var client = new FtpTestClient(server.FtpPort(), false))
+				Assert.Equal("220 Default Site ready", client.Greeting);
 
 			server.Ok("site", "set", "Default Site", "welcomeMessage=Welcome to the tests", "maxConnections=7");
+			using (var client = new FtpTestClient(server.FtpPort(), false))
+				Assert.Equal("220 Welcome to the tests", client.Greeting);
 			JsonElement site = server.Json("site", "get", "Default Site");
 			Assert.Equal("Welcome to the tests", site.GetProperty("welcomeMessage").GetString());
 			Assert.Equal(7, site.GetProperty("maxConnections").GetInt32());
@@ -296,11 +308,11 @@ namespace FtpServer.Tests
 		[Fact]
 		public void PasswordPolicyIsShownAndSet()
 		{
-			server.Ok("passwordPolicy", "set", "minLength=11", "special=true");
+			server.Ok("passwordPolicy", "set", "minLength=10", "special=true");
 			JsonElement policy = server.Json("passwordPolicy", "get");
-			Assert.Equal(11, policy.GetProperty("minLength").GetInt32());
+			Assert.Equal(10, policy.GetProperty("minLength").GetInt32());
 			Assert.True(policy.GetProperty("special").GetBoolean());
-			Assert.Contains("minLength: 11", server.Ok("passwordPolicy", "get"));
+			Assert.Contains("minLength: 10", server.Ok("passwordPolicy", "get"));
 		}
 
 		[Fact]
@@ -346,6 +358,60 @@ namespace FtpServer.Tests
 		public void Dispose()
 		{
 			server.Dispose();
+		}
+	}
+
+	/// <summary>
+	/// The password policy applies to the passwords that the admin commands and SITE CPWD set.
+	/// </summary>
+	public class PasswordPolicyTests : IDisposable
+	{
+		private readonly AdminServer server = new AdminServer();
+		private readonly string name = "pat" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+		[Fact]
+		public void APasswordShorterThanThePolicysMinimumIsRefused()
+		{
+			server.Ok("passwordPolicy", "set", "minLength=10");
+			const string error = "Error: The password must be at least 10 characters.";
+			var (code, _, stderr) = server.Run("user", "add", name, "password=abc");
+			Assert.Equal(2, code);
+			Assert.Equal(error, stderr.Trim());
+			Assert.DoesNotContain(name, server.Ok("user", "list"));
+
+			server.Ok("user", "add", name, "password=longenough1");
+			(code, _, stderr) = server.Run("user", "set", name, "password=short");
+			Assert.Equal(2, code);
+			Assert.Equal(error, stderr.Trim());
+			using (var client = new FtpTestClient(server.FtpPort(), false))
+			{
+				Assert.StartsWith("230 ", client.LogIn(name, "longenough1"));
+				Assert.Equal("550 SITE CPWD failed: The password must be at least 10 characters.", client.Send("SITE CPWD abc"));
+			}
+		}
+
+		[Fact]
+		public void WithStoredPasswordsOffOnlyTheHashIsKept()
+		{
+			server.Ok("passwordPolicy", "set", "storePasswords=false");
+			server.Ok("user", "add", name, "password=firstpass1");
+			Assert.Equal(JsonValueKind.Null, server.Json("user", "get", name).GetProperty("password").ValueKind);
+			server.Ok("user", "set", name, "password=secondpass2");
+			Assert.Equal(JsonValueKind.Null, server.Json("user", "get", name).GetProperty("password").ValueKind);
+			using (var client = new FtpTestClient(server.FtpPort(), false))
+				Assert.StartsWith("230 ", client.LogIn(name, "secondpass2"));
+
+			server.Ok("passwordPolicy", "set", "storePasswords=true");
+			server.Ok("user", "set", name, "password=thirdpass3");
+			Assert.Equal("thirdpass3", server.Json("user", "get", name).GetProperty("password").GetString());
+		}
+
+		public void Dispose()
+		{
+			server.Dispose();
+			string home = Path.Combine("/var/lib/completeftp/users", name);
+			if (Directory.Exists(home))
+				Directory.Delete(home, true);
 		}
 	}
 }

@@ -183,10 +183,10 @@ namespace FtpServer.Tests
 				Directory.Delete(dir, true);
 		}
 
-		/// <summary>Connects a client to the FTP port, or to the implicit FTPS port.</summary>
-		internal FtpTestClient Connect(bool implicitTls = false)
+		/// <summary>Connects a client to the FTP port, or to the implicit FTPS port, from a given local address.</summary>
+		internal FtpTestClient Connect(bool implicitTls = false, IPAddress source = null)
 		{
-			return new FtpTestClient(implicitTls ? ImplicitPort : FtpPort, implicitTls);
+			return new FtpTestClient(implicitTls ? ImplicitPort : FtpPort, implicitTls, source);
 		}
 	}
 
@@ -199,9 +199,9 @@ namespace FtpServer.Tests
 		private readonly TcpClient client;
 		private Stream stream;
 
-		internal FtpTestClient(int port, bool implicitTls)
+		internal FtpTestClient(int port, bool implicitTls, IPAddress source = null)
 		{
-			client = new TcpClient();
+			client = source == null ? new TcpClient() : new TcpClient(new IPEndPoint(source, 0));
 			client.ReceiveTimeout = 20000;
 			client.Connect(IPAddress.Loopback, port);
 			stream = client.GetStream();

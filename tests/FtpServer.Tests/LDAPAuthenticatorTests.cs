@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.Extensions.LDAP;
 using EnterpriseDT.Net.Ssh.Tallelio.SSHC;
@@ -38,7 +39,9 @@ namespace FtpServer.Tests
 				"directory " + Path.Combine(dir, "db") + "\n");
 			File.WriteAllText(Path.Combine(dir, "data.ldif"),
 				"dn: dc=example,dc=com\nobjectClass: dcObject\nobjectClass: organization\no: Example\ndc: example\n\n" +
-				"dn: uid=alice,dc=example,dc=com\nobjectClass: inetOrgPerson\nuid: alice\ncn: Alice\nsn: A\nuserPassword: alicepw\n");
+				"dn: uid=alice,dc=example,dc=com\nobjectClass: inetOrgPerson\nuid: alice\ncn: Alice\nsn: A\nuserPassword: alicepw\n\n" +
+				"dn: uid=lena,dc=example,dc=com\nobjectClass: inetOrgPerson\nuid: lena\ncn: Lena\nsn: L\nuserPassword: lenapw\n\n" +
+				"dn: uid=max,dc=example,dc=com\nobjectClass: inetOrgPerson\nuid: max\ncn: Max\nsn: M\nuserPassword: maxpw\n");
 			Exec("/usr/sbin/slapadd", "-f " + Path.Combine(dir, "slapd.conf") + " -l " + Path.Combine(dir, "data.ldif"));
 
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -95,9 +98,9 @@ namespace FtpServer.Tests
 			}
 		}
 
-		private LDAPAuthenticator NewAuthenticator()
+		private LDAPAuthConfig NewConfig()
 		{
-			LDAPAuthConfig config = new LDAPAuthConfig
+			return new LDAPAuthConfig
 			{
 				Server = "127.0.0.1",
 				Port = port,
@@ -107,9 +110,62 @@ namespace FtpServer.Tests
 				Password = "adminpw",
 				Query = "uid=%UserName%,dc=example,dc=com"
 			};
+		}
+
+		private LDAPAuthenticator NewAuthenticator()
+		{
 			LDAPAuthenticator authenticator = new LDAPAuthenticator();
-			authenticator.Initialize(new InitInfo(config.Serialize()));
+			authenticator.Initialize(new InitInfo(NewConfig().Serialize()));
 			return authenticator;
+		}
+
+		[Fact]
+		public void ADirectoryUserLogsInAsItsMatchingUserOrAsTheAuthenticatorsUser()
+		{
+			LDAPAuthConfig config = NewConfig();
+			config.UserMatching = true;
+			using (LdapServer server = new LdapServer(config.Serialize()))
+			{
+				using (FtpTestClient client = server.Connect())
+				{
+					Assert.Equal("230 User lena logged in", client.LogIn("lena", "lenapw"));
+					Assert.Equal("250 Directory changed to /Home/dave", client.Send("CWD ."));
+				}
+				using (FtpTestClient client = server.Connect())
+				{
+					Assert.Equal("230 User max logged in", client.LogIn("max", "maxpw"));
+					Assert.Equal("250 Directory changed to /Home/alice", client.Send("CWD ."));
+				}
+				using (FtpTestClient client = server.Connect())
+					Assert.Equal("530 Login incorrect", client.LogIn("max", "wrong"));
+			}
+		}
+
+		/// <summary>
+		/// The test server with an LDAP authenticator on the default site that logs its users in
+		/// as alice; dave is renamed ldap-lena, the user that matches the directory's lena.
+		/// </summary>
+		private class LdapServer : FtpTestServer
+		{
+			public LdapServer(string configuration) : base(true, ds => Configure(ds, configuration))
+			{
+			}
+
+			private static void Configure(ConfigDataSet ds, string configuration)
+			{
+				DateTime now = DateTime.Now;
+				ds.User["dave"].UserName = "ldap-lena";
+				ConfigDataSet.PlugInRow plugIn = ds.PlugIn.NewPlugInRow();
+				plugIn.PlugInID = Guid.NewGuid();
+				plugIn.PlugInTypeID = SqliteConfigStore.AuthenticationPlugInType;
+				plugIn.Name = "LDAP";
+				plugIn.ClassName = typeof(LDAPAuthenticator).FullName;
+				plugIn.System = false;
+				plugIn.CreatedTime = plugIn.ModifiedTime = now;
+				ds.PlugIn.AddPlugInRow(plugIn);
+				ds.Authenticator.AddAuthenticatorRow(plugIn, ds.Site.FindBySiteID(SystemGuids.DefaultSite), ds.User["alice"],
+					true, configuration, now, now, null);
+			}
 		}
 
 		[Fact]

@@ -248,8 +248,9 @@ namespace EnterpriseDT.Net.FtpServer.Config
 		public partial class UserRow
 		{
 			/// <summary>
-			/// The password, kept encrypted with the configuration's encryption password; setting it
-			/// also sets the salted hash that log-ins are checked against.
+			/// The password, kept encrypted with the configuration's encryption password while the
+			/// password policy stores passwords; setting it also sets the salted hash that log-ins are
+			/// checked against.
 			/// </summary>
 			public string Password
 			{
@@ -268,7 +269,11 @@ namespace EnterpriseDT.Net.FtpServer.Config
 					}
 					else
 					{
-						PasswordEncrypted = ((ConfigDataSet)Table.DataSet).Encrypt(value);
+						ConfigDataSet config = (ConfigDataSet)Table.DataSet;
+						if (config.Globals.StorePasswords)
+							PasswordEncrypted = config.Encrypt(value);
+						else
+							SetPasswordEncryptedNull();
 						PasswordHash = Core.PasswordHelper.GetPasswordHash(UserID.ToString(), value);
 					}
 				}

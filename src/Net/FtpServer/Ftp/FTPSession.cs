@@ -143,8 +143,8 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 				log.Debug("{0} session {1} from {2}", implicitTLS ? "FTPS" : "FTP", Id, RemoteEndPoint);
 				if (implicitTLS && !StartTLS())
 					return;
-				SendReply(new ProcessResult(FTPResponseCode.C_220_ServiceReady,
-					messageLogger.GetMessage(MessageID.Welcome, new object[] { Site.Name })));
+				SendReply(new ProcessResult(FTPResponseCode.C_220_ServiceReady, Site.FTPConfiguration.WelcomeMessage
+					?? messageLogger.GetMessage(MessageID.Welcome, new object[] { Site.Name })));
 				while (closed == 0)
 				{
 					string line = connection.ReadLine();
@@ -301,6 +301,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 			{
 				Site.SiteMonitor.Increment(MonitorCounter.FailedLogins, protocol);
 				failedLogins++;
+				Site.AutoBanner.RecordFailure(RemoteEndPoint.Address);
 				log.Warn("Log-in of {0} from {1} refused: {2}", userName, RemoteEndPoint, outcome);
 			}
 			return outcome.Value;
@@ -347,7 +348,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		/// <summary>
 		/// Asks the site's authenticator plug-ins, in the plug-in manager's order, about the
 		/// user. The first that knows the user decides; an authenticated user gets the
-		/// settings of the authenticator's log-in-as user.
+		/// settings of the user the authenticator names as its log-in-as user.
 		/// </summary>
 		private MessageID LogInThroughAuthenticators(string userName, string password)
 		{
@@ -380,7 +381,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 						return MessageID.LoginIncorrect;
 					if (info.MustChangePassword)
 						return MessageID.PasswordExpired;
-					OleDbUser user = Site.UserManager.FindUserById(Site, authenticator.LogInAsUserID);
+					OleDbUser user = Site.UserManager.GetUser(Site, authenticator.LogInAsUserName);
 					if (user == null || !user.Enabled || !IsEnabledOnSite(user.UserID))
 						return MessageID.UserDisabled;
 					foreach (var tag in info.Tags)
@@ -483,6 +484,9 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		{
 			if (string.IsNullOrEmpty(newPassword))
 				throw new ServerException("The new password is empty");
+			string policyError = Site.Server.Config.Globals.ValidatePassword(newPassword);
+			if (policyError != null)
+				throw new ServerException(policyError);
 			if (authenticatorName != null)
 			{
 				ChangePasswordThroughAuthenticator(oldPassword, newPassword);
@@ -495,7 +499,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 				if (row == null)
 					throw new ServerException("User {0} no longer exists", UserName);
 				DateTime now = DateTime.Now;
-				row.PasswordHash = PasswordHelper.GetPasswordHash(row.UserID.ToString(), newPassword);
+				row.Password = newPassword;
 				row.PasswordChangeTime = now;
 				row.ModifiedTime = now;
 				Site.Server.ConfigStore.Save(this, false);

@@ -133,6 +133,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 				if (user == null)
 				{
 					Site.SiteMonitor.Increment(MonitorCounter.FailedLogins, MonitorProtocol.HTTP);
+					Site.AutoBanner.RecordFailure(RemoteEndPoint.Address);
 					log.Warn("Log-in of {0} from {1} refused: {2}", userName, RemoteEndPoint, refusal ?? "not a user of the site");
 					return false;
 				}
