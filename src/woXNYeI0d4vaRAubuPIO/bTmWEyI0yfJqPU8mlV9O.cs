@@ -52,6 +52,19 @@ namespace woXNYeI0d4vaRAubuPIO
 			get { return siteRow.DefaultCulture; }
 		}
 
+		/// <summary>
+		/// True if the configuration has a language for the culture (by its name, e.g. "en-GB",
+		/// or its language, e.g. "en").
+		/// </summary>
+		internal bool SupportsCulture(System.Globalization.CultureInfo culture)
+		{
+			lock (config)
+			{
+				return config.Language.FindByLanguageID(culture.Name) != null
+					|| config.Language.FindByLanguageID(culture.TwoLetterISOLanguageName) != null;
+			}
+		}
+
 		internal bool IsSharingEnabled()
 		{
 			return siteRow.SharingEnabled;

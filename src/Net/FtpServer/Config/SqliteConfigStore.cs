@@ -404,6 +404,8 @@ namespace EnterpriseDT.Net.FtpServer.Config
 			site.TimeoutIdle = 600000;
 			site.TimeoutLogin = 60000;
 			site.TimeoutPassiveWait = 30000;
+			// the culture SSH sessions start in (a language of the Language table)
+			site.DefaultCulture = "en";
 			site.MaxConnectionsHTTP = 100;
 			site.ArchiveNavSuffix = "!";
 			site.MinimumSSLVersion = 0;

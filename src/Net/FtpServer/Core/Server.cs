@@ -1297,6 +1297,14 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		}
 
 		/// <summary>
+		/// Gets the thread that runs the sessions' timed tasks (e.g. log-in timeouts)
+		/// </summary>
+		internal ConnectionManager GetTimer()
+		{
+			return connectionManager;
+		}
+
+		/// <summary>
 		/// Gets the cluster manager
 		/// </summary>
 		internal ClusterManager ClusterManager

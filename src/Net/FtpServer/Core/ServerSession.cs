@@ -338,7 +338,6 @@ namespace EnterpriseDT.Net.FtpServer.Core
 	/// </summary>
 	public partial class FtpSession : SessionInternal
 	{
-		private ILogTag logTag;
 		private bool isInternal;
 		private bool isUserLogged;
 		private string workingDirectory = "/";
@@ -346,11 +345,8 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// <summary>Creates a session of the given site, logging under the given tag.</summary>
 		public FtpSession(Site site, ILogTag logTag) : base(site)
 		{
-			this.logTag = logTag;
+			LogTag = logTag;
 		}
-
-		/// <summary>Tag the session logs under.</summary>
-		public ILogTag LogTag { get { return logTag; } }
 
 		/// <summary>True if the session has no client and runs server-side jobs.</summary>
 		public bool IsInternal() { return isInternal; }

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using EnterpriseDT.Util;
 using EnterpriseDT.Util.Debug;
-using EnterpriseDT.Util.Platform;
 using EnterpriseDT.Net.Ftp.Ssh;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.Utility;
@@ -21,7 +20,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 			// The culture starts as the site default and is assigned directly, bypassing the
 			// support check in the UserCulture setter.
 			_log = Logger.GetLogger("SFTPSession");
-			_locale = site.Configuration.DefaultCulture;			
+			_locale = CultureInfo.GetCultureInfo(site.Configuration.DefaultCulture);			
 		}
 		
 		/*

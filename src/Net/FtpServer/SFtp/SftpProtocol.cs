@@ -24,18 +24,11 @@ namespace EnterpriseDT.Net.FtpServer.Sftp
 		}
 
 		/// <summary>
-		/// SSH sessions are not part of this build, so the connection is logged and closed.
+		/// Hands an accepted connection to a new SSH session.
 		/// </summary>
 		public override Sessions.ProtocolSession CreateSession(Site site, Socket socket, bool secure, ILogTag logTag)
 		{
-			return RefuseSshSession(socket);
-		}
-
-		private Sessions.ProtocolSession RefuseSshSession(Socket socket)
-		{
-			log.Warn("SFTP/SCP/SSH sessions are not available - closing connection from {0}", socket.RemoteEndPoint);
-			socket.Close();
-			return null;
+			return new SFtp.SFTPProtocolSession(site, socket, logTag);
 		}
 	}
 }

@@ -11,6 +11,11 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 	public delegate string GetWorkDirDelegate();
 
 	/// <summary>
+	/// Takes what a script writes to its console.
+	/// </summary>
+	public delegate void ConsoleWriteDelegate(string message);
+
+	/// <summary>
 	/// A scripting environment for one run of a server-side script (e.g. a JavaScript process
 	/// rule): an engine, the objects of the plug-in scope and of the event that started the run.
 	/// </summary>

@@ -4,17 +4,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using KvtdyqqKgQOW1yMp1yU2;
-using x3H8DKIEhjJPE0pR6FKm;
 using EnterpriseDT.Net.FtpServer.Core;
-using weob1HqjQP3eUJomnGwO;
-using EROVuEId7TyfUsC4WWUK;
+using EnterpriseDT.Net.FtpServer.FileSystem.Virtual;
 using FMWKAHqbIKE0LBE8xGVF;
-using av9OWTqRRPXwbOMhOA0V;
-using YbEtioqU06yMZWJtRadU;
 using Esprima;
-using sIGPC7IvKuhWM9RSHfRu;
-using OSIH1yw2Hx5bllfRssY3;
-using uXZMRdIRWBqOvlLnVgnH;
 using EnterpriseDT.Net.FtpServer.Http.Javascript;
 using EnterpriseDT.Util.Debug;
 using EnterpriseDT.Util.Json;
@@ -32,7 +25,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
 
         private kmsdIOqR6ffFVvXVZMji channel;
 
-        protected CRwnefqjspHEAXm2MVJM session;
+        protected FtpSession session;
 
         private List<string> history = new List<string>();
 
@@ -64,13 +57,13 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
 
         private bool isWindowsUser;
 
-        private Ei07OQqKJS2pp21oCckT engine;
+        private JavaScriptEngine engine;
 
         private dQYvyAIvlywh1ZbD0Koo fileSystemContext;
 
         private Process currentProcess;
 
-        internal JavascriptShell(kmsdIOqR6ffFVvXVZMji sshChannel, CRwnefqjspHEAXm2MVJM userSession) : this(sshChannel, userSession, true, false)
+        internal JavascriptShell(kmsdIOqR6ffFVvXVZMji sshChannel, FtpSession userSession) : this(sshChannel, userSession, true, false)
         {
         }
 
@@ -78,11 +71,11 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
         /// When isExec is true the shell runs commands without interactive use; writePrompt
         /// controls whether a prompt is shown once setup and the startup script have finished.
         /// </summary>
-        internal JavascriptShell(kmsdIOqR6ffFVvXVZMji sshChannel, CRwnefqjspHEAXm2MVJM userSession, bool writePrompt, bool isExec)
+        internal JavascriptShell(kmsdIOqR6ffFVvXVZMji sshChannel, FtpSession userSession, bool writePrompt, bool isExec)
         {
             channel = sshChannel;
             session = userSession;
-            isWindowsUser = userSession.User.ij7VZRtU2av() == yPYhZIIRhoemhZRgRTil.WINDOWS;
+            isWindowsUser = userSession.IsWindowsUser;
             terminal = new bUtRhaqUnTB14dXXKCiL(sshChannel, "", 0, 0);
 
             terminal.MdFq9qYw7m1(2);
@@ -90,10 +83,10 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
             cursorPos = 0;
             insertMode = true;
             execOnly = isExec;
-            engine = new Ei07OQqKJS2pp21oCckT(false);
+            engine = new JavaScriptEngine(false);
             // Console output from scripts is written to the terminal with CRLF endings because the
             // SSH terminal expects carriage return plus line feed.
-            lbiRPKqbq47kRIuCpF5R.oebqbSCB38Q(engine, (GetWorkDirDelegate)(() => userSession.Wq2V7freMRA()), null, new dQYvyAIvlywh1ZbD0Koo((ebGp4hIdEnxxsQFRRGat)userSession, userSession.k7qV7jaxtnZ(), userSession.rIUfzUR1mHK()), (ConsoleWriteDelegate)delegate(string message)
+            lbiRPKqbq47kRIuCpF5R.oebqbSCB38Q(engine, (GetWorkDirDelegate)(() => userSession.GetWorkingDirectory()), null, new dQYvyAIvlywh1ZbD0Koo(userSession, userSession.Site, userSession.Site.VirtualFileSystem), (ConsoleWriteDelegate)delegate(string message)
             {
                 terminal.Write(message + "\r\n");
             }, "JSS Shell", userSession.User.UserID, null);
@@ -113,23 +106,23 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
         /// on the terminal and logged; errors while locating or opening the file are only logged,
         /// so the shell still starts.
         /// </summary>
-        private void RunStartupScript(CRwnefqjspHEAXm2MVJM userSession)
+        private void RunStartupScript(FtpSession userSession)
         {
             try
             {
-                string path = wvxt9gIEigXdZlGDaGfK.JosI7nFwkno(userSession.HomeDirectory.CffI7kW1Gqk(), ".jssrc");
-                wvxt9gIEigXdZlGDaGfK file = userSession.rIUfzUR1mHK().GetFile(userSession, path);
+                string path = VirtualFile.Combine(userSession.HomeDirectory.AbsolutePath, ".jssrc");
+                VirtualFile file = userSession.Site.VirtualFileSystem.GetFile(userSession, path);
 
-                if (file.UgLIEzSeDju(userSession))
+                if (file.FileExists(userSession))
                 {
                     log.Debug("Executing .jssrc");
-                    using (StreamReader streamReader = new StreamReader(file.UpiI7CBFdre(userSession)))
+                    using (StreamReader streamReader = new StreamReader(file.GetInputStream(userSession)))
                     {
                         try
                         {
                             string script = streamReader.ReadToEnd();
 
-                            engine.XbLqKin1tSm(script, userSession.UserName);
+                            engine.Execute(script, userSession.UserName);
 
                             log.Debug(".jssrc executed");
                         }
@@ -194,8 +187,8 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
             {
                 if (customPrompt == null)
                 {
-                    return new StringBuilder(session.UserName).Append("@").Append(session.pHtISceFSZY()).Append(":")
-                        .Append(session.Wq2V7freMRA())
+                    return new StringBuilder(session.UserName).Append("@").Append(System.Net.Dns.GetHostName()).Append(":")
+                        .Append(session.GetWorkingDirectory())
                         .Append("> ")
                         .ToString();
                 }
@@ -456,7 +449,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
 
                 // The engine's result is decomposed into plain objects before it is serialized as
                 // pretty-printed JSON.
-                object obj = lbiRPKqbq47kRIuCpF5R.DecomposeObject(engine.XaRqKh6nUAp(command));
+                object obj = JavaScriptEngine.DecomposeObject(engine.Execute(command));
 
                 if (!command.Trim().StartsWith("var "))
                 {
@@ -730,7 +723,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
         /// </summary>
         private void ReportScriptError(Exception error)
         {
-            lbiRPKqbq47kRIuCpF5R.LGYqbCfdX0b(engine, error);
+            engine.LogScriptEngineException(error);
             lbiRPKqbq47kRIuCpF5R.JT2qbujTEC2(engine, error, new Action<string>(WriteScriptError));
         }
 

@@ -1,0 +1,46 @@
+using System;
+using EnterpriseDT.Net.FtpServer.Http.Javascript;
+using EnterpriseDT.Net.FtpServer.Trigger;
+using EnterpriseDT.Net.FtpServer.Utility;
+using Jint.Runtime;
+using KvtdyqqKgQOW1yMp1yU2;
+
+namespace FMWKAHqbIKE0LBE8xGVF
+{
+	/// <summary>
+	/// The scope of the scripts a user runs in a session (e.g. the JavaScript shell of the SSH
+	/// terminal), and their error messages.
+	/// </summary>
+	internal static partial class lbiRPKqbq47kRIuCpF5R
+	{
+		/// <summary>
+		/// Prepares an engine for a user's scripts, as a plug-in's scope is prepared: the server,
+		/// the session's user, a description of the scripts and the working directory, with the
+		/// console written through <paramref name="consoleWrite"/>.
+		/// </summary>
+		internal static void oebqbSCB38Q(JavaScriptEngine engine, GetWorkDirDelegate getWorkingDir, ScriptingFtpServerInstance serverInstance,
+			dQYvyAIvlywh1ZbD0Koo sessionContext, ConsoleWriteDelegate consoleWrite, string name, Guid userID, string description)
+		{
+			engine.ConsoleWrite = message => consoleWrite(message);
+			engine.SetValue("server", serverInstance);
+			engine.SetValue("user", sessionContext.Session.User);
+			engine.SetValue("plugin", new Dynamo()
+				.AddField("name", name)
+				.AddField("userID", userID.ToString())
+				.AddField("description", description));
+			engine.SetFunction("getWorkingDirectory", new Func<string>(() => getWorkingDir()));
+		}
+
+		/// <summary>
+		/// Writes the message of a script error, with where in the script it happened.
+		/// </summary>
+		internal static void JT2qbujTEC2(JavaScriptEngine engine, Exception error, Action<string> write)
+		{
+			JavaScriptException scriptError = error as JavaScriptException;
+			if (scriptError != null)
+				write(string.Format("{0} (line {1}, column {2})", scriptError.Message, scriptError.Location.Start.Line, scriptError.Location.Start.Column));
+			else
+				write(error.Message);
+		}
+	}
+}
