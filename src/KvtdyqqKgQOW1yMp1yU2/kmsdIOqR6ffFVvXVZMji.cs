@@ -13,24 +13,17 @@ namespace KvtdyqqKgQOW1yMp1yU2
 	{
 		private SshChannel channel;
 		private uint exitStatus;
-		private Task pending = Task.CompletedTask;
+		private znbIDPw2bGb4dm6CQUum receiver;
+		private TaskCompletionSource<bool> ready = new TaskCompletionSource<bool>();
+		private Task pending;
 
+		/// <summary>
+		/// Wraps the channel; the client's data is kept from now on until a receiver takes it.
+		/// </summary>
 		internal kmsdIOqR6ffFVvXVZMji(SshChannel channel)
 		{
 			this.channel = channel;
-		}
-
-		internal bool IsClosed
-		{
-			get { return channel.IsClosed; }
-		}
-
-		/// <summary>
-		/// Hands the client's data to the receiver, in order, off the SSH session's own thread,
-		/// and tells it when the channel closes.
-		/// </summary>
-		internal void Receive(znbIDPw2bGb4dm6CQUum receiver)
-		{
+			pending = ready.Task;
 			channel.DataReceived += delegate(object sender, SshBuffer data)
 			{
 				byte[] bytes = data.ToArray();
@@ -50,8 +43,27 @@ namespace KvtdyqqKgQOW1yMp1yU2
 					});
 				}
 			};
-			channel.Closed += delegate { receiver.Vl4fD24YONj(); };
+			channel.Closed += delegate
+			{
+				lock (this)
+					pending = pending.ContinueWith(delegate { receiver.Vl4fD24YONj(); });
+			};
+		}
+
+		internal bool IsClosed
+		{
+			get { return channel.IsClosed; }
+		}
+
+		/// <summary>
+		/// Hands the client's data to the receiver, in order and off the SSH session's own
+		/// thread, and tells it when the channel closes.
+		/// </summary>
+		internal void Receive(znbIDPw2bGb4dm6CQUum receiver)
+		{
+			this.receiver = receiver;
 			receiver.li1fDegf0vn();
+			ready.SetResult(true);
 		}
 
 		/// <summary>Sends data to the client; nothing once the channel is closed.</summary>

@@ -56,7 +56,8 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 
 		/// <summary>
 		/// A request on a session channel: starts the job it asks for (once the reply has been
-		/// sent), or refuses it.
+		/// sent), or refuses it. What reads the channel is made at once, so that no data the
+		/// client sends after the reply is missed.
 		/// </summary>
 		private void OnRequest(SshChannel channel, SshRequestEventArgs<ChannelRequestMessage> e, ref string term)
 		{
@@ -69,7 +70,8 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 					if (name == "sftp" && IsEnabled("SFTPEnabled"))
 					{
 						session.SetProtocolName("SFTP");
-						job = delegate { new SFTPSubsystem(session, new SshStream(channel)).Run(); };
+						SFTPSubsystem sftp = new SFTPSubsystem(session, new SshStream(channel));
+						job = sftp.Run;
 					}
 					break;
 				case ChannelRequestTypes.Command:
@@ -77,7 +79,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 					if (command != null && command.StartsWith("scp ") && IsTrial() && IsEnabled("SCPEnabled"))
 					{
 						session.SetProtocolName("SCP");
-						job = delegate { new SCPServer(session, channel, command).Run(); };
+						job = new SCPServer(session, channel, command).Run;
 					}
 					break;
 				case ChannelRequestTypes.Terminal:
@@ -88,7 +90,8 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 					if (term != null && IsTrial() && IsEnabled("SSHTerminalEnabled"))
 					{
 						session.SetProtocolName("SSH");
-						job = delegate { StartShell(channel, session); };
+						KvtdyqqKgQOW1yMp1yU2.kmsdIOqR6ffFVvXVZMji shellChannel = new KvtdyqqKgQOW1yMp1yU2.kmsdIOqR6ffFVvXVZMji(channel);
+						job = delegate { shellChannel.Receive(new JavascriptShell(shellChannel, session)); };
 					}
 					break;
 			}
@@ -121,16 +124,6 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 					return Task.CompletedTask;
 				};
 			}
-		}
-
-		/// <summary>
-		/// Runs the JavaScript shell over the channel: the channel's data is its input.
-		/// </summary>
-		private static void StartShell(SshChannel channel, SSHUserSession session)
-		{
-			KvtdyqqKgQOW1yMp1yU2.kmsdIOqR6ffFVvXVZMji shellChannel = new KvtdyqqKgQOW1yMp1yU2.kmsdIOqR6ffFVvXVZMji(channel);
-			JavascriptShell shell = new JavascriptShell(shellChannel, session);
-			shellChannel.Receive(shell);
 		}
 
 		/// <summary>
