@@ -1,0 +1,250 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using EnterpriseDT.Net.Ftp.Ssh;
+using EnterpriseDT.Net.FtpServer.Config;
+using EnterpriseDT.Net.FtpServer.Core;
+using Xunit;
+
+namespace FtpServer.Tests
+{
+	/// <summary>
+	/// The test server with SFTP, SCP and the terminal on for the default site: alice may use
+	/// all three and has an RSA and an ECDSA key; bob (enabled here) has no terminal; dave has
+	/// only the terminal. "/pub" is a folder the users may read but not write.
+	/// </summary>
+	public class SshTestServer : FtpTestServer
+	{
+		private static readonly string keyDir = Path.Combine(Path.GetTempPath(), "sshkeys-" + Guid.NewGuid().ToString("N"));
+
+		private static int sshPort;
+
+		internal int SshPort
+		{
+			get { return sshPort; }
+		}
+
+		public SshTestServer() : base(true, Configure)
+		{
+			WaitForPort(sshPort);
+		}
+
+		/// <summary>The private key file of the given name (rsa, ecdsa or other).</summary>
+		internal static string Key(string name)
+		{
+			return Path.Combine(keyDir, name);
+		}
+
+		private static void Configure(ConfigDataSet ds)
+		{
+			Directory.CreateDirectory(keyDir);
+			PublicKeyFactory factory = new PublicKeyFactory();
+			foreach (string[] key in new[] { new[] { "rsa", "rsa" }, new[] { "ecdsa", "ecdsa" }, new[] { "other", "rsa" } })
+				Process.Start("ssh-keygen", new[] { "-q", "-t", key[1], "-N", "", "-f", Key(key[0]) }).WaitForExit();
+			ConfigDataSet.SiteRow site = ds.Site.FindBySiteID(SystemGuids.DefaultSite);
+			site.SFTPEnabled = site.SCPEnabled = site.SSHTerminalEnabled = true;
+			sshPort = site.PortSFTP;
+			ConfigDataSet.UserRow alice = ds.User["alice"];
+			alice.SSHTerminalEnabled = true;
+			alice.SSHPublicKeyRSA = factory.GetBlobForKeys(new[] { factory.GeneratePublicKey(File.ReadAllBytes(Key("rsa") + ".pub")) });
+			alice.SSHPublicKeyECDSA = factory.GetBlobForKeys(new[] { factory.GeneratePublicKey(File.ReadAllBytes(Key("ecdsa") + ".pub")) });
+			ds.User["bob"].Enabled = true;
+			ConfigDataSet.UserRow dave = ds.User["dave"];
+			dave.SFTPEnabled = dave.SCPEnabled = false;
+			dave.SSHTerminalEnabled = true;
+
+			ConfigDataSet.NodeRow pub = ds.Node.NewNodeRow();
+			pub.NodeID = Guid.NewGuid();
+			pub.NodeTypeID = SystemGuids.WindowsFolder;
+			pub.Name = "pub";
+			pub.Configuration = Path.Combine(keyDir, "pub");
+			Directory.CreateDirectory(pub.Configuration);
+			pub.Permissions = "r-xr-xr-x";
+			pub.OwnerID = SystemGuids.AdminUser;
+			pub.GroupID = SystemGuids.AdminsGroup;
+			pub.Hidden = pub.ShowRecursiveListing = pub.System = false;
+			pub.CreatedTime = pub.ModifiedTime = DateTime.Now;
+			ds.Node.AddNodeRow(pub);
+		}
+	}
+
+	/// <summary>
+	/// SFTP, SCP and the terminal shell of `run`, driven by Debian's OpenSSH client (sftp, scp,
+	/// ssh); passwords go in through SSH_ASKPASS.
+	/// </summary>
+	public class SshServerTests : IClassFixture<SshTestServer>
+	{
+		private readonly SshTestServer server;
+		private readonly string dir = Path.Combine(Path.GetTempPath(), "sshclient-" + Guid.NewGuid().ToString("N"));
+
+		public SshServerTests(SshTestServer server)
+		{
+			this.server = server;
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, "askpass"), "#!/bin/sh\necho \"$SSHPASS\"\n");
+			File.SetUnixFileMode(Path.Combine(dir, "askpass"), UnixFileMode.UserRead | UnixFileMode.UserExecute);
+		}
+
+		/// <summary>
+		/// Runs an OpenSSH program against the server as the user, logging in with the password
+		/// or the key; returns its exit code and what it printed.
+		/// </summary>
+		private int Run(string program, string user, string password, string key, string input, out string output, params string[] args)
+		{
+			var info = new ProcessStartInfo(program)
+			{
+				RedirectStandardInput = true,
+				RedirectStandardOutput = true,
+				RedirectStandardError = true,
+				UseShellExecute = false,
+				WorkingDirectory = dir
+			};
+			info.Environment["SSH_ASKPASS"] = Path.Combine(dir, "askpass");
+			info.Environment["SSH_ASKPASS_REQUIRE"] = "force";
+			info.Environment["SSHPASS"] = password ?? "";
+			info.ArgumentList.Add(program == "ssh" ? "-p" : "-P");
+			info.ArgumentList.Add(server.SshPort.ToString());
+			foreach (string option in new[] { "StrictHostKeyChecking=no", "UserKnownHostsFile=/dev/null", "LogLevel=ERROR",
+				"BatchMode=no", "IdentitiesOnly=yes", key == null ? "PubkeyAuthentication=no" : "PasswordAuthentication=no" })
+			{
+				info.ArgumentList.Add("-o");
+				info.ArgumentList.Add(option);
+			}
+			if (key != null)
+			{
+				info.ArgumentList.Add("-i");
+				info.ArgumentList.Add(SshTestServer.Key(key));
+			}
+			foreach (string arg in args)
+				info.ArgumentList.Add(arg.Replace("{user}", user + "@127.0.0.1"));
+			using (Process process = Process.Start(info))
+			{
+				StringBuilder text = new StringBuilder();
+				process.OutputDataReceived += (s, e) => { lock (text) text.AppendLine(e.Data); };
+				process.ErrorDataReceived += (s, e) => { lock (text) text.AppendLine(e.Data); };
+				process.BeginOutputReadLine();
+				process.BeginErrorReadLine();
+				foreach (string line in (input ?? "").Split('\n', StringSplitOptions.RemoveEmptyEntries))
+				{
+					Thread.Sleep(program == "ssh" ? 1000 : 0);
+					process.StandardInput.Write(line + (program == "ssh" ? "\r" : "\n"));
+					process.StandardInput.Flush();
+				}
+				if (program == "ssh")
+					Thread.Sleep(1000);
+				process.StandardInput.Close();
+				Assert.True(process.WaitForExit(60000), program + " did not end");
+				process.WaitForExit();
+				lock (text)
+					output = text.ToString();
+				return process.ExitCode;
+			}
+		}
+
+		private int Sftp(string user, string password, string key, string commands, out string output)
+		{
+			return Run("sftp", user, password, key, commands, out output, "-b", "-", "{user}");
+		}
+
+		[Fact]
+		public void SftpListsPutsGetsMakesRenamesAndRemoves()
+		{
+			string home = server.Home("alice");
+			File.WriteAllText(Path.Combine(home, "old.txt"), "old");
+			byte[] data = new byte[200000];
+			new Random(1).NextBytes(data);
+			File.WriteAllBytes(Path.Combine(dir, "up.bin"), data);
+			string output;
+			int code = Sftp("alice", FtpTestServer.Password, null,
+				"ls\nput up.bin\nget up.bin down.bin\nmkdir made\nmkdir gone\nrmdir gone\nrename up.bin made/moved.bin\nrm old.txt\nls made\n", out output);
+
+			Assert.True(code == 0, output);
+			Assert.Contains("old.txt", output);
+			Assert.Equal(data, File.ReadAllBytes(Path.Combine(dir, "down.bin")));
+			Assert.Equal(data, File.ReadAllBytes(Path.Combine(home, "made", "moved.bin")));
+			Assert.Contains("moved.bin", output);
+			Assert.False(File.Exists(Path.Combine(home, "old.txt")));
+			Assert.False(Directory.Exists(Path.Combine(home, "gone")));
+		}
+
+		[Fact]
+		public void SftpRefusesWritesWherePermissionsForbid()
+		{
+			File.WriteAllText(Path.Combine(dir, "x.txt"), "x");
+			string output;
+			Sftp("alice", FtpTestServer.Password, null, "-put x.txt /pub/x.txt\n-mkdir /pub/made\nls /pub\n", out output);
+
+			// the file system's permission refusal reaches the client as SSH_FX_PERMISSION_DENIED
+			Assert.Equal(2, output.Split("Permission denied").Length - 1);
+			Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(Path.GetDirectoryName(SshTestServer.Key("rsa")), "pub")));
+		}
+
+		[Fact]
+		public void WrongPasswordAndExpiredUserAreRefused()
+		{
+			string output;
+			Assert.NotEqual(0, Sftp("alice", "wrong", null, "ls\n", out output));
+			Assert.Contains("Permission denied", output);
+			Assert.NotEqual(0, Sftp("carol", FtpTestServer.Password, null, "ls\n", out output));
+			Assert.Contains("Permission denied", output);
+		}
+
+		[Fact]
+		public void StoredRsaAndEcdsaKeysLogInAndAnotherKeyIsRefused()
+		{
+			File.WriteAllText(Path.Combine(server.Home("alice"), "key.txt"), "k");
+			string output;
+			Assert.True(Sftp("alice", null, "rsa", "ls\n", out output) == 0, output);
+			Assert.Contains("key.txt", output);
+			Assert.True(Sftp("alice", null, "ecdsa", "ls\n", out output) == 0, output);
+			Assert.Contains("key.txt", output);
+			Assert.NotEqual(0, Sftp("alice", null, "other", "ls\n", out output));
+			Assert.Contains("Permission denied", output);
+		}
+
+		[Fact]
+		public void ScpUploadsAndDownloads()
+		{
+			File.WriteAllText(Path.Combine(dir, "scp.txt"), "by scp");
+			string output;
+			Assert.True(Run("scp", "alice", null, "rsa", null, out output, "-O", "scp.txt", "{user}:scp.txt") == 0, output);
+			Assert.Equal("by scp", File.ReadAllText(Path.Combine(server.Home("alice"), "scp.txt")));
+			Assert.True(Run("scp", "alice", null, "rsa", null, out output, "-O", "{user}:scp.txt", "back.txt") == 0, output);
+			Assert.Equal("by scp", File.ReadAllText(Path.Combine(dir, "back.txt")));
+		}
+
+		[Fact]
+		public void ScpAndSftpOffAreRefused()
+		{
+			File.WriteAllText(Path.Combine(dir, "no.txt"), "no");
+			string output;
+			Assert.NotEqual(0, Run("scp", "dave", FtpTestServer.Password, null, null, out output, "-O", "no.txt", "{user}:no.txt"));
+			Assert.Contains("exec request failed", output);
+			Assert.False(File.Exists(Path.Combine(server.Home("dave"), "no.txt")));
+			Assert.NotEqual(0, Sftp("dave", FtpTestServer.Password, null, "ls\n", out output));
+			Assert.Contains("subsystem request failed", output);
+		}
+
+		[Fact]
+		public void TerminalShellAnswersAnExpressionAndExitsWithZero()
+		{
+			string output;
+			int code = Run("ssh", "alice", null, "rsa", "6*7\nexit\n", out output, "-tt", "{user}");
+
+			Assert.True(code == 0, output);
+			Assert.Contains("alice@", output);
+			Assert.Contains("42", output);
+		}
+
+		[Fact]
+		public void ShellIsRefusedWithTerminalOff()
+		{
+			string output;
+			Assert.NotEqual(0, Run("ssh", "bob", FtpTestServer.Password, null, null, out output, "-tt", "{user}"));
+			Assert.Contains("PTY allocation request failed", output);
+			Assert.DoesNotContain("bob@", output);
+		}
+	}
+}
