@@ -156,7 +156,8 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 		}
 
 		/// <summary>
-		/// Counts the attempt in the site's monitor and logs it.
+		/// Counts the attempt in the site's monitor and logs it; a failure is recorded by the
+		/// site's auto-banner.
 		/// </summary>
 		private bool Counted(string userName, string method, bool loggedIn)
 		{
@@ -168,6 +169,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 			else
 			{
 				Site.SiteMonitor.Increment(MonitorCounter.FailedLogins, MonitorProtocol.SSH);
+				Site.AutoBanner.RecordFailure(RemoteEndPoint.Address);
 				log.Warn("Log-in of {0} from {1} by {2} refused", userName, RemoteEndPoint, method);
 			}
 			return loggedIn;
@@ -208,7 +210,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 		/// <summary>
 		/// Asks the site's authenticator plug-ins, in the plug-in manager's order, about the
 		/// user. The first that knows the user decides; an authenticated user gets the
-		/// settings of the authenticator's log-in-as user.
+		/// settings of the user the authenticator names as its log-in-as user.
 		/// </summary>
 		private bool LogInThroughAuthenticators(SSHAuthenticationInfo info)
 		{
@@ -238,7 +240,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 					bool correct = info.AuthenticationMethod == AuthenticationMethod.Password ? info.IsCorrectPassword && !info.MustChangePassword : info.IsValidKey;
 					if (!correct)
 						return false;
-					OleDbUser user = Site.UserManager.FindUserById(Site, authenticator.LogInAsUserID);
+					OleDbUser user = Site.UserManager.GetUser(Site, authenticator.LogInAsUserName);
 					if (user == null || !user.Enabled || !IsEnabledOnSite(user.UserID))
 						return false;
 					foreach (var tag in info.Tags)
