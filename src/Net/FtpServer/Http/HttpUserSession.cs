@@ -11,7 +11,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 	/// password (Basic authentication). Web apps get it as their "session" object and the
 	/// connection as their "connection" object.
 	/// </summary>
-	internal class HttpUserSession : UserSession, rYy045qx58leXiIoIAXg.hvpx22qxe2eaKVt3sSDI
+	internal class HttpUserSession : SessionInternal, rYy045qx58leXiIoIAXg.hvpx22qxe2eaKVt3sSDI
 	{
 		private static readonly Logger log = Logger.GetLogger("HTTPUserSession");
 
@@ -44,6 +44,14 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		internal bool IsLoggedIn
 		{
 			get { return User != null; }
+		}
+
+		/// <summary>
+		/// The user's home folder on the site; "/" before anyone logs in.
+		/// </summary>
+		public override string FullHomePath
+		{
+			get { return User != null ? Site.GetHomeFolder(this).AbsolutePath : "/"; }
 		}
 
 		/// <inheritdoc/>
