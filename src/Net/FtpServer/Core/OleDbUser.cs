@@ -15,6 +15,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 			FullName = row.IsFullNameNull() ? null : row.FullName;
 			enabled = row.Enabled;
+			SharingEnabled = row.SharingEnabled;
 			userRow = row;
 		}
 

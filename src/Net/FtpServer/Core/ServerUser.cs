@@ -50,11 +50,13 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		}
 
 		/// <summary>
-		/// A stable number derived from the user ID, used in folder macros (%UserIDHash%).
+		/// A stable number derived from the user ID, used in folder macros (%UserIDHash%): the
+		/// user's share number (<see cref="GetSshUserId"/>), which share links and share
+		/// folder names carry.
 		/// </summary>
-		public int GetUserIdHash()
+		public uint GetUserIdHash()
 		{
-			return StableHash(userID.ToString("D"));
+			return (uint)userID.GetHashCode();
 		}
 
 		/// <summary>

@@ -256,8 +256,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
         private static Dictionary<uint, string> GetSiteFolderLookup(ISession session, ConfigDataSet config)
         {
             string virtualPath = config.Node.FindByNodeID(SystemGuids.ShareSitesFolder).Configuration;
-            char separator = System.IO.Path.DirectorySeparatorChar;
-            Regex regex = new Regex($@"(?<idHash>[0-9]+)({separator}-(?<nameHash>[0-9]+))? {separator}(.*{separator})");
+            Regex regex = new Regex(@"(?<idHash>[0-9]+)(\-(?<nameHash>[0-9]+))? \((.*\))");
             var result = new Dictionary<uint, string>();
 
             string path = PathForShares(session, virtualPath);

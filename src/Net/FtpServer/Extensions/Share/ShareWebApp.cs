@@ -20,6 +20,15 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
         Logger log;
 
         /// <summary>
+        /// Share links are opened without log-in: the share folder lets anyone read a shared
+        /// file (with the share's password if it has one) and nothing else.
+        /// </summary>
+        public override bool RequiresAuthentication(string method, string path)
+        {
+            return false;
+        }
+
+        /// <summary>
         /// Processes the web request
         /// </summary>
         public override void Process(WebAppRequest request, WebAppResponse response)
