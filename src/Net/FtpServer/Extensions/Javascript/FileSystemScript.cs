@@ -725,7 +725,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
                 System.Collections.Generic.List<Dynamo> virtualFileInfos = new System.Collections.Generic.List<Dynamo>();
                 foreach (var item in delegateAdapter.GetFileInfos(session, node, path, pattern))
                 {
-                    virtualFileInfos.Add(new Dynamo().AddField("name", item.Name).AddField("isFolder", item.IsDirectory).AddField("length", item.Length).AddField("createdTime", item.CreationTime).AddField("modifiedTime", item.LastWriteTime));
+                    virtualFileInfos.Add(new Dynamo().AddField("name", item.Name).AddField("isFolder", item.IsDirectory).AddField("length", (double) item.Length).AddField("createdTime", item.CreationTime).AddField("modifiedTime", item.LastWriteTime));
                 }
 
                 return virtualFileInfos.ToArray();
