@@ -11,7 +11,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 	/// password (Basic authentication). Web apps get it as their "session" object and the
 	/// connection as their "connection" object.
 	/// </summary>
-	internal class HttpUserSession : SessionInternal, rYy045qx58leXiIoIAXg.hvpx22qxe2eaKVt3sSDI
+	internal partial class HttpUserSession : SessionInternal, rYy045qx58leXiIoIAXg.hvpx22qxe2eaKVt3sSDI
 	{
 		private static readonly Logger log = Logger.GetLogger("HTTPUserSession");
 
@@ -118,11 +118,14 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		/// <summary>
 		/// Logs in a user of the configuration's user table: the password must match the
 		/// user's salted hash, and the user must be an enabled user of the site, not expired
-		/// and allowed this protocol. Returns false if any of these fails.
+		/// and allowed this protocol. Returns false if any of these fails. Other users are
+		/// asked of the site's authenticators.
 		/// </summary>
 		internal bool LogIn(string userName, string password)
 		{
 			ConfigDataSet config = Site.Server.Config;
+			if (!IsConfigUser(userName))
+				return LogInThroughAuthenticators(userName, password);
 			lock (config)
 			{
 				ConfigDataSet.UserRow row = config.User[userName];
