@@ -105,7 +105,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 		/// wrapped .NET objects are unwrapped, Dynamo objects flattened (getters evaluated,
 		/// methods skipped), functions skipped.
 		/// </summary>
-		private static object ToPlainObject(JsValue value, int depth)
+		internal static object ToPlainObject(JsValue value, int depth)
 		{
 			if (value == null || value.IsUndefined() || value.IsNull())
 				return null;

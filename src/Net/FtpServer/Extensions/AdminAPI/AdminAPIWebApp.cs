@@ -23,7 +23,7 @@ using Jint.Native.Function;
 
 namespace EnterpriseDT.Net.FtpServer.Extensions.AdminAPI
 {
-    public class AdminAPIWebApp : WebAppExtension
+    public partial class AdminAPIWebApp : WebAppExtension
     {
         private Logger _log;
 

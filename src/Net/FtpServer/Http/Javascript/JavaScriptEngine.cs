@@ -32,8 +32,9 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 		/// Creates the engine.
 		/// </summary>
 		/// <param name="strict">Run scripts in strict mode.</param>
-		public JavaScriptEngine(bool strict) {
-			engine = new Engine(options => options.Strict(strict));
+		/// <param name="configure">Sets further options of the engine, or null.</param>
+		public JavaScriptEngine(bool strict, Action<Options> configure = null) {
+			engine = new Engine(options => { options.Strict(strict); configure?.Invoke(options); });
 			var console = new Jint.Native.JsObject(engine);
 			foreach (string name in new[] { "log", "info", "warn", "error", "debug" })
 				console.Set(name, new ClrFunction(engine, name, (thisObject, args) => Write(args)));
