@@ -220,8 +220,8 @@ namespace EnterpriseDT.Net.FtpServer.Http
 
 		/// <summary>
 		/// Answers a request: logs the user in, finds the web app, checks that the request may
-		/// be served without authentication if nobody has logged in, and hands it to the file
-		/// module.
+		/// be served without authentication if nobody has logged in, stores uploaded files and
+		/// hands it to the file module.
 		/// </summary>
 		private void Serve(HttpRequest request, HttpResponse response)
 		{
@@ -236,6 +236,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 				throw new UnauthorizedException("Authentication required for " + path);
 
 			WebAppContext context = new WebAppContext(request, response, httpSession, session, webApp);
+			new UploadModule().Process(request, response, context);
 			FileModule module = new FileModule("*", null);
 			if (!module.Process(request, response, context))
 				throw new HttpException(HttpStatusCode.MethodNotAllowed, request.RawMethod + " is not supported for " + path);

@@ -24,6 +24,9 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		internal HttpUserSession(Site site, HttpConnection connection) : base(site)
 		{
 			this.connection = connection;
+			// pages hand it to their scripts, which send it back with requests that change
+			// files (the file manager's anti-CSRF check)
+			Tags["syncToken"] = Guid.NewGuid().ToString("N");
 		}
 
 		/// <inheritdoc/>

@@ -11,7 +11,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 	/// Runs server-side script pages. A .jss file is JavaScript; a .htmljss file is HTML with
 	/// script blocks: <c>&lt;% statements %&gt;</c> run and <c>&lt;%= expression %&gt;</c> writes
 	/// its value. Scripts see the web app's request and response as the globals
-	/// <c>request</c> and <c>response</c>; what they write with
+	/// <c>request</c> and <c>response</c> (and the user's session as <c>session</c>); what they write with
 	/// <c>response.AppendResponseText</c> (or set with <c>response.SetResponseText</c>) is
 	/// the page, and they may instead set <c>response.RedirectUrl</c>,
 	/// <c>response.DownloadFile</c> or <c>response.NextScriptPath</c>.
@@ -54,6 +54,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 				engine.ConsoleWrite = delegate(string line) { log.Info("{0}: {1}", file.Name, line); };
 				engine.SetValue("request", request);
 				engine.SetValue("response", response);
+				engine.SetValue("session", Interop.ToExpandoObject(engine.Engine, context.UserSession));
 				try
 				{
 					engine.Execute(source, file.AbsolutePath);
