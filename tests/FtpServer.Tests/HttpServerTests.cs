@@ -91,17 +91,25 @@ namespace FtpServer.Tests
 
 			public Server() : base(true, Configure)
 			{
-				using (var connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + ConfigPath))
+				HttpPort = ReadHttpPort(ConfigPath, SystemGuids.DefaultSite);
+				WaitForPort(HttpPort);
+			}
+
+			/// <summary>The HTTP port of the site in the configuration.</summary>
+			internal static int ReadHttpPort(string configPath, Guid siteID)
+			{
+				int port;
+				using (var connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + configPath))
 				{
 					connection.Open();
 					using (var select = new System.Data.SQLite.SQLiteCommand("SELECT PortHTTP FROM Site WHERE SiteID=@id", connection))
 					{
-						select.Parameters.AddWithValue("@id", SystemGuids.DefaultSite);
-						HttpPort = Convert.ToInt32(select.ExecuteScalar());
+						select.Parameters.AddWithValue("@id", siteID);
+						port = Convert.ToInt32(select.ExecuteScalar());
 					}
 				}
 				System.Data.SQLite.SQLiteConnection.ClearAllPools();
-				WaitForPort(HttpPort);
+				return port;
 			}
 
 			private static void Configure(ConfigDataSet ds)
@@ -122,21 +130,42 @@ namespace FtpServer.Tests
 			/// </summary>
 			private static void AddFileServerWebApp(ConfigDataSet ds, ConfigDataSet.SiteRow site, ConfigDataSet.NodeRow folder, string path)
 			{
+				ConfigDataSet.PlugInRow plugIn = AddPlugIn(ds, SqliteConfigStore.WebAppPlugInType, "File Server",
+					"EnterpriseDT.Net.FtpServer.Http.FileServerExtension", null);
+				AddWebApp(ds, site, plugIn, folder, path, Guid.NewGuid());
+			}
+
+			/// <summary>A plug-in row of the class, with the configuration (or none).</summary>
+			internal static ConfigDataSet.PlugInRow AddPlugIn(ConfigDataSet ds, int type, string name, string className, string configuration)
+			{
 				DateTime now = DateTime.Now;
 				ConfigDataSet.PlugInRow plugIn = ds.PlugIn.NewPlugInRow();
 				plugIn.PlugInID = Guid.NewGuid();
-				plugIn.PlugInTypeID = SqliteConfigStore.WebAppPlugInType;
-				plugIn.Name = "File Server";
-				plugIn.ClassName = "EnterpriseDT.Net.FtpServer.Http.FileServerExtension";
+				plugIn.PlugInTypeID = type;
+				plugIn.Name = name;
+				plugIn.ClassName = className;
+				if (configuration != null)
+					plugIn.Configuration = configuration;
 				plugIn.System = false;
 				plugIn.CreatedTime = plugIn.ModifiedTime = now;
 				ds.PlugIn.AddPlugInRow(plugIn);
+				return plugIn;
+			}
 
+			/// <summary>
+			/// A web app of the plug-in, bound to the folder node (or none), at its path on the
+			/// site.
+			/// </summary>
+			internal static void AddWebApp(ConfigDataSet ds, ConfigDataSet.SiteRow site, ConfigDataSet.PlugInRow plugIn,
+				ConfigDataSet.NodeRow folder, string path, Guid webAppID)
+			{
+				DateTime now = DateTime.Now;
 				ConfigDataSet.WebAppRow webApp = ds.WebApp.NewWebAppRow();
-				webApp.WebAppID = Guid.NewGuid();
+				webApp.WebAppID = webAppID;
 				webApp.PlugInID = plugIn.PlugInID;
-				webApp.Name = "Files";
-				webApp.NodeID = folder.NodeID;
+				webApp.Name = plugIn.Name + " " + path;
+				if (folder != null)
+					webApp.NodeID = folder.NodeID;
 				webApp.System = false;
 				webApp.CreatedTime = webApp.ModifiedTime = now;
 				ds.WebApp.AddWebAppRow(webApp);

@@ -18,81 +18,11 @@ namespace FtpServer.Tests
 	/// </summary>
 	public class LDAPAuthenticatorTests : IDisposable
 	{
-		private readonly string dir = Path.Combine(Path.GetTempPath(), "slapd-" + Guid.NewGuid().ToString("N"));
-		private readonly int port;
-
-		public LDAPAuthenticatorTests()
-		{
-			Directory.CreateDirectory(Path.Combine(dir, "db"));
-			File.WriteAllText(Path.Combine(dir, "slapd.conf"),
-				"include /etc/ldap/schema/core.schema\n" +
-				"include /etc/ldap/schema/cosine.schema\n" +
-				"include /etc/ldap/schema/inetorgperson.schema\n" +
-				"pidfile " + Path.Combine(dir, "slapd.pid") + "\n" +
-				"modulepath /usr/lib/ldap\n" +
-				"moduleload back_mdb\n" +
-				"database mdb\n" +
-				"suffix \"dc=example,dc=com\"\n" +
-				"rootdn \"cn=admin,dc=example,dc=com\"\n" +
-				"rootpw adminpw\n" +
-				"directory " + Path.Combine(dir, "db") + "\n");
-			File.WriteAllText(Path.Combine(dir, "data.ldif"),
-				"dn: dc=example,dc=com\nobjectClass: dcObject\nobjectClass: organization\no: Example\ndc: example\n\n" +
-				"dn: uid=alice,dc=example,dc=com\nobjectClass: inetOrgPerson\nuid: alice\ncn: Alice\nsn: A\nuserPassword: alicepw\n");
-			Exec("/usr/sbin/slapadd", "-f " + Path.Combine(dir, "slapd.conf") + " -l " + Path.Combine(dir, "data.ldif"));
-
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			// slapd goes into the background once it listens
-			Exec("/usr/sbin/slapd", "-f " + Path.Combine(dir, "slapd.conf") + " -h ldap://127.0.0.1:" + port + "/");
-			WaitForListener();
-		}
-
-		/// <summary>Waits (up to 20 s) until slapd accepts connections.</summary>
-		private void WaitForListener()
-		{
-			for (int i = 0; i < 100; i++)
-			{
-				try
-				{
-					using (TcpClient client = new TcpClient())
-					{
-						client.Connect(IPAddress.Loopback, port);
-						return;
-					}
-				}
-				catch (SocketException)
-				{
-					Thread.Sleep(200);
-				}
-			}
-			Assert.Fail("slapd does not listen on port " + port);
-		}
+		private readonly Slapd slapd = new Slapd(FtpTestServer.FreePort());
 
 		public void Dispose()
 		{
-			string pidFile = Path.Combine(dir, "slapd.pid");
-			if (File.Exists(pidFile))
-			{
-				using (Process slapd = Process.GetProcessById(int.Parse(File.ReadAllText(pidFile).Trim())))
-				{
-					slapd.Kill();
-					slapd.WaitForExit(10000);
-				}
-			}
-			Directory.Delete(dir, true);
-		}
-
-		private static void Exec(string file, string args)
-		{
-			using (Process p = Process.Start(new ProcessStartInfo(file, args) { RedirectStandardError = true }))
-			{
-				string err = p.StandardError.ReadToEnd();
-				p.WaitForExit();
-				Assert.True(p.ExitCode == 0, file + " failed: " + err);
-			}
+			slapd.Dispose();
 		}
 
 		private LDAPAuthenticator NewAuthenticator()
@@ -100,7 +30,7 @@ namespace FtpServer.Tests
 			LDAPAuthConfig config = new LDAPAuthConfig
 			{
 				Server = "127.0.0.1",
-				Port = port,
+				Port = slapd.Port,
 				SSL = false,
 				// the service user the authenticator binds as first
 				UserName = "cn=admin,dc=example,dc=com",
@@ -170,6 +100,89 @@ namespace FtpServer.Tests
 			public byte[] SignatureBlob { get { return null; } }
 			public List<string> Groups { get; } = new List<string>();
 			public Dictionary<string, object> Tags { get; } = new Dictionary<string, object>();
+		}
+	}
+
+	/// <summary>
+	/// A slapd (Debian's slapd package) on a loopback port, with the directory
+	/// dc=example,dc=com (admin cn=admin,dc=example,dc=com / adminpw) holding the users
+	/// uid=alice (password alicepw) and uid=lucy (password lucypw).
+	/// </summary>
+	internal class Slapd : IDisposable
+	{
+		private readonly string dir = Path.Combine(Path.GetTempPath(), "slapd-" + Guid.NewGuid().ToString("N"));
+		internal int Port { get; private set; }
+
+		internal Slapd(int port)
+		{
+			Port = port;
+			Directory.CreateDirectory(Path.Combine(dir, "db"));
+			File.WriteAllText(Path.Combine(dir, "slapd.conf"),
+				"include /etc/ldap/schema/core.schema\n" +
+				"include /etc/ldap/schema/cosine.schema\n" +
+				"include /etc/ldap/schema/inetorgperson.schema\n" +
+				"pidfile " + Path.Combine(dir, "slapd.pid") + "\n" +
+				"modulepath /usr/lib/ldap\n" +
+				"moduleload back_mdb\n" +
+				"database mdb\n" +
+				"suffix \"dc=example,dc=com\"\n" +
+				"rootdn \"cn=admin,dc=example,dc=com\"\n" +
+				"rootpw adminpw\n" +
+				"directory " + Path.Combine(dir, "db") + "\n");
+			File.WriteAllText(Path.Combine(dir, "data.ldif"),
+				"dn: dc=example,dc=com\nobjectClass: dcObject\nobjectClass: organization\no: Example\ndc: example\n\n" +
+				"dn: uid=alice,dc=example,dc=com\nobjectClass: inetOrgPerson\nuid: alice\ncn: Alice\nsn: A\nuserPassword: alicepw\n\n" +
+				"dn: uid=lucy,dc=example,dc=com\nobjectClass: inetOrgPerson\nuid: lucy\ncn: Lucy\nsn: L\nuserPassword: lucypw\n");
+			Exec("/usr/sbin/slapadd", "-f " + Path.Combine(dir, "slapd.conf") + " -l " + Path.Combine(dir, "data.ldif"));
+
+			// slapd goes into the background once it listens
+			Exec("/usr/sbin/slapd", "-f " + Path.Combine(dir, "slapd.conf") + " -h ldap://127.0.0.1:" + Port + "/");
+			WaitForListener();
+		}
+
+		/// <summary>Waits (up to 20 s) until slapd accepts connections.</summary>
+		private void WaitForListener()
+		{
+			for (int i = 0; i < 100; i++)
+			{
+				try
+				{
+					using (TcpClient client = new TcpClient())
+					{
+						client.Connect(IPAddress.Loopback, Port);
+						return;
+					}
+				}
+				catch (SocketException)
+				{
+					Thread.Sleep(200);
+				}
+			}
+			Assert.Fail("slapd does not listen on port " + Port);
+		}
+
+		public void Dispose()
+		{
+			string pidFile = Path.Combine(dir, "slapd.pid");
+			if (File.Exists(pidFile))
+			{
+				using (Process slapd = Process.GetProcessById(int.Parse(File.ReadAllText(pidFile).Trim())))
+				{
+					slapd.Kill();
+					slapd.WaitForExit(10000);
+				}
+			}
+			Directory.Delete(dir, true);
+		}
+
+		private static void Exec(string file, string args)
+		{
+			using (Process p = Process.Start(new ProcessStartInfo(file, args) { RedirectStandardError = true }))
+			{
+				string err = p.StandardError.ReadToEnd();
+				p.WaitForExit();
+				Assert.True(p.ExitCode == 0, file + " failed: " + err);
+			}
 		}
 	}
 }
