@@ -40,6 +40,19 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			server.TriggerManager.DU7qzIRMwB3(Name, address);
 		}
 
+		/// <summary>
+		/// True if the site has an enabled authenticator row for the plug-in.
+		/// </summary>
+		internal bool IsAuthenticatorEnabled(Guid plugInID)
+		{
+			ConfigDataSet config = server.Config;
+			lock (config)
+			{
+				var row = config.Authenticator.FindByPlugInIDSiteID(plugInID, siteID);
+				return row != null && row.Enabled;
+			}
+		}
+
 		internal void Dispose()
 		{
 			siteContext.Dispose();

@@ -356,7 +356,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 			foreach (string name in plugInManager.GetPlugInNames(AUTHENTICATOR_PLUGIN_TYPE))
 			{
 				// Only the authenticators enabled on this site take part.
-				if (!IsAuthenticatorEnabled(plugInManager.FindPlugIn(name).PlugInID))
+				if (!Site.IsAuthenticatorEnabled(plugInManager.FindPlugIn(name).PlugInID))
 					continue;
 				IAuthenticatorPlugIn authenticator;
 				try
@@ -409,19 +409,6 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 				}
 			}
 			return MessageID.LoginIncorrect;
-		}
-
-		/// <summary>
-		/// True if the site has an enabled authenticator row for the plug-in.
-		/// </summary>
-		private bool IsAuthenticatorEnabled(Guid plugInID)
-		{
-			ConfigDataSet config = Site.Server.Config;
-			lock (config)
-			{
-				var row = config.Authenticator.FindByPlugInIDSiteID(plugInID, SiteID);
-				return row != null && row.Enabled;
-			}
 		}
 
 		/// <summary>

@@ -11,7 +11,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 	/// password (Basic authentication). Web apps get it as their "session" object and the
 	/// connection as their "connection" object.
 	/// </summary>
-	internal class HttpUserSession : UserSession, rYy045qx58leXiIoIAXg.hvpx22qxe2eaKVt3sSDI
+	internal partial class HttpUserSession : SessionInternal, rYy045qx58leXiIoIAXg.hvpx22qxe2eaKVt3sSDI
 	{
 		private static readonly Logger log = Logger.GetLogger("HTTPUserSession");
 
@@ -24,6 +24,9 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		internal HttpUserSession(Site site, HttpConnection connection) : base(site)
 		{
 			this.connection = connection;
+			// pages hand it to their scripts, which send it back with requests that change
+			// files (the file manager's anti-CSRF check)
+			Tags["syncToken"] = Guid.NewGuid().ToString("N");
 		}
 
 		/// <inheritdoc/>
@@ -44,6 +47,14 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		internal bool IsLoggedIn
 		{
 			get { return User != null; }
+		}
+
+		/// <summary>
+		/// The user's home folder on the site; "/" before anyone logs in.
+		/// </summary>
+		public override string FullHomePath
+		{
+			get { return User != null ? Site.GetHomeFolder(this).AbsolutePath : "/"; }
 		}
 
 		/// <inheritdoc/>
@@ -110,11 +121,14 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		/// <summary>
 		/// Logs in a user of the configuration's user table: the password must match the
 		/// user's salted hash, and the user must be an enabled user of the site, not expired
-		/// and allowed this protocol. Returns false if any of these fails.
+		/// and allowed this protocol. Returns false if any of these fails. Other users are
+		/// asked of the site's authenticators.
 		/// </summary>
 		internal bool LogIn(string userName, string password)
 		{
 			ConfigDataSet config = Site.Server.Config;
+			if (!IsConfigUser(userName))
+				return LogInThroughAuthenticators(userName, password);
 			lock (config)
 			{
 				ConfigDataSet.UserRow row = config.User[userName];

@@ -217,7 +217,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 			PlugInManager plugInManager = Site.Server.PlugInManager;
 			foreach (string name in plugInManager.GetPlugInNames(Ftp.FTPSession.AUTHENTICATOR_PLUGIN_TYPE))
 			{
-				if (!IsAuthenticatorEnabled(plugInManager.FindPlugIn(name).PlugInID))
+				if (!Site.IsAuthenticatorEnabled(plugInManager.FindPlugIn(name).PlugInID))
 					continue;
 				IAuthenticatorPlugIn authenticator;
 				try
@@ -267,19 +267,6 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 				}
 			}
 			return false;
-		}
-
-		/// <summary>
-		/// True if the site has an enabled authenticator row for the plug-in.
-		/// </summary>
-		private bool IsAuthenticatorEnabled(Guid plugInID)
-		{
-			ConfigDataSet config = Site.Server.Config;
-			lock (config)
-			{
-				var row = config.Authenticator.FindByPlugInIDSiteID(plugInID, SiteID);
-				return row != null && row.Enabled;
-			}
 		}
 
 		/// <summary>
