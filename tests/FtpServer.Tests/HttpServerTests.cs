@@ -11,8 +11,8 @@ using Xunit;
 namespace FtpServer.Tests
 {
 	/// <summary>
-	/// Files served over HTTP by a running server: the default site has HTTP on a free port
-	/// and a file-server web app at /files bound to the home folder of user alice.
+	/// Files served over HTTP by a running server: the default site has HTTP on a free port,
+	/// Basic log-in and a file-server web app at /files bound to the home folder of user alice.
 	/// </summary>
 	public class HttpServerTests : IClassFixture<HttpServerTests.Server>
 	{
@@ -89,7 +89,12 @@ namespace FtpServer.Tests
 		{
 			internal int HttpPort { get; private set; }
 
-			public Server() : base(true, Configure)
+			public Server() : this(null)
+			{
+			}
+
+			/// <summary>The server with more configuration done after its own.</summary>
+			protected Server(Action<ConfigDataSet> configure) : base(true, ds => { Configure(ds); configure?.Invoke(ds); })
 			{
 				using (var connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + ConfigPath))
 				{
@@ -108,6 +113,7 @@ namespace FtpServer.Tests
 			{
 				ConfigDataSet.SiteRow site = ds.Site.FindBySiteID(SystemGuids.DefaultSite);
 				site.HTTPEnabled = true;
+				site.HTTPBasicAuth = true;
 				ConfigDataSet.NodeRow home = null;
 				foreach (ConfigDataSet.NodeRow node in ds.Node)
 					if (node.Name == "alice" && !node.IsParentNodeIDNull() && node.ParentNodeID == site.DefaultHomeDirID)
@@ -117,17 +123,18 @@ namespace FtpServer.Tests
 			}
 
 			/// <summary>
-			/// A file-server web app plug-in, a web app of it bound to the folder node and its
-			/// path on the site.
+			/// A file-server web app plug-in (or one of the given class), a web app of it bound to
+			/// the folder node (if any) and its path on the site.
 			/// </summary>
-			private static void AddFileServerWebApp(ConfigDataSet ds, ConfigDataSet.SiteRow site, ConfigDataSet.NodeRow folder, string path)
+			internal static void AddFileServerWebApp(ConfigDataSet ds, ConfigDataSet.SiteRow site, ConfigDataSet.NodeRow folder, string path,
+				string className = "EnterpriseDT.Net.FtpServer.Http.FileServerExtension")
 			{
 				DateTime now = DateTime.Now;
 				ConfigDataSet.PlugInRow plugIn = ds.PlugIn.NewPlugInRow();
 				plugIn.PlugInID = Guid.NewGuid();
 				plugIn.PlugInTypeID = SqliteConfigStore.WebAppPlugInType;
-				plugIn.Name = "File Server";
-				plugIn.ClassName = "EnterpriseDT.Net.FtpServer.Http.FileServerExtension";
+				plugIn.Name = className;
+				plugIn.ClassName = className;
 				plugIn.System = false;
 				plugIn.CreatedTime = plugIn.ModifiedTime = now;
 				ds.PlugIn.AddPlugInRow(plugIn);
@@ -136,7 +143,8 @@ namespace FtpServer.Tests
 				webApp.WebAppID = Guid.NewGuid();
 				webApp.PlugInID = plugIn.PlugInID;
 				webApp.Name = "Files";
-				webApp.NodeID = folder.NodeID;
+				if (folder != null)
+					webApp.NodeID = folder.NodeID;
 				webApp.System = false;
 				webApp.CreatedTime = webApp.ModifiedTime = now;
 				ds.WebApp.AddWebAppRow(webApp);

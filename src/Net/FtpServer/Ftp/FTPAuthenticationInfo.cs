@@ -7,11 +7,12 @@ using EnterpriseDT.Net.Ssh.Tallelio.SSHC;
 namespace EnterpriseDT.Net.FtpServer.Ftp
 {
 	/// <summary>
-	/// A password log-in attempt of an FTP session, as authenticator plug-ins see it.
+	/// A password log-in attempt of a session (FTP, or HTTP when a web app grants access), as
+	/// authenticator plug-ins see it.
 	/// </summary>
 	internal class FTPAuthenticationInfo : IAuthenticationInfo
 	{
-		private FTPSession session;
+		private ServerSession session;
 
 		private string userName;
 
@@ -21,7 +22,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 
 		private Dictionary<string, object> tags = new Dictionary<string, object>();
 
-		internal FTPAuthenticationInfo(FTPSession session, string userName, string password)
+		internal FTPAuthenticationInfo(ServerSession session, string userName, string password)
 		{
 			this.session = session;
 			this.userName = userName;

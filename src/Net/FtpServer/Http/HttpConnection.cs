@@ -21,7 +21,9 @@ namespace EnterpriseDT.Net.FtpServer.Http
 	/// with <see cref="HttpRequestParser"/> and answers each through the web app whose path
 	/// holds the request's path, with <see cref="FileModule"/> serving what the web app
 	/// names; connections are kept alive as the client asks. Users log in with Basic
-	/// authentication, or as the site's anonymous user where the site allows it.
+	/// authentication, or as the site's anonymous user where the site allows it; a named
+	/// log-in is kept in <see cref="MemorySessionStore"/> and lasts, by its session cookie,
+	/// across requests and connections until it ends there.
 	/// </summary>
 	internal class HttpConnection : Sessions.ProtocolSession, IConnection
 	{
@@ -38,9 +40,10 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		private readonly IPEndPoint localEndPoint;
 		private readonly HttpRequestParser parser = new HttpRequestParser();
 		private readonly BasicAuthenticationHandler basicAuthentication;
-		private readonly HttpSession httpSession = new HttpSession(Guid.NewGuid().ToString("N"));
+		private HttpSession httpSession = new HttpSession(Guid.NewGuid().ToString("N"));
 		private HttpRequestContext requestContext;
 		private HttpUserSession userSession;
+		private HttpUserSession cookieUserSession;
 
 		/// <summary>
 		/// Creates the connection; <see cref="Start"/> begins serving it.
@@ -124,8 +127,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 			{
 				if (requestContext != null)
 					requestContext.SocketError(SocketError.Success);
-				if (userSession != null)
-					userSession.Close();
+				CloseAnonymousSession();
 				Close();
 				Logger.ClearTag();
 			}
@@ -211,7 +213,10 @@ namespace EnterpriseDT.Net.FtpServer.Http
 						log.Debug("Request {0} from {1}: {2}", request, remoteEndPoint, e.Message);
 					if (response.SendingHeader)
 						return false; // part of the answer has gone: only closing tells the client
+					HttpResponse failed = response;
 					response = new HttpResponse(requestContext, request) { HeadOnly = request.RawMethod == "HEAD" };
+					foreach (ResponseCookie cookie in failed.Cookies)
+						response.Cookies.Add(cookie); // a log-in or log-out done before the error stands
 					SendError(response, httpException);
 				}
 				return response.Connection != ConnectionType.Close && !requestContext.IsClosed;
@@ -227,7 +232,8 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		{
 			response.KeepAliveTimeout = Site.HTTPConfiguration.vDnq4kUYUBG();
 			string path = request.Url.AbsolutePath;
-			HttpUserSession session = GetUserSession(request);
+			HttpSession sessionOfRequest;
+			HttpUserSession session = GetUserSession(request, response, out sessionOfRequest);
 
 			WebAppExtension webApp = FindWebApp(session, Uri.UnescapeDataString(path));
 			if (webApp == null)
@@ -235,7 +241,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 			if ((!session.IsLoggedIn || session.IsAnonymous) && webApp.RequiresAuthentication(request.RawMethod, path))
 				throw new UnauthorizedException("Authentication required for " + path);
 
-			WebAppContext context = new WebAppContext(request, response, httpSession, session, webApp);
+			WebAppContext context = new WebAppContext(request, response, sessionOfRequest, session, webApp);
 			FileModule module = new FileModule("*", null);
 			if (!module.Process(request, response, context))
 				throw new HttpException(HttpStatusCode.MethodNotAllowed, request.RawMethod + " is not supported for " + path);
@@ -250,12 +256,19 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		}
 
 		/// <summary>
-		/// The user session for a request: the user named by a Basic Authorization header
-		/// (refused with 401 if the name or password is wrong), else the connection's session,
-		/// made on first use and logged in anonymously where the site allows it.
+		/// The user session for a request and the HTTP session it belongs to: the user named by
+		/// a Basic Authorization header (refused with 401 if the name or password is wrong), else
+		/// the log-in of the request's session cookie, else the connection's session, made on
+		/// first use and logged in anonymously where the site allows it. A new named log-in gets
+		/// a session cookie.
 		/// </summary>
-		private HttpUserSession GetUserSession(HttpRequest request)
+		private HttpUserSession GetUserSession(HttpRequest request, HttpResponse response, out HttpSession sessionOfRequest)
 		{
+			HttpSession cookieSession = MemorySessionStore.Find(Site, request, secure);
+			cookieUserSession = MemorySessionStore.GetUserSession(cookieSession);
+			// a named log-in of the connection ends with its HTTP session (log-out, time-out)
+			if (userSession != null && !userSession.IsAnonymous && MemorySessionStore.GetUserSession(httpSession) != userSession)
+				userSession = null;
 			string authorization = request.Headers["Authorization"];
 			if (authorization != null && authorization.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
 			{
@@ -270,28 +283,46 @@ namespace EnterpriseDT.Net.FtpServer.Http
 				}
 				if (login == null)
 					throw new UnauthorizedException("Wrong user name or password");
-				return (HttpUserSession)login;
+				if (login == cookieUserSession)
+				{
+					sessionOfRequest = cookieSession;
+					return cookieUserSession;
+				}
+				if (MemorySessionStore.GetUserSession(httpSession) != userSession)
+					httpSession = MemorySessionStore.Add(userSession, secure, false, response);
+				sessionOfRequest = httpSession;
+				return userSession;
+			}
+			if (cookieUserSession != null)
+			{
+				sessionOfRequest = cookieSession;
+				UserSession = cookieUserSession;
+				return cookieUserSession;
 			}
 			if (userSession == null)
 			{
 				SetUserSession(new HttpUserSession(Site, this));
 				userSession.LogInAnonymous();
 			}
+			sessionOfRequest = httpSession;
 			return userSession;
 		}
 
 		/// <summary>
-		/// Checks a name and password of a Basic Authorization header: the connection's
-		/// session if that user already logged in with them, else a new session logged in
-		/// with them (or null if the log-in is refused).
+		/// Checks a name and password of a Basic Authorization header: the session of the
+		/// request's cookie or the connection's session if that user already logged in with
+		/// them, else a new session logged in with them (or null if the log-in is refused).
 		/// </summary>
 		private void AuthenticateUser(string realm, string userName, ref string password, out object login)
 		{
-			if (userSession != null && userSession.IsLoggedIn && !userSession.IsAnonymous
-				&& userSession.UserName == userName && userSession.Password == password)
+			foreach (HttpUserSession known in new HttpUserSession[] { cookieUserSession, userSession })
 			{
-				login = userSession;
-				return;
+				if (known != null && known.IsLoggedIn && !known.IsAnonymous
+					&& known.UserName == userName && known.Password == password)
+				{
+					login = known;
+					return;
+				}
 			}
 			HttpUserSession session = new HttpUserSession(Site, this);
 			if (!session.LogIn(userName, password))
@@ -306,10 +337,19 @@ namespace EnterpriseDT.Net.FtpServer.Http
 
 		private void SetUserSession(HttpUserSession session)
 		{
-			if (userSession != null)
-				userSession.Close();
+			CloseAnonymousSession();
 			userSession = session;
 			UserSession = session;
+		}
+
+		/// <summary>
+		/// Closes the connection's session unless a named log-in holds it: that one belongs to
+		/// its HTTP session in <see cref="MemorySessionStore"/>, which closes it when it ends.
+		/// </summary>
+		private void CloseAnonymousSession()
+		{
+			if (userSession != null && (userSession.IsAnonymous || !userSession.IsLoggedIn))
+				userSession.Close();
 		}
 
 		/// <summary>
@@ -361,7 +401,8 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		}
 
 		/// <summary>
-		/// Sends an error page with the exception's status; 401 asks for Basic credentials.
+		/// Sends an error page with the exception's status; 401 asks for Basic credentials if
+		/// the site logs in that way.
 		/// </summary>
 		private void SendError(HttpResponse response, HttpException e)
 		{
@@ -370,7 +411,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 				response.StatusCode = e.HttpStatusCode;
 				response.KeepAliveTimeout = Site.HTTPConfiguration.vDnq4kUYUBG();
 				response.ContentType = Constants.MIME_TYPES["html"];
-				if (e.HttpStatusCode == HttpStatusCode.Unauthorized)
+				if (e.HttpStatusCode == HttpStatusCode.Unauthorized && Site.HTTPConfiguration.IsBasicAuthMethod())
 					response.SendHeader("WWW-Authenticate", basicAuthentication.GetWWWAuthenticateValue(Site.Name));
 				string text = string.Format("<html><head><title>{0} {1}</title></head><body><h1>{0} {1}</h1><p>{2}</p></body></html>",
 					(int)e.HttpStatusCode, WebUtility.HtmlEncode(e.HttpStatusCode.ToString()), WebUtility.HtmlEncode(e.Message));

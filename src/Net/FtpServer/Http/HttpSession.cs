@@ -54,6 +54,16 @@ internal class HttpSession
 		get { return id; }
 	}
 
+	/// <summary>
+	/// The id the session cookie holds; set to null, the session no longer answers to its
+	/// cookie, which ends the log-in it carries.
+	/// </summary>
+	public string SessionId
+	{
+		get { return id; }
+		set { id = value; }
+	}
+
 	public object this[string name]
 	{
 		get

@@ -9,8 +9,8 @@ namespace EnterpriseDT.Net.FtpServer.Http
 	{
 		private readonly HttpRequest httpRequest;
 		private readonly HttpResponse httpResponse;
-		private readonly HttpSession httpSession;
-		private readonly Core.UserSession userSession;
+		private HttpSession httpSession;
+		private Core.UserSession userSession;
 		private readonly WebAppExtension webApp;
 		private WebAppRequest request;
 		private readonly WebAppResponse response = new WebAppResponse();

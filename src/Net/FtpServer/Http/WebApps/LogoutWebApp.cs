@@ -11,5 +11,15 @@ namespace EnterpriseDT.Net.FtpServer.Http.WebApps {
 			string method, string path) {
 			return false;
 		}
+
+		/// <summary>
+		/// Logs the user off (ending the session that the session cookie carries), then serves
+		/// the web app's node.
+		/// </summary>
+		internal override void Process(WebAppContext context) {
+			logger.Debug("Logging off {0}", context.UserSession.UserName);
+			context.LogUserOff();
+			base.Process(context);
+		}
 	}
 }
