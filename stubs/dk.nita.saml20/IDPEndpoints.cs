@@ -1,10 +1,14 @@
 // Stand-in for dk.nita.saml20.config.IDPEndpoints / IDPEndPoint and dk.nita.saml20.Saml20MetadataDocument
 // (OIOSAML.NET SAML 2.0 library, not available as a package). Reads an identity provider's SAML 2.0
-// metadata document far enough to give its entity ID.
+// metadata document far enough to give its entity (entity ID and ID), its single sign-on and
+// single log-out services and its signing certificates.
 
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Security.Cryptography.X509Certificates;
 using System.Xml;
+using dk.nita.saml20.Schema.Metadata;
 
 namespace dk.nita.saml20
 {
@@ -17,24 +21,45 @@ namespace dk.nita.saml20
 		public const string MetadataNamespace = "urn:oasis:names:tc:SAML:2.0:metadata";
 
 		private readonly string entityId;
+		private readonly EntityDescriptor entity = new EntityDescriptor();
+		private readonly List<Endpoint> ssoEndpoints = new List<Endpoint>();
+		private readonly List<Endpoint> sloEndpoints = new List<Endpoint>();
+		private readonly List<X509Certificate2> signingCertificates = new List<X509Certificate2>();
 
 		/// <summary>Reads the document; throws if it holds no entity descriptor with an entityID.</summary>
 		public Saml20MetadataDocument(XmlDocument document)
 		{
 			XmlElement root = document.DocumentElement;
-			XmlElement entity = null;
+			XmlElement element = null;
 			if (root != null && root.NamespaceURI == MetadataNamespace)
 			{
 				if (root.LocalName == "EntityDescriptor")
-					entity = root;
+					element = root;
 				else if (root.LocalName == "EntitiesDescriptor")
-					entity = root.GetElementsByTagName("EntityDescriptor", MetadataNamespace)[0] as XmlElement;
+					element = root.GetElementsByTagName("EntityDescriptor", MetadataNamespace)[0] as XmlElement;
 			}
-			if (entity == null)
+			if (element == null)
 				throw new FormatException("The metadata contains no SAML 2.0 EntityDescriptor element");
-			entityId = entity.GetAttribute("entityID");
+			entityId = element.GetAttribute("entityID");
 			if (string.IsNullOrEmpty(entityId))
 				throw new FormatException("The metadata's EntityDescriptor has no entityID attribute");
+			entity.entityID = entityId;
+			entity.ID = element.HasAttribute("ID") ? element.GetAttribute("ID") : null;
+			XmlElement idp = element["IDPSSODescriptor", MetadataNamespace];
+			if (idp == null)
+				return;
+			foreach (XmlNode node in idp.ChildNodes)
+			{
+				XmlElement child = node as XmlElement;
+				if (child == null || child.NamespaceURI != MetadataNamespace)
+					continue;
+				if (child.LocalName == "SingleSignOnService" || child.LocalName == "SingleLogoutService")
+					(child.LocalName == "SingleSignOnService" ? ssoEndpoints : sloEndpoints).Add(
+						new Endpoint { Binding = child.GetAttribute("Binding"), Location = child.GetAttribute("Location") });
+				else if (child.LocalName == "KeyDescriptor" && (child.GetAttribute("use") == "" || child.GetAttribute("use") == "signing"))
+					foreach (XmlElement data in child.GetElementsByTagName("X509Certificate", "http://www.w3.org/2000/09/xmldsig#"))
+						signingCertificates.Add(X509CertificateLoader.LoadCertificate(Convert.FromBase64String(data.InnerText.Trim())));
+			}
 		}
 
 		/// <summary>The entityID of the described entity.</summary>
@@ -42,6 +67,57 @@ namespace dk.nita.saml20
 		{
 			get { return entityId; }
 		}
+
+		/// <summary>The described entity.</summary>
+		public EntityDescriptor Entity
+		{
+			get { return entity; }
+		}
+
+		/// <summary>The identity provider's single sign-on services.</summary>
+		public List<Endpoint> SSOEndpoints
+		{
+			get { return ssoEndpoints; }
+		}
+
+		/// <summary>The identity provider's single log-out services.</summary>
+		public List<Endpoint> SLOEndpoints
+		{
+			get { return sloEndpoints; }
+		}
+
+		/// <summary>The certificates the identity provider signs with.</summary>
+		public List<X509Certificate2> SigningCertificates
+		{
+			get { return signingCertificates; }
+		}
+	}
+}
+
+namespace dk.nita.saml20.Schema.Metadata
+{
+	/// <summary>
+	/// An md:EntityDescriptor: its ID attribute and its entityID.
+	/// </summary>
+	public class EntityDescriptor
+	{
+		/// <summary>The ID attribute, or null.</summary>
+		public string ID;
+
+		/// <summary>The entityID attribute.</summary>
+		public string entityID;
+	}
+
+	/// <summary>
+	/// A service of a metadata document: its binding and its URL.
+	/// </summary>
+	public class Endpoint
+	{
+		/// <summary>The binding (e.g. urn:oasis:names:tc:SAML:2.0:bindings:HTTP-Redirect).</summary>
+		public string Binding;
+
+		/// <summary>The URL.</summary>
+		public string Location;
 	}
 }
 

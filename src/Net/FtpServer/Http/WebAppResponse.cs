@@ -13,7 +13,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
     /// <summary>
     /// Response from a HTTP request. See also <see cref="WebAppExtension"/>.
     /// </summary>
-    public class WebAppResponse
+    public partial class WebAppResponse
     {
         /// <summary>
         /// The response body, buffered in memory as UTF-8. It is null until text is first set or

@@ -63,7 +63,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Saml {
             if (idpInfo == null) {
                 // The configured IDPs are listed before failing so the mismatch can be traced from
                 // the log.
-                SamlWebApp.ShowList(samlCtx.IDPs);
+                SamlWebApp.LogIdps(samlCtx.IDPs);
                 throw new AuthenticationException("Assertion's issuer, {0}, didn't match any configured IDP", assertion.Issuer);
             }
                         

@@ -178,19 +178,19 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Saml {
     /// </summary>
     public class SamlContext : SamlHttpContext {
         // Replace's HttpContext
-        HttpSession session;
+        WebAppContext session;
         SamlRequest request;
         SamlResponse response;
         List<IdpInfo> idps;
 
-        internal SamlContext(SamlRequest request, SamlResponse response, SamlCache cache, HttpSession context, List<IdpInfo> idps) : base(request, response, cache) {
+        internal SamlContext(SamlRequest request, SamlResponse response, SamlCache cache, WebAppContext context, List<IdpInfo> idps) : base(request, response, cache) {
             this.request = request;
             this.response = response;
             this.session = context;
             this.idps = idps;
         }
 
-        internal HttpSession Session {
+        internal WebAppContext Session {
             get { return session; }
         }
 

@@ -42,12 +42,12 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Saml
 
                 if (!SiteWebAppRow.Enabled) return;
 
-                SamlRequest samlRequest = new(context.HttpRequest, context.HTTPConnection.WebAppPrefix);
+                SamlRequest samlRequest = new(context.GetRequest(), context.HTTPConnection.IsSecure);
 
                 Log.Debug("Initializing SAML web-app");
                 List<IdpInfo> idps = InitSamlConfigs(context.UserSession.Site, Path);
 
-                SamlResponse response = new(context.HttpResponse, samlRequest);
+                SamlResponse response = new(context.GetResponse(), samlRequest);
 
                 // A fresh cache per request is stored in a static slot of the library, so
                 // concurrent requests overwrite each other's reference.
@@ -62,7 +62,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Saml
 
                 // The segment after the web-app path picks the action, case-insensitively, e.g.
                 // "/saml/Login" with Path "/saml" gives "login".
-                switch (context.HttpRequest.Uri.AbsolutePath.Substring(Path.Length).TrimStart('/').ToLower())
+                switch (context.HttpRequest.Url.AbsolutePath.Substring(Path.Length).TrimStart('/').ToLower())
                 {
                     case "metadata":
                         Log.Info("Returning SAML service provider metadata");
@@ -79,7 +79,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Saml
                         new Saml20SignonHandler().ProcessRequest(samlContext);
                         // After the sign-on response is handled the browser is sent to the login
                         // web app to finish the server session.
-                        response.Redirect(samlContext.Context.UserSession.Site.HTTPConfiguration.GetWebAppUrl(SystemGuids.LoginWebApp));
+                        response.Redirect(samlContext.Session.UserSession.Site.HTTPConfiguration.GetWebAppUrl(SystemGuids.LoginWebApp));
                         break;
 
                     case "logout":
@@ -88,7 +88,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Saml
                         break;
 
                     default:
-                        throw new FileNotFoundException(context.HttpRequest.Uri.AbsolutePath);
+                        throw new FileNotFoundException(context.HttpRequest.Url.AbsolutePath);
                 }
 
                 if (authenticate)
