@@ -11,8 +11,8 @@ using Xunit;
 namespace FtpServer.Tests
 {
 	/// <summary>
-	/// Files served over HTTP by a running server: the default site has HTTP on a free port
-	/// and a file-server web app at /files bound to the home folder of user alice.
+	/// Files served over HTTP by a running server: the default site has HTTP on a free port,
+	/// Basic log-in and a file-server web app at /files bound to the home folder of user alice.
 	/// </summary>
 	public class HttpServerTests : IClassFixture<HttpServerTests.Server>
 	{
@@ -89,7 +89,12 @@ namespace FtpServer.Tests
 		{
 			internal int HttpPort { get; private set; }
 
-			public Server() : base(true, Configure)
+			public Server() : this(null)
+			{
+			}
+
+			/// <summary>The server with more configuration done after its own.</summary>
+			protected Server(Action<ConfigDataSet> configure) : base(true, ds => { Configure(ds); configure?.Invoke(ds); })
 			{
 				HttpPort = ReadHttpPort(ConfigPath, SystemGuids.DefaultSite);
 				WaitForPort(HttpPort);
@@ -116,6 +121,7 @@ namespace FtpServer.Tests
 			{
 				ConfigDataSet.SiteRow site = ds.Site.FindBySiteID(SystemGuids.DefaultSite);
 				site.HTTPEnabled = true;
+				site.HTTPBasicAuth = true;
 				ConfigDataSet.NodeRow home = null;
 				foreach (ConfigDataSet.NodeRow node in ds.Node)
 					if (node.Name == "alice" && !node.IsParentNodeIDNull() && node.ParentNodeID == site.DefaultHomeDirID)
@@ -125,13 +131,14 @@ namespace FtpServer.Tests
 			}
 
 			/// <summary>
-			/// A file-server web app plug-in, a web app of it bound to the folder node and its
-			/// path on the site.
+			/// A file-server web app plug-in (or one of the given class), a web app of it bound to
+			/// the folder node (if any) and its path on the site.
 			/// </summary>
-			private static void AddFileServerWebApp(ConfigDataSet ds, ConfigDataSet.SiteRow site, ConfigDataSet.NodeRow folder, string path)
+			internal static void AddFileServerWebApp(ConfigDataSet ds, ConfigDataSet.SiteRow site, ConfigDataSet.NodeRow folder, string path,
+				string className = "EnterpriseDT.Net.FtpServer.Http.FileServerExtension")
 			{
-				ConfigDataSet.PlugInRow plugIn = AddPlugIn(ds, SqliteConfigStore.WebAppPlugInType, "File Server",
-					"EnterpriseDT.Net.FtpServer.Http.FileServerExtension", null);
+				ConfigDataSet.PlugInRow plugIn = AddPlugIn(ds, SqliteConfigStore.WebAppPlugInType,
+					className.Substring(className.LastIndexOf('.') + 1), className, null);
 				AddWebApp(ds, site, plugIn, folder, path, Guid.NewGuid());
 			}
 

@@ -7,8 +7,8 @@ using EnterpriseDT.Net.Ssh.Tallelio.SSHC;
 namespace EnterpriseDT.Net.FtpServer.Ftp
 {
 	/// <summary>
-	/// A password log-in attempt of an FTP session (or of an HTTP session), as authenticator
-	/// plug-ins see it.
+	/// A password log-in attempt of a session (FTP, or HTTP when a web app grants access), as
+	/// authenticator plug-ins see it.
 	/// </summary>
 	internal class FTPAuthenticationInfo : IAuthenticationInfo
 	{
