@@ -41,9 +41,35 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		}
 
 		/// <summary>
+		/// The site's enabled authenticator plug-ins, in the plug-in manager's order, each loaded
+		/// for the session (the caller disposes it); one that cannot be loaded is logged and
+		/// left out.
+		/// </summary>
+		internal IEnumerable<KeyValuePair<string, IAuthenticatorPlugIn>> LoadAuthenticators(IObjectProvider session)
+		{
+			PlugInManager plugInManager = server.PlugInManager;
+			foreach (string name in plugInManager.GetPlugInNames(SqliteConfigStore.AuthenticationPlugInType))
+			{
+				if (!IsAuthenticatorEnabled(plugInManager.FindPlugIn(name).PlugInID))
+					continue;
+				IAuthenticatorPlugIn authenticator = null;
+				try
+				{
+					authenticator = plugInManager.GetPlugIn(session, siteID, name, false) as IAuthenticatorPlugIn;
+				}
+				catch (Exception e)
+				{
+					log.Error("Authenticator {0} of site {1} cannot be loaded", e, name, Name);
+				}
+				if (authenticator != null)
+					yield return new KeyValuePair<string, IAuthenticatorPlugIn>(name, authenticator);
+			}
+		}
+
+		/// <summary>
 		/// True if the site has an enabled authenticator row for the plug-in.
 		/// </summary>
-		internal bool IsAuthenticatorEnabled(Guid plugInID)
+		private bool IsAuthenticatorEnabled(Guid plugInID)
 		{
 			ConfigDataSet config = server.Config;
 			lock (config)

@@ -7,7 +7,7 @@ using EnterpriseDT.Net.Ssh.Tallelio.SSHC;
 namespace EnterpriseDT.Net.FtpServer.Ftp
 {
 	/// <summary>
-	/// A password log-in attempt of a session (FTP, or HTTP when a web app grants access), as
+	/// A log-in attempt of a session (FTP, HTTP, or SSH by password or public key), as
 	/// authenticator plug-ins see it.
 	/// </summary>
 	internal class FTPAuthenticationInfo : IAuthenticationInfo
@@ -18,6 +18,12 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 
 		private string password;
 
+		private PublicKeyAlgorithm keyAlgorithm;
+
+		private byte[] keyCheckData;
+
+		private byte[] signatureBlob;
+
 		private List<string> groups = new List<string>();
 
 		private Dictionary<string, object> tags = new Dictionary<string, object>();
@@ -27,6 +33,18 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 			this.session = session;
 			this.userName = userName;
 			this.password = password;
+		}
+
+		/// <summary>
+		/// A public-key attempt (SSH): the data the client signed and its signature.
+		/// </summary>
+		internal FTPAuthenticationInfo(ServerSession session, string userName, PublicKeyAlgorithm keyAlgorithm, byte[] keyCheckData, byte[] signatureBlob)
+		{
+			this.session = session;
+			this.userName = userName;
+			this.keyAlgorithm = keyAlgorithm;
+			this.keyCheckData = keyCheckData;
+			this.signatureBlob = signatureBlob;
 		}
 
 		public string UserName
@@ -63,7 +81,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 
 		public AuthenticationMethod AuthenticationMethod
 		{
-			get { return AuthenticationMethod.Password; }
+			get { return keyCheckData == null ? AuthenticationMethod.Password : AuthenticationMethod.PublicKey; }
 		}
 
 		public string Password
@@ -77,22 +95,19 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 
 		public bool IsValidKey { get; set; }
 
-		/// <summary>
-		/// FTP logs in by password only, so there is no key.
-		/// </summary>
 		public PublicKeyAlgorithm KeyAlgorithm
 		{
-			get { return default(PublicKeyAlgorithm); }
+			get { return keyAlgorithm; }
 		}
 
 		public byte[] KeyCheckData
 		{
-			get { return null; }
+			get { return keyCheckData; }
 		}
 
 		public byte[] SignatureBlob
 		{
-			get { return null; }
+			get { return signatureBlob; }
 		}
 
 		public List<string> Groups

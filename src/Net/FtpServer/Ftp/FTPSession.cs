@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -20,11 +21,6 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 	internal class FTPSession : FtpSession
 	{
 		private static readonly Logger log = Logger.GetLogger("FTPSession");
-
-		/// <summary>
-		/// Plug-in type of authenticators (PlugInType table).
-		/// </summary>
-		internal const int AUTHENTICATOR_PLUGIN_TYPE = SqliteConfigStore.AuthenticationPlugInType;
 
 		/// <summary>
 		/// Failed log-ins after which the session is closed.
@@ -352,24 +348,10 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		/// </summary>
 		private MessageID LogInThroughAuthenticators(string userName, string password)
 		{
-			PlugInManager plugInManager = Site.Server.PlugInManager;
-			foreach (string name in plugInManager.GetPlugInNames(AUTHENTICATOR_PLUGIN_TYPE))
+			foreach (KeyValuePair<string, IAuthenticatorPlugIn> loaded in Site.LoadAuthenticators(this))
 			{
-				// Only the authenticators enabled on this site take part.
-				if (!Site.IsAuthenticatorEnabled(plugInManager.FindPlugIn(name).PlugInID))
-					continue;
-				IAuthenticatorPlugIn authenticator;
-				try
-				{
-					authenticator = plugInManager.GetPlugIn(this, SiteID, name, false) as IAuthenticatorPlugIn;
-				}
-				catch (Exception e)
-				{
-					log.Error("Authenticator {0} of site {1} cannot be loaded", e, name, Site.Name);
-					continue;
-				}
-				if (authenticator == null)
-					continue;
+				string name = loaded.Key;
+				IAuthenticatorPlugIn authenticator = loaded.Value;
 				try
 				{
 					FTPAuthenticationInfo info = new FTPAuthenticationInfo(this, userName, password);

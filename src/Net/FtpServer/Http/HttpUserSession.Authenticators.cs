@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.Ftp;
@@ -30,23 +31,10 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		{
 			string refusal = "no such user";
 			OleDbUser user = null;
-			PlugInManager plugInManager = Site.Server.PlugInManager;
-			foreach (string name in plugInManager.GetPlugInNames(FTPSession.AUTHENTICATOR_PLUGIN_TYPE))
+			foreach (KeyValuePair<string, IAuthenticatorPlugIn> loaded in Site.LoadAuthenticators(this))
 			{
-				if (!Site.IsAuthenticatorEnabled(plugInManager.FindPlugIn(name).PlugInID))
-					continue;
-				IAuthenticatorPlugIn authenticator;
-				try
-				{
-					authenticator = plugInManager.GetPlugIn(this, SiteID, name, false) as IAuthenticatorPlugIn;
-				}
-				catch (Exception e)
-				{
-					log.Error("Authenticator {0} of site {1} cannot be loaded", e, name, Site.Name);
-					continue;
-				}
-				if (authenticator == null)
-					continue;
+				string name = loaded.Key;
+				IAuthenticatorPlugIn authenticator = loaded.Value;
 				FTPAuthenticationInfo info = new FTPAuthenticationInfo(this, userName, password);
 				try
 				{

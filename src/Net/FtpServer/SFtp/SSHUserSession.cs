@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Core;
@@ -89,7 +90,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 				return !row.IsPasswordHashNull() && PasswordHelper.VerifyPassword(row.PasswordHash, row.UserID.ToString(), password);
 			});
 			if (outcome == null)
-				outcome = LogInThroughAuthenticators(new SSHAuthenticationInfo(this, userName, password));
+				outcome = LogInThroughAuthenticators(new Ftp.FTPAuthenticationInfo(this, userName, password));
 			return Counted(userName, "password", outcome.Value);
 		}
 
@@ -122,7 +123,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 				}
 			});
 			if (outcome == null)
-				outcome = LogInThroughAuthenticators(new SSHAuthenticationInfo(this, userName, algorithm, keyCheckData, signatureBlob));
+				outcome = LogInThroughAuthenticators(new Ftp.FTPAuthenticationInfo(this, userName, algorithm, keyCheckData, signatureBlob));
 			return Counted(userName, "public key", outcome.Value);
 		}
 
@@ -212,25 +213,12 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 		/// user. The first that knows the user decides; an authenticated user gets the
 		/// settings of the user the authenticator names as its log-in-as user.
 		/// </summary>
-		private bool LogInThroughAuthenticators(SSHAuthenticationInfo info)
+		private bool LogInThroughAuthenticators(Ftp.FTPAuthenticationInfo info)
 		{
-			PlugInManager plugInManager = Site.Server.PlugInManager;
-			foreach (string name in plugInManager.GetPlugInNames(Ftp.FTPSession.AUTHENTICATOR_PLUGIN_TYPE))
+			foreach (KeyValuePair<string, IAuthenticatorPlugIn> loaded in Site.LoadAuthenticators(this))
 			{
-				if (!Site.IsAuthenticatorEnabled(plugInManager.FindPlugIn(name).PlugInID))
-					continue;
-				IAuthenticatorPlugIn authenticator;
-				try
-				{
-					authenticator = plugInManager.GetPlugIn(this, SiteID, name, false) as IAuthenticatorPlugIn;
-				}
-				catch (Exception e)
-				{
-					log.Error("Authenticator {0} of site {1} cannot be loaded", e, name, Site.Name);
-					continue;
-				}
-				if (authenticator == null)
-					continue;
+				string name = loaded.Key;
+				IAuthenticatorPlugIn authenticator = loaded.Value;
 				try
 				{
 					authenticator.CheckUserName(info);
