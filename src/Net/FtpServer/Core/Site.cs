@@ -67,6 +67,26 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		}
 
 		/// <summary>
+		/// True unless the user's membership of this site is disabled.
+		/// </summary>
+		internal bool IsEnabledOnSite(Guid userID)
+		{
+			ConfigDataSet config = server.Config;
+			lock (config)
+			{
+				var row = config.User.FindByUserID(userID);
+				if (row == null)
+					return false;
+				foreach (var siteUser in row.GetSiteUserRows())
+				{
+					if (siteUser.SiteID == siteID)
+						return siteUser.Enabled;
+				}
+				return true;
+			}
+		}
+
+		/// <summary>
 		/// True if the site has an enabled authenticator row for the plug-in.
 		/// </summary>
 		private bool IsAuthenticatorEnabled(Guid plugInID)

@@ -330,7 +330,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 				OleDbUser user = Site.UserManager.FindUserById(Site, row.UserID);
 				if (user == null)
 					return MessageID.LoginIncorrect;
-				if (!row.Enabled || !IsEnabledOnSite(row.UserID))
+				if (!row.Enabled || !Site.IsEnabledOnSite(row.UserID))
 					return MessageID.UserDisabled;
 				if (!row.IsExpiryDateNull() && row.ExpiryDate <= DateTime.Now)
 					return MessageID.UserExpired;
@@ -364,7 +364,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 					if (info.MustChangePassword)
 						return MessageID.PasswordExpired;
 					OleDbUser user = Site.UserManager.GetUser(Site, authenticator.LogInAsUserName);
-					if (user == null || !user.Enabled || !IsEnabledOnSite(user.UserID))
+					if (user == null || !user.Enabled || !Site.IsEnabledOnSite(user.UserID))
 						return MessageID.UserDisabled;
 					foreach (var tag in info.Tags)
 						Tags[tag.Key] = tag.Value;
@@ -391,26 +391,6 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 				}
 			}
 			return MessageID.LoginIncorrect;
-		}
-
-		/// <summary>
-		/// True unless the user's membership of this site is disabled.
-		/// </summary>
-		private bool IsEnabledOnSite(Guid userID)
-		{
-			ConfigDataSet config = Site.Server.Config;
-			lock (config)
-			{
-				var row = config.User.FindByUserID(userID);
-				if (row == null)
-					return false;
-				foreach (var siteUser in row.GetSiteUserRows())
-				{
-					if (siteUser.SiteID == SiteID)
-						return siteUser.Enabled;
-				}
-				return true;
-			}
 		}
 
 		/// <summary>

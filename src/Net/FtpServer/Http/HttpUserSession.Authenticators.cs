@@ -95,7 +95,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 				ConfigDataSet.UserRow row = logInAsUserName != null ? config.User[logInAsUserName] : null;
 				if (row == null)
 					return "no log-in-as user " + logInAsUserName;
-				if (!row.Enabled || !IsEnabledOnSite(row))
+				if (!row.Enabled || !Site.IsEnabledOnSite(row.UserID))
 					return "user disabled";
 				if (!(connection.IsSecure ? row.HTTPSEnabled : row.HTTPEnabled))
 					return ProtocolName + " not allowed";

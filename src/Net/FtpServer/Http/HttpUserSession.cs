@@ -137,7 +137,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 					refusal = "no such user";
 				else if (row.IsPasswordHashNull() || !PasswordHelper.VerifyPassword(row.PasswordHash, row.UserID.ToString(), password))
 					refusal = "wrong password";
-				else if (!row.Enabled || !IsEnabledOnSite(row))
+				else if (!row.Enabled || !Site.IsEnabledOnSite(row.UserID))
 					refusal = "user disabled";
 				else if (!row.IsExpiryDateNull() && row.ExpiryDate <= DateTime.Now)
 					refusal = "user expired";
@@ -157,16 +157,6 @@ namespace EnterpriseDT.Net.FtpServer.Http
 			}
 			Site.SiteMonitor.Increment(MonitorCounter.Logins, MonitorProtocol.HTTP);
 			log.Info("User {0} logged in from {1} ({2})", userName, RemoteEndPoint, ProtocolName);
-			return true;
-		}
-
-		private bool IsEnabledOnSite(ConfigDataSet.UserRow row)
-		{
-			foreach (ConfigDataSet.SiteUserRow siteUser in row.GetSiteUserRows())
-			{
-				if (siteUser.SiteID == SiteID)
-					return siteUser.Enabled;
-			}
 			return true;
 		}
 

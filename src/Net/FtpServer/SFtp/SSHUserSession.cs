@@ -195,7 +195,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 				OleDbUser user = Site.UserManager.FindUserById(Site, row.UserID);
 				if (user == null || !check(row, user))
 					return false;
-				if (!row.Enabled || !IsEnabledOnSite(row.UserID))
+				if (!row.Enabled || !Site.IsEnabledOnSite(row.UserID))
 					return false;
 				if (!row.IsExpiryDateNull() && row.ExpiryDate <= DateTime.Now)
 					return false;
@@ -229,7 +229,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 					if (!correct)
 						return false;
 					OleDbUser user = Site.UserManager.GetUser(Site, authenticator.LogInAsUserName);
-					if (user == null || !user.Enabled || !IsEnabledOnSite(user.UserID))
+					if (user == null || !user.Enabled || !Site.IsEnabledOnSite(user.UserID))
 						return false;
 					foreach (var tag in info.Tags)
 						Tags[tag.Key] = tag.Value;
@@ -255,26 +255,6 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 				}
 			}
 			return false;
-		}
-
-		/// <summary>
-		/// True unless the user's membership of this site is disabled.
-		/// </summary>
-		private bool IsEnabledOnSite(Guid userID)
-		{
-			ConfigDataSet config = Site.Server.Config;
-			lock (config)
-			{
-				var row = config.User.FindByUserID(userID);
-				if (row == null)
-					return false;
-				foreach (var siteUser in row.GetSiteUserRows())
-				{
-					if (siteUser.SiteID == SiteID)
-						return siteUser.Enabled;
-				}
-				return true;
-			}
 		}
 
 		/// <summary>
