@@ -49,10 +49,11 @@ namespace FtpServer.Tests
 				Assert.Equal(HttpStatusCode.Unauthorized, refused.StatusCode);
 				Assert.Empty(refused.Headers.WwwAuthenticate);
 
-				HttpRequestMessage basic = new HttpRequestMessage(HttpMethod.Get, "/files/hello.txt");
-				basic.Headers.Authorization = new AuthenticationHeaderValue("Basic",
-					Convert.ToBase64String(Encoding.UTF8.GetBytes("alice:" + FtpTestServer.Password)));
-				Assert.Equal(HttpStatusCode.OK, client.SendAsync(basic).Result.StatusCode);
+				Assert.Contains("<form", client.GetAsync("/Login/").Result.Content.ReadAsStringAsync().Result);
+				// what the log-in page sends
+				Assert.Equal(HttpStatusCode.Unauthorized, LogInPage(client, "wrong").StatusCode);
+				Assert.Equal("", cookies.GetCookieHeader(site));
+				Assert.Equal(HttpStatusCode.OK, LogInPage(client, FtpTestServer.Password).StatusCode);
 			}
 			string sessionCookie = cookies.GetCookieHeader(site);
 			Assert.StartsWith("HttpSessionId=", sessionCookie);
@@ -62,7 +63,7 @@ namespace FtpServer.Tests
 				HttpResponseMessage response = client.GetAsync("/files/hello.txt").Result;
 				Assert.Equal(HttpStatusCode.OK, response.StatusCode);
 				Assert.Equal("hello over http", response.Content.ReadAsStringAsync().Result);
-				client.GetAsync("/Logout").Wait();
+				Assert.Equal(HttpStatusCode.OK, client.GetAsync("/Logout/").Result.StatusCode);
 			}
 			Assert.Equal("", cookies.GetCookieHeader(site));
 
@@ -72,6 +73,15 @@ namespace FtpServer.Tests
 				request.Headers.Add("Cookie", sessionCookie);
 				Assert.Equal(HttpStatusCode.Unauthorized, client.SendAsync(request).Result.StatusCode);
 			}
+		}
+
+		/// <summary>The log-in page's request: alice's name and the password as Basic credentials.</summary>
+		private static HttpResponseMessage LogInPage(HttpClient client, string password)
+		{
+			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, "/Login/");
+			request.Headers.Authorization = new AuthenticationHeaderValue("Basic",
+				Convert.ToBase64String(Encoding.UTF8.GetBytes("alice:" + password)));
+			return client.SendAsync(request).Result;
 		}
 
 		[Fact]
@@ -100,6 +110,7 @@ namespace FtpServer.Tests
 			}
 			using (HttpClient client = Client(cookies))
 			{
+				Assert.Equal(HttpStatusCode.OK, client.GetAsync("/Login/").Result.StatusCode);
 				HttpResponseMessage listing = client.GetAsync("/files/").Result;
 				Assert.Equal(HttpStatusCode.OK, listing.StatusCode);
 				Assert.Contains("hello.txt", listing.Content.ReadAsStringAsync().Result);

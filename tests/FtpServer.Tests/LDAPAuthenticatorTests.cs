@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Core;
@@ -66,12 +69,29 @@ namespace FtpServer.Tests
 				}
 				using (FtpTestClient client = server.Connect())
 					Assert.Equal("530 Login incorrect", client.LogIn("max", "wrong"));
+
+				// the same log-ins over HTTP Basic
+				int port = HttpServerTests.Server.ReadHttpPort(server.ConfigPath, SystemGuids.DefaultSite);
+				Assert.Equal(HttpStatusCode.OK, HttpGet(port, "lena:lenapw"));
+				Assert.Equal(HttpStatusCode.Unauthorized, HttpGet(port, "lena:wrong"));
+			}
+		}
+
+		/// <summary>The status of a GET of ldap-lena's home with the Basic credentials.</summary>
+		private static HttpStatusCode HttpGet(int port, string credentials)
+		{
+			using (HttpClient client = new HttpClient())
+			{
+				HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, "http://127.0.0.1:" + port + "/files/");
+				request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(credentials)));
+				return client.SendAsync(request).Result.StatusCode;
 			}
 		}
 
 		/// <summary>
 		/// The test server with an LDAP authenticator on the default site that logs its users in
-		/// as alice; dave is renamed ldap-lena, the user that matches the directory's lena.
+		/// as alice; dave is renamed ldap-lena, the user that matches the directory's lena, whose
+		/// home is served over HTTP at /files.
 		/// </summary>
 		private class LdapServer : FtpTestServer
 		{
@@ -91,8 +111,12 @@ namespace FtpServer.Tests
 				plugIn.System = false;
 				plugIn.CreatedTime = plugIn.ModifiedTime = now;
 				ds.PlugIn.AddPlugInRow(plugIn);
-				ds.Authenticator.AddAuthenticatorRow(plugIn, ds.Site.FindBySiteID(SystemGuids.DefaultSite), ds.User["alice"],
-					true, configuration, now, now, null);
+				ConfigDataSet.SiteRow site = ds.Site.FindBySiteID(SystemGuids.DefaultSite);
+				ds.Authenticator.AddAuthenticatorRow(plugIn, site, ds.User["alice"], true, configuration, now, now, null);
+				site.HTTPEnabled = site.HTTPBasicAuth = true;
+				foreach (ConfigDataSet.NodeRow node in ds.Node)
+					if (node.Name == "dave" && !node.IsParentNodeIDNull() && node.ParentNodeID == site.DefaultHomeDirID)
+						HttpServerTests.Server.AddFileServerWebApp(ds, site, node, "/files");
 			}
 		}
 

@@ -240,8 +240,16 @@ namespace EnterpriseDT.Net.FtpServer.Config
 			siteUser.ChangeSetID = cs.ChangeSetID;
 			ds.SiteUser.AddSiteUserRow(siteUser);
 
-			AddWebApp(ds, SystemGuids.LoginWebApp, plugIns["Login"], "Login", "/Login", defaultSite, now, cs);
-			AddWebApp(ds, SystemGuids.LogoutWebApp, plugIns["Logout"], "Logout", "/Logout", defaultSite, now, cs);
+			// The log-in and log-out pages are the web apps' folders, installed under the web root.
+			foreach (string name in new[] { "Login", "Logout" })
+			{
+				ConfigDataSet.NodeRow pages = AddNode(ds, Guid.NewGuid(), null, folderType, name + " Pages", Path.Combine(PathManager.GetPath(AppDir.WebRoot), name), true, now, cs);
+				// everyone may read and run the pages, logged in or not
+				pages.Permissions = "755";
+				pages.OwnerID = SystemGuids.AdminUser;
+				pages.GroupID = SystemGuids.AdminsGroup;
+				AddWebApp(ds, name == "Login" ? SystemGuids.LoginWebApp : SystemGuids.LogoutWebApp, plugIns[name], name, "/" + name, pages, defaultSite, now, cs);
+			}
 
 			foreach (ConfigDataSet.SiteRow site in new[] { adminSite, defaultSite })
 			{
@@ -420,11 +428,12 @@ namespace EnterpriseDT.Net.FtpServer.Config
 			return site;
 		}
 
-		private static void AddWebApp(ConfigDataSet ds, Guid id, Guid plugInID, string name, string path, ConfigDataSet.SiteRow site, DateTime now, ConfigDataSet.ChangeSetRow cs)
+		private static void AddWebApp(ConfigDataSet ds, Guid id, Guid plugInID, string name, string path, ConfigDataSet.NodeRow folder, ConfigDataSet.SiteRow site, DateTime now, ConfigDataSet.ChangeSetRow cs)
 		{
 			ConfigDataSet.WebAppRow webApp = ds.WebApp.NewWebAppRow();
 			webApp.WebAppID = id;
 			webApp.PlugInID = plugInID;
+			webApp.NodeID = folder.NodeID;
 			webApp.Name = name;
 			webApp.System = true;
 			webApp.CreatedTime = webApp.ModifiedTime = now;

@@ -11,7 +11,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 	/// password (Basic authentication). Web apps get it as their "session" object and the
 	/// connection as their "connection" object.
 	/// </summary>
-	internal partial class HttpUserSession : SessionInternal, rYy045qx58leXiIoIAXg.hvpx22qxe2eaKVt3sSDI
+	internal partial class HttpUserSession : FtpSession, rYy045qx58leXiIoIAXg.hvpx22qxe2eaKVt3sSDI
 	{
 		private static readonly Logger log = Logger.GetLogger("HTTPUserSession");
 
@@ -21,18 +21,12 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		/// <summary>
 		/// Creates a session of the connection with no user logged in.
 		/// </summary>
-		internal HttpUserSession(Site site, HttpConnection connection) : base(site)
+		internal HttpUserSession(Site site, HttpConnection connection) : base(site, connection.LogTag)
 		{
 			this.connection = connection;
 			// pages hand it to their scripts, which send it back with requests that change
 			// files (the file manager's anti-CSRF check)
 			Tags["syncToken"] = Guid.NewGuid().ToString("N");
-		}
-
-		/// <inheritdoc/>
-		public ILogTag LogTag
-		{
-			get { return connection.LogTag; }
 		}
 
 		/// <inheritdoc/>
@@ -74,6 +68,9 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		{
 			get { return connection.IsSecure ? "HTTPS" : "HTTP"; }
 		}
+
+		/// <summary>The HTTP connection.</summary>
+		public override object GetConnection() { return connection; }
 
 		/// <summary>
 		/// "connection" is the HTTP connection; anything else as for every session.

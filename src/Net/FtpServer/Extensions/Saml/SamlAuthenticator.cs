@@ -51,7 +51,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Saml
             // here.
             if (((IdpInfo)authInfo.Session.Tags["SAMLIDP"]).UserMatching)
             {
-                var session = (ServerSession)authInfo.Session;
+                var session = (FtpSession)authInfo.Session;
                 var user = session.UserManager.GetUser(session.Site, authInfo.UserName);
                 // Held in an instance field, so the value from the latest Authenticate call is
                 // what LogInAsUserName reports; null falls back to the base name.
