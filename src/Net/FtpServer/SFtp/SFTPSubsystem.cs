@@ -226,6 +226,13 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 
 		private void Read(uint id, FileDetails details, ulong offset, uint length)
 		{
+			// At or past the end: EOF without moving the stream (an S3 stream would open a ranged
+			// GET there, which S3 refuses).
+			if (details.Stream.CanSeek && (long)offset >= details.Stream.Length)
+			{
+				SendStatus(id, SSH_FX_EOF, "End of file");
+				return;
+			}
 			Seek(details, offset);
 			byte[] buffer = new byte[Math.Min(length, 65536)];
 			int n = details.Stream.Read(buffer, 0, buffer.Length);

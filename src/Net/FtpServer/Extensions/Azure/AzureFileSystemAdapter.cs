@@ -185,6 +185,10 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Azure
         stream.OnSeek(
             delegate(long offset, SeekOrigin origin)
             {
+              // A seek to where the next write lands is a no-op: the cloud stream refuses offsets
+              // past the length it was opened with, though the writes have resized the file.
+              if (origin == SeekOrigin.Begin && offset == position)
+                return position;
               if (writeStream == null)
                 writeStream = file.OpenWrite(offset);
               log.Debug("Seeking to {0} (relative to {1}) in {2}", offset, origin, path);
