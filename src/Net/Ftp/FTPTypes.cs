@@ -144,6 +144,10 @@ namespace EnterpriseDT.Net.Ftp
 		{
 		}
 
+		public FTPException(string msg, Exception innerException) : base(msg, innerException)
+		{
+		}
+
 		public FTPException(string msg, int replyCode) : base(msg, replyCode)
 		{
 		}

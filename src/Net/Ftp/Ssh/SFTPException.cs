@@ -9,7 +9,7 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 	/// and derived classes.
 	/// </summary>
 	[Serializable]
-	public class SFTPException : FileTransferException
+	public class SFTPException : FTPException
 	{
 
 		/// <summary>

@@ -7,6 +7,7 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 	using EnterpriseDT.Net.Ssh.Tallelio.SSHC;
 	using EnterpriseDT.Util.Debug;
 	using Renci.SshNet;
+	using Renci.SshNet.Common;
 	using Renci.SshNet.Sftp;
 
 	/// <summary>
@@ -105,29 +106,29 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 		public void ChMod(int permissions, string path)
 		{
 			CheckConnection(true);
-			sftp.ChangePermissions(Remote(path), short.Parse(Convert.ToString(permissions & 0x1FF, 8)));
+			Call(() => sftp.ChangePermissions(Remote(path), short.Parse(Convert.ToString(permissions & 0x1FF, 8))));
 		}
 
 		public void ChangeOwner(int ownerID, string path)
 		{
 			CheckConnection(true);
-			SftpFileAttributes attributes = sftp.GetAttributes(Remote(path));
+			SftpFileAttributes attributes = Call(() => sftp.GetAttributes(Remote(path)));
 			attributes.UserId = ownerID;
-			sftp.SetAttributes(Remote(path), attributes);
+			Call(() => sftp.SetAttributes(Remote(path), attributes));
 		}
 
 		public void ChangeGroup(int groupID, string path)
 		{
 			CheckConnection(true);
-			SftpFileAttributes attributes = sftp.GetAttributes(Remote(path));
+			SftpFileAttributes attributes = Call(() => sftp.GetAttributes(Remote(path)));
 			attributes.GroupId = groupID;
-			sftp.SetAttributes(Remote(path), attributes);
+			Call(() => sftp.SetAttributes(Remote(path), attributes));
 		}
 
 		public void CreateSymbolicLink(string linkPath, string targetPath)
 		{
 			CheckConnection(true);
-			sftp.SymbolicLink(Remote(targetPath), Remote(linkPath));
+			Call(() => sftp.SymbolicLink(Remote(targetPath), Remote(linkPath)));
 		}
 
 		/// <summary>
@@ -169,7 +170,7 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 		public override void ChDir(string dir)
 		{
 			CheckConnection(true);
-			sftp.ChangeDirectory(Remote(dir));
+			Call(() => sftp.ChangeDirectory(Remote(dir)));
 			cwd = sftp.WorkingDirectory;
 		}
 
@@ -186,7 +187,7 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 		public override FTPFile[] DirDetails(string dirname)
 		{
 			CheckConnection(true);
-			return sftp.ListDirectory(Remote(dirname))
+			return Call(() => sftp.ListDirectory(Remote(dirname)))
 				.Where(f => f.Name != "." && f.Name != "..")
 				.Select(f => new FTPFile(null, f.Name, f.Length, f.IsDirectory, f.LastWriteTime)
 				{
@@ -210,49 +211,49 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 		public override void MkDir(string dir)
 		{
 			CheckConnection(true);
-			sftp.CreateDirectory(Remote(dir));
+			Call(() => sftp.CreateDirectory(Remote(dir)));
 		}
 
 		public override void RmDir(string path)
 		{
 			CheckConnection(true);
-			sftp.DeleteDirectory(Remote(path));
+			Call(() => sftp.DeleteDirectory(Remote(path)));
 		}
 
 		public override void Delete(string path)
 		{
 			CheckConnection(true);
-			sftp.DeleteFile(Remote(path));
+			Call(() => sftp.DeleteFile(Remote(path)));
 		}
 
 		public override void Rename(string from, string to)
 		{
 			CheckConnection(true);
-			sftp.RenameFile(Remote(from), Remote(to));
+			Call(() => sftp.RenameFile(Remote(from), Remote(to)));
 		}
 
 		public override bool Exists(string path)
 		{
 			CheckConnection(true);
-			return sftp.Exists(Remote(path));
+			return Call(() => sftp.Exists(Remote(path)));
 		}
 
 		public override long Size(string path)
 		{
 			CheckConnection(true);
-			return sftp.GetAttributes(Remote(path)).Size;
+			return Call(() => sftp.GetAttributes(Remote(path))).Size;
 		}
 
 		public override DateTime ModTime(string path)
 		{
 			CheckConnection(true);
-			return sftp.GetLastWriteTime(Remote(path));
+			return Call(() => sftp.GetLastWriteTime(Remote(path)));
 		}
 
 		public override void SetModTime(string path, DateTime modTime)
 		{
 			CheckConnection(true);
-			sftp.SetLastWriteTime(Remote(path), modTime);
+			Call(() => sftp.SetLastWriteTime(Remote(path), modTime));
 		}
 
 		internal override void Get(Stream local, string localFile, string remote)
@@ -263,8 +264,11 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 			bool failed = true;
 			try
 			{
-				using (Stream input = sftp.OpenRead(Remote(remote)))
-					Copy(input, local, localFile, remote, TransferDirection.DOWNLOAD);
+				Call(() =>
+				{
+					using (Stream input = sftp.OpenRead(Remote(remote)))
+						Copy(input, local, localFile, remote, TransferDirection.DOWNLOAD);
+				});
 				failed = false;
 			}
 			finally
@@ -304,8 +308,11 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 			OnCommandSent(new FTPMessageEventArgs((append ? "APPE " : "STOR ") + remote));
 			try
 			{
-				using (Stream output = sftp.Open(Remote(remote), append ? FileMode.Append : FileMode.Create, FileAccess.Write))
-					Copy(input, output, localFile, remote, TransferDirection.UPLOAD);
+				Call(() =>
+				{
+					using (Stream output = sftp.Open(Remote(remote), append ? FileMode.Append : FileMode.Create, FileAccess.Write))
+						Copy(input, output, localFile, remote, TransferDirection.UPLOAD);
+				});
 			}
 			finally
 			{
@@ -314,6 +321,28 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 			}
 			OnReplyReceived(new FTPMessageEventArgs("OK"));
 			return lastBytesTransferred;
+		}
+
+		/// <summary>
+		/// Runs an SFTP request, turning SSH.NET's errors into SFTPExceptions (with the SFTP status
+		/// code the server answered), as the FTP client turns error replies into FTPExceptions.
+		/// </summary>
+		private T Call<T>(Func<T> request)
+		{
+			try
+			{
+				return request();
+			}
+			catch (SshException e)
+			{
+				SftpException status = e as SftpException;
+				throw new SFTPException(e.Message, status != null ? (int)status.StatusCode : -1);
+			}
+		}
+
+		private void Call(Action request)
+		{
+			Call(() => { request(); return 0; });
 		}
 
 		/// <summary>

@@ -200,7 +200,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 			p.DP = Fit(RSAKeyPair.ComputeExp(key.D, key.P).getBytes(), length / 2);
 			p.DQ = Fit(RSAKeyPair.ComputeExp(key.D, key.Q).getBytes(), length / 2);
 			p.InverseQ = Fit(key.QInverse.getBytes(), length / 2);
-			Rsa.KeyPair hostKey = new Rsa.KeyPair();
+			Rsa.KeyPair hostKey = new HostKey();
 			hostKey.ImportParameters(p);
 			return new IKeyPair[] { hostKey };
 		}
@@ -297,6 +297,19 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 			if (userSession != null)
 				userSession.Close();
 			closedEvent.Set();
+		}
+
+		/// <summary>
+		/// The RSA host key. Its public key blob names the key type "ssh-rsa" whatever the
+		/// signature algorithm (RFC 8332 3); the package would write "rsa-sha2-512" there, which
+		/// clients such as SSH.NET refuse.
+		/// </summary>
+		private class HostKey : Rsa.KeyPair, IKeyPair
+		{
+			SshBuffer IKeyPair.GetPublicKeyBytes(string algorithmName)
+			{
+				return GetPublicKeyBytes(KeyAlgorithmName);
+			}
 		}
 
 		/// <summary>

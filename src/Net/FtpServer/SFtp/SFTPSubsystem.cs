@@ -244,7 +244,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 
 		/// <summary>
 		/// Moves to the offset of a request. A file whose stream can't seek is read or written
-		/// in order only (reads may skip ahead).
+		/// in order only (reads may skip ahead; a skip past the end stays at the end).
 		/// </summary>
 		private static void Seek(FileDetails details, ulong offset)
 		{
@@ -258,7 +258,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 			{
 				int n = details.Stream.Read(skip, 0, (int)Math.Min(skip.Length, target - details.Offset));
 				if (n <= 0)
-					break;
+					return;
 				details.Offset += n;
 			}
 			details.Offset = target;

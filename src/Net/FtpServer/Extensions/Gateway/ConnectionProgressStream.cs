@@ -173,7 +173,19 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Gateway
 			}
 		}
 
+		/// <summary>
+		/// Fills the buffer, or reads up to the end of the transfer: a client that reads at
+		/// offsets (SFTP) takes a short read for the end of the file.
+		/// </summary>
 		private int Read(byte[] buffer, int offset, int count)
+		{
+			int total = 0, n;
+			while (total < count && (n = ReadSome(buffer, offset + total, count - total)) > 0)
+				total += n;
+			return total;
+		}
+
+		private int ReadSome(byte[] buffer, int offset, int count)
 		{
 			lock (sync)
 			{
