@@ -129,7 +129,12 @@ namespace FtpServer.Tests
 			public string OtherKey { get; }
 			public string HostPublicKey { get; }
 
-			public SshServer()
+			public SshServer() : this("")
+			{
+			}
+
+			/// <summary>sshd with these configuration lines first (the first value of a setting wins).</summary>
+			internal SshServer(string options)
 			{
 				Directory.CreateDirectory(dir);
 				string hostKey = NewKey("host", "");
@@ -138,7 +143,7 @@ namespace FtpServer.Tests
 				HostPublicKey = hostKey + ".pub";
 				Port = FtpTestServer.FreePort();
 				File.WriteAllText(Path.Combine(dir, "sshd_config"),
-					"ListenAddress 127.0.0.1\nPort " + Port + "\nHostKey " + hostKey + "\n" +
+					options + "ListenAddress 127.0.0.1\nPort " + Port + "\nHostKey " + hostKey + "\n" +
 					"AuthorizedKeysFile " + UserKey + ".pub\nPermitRootLogin prohibit-password\n" +
 					"PasswordAuthentication no\nStrictModes no\nUsePAM no\nPidFile " + Path.Combine(dir, "sshd.pid") + "\n" +
 					"Subsystem sftp internal-sftp\n");
