@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Text;
 using EnterpriseDT.Net.Ftp;
 using EnterpriseDT.Net.FtpServer.Config;
@@ -15,7 +17,8 @@ namespace FtpServer.Tests
 	/// The test server with SFTP on and gateway folders over SFTP: /GW on a local sshd as the
 	/// Linux user gwtest, /GWU on the connection of a user logged in by the gateway
 	/// authenticator (against the same sshd, logged in as alice), and /SELF on this server's own
-	/// SFTP port as dave. The gateway folders show the folder "remote" of gwtest's home.
+	/// SFTP port as dave. The gateway folders show the folder "remote" of gwtest's home; a
+	/// file-server web app at /gw serves /GW over HTTP.
 	/// </summary>
 	public class GatewayTestServer : FtpTestServer, IDisposable
 	{
@@ -24,11 +27,17 @@ namespace FtpServer.Tests
 
 		private static SshClientTests.SshServer starting;
 		private static int sshPort;
+		private static int httpPort;
 		private readonly SshClientTests.SshServer sshd;
 
 		internal int SshPort
 		{
 			get { return sshPort; }
+		}
+
+		internal int HttpPort
+		{
+			get { return httpPort; }
 		}
 
 		/// <summary>The remote folder of the gateway folders (on the sshd's side).</summary>
@@ -69,13 +78,15 @@ namespace FtpServer.Tests
 			starting = new SshClientTests.SshServer("PasswordAuthentication yes\n");
 
 			ConfigDataSet.SiteRow site = ds.Site.FindBySiteID(SystemGuids.DefaultSite);
-			site.SFTPEnabled = true;
+			site.SFTPEnabled = site.HTTPEnabled = true;
 			sshPort = site.PortSFTP;
+			httpPort = site.PortHTTP;
 			ConfigDataSet.PlugInRow plugIn = HttpServerTests.Server.AddPlugIn(ds, 0, "Gateway Folder",
 				typeof(GatewayFileSystemAdapter).FullName, null);
 			DateTime now = DateTime.Now;
 			ConfigDataSet.NodeTypeRow type = ds.NodeType.AddNodeTypeRow(Guid.NewGuid(), plugIn, "Gateway Folder", true, false, true, now, now, null);
-			AddFolder(ds, type, "GW", Connection(starting.Port, RemoteUser, RemotePassword, remote), null);
+			ConfigDataSet.NodeRow gateway = AddFolder(ds, type, "GW", Connection(starting.Port, RemoteUser, RemotePassword, remote), null);
+			HttpServerTests.Server.AddFileServerWebApp(ds, site, gateway, "/gw");
 			AddFolder(ds, type, "GWU", null, remote);
 			AddFolder(ds, type, "SELF", Connection(sshPort, "dave", Password, null), null);
 
@@ -120,7 +131,7 @@ namespace FtpServer.Tests
 		/// A top-level gateway folder that everyone may use: on the connection, or, with none, on
 		/// the user's own gateway log-in, showing the directory (or the connection's).
 		/// </summary>
-		private static void AddFolder(ConfigDataSet ds, ConfigDataSet.NodeTypeRow type, string name, string connection, string directory)
+		private static ConfigDataSet.NodeRow AddFolder(ConfigDataSet ds, ConfigDataSet.NodeTypeRow type, string name, string connection, string directory)
 		{
 			GatewayDataSet settings = new GatewayDataSet();
 			GatewayDataSet.NodeRow setting = settings.Node.NewNodeRow();
@@ -142,6 +153,7 @@ namespace FtpServer.Tests
 			node.Hidden = node.ShowRecursiveListing = node.System = false;
 			node.CreatedTime = node.ModifiedTime = DateTime.Now;
 			ds.Node.AddNodeRow(node);
+			return node;
 		}
 
 		void IDisposable.Dispose()
@@ -214,6 +226,18 @@ namespace FtpServer.Tests
 			Assert.False(File.Exists(Path.Combine(server.Remote, "up.bin")));
 			Assert.False(File.Exists(Path.Combine(server.Remote, "del.bin")));
 			Assert.False(Directory.Exists(Path.Combine(server.Remote, "gone")));
+		}
+
+		[Fact]
+		public void GatewayFolderFileDownloadsOverHttp()
+		{
+			File.WriteAllText(Path.Combine(server.Remote, "web.txt"), "far over http");
+			using (HttpClient client = new HttpClient())
+			{
+				client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic",
+					Convert.ToBase64String(Encoding.UTF8.GetBytes("alice:" + FtpTestServer.Password)));
+				Assert.Equal("far over http", client.GetStringAsync("http://127.0.0.1:" + server.HttpPort + "/gw/web.txt").Result);
+			}
 		}
 
 		[Fact]
