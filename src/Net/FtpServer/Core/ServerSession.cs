@@ -163,11 +163,12 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		}
 
 		/// <summary>
-		/// Disposes the session's plug-in instances and tells the SessionClosed handlers that
-		/// this session is closed.
+		/// Posts the log-out, disposes the session's plug-in instances and tells the
+		/// SessionClosed handlers that this session is closed.
 		/// </summary>
 		protected void OnSessionClosed()
 		{
+			PostLogOut();
 			DisposePlugIns();
 			EventHandler<SessionClosedEventArgs> handler = SessionClosed;
 			if (handler != null)

@@ -108,6 +108,12 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 			get { return connection.IsSecure() ? "FTPS" : "FTP"; }
 		}
 
+		/// <summary>The control connection.</summary>
+		public override object GetConnection()
+		{
+			return connection;
+		}
+
 		/// <summary>
 		/// The virtual path of the logged-in user's home folder.
 		/// </summary>
@@ -292,6 +298,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 				failedLogins = 0;
 				pendingUserName = null;
 				log.Info("User {0} logged in from {1} ({2})", userName, RemoteEndPoint, ProtocolName);
+				PostEvent(TriggerEventType.LogIn, null, null, 0, null);
 			}
 			else
 			{
@@ -299,6 +306,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 				failedLogins++;
 				Site.AutoBanner.RecordFailure(RemoteEndPoint.Address);
 				log.Warn("Log-in of {0} from {1} refused: {2}", userName, RemoteEndPoint, outcome);
+				PostEvent(TriggerEventType.LogIn, null, null, 0, new AuthenticationException("Log-in of {0} refused: {1}", userName, outcome));
 			}
 			return outcome.Value;
 		}

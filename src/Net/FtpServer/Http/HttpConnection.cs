@@ -303,7 +303,8 @@ namespace EnterpriseDT.Net.FtpServer.Http
 			if (userSession == null)
 			{
 				SetUserSession(new HttpUserSession(Site, this));
-				userSession.LogInAnonymous();
+				if (userSession.LogInAnonymous())
+					userSession.PostEvent(TriggerEventType.LogIn, null, null, 0, null);
 			}
 			sessionOfRequest = httpSession;
 			return userSession;
@@ -328,10 +329,12 @@ namespace EnterpriseDT.Net.FtpServer.Http
 			HttpUserSession session = new HttpUserSession(Site, this);
 			if (!session.LogIn(userName, password))
 			{
+				session.PostEvent(TriggerEventType.LogIn, null, null, 0, new AuthenticationException("Log-in of {0} refused", userName));
 				session.Close();
 				login = null;
 				return;
 			}
+			session.PostEvent(TriggerEventType.LogIn, null, null, 0, null);
 			SetUserSession(session);
 			login = session;
 		}

@@ -43,10 +43,12 @@ namespace EnterpriseDT.Net.FtpServer.Http
 					WebAppArgument argument = webAppRequest.PostArguments[files.Key];
 					for (int i = 0; i < files.Value.Count; i++)
 					{
+						VirtualFile file = null;
+						bool stored = false;
 						try
 						{
 							string path = context.WebApp.GetUploadPath(webAppRequest, (WebAppFileArgument)argument[i]);
-							VirtualFile file = session.Site.VirtualFileSystem.GetFile(session, path);
+							file = session.Site.VirtualFileSystem.GetFile(session, path);
 							long length;
 							using (Stream input = files.Value[i].OpenRead())
 							using (Stream output = file.GetOutputStream(session, VirtualFileMode.Create))
@@ -55,11 +57,15 @@ namespace EnterpriseDT.Net.FtpServer.Http
 								length = input.Length;
 							}
 							log.Info("Uploaded {0} ({1} bytes)", file.AbsolutePath, length);
+							file.NotifyUploadClosed(session, length, null);
+							stored = true;
 							context.WebApp.SetUploadResponse(webAppRequest, webAppResponse);
 						}
 						catch (Exception e)
 						{
 							log.Warn("Upload of {0} failed: {1}", files.Value[i].Filename, e.Message);
+							if (file != null && !stored)
+								file.NotifyUploadClosed(session, 0, e);
 							if (!context.WebApp.OnUploadError(webAppRequest, webAppResponse, e))
 								throw;
 						}

@@ -48,11 +48,13 @@ namespace EnterpriseDT.Net.FtpServer.Http
 			{
 				LogIn(session, userName, password, authenticatorID);
 			}
-			catch
+			catch (Exception e)
 			{
+				session.PostEvent(TriggerEventType.LogIn, null, null, 0, e);
 				session.Close();
 				throw;
 			}
+			session.PostEvent(TriggerEventType.LogIn, null, null, 0, null);
 			site.SiteMonitor.Increment(MonitorCounter.Logins, MonitorProtocol.HTTP);
 			log.Info("User {0} logged in from {1} ({2}, access granted by {3})", userName, session.RemoteEndPoint, session.ProtocolName,
 				site.Server.PlugInManager.GetPlugInName(authenticatorID));

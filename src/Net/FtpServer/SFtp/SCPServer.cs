@@ -26,6 +26,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 		private bool recursive;
 		private string path;
 		private int exitStatus;
+		private long copied;
 
 		internal SCPServer(SSHUserSession session, SshChannel channel, string command)
 		{
@@ -109,11 +110,21 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 						Stream output = null;
 						if (!Try(delegate { output = file.GetOutputStream(session, VirtualFileMode.Create); }))
 							break;
-						using (output)
+						copied = 0;
+						try
 						{
-							Ok();
-							Copy(stream, output, size);
+							using (output)
+							{
+								Ok();
+								Copy(stream, output, size);
+							}
 						}
+						catch (Exception e)
+						{
+							file.NotifyUploadClosed(session, copied, e);
+							throw;
+						}
+						file.NotifyUploadClosed(session, copied, null);
 						if (modifiedTime.HasValue)
 							Try(delegate { file.SetModifiedTime(session, DateTimeOffset.FromUnixTimeSeconds(modifiedTime.Value).LocalDateTime); });
 						modifiedTime = null;
@@ -161,12 +172,22 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 				input = file.GetInputStream(session);
 			}))
 				return;
-			using (input)
+			copied = 0;
+			try
 			{
-				if (!WriteLine("C0644 " + length + " " + file.Name))
-					return;
-				Copy(input, stream, length);
+				using (input)
+				{
+					if (!WriteLine("C0644 " + length + " " + file.Name))
+						return;
+					Copy(input, stream, length);
+				}
 			}
+			catch (Exception e)
+			{
+				file.NotifyDownloadClosed(session, input, copied, e);
+				throw;
+			}
+			file.NotifyDownloadClosed(session, input, copied, null);
 			stream.WriteByte(0);
 			stream.Flush();
 			ReadByte();
@@ -259,7 +280,10 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 			return Encoding.UTF8.GetString(line.ToArray());
 		}
 
-		private static void Copy(Stream from, Stream to, long length)
+		/// <summary>
+		/// Copies a file's bytes; <see cref="copied"/> counts them.
+		/// </summary>
+		private void Copy(Stream from, Stream to, long length)
 		{
 			byte[] buffer = new byte[32768];
 			while (length > 0)
@@ -268,6 +292,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 				if (n <= 0)
 					throw new EndOfStreamException();
 				to.Write(buffer, 0, n);
+				copied += n;
 				length -= n;
 			}
 			to.Flush();

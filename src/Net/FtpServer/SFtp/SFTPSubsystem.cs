@@ -59,10 +59,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 			finally
 			{
 				foreach (FileDetails details in handles.Values)
-				{
-					if (details.Stream != null)
-						details.Stream.Dispose();
-				}
+					Close(details, new IOException("The channel closed before the file"));
 				handles.Clear();
 				channel.Dispose();
 			}
@@ -162,13 +159,13 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 					byte[] data = reader.ReadString();
 					details.Stream.Write(data, 0, data.Length);
 					details.Offset += data.Length;
+					details.Transferred += data.Length;
 					SendStatus(id, SSH_FX_OK, "");
 					break;
 				case SFTPMessage.SSH_FXP_CLOSE:
 					details = GetHandle(reader);
 					handles.Remove(details.Handle);
-					if (details.Stream != null)
-						details.Stream.Dispose();
+					Close(details, null);
 					if (details.IsWrite)
 						log.Info("{0} uploaded {1}", session.UserName, details.Path);
 					SendStatus(id, SSH_FX_OK, "");
@@ -224,12 +221,39 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 			AddHandle(id, details);
 		}
 
+		/// <summary>
+		/// Closes the stream of an open file and tells the file that the upload or download
+		/// ended, failed if <paramref name="ex"/> is set or closing fails.
+		/// </summary>
+		private void Close(FileDetails details, Exception ex)
+		{
+			if (details.Stream == null)
+				return;
+			try
+			{
+				details.Stream.Dispose();
+			}
+			catch (Exception e)
+			{
+				ex = e;
+				throw;
+			}
+			finally
+			{
+				if (details.IsWrite)
+					details.File.NotifyUploadClosed(session, details.Transferred, ex);
+				else
+					details.File.NotifyDownloadClosed(session, details.Stream, details.Transferred, ex);
+			}
+		}
+
 		private void Read(uint id, FileDetails details, ulong offset, uint length)
 		{
 			Seek(details, offset);
 			byte[] buffer = new byte[Math.Min(length, 65536)];
 			int n = details.Stream.Read(buffer, 0, buffer.Length);
 			details.Offset += Math.Max(n, 0);
+			details.Transferred += Math.Max(n, 0);
 			if (n <= 0)
 			{
 				SendStatus(id, SSH_FX_EOF, "End of file");

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Net;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Core;
+using EnterpriseDT.Net.FtpServer.Trigger;
 using EnterpriseDT.Net.Ssh;
 using EnterpriseDT.Net.Ssh.Tallelio.PKI;
 using EnterpriseDT.Net.Ssh.Tallelio.SSHC;
@@ -24,6 +25,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 		private SFTPProtocolSession protocolSession;
 		private string homePath = "/";
 		private string protocolName = "SSH";
+		private bool logInPosted;
 		private int closed;
 
 		internal SSHUserSession(Site site, ILogTag logTag, SFTPServerTransport transport, SFTPProtocolSession protocolSession)
@@ -51,9 +53,36 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 			get { return protocolName; }
 		}
 
+		/// <summary>
+		/// Sets the protocol of the channel the client started; the first one posts the log-in,
+		/// so that the triggers see it as an SFTP, SCP or terminal log-in.
+		/// </summary>
 		internal void SetProtocolName(string name)
 		{
 			protocolName = name;
+			if (!logInPosted)
+			{
+				logInPosted = true;
+				PostEvent(TriggerEventType.LogIn, null, null, 0, null);
+			}
+		}
+
+		/// <summary>
+		/// Posts the event to the triggers. The audit trigger leaves SFTP sessions to the SFTP
+		/// layer, which writes their audit lines here.
+		/// </summary>
+		internal override void PostEvent(TriggerEventType type, string path, string oldPath, long bytesTransferred, Exception ex)
+		{
+			base.PostEvent(type, path, oldPath, bytesTransferred, ex);
+			AuditTrigger audit = IsSftp() && Site.Server.TriggerManager != null ? Site.Server.TriggerManager.FindSiteEvent<AuditTrigger>() : null;
+			if (audit != null)
+				audit.Audit(new TriggerEvent(type, this, path, oldPath, bytesTransferred, ex), true);
+		}
+
+		/// <summary>The SSH connection.</summary>
+		public override object GetConnection()
+		{
+			return transport;
 		}
 
 		public override bool IsSftp()
@@ -172,6 +201,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 				Site.SiteMonitor.Increment(MonitorCounter.FailedLogins, MonitorProtocol.SSH);
 				Site.AutoBanner.RecordFailure(RemoteEndPoint.Address);
 				log.Warn("Log-in of {0} from {1} by {2} refused", userName, RemoteEndPoint, method);
+				PostEvent(TriggerEventType.LogIn, null, null, 0, new AuthenticationException("Log-in of {0} by {1} refused", userName, method));
 			}
 			return loggedIn;
 		}

@@ -97,6 +97,15 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
 		/// <see cref="EnterpriseDT.Net.FtpServer.Core.ITrigger.OnTriggerEvent"/>
 		public override void OnTriggerEvent(TriggerEvent eventInfo)
 		{
+			Audit(eventInfo, false);
+		}
+
+		/// <summary>
+		/// Writes the audit line of a session's event (if auditing is on); the SFTP layer calls
+		/// it for the SFTP sessions that <see cref="OnTriggerEvent"/> leaves to it.
+		/// </summary>
+		internal void Audit(TriggerEvent eventInfo, bool bySftpLayer)
+		{
 			if (auditEnabled)
 			{
 				SessionThread session = (SessionThread) eventInfo.Session;
@@ -111,7 +120,7 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
 				}
 				// SFTP sessions return here so that the SFTP layer's own logging doesn't produce a
 				// second line for the same event.
-				if (session is FtpThreadSSH2 && ((FtpThreadSSH2) session).IsSftp())
+				if (!bySftpLayer && session is FtpThreadSSH2 && ((FtpThreadSSH2) session).IsSftp())
 				{
 					// the SFTP layer will be called upon to do the logging
 					return;

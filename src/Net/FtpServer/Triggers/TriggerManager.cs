@@ -133,6 +133,15 @@ namespace EnterpriseDT.Net.FtpServer.Triggers
 		}
 
 		/// <summary>
+		/// A session's user logged in (a refused log-in has an exception) or out, or transferred,
+		/// deleted, renamed or made a file or folder.
+		/// </summary>
+		internal void OnSessionEvent(TriggerEventType type, ISession session, string path, string oldPath, long bytesTransferred, Exception ex)
+		{
+			Post(new TriggerEvent(type, session, path, oldPath, bytesTransferred, ex));
+		}
+
+		/// <summary>
 		/// Posts the stop-server event, lets the queue empty and ends the thread. Calling it
 		/// again does nothing.
 		/// </summary>

@@ -75,7 +75,8 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		}
 
 		/// <summary>
-		/// Tells the file's adapter that a download stream of the file has been closed.
+		/// Tells the file's adapter that a download stream of the file has been closed, and the
+		/// server's triggers that the session's user downloaded the file.
 		/// </summary>
 		/// <param name="session">The session that downloaded</param>
 		/// <param name="stream">The stream that was read</param>
@@ -88,6 +89,21 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 			else
 				log.Debug("Download of {0} completed ({1} bytes)", AbsolutePath, bytesTransferred);
 			GetAdapter(session).OnReadStreamClosed(session, node, AdapterPath, stream);
+			PostEvent(session, TriggerEventType.DownloadFile, AbsolutePath, null, bytesTransferred, ex);
+		}
+
+		/// <summary>
+		/// Tells the server's triggers that the session's user uploaded the file, once the
+		/// upload has ended.
+		/// </summary>
+		/// <param name="session">The session that uploaded</param>
+		/// <param name="bytesTransferred">Bytes received from the client</param>
+		/// <param name="ex">The error that ended the upload, or null if it completed</param>
+		public void NotifyUploadClosed(ISession session, long bytesTransferred, Exception ex)
+		{
+			if (ex != null)
+				log.Debug("Upload of {0} failed after {1} bytes: {2}", AbsolutePath, bytesTransferred, ex.Message);
+			PostEvent(session, TriggerEventType.UploadFile, AbsolutePath, null, bytesTransferred, ex);
 		}
 	}
 }

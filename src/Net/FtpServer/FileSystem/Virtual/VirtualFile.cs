@@ -433,6 +433,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 			CheckParentInTree(session);
 			CheckPermission(session, PermissionBits.DirCreate);
 			GetAdapter(session).CreateDirectory(session, node, AdapterPath);
+			PostEvent(session, TriggerEventType.CreateFolder, AbsolutePath, null);
 		}
 
 		/// <summary>
@@ -456,6 +457,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		{
 			CheckPermission(session, PermissionBits.FileDelete);
 			GetAdapter(session).DeleteFile(session, node, AdapterPath);
+			PostEvent(session, TriggerEventType.DeleteFile, AbsolutePath, null);
 		}
 
 		/// <summary>
@@ -467,6 +469,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 				throw new VirtualFilePermissionException("Cannot delete virtual folder {0}", AbsolutePath);
 			CheckPermission(session, PermissionBits.DirDelete);
 			GetAdapter(session).DeleteDirectory(session, node, AdapterPath);
+			PostEvent(session, TriggerEventType.DeleteFolder, AbsolutePath, null);
 		}
 
 		/// <summary>
@@ -481,7 +484,10 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 			PermissionBits rename = DirectoryExists(session) ? PermissionBits.DirRename : PermissionBits.FileRename;
 			CheckPermission(session, rename);
 			target.CheckPermission(session, rename);
-			return GetAdapter(session).MoveFile(session, node, AdapterPath, target.GetAdapter(session), target.node, target.AdapterPath);
+			if (!GetAdapter(session).MoveFile(session, node, AdapterPath, target.GetAdapter(session), target.node, target.AdapterPath))
+				return false;
+			PostEvent(session, rename == PermissionBits.DirRename ? TriggerEventType.RenameFolder : TriggerEventType.RenameFile, target.AbsolutePath, AbsolutePath);
+			return true;
 		}
 
 		/// <summary>
@@ -531,6 +537,16 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 		public ISizeWatcher CreateSizeWatcher(ISession session)
 		{
 			return GetAdapter(session).GetSizeWatcher(session, node, AdapterPath);
+		}
+
+		/// <summary>
+		/// Tells the server's triggers of a change or transfer that the session's user made.
+		/// </summary>
+		private static void PostEvent(ISession session, TriggerEventType type, string path, string oldPath, long bytesTransferred = 0, Exception ex = null)
+		{
+			ServerSession serverSession = session as ServerSession;
+			if (serverSession != null)
+				serverSession.PostEvent(type, path, oldPath, bytesTransferred, ex);
 		}
 	}
 }

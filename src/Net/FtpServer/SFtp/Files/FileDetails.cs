@@ -32,6 +32,9 @@ namespace EnterpriseDT.Net.FtpServer.SFtp.Files
 		/// <summary>Where in the file the next read or write of the stream falls.</summary>
 		internal long Offset { get; set; }
 
+		/// <summary>Bytes read from or written to the stream for the client.</summary>
+		internal long Transferred { get; set; }
+
 		/// <summary>The entries of a folder, or null for a file.</summary>
 		internal VirtualFileInfo[] Listing { get; set; }
 
