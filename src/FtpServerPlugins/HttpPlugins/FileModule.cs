@@ -607,6 +607,9 @@ namespace FtpServerPlugins.HttpPlugins
 
 							// set callback to notify when stream closed
 							closeDelegate = delegate(ISession sess, Stream s, Exception ex) {file.NotifyDownloadClosed(sess, s, bytesTransferred, ex);};
+							// a HEAD request downloads nothing
+							if (request.RawMethod == "HEAD")
+								closeDelegate = null;
 
 							// open the file for reading
 							stream = file.GetInputStream(user);
