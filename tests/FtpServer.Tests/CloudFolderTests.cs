@@ -22,44 +22,17 @@ namespace FtpServer.Tests
 	public class CloudFolderTests : IClassFixture<CloudFolderTests.Server>
 	{
 		private readonly Server server;
-		private readonly string dir = Path.Combine(Path.GetTempPath(), "cloudclient-" + Guid.NewGuid().ToString("N"));
+		private readonly OpenSsh ssh;
+		private readonly string dir;
 		private readonly byte[] data = new byte[300000];
 
 		public CloudFolderTests(Server server)
 		{
 			this.server = server;
-			Directory.CreateDirectory(dir);
-			File.WriteAllText(Path.Combine(dir, "askpass"), "#!/bin/sh\necho \"" + FtpTestServer.Password + "\"\n");
-			File.SetUnixFileMode(Path.Combine(dir, "askpass"), UnixFileMode.UserRead | UnixFileMode.UserExecute);
+			ssh = new OpenSsh(server.SshPort);
+			dir = ssh.Dir;
 			new Random(1).NextBytes(data);
 			File.WriteAllBytes(Path.Combine(dir, "up.bin"), data);
-		}
-
-		/// <summary>Runs the sftp commands as alice; returns the exit code and what sftp printed.</summary>
-		private int Sftp(string commands, out string output)
-		{
-			var info = new ProcessStartInfo("sftp")
-			{
-				RedirectStandardInput = true,
-				RedirectStandardOutput = true,
-				RedirectStandardError = true,
-				WorkingDirectory = dir
-			};
-			info.Environment["SSH_ASKPASS"] = Path.Combine(dir, "askpass");
-			info.Environment["SSH_ASKPASS_REQUIRE"] = "force";
-			foreach (string arg in new[] { "-P", server.SshPort.ToString(), "-o", "StrictHostKeyChecking=no", "-o", "UserKnownHostsFile=/dev/null",
-				"-o", "LogLevel=ERROR", "-o", "BatchMode=no", "-o", "PubkeyAuthentication=no", "-b", "-", "alice@127.0.0.1" })
-				info.ArgumentList.Add(arg);
-			using (Process process = Process.Start(info))
-			{
-				process.StandardInput.Write(commands);
-				process.StandardInput.Close();
-				var error = process.StandardError.ReadToEndAsync();
-				output = process.StandardOutput.ReadToEnd();
-				Assert.True(process.WaitForExit(60000), "sftp did not end");
-				output += error.Result;
-				return process.ExitCode;
-			}
 		}
 
 		private const string Commands = "ls {0}\nput up.bin {0}/up.bin\nget {0}/up.bin down.bin\nmkdir {0}/made\nmkdir {0}/gone\nrmdir {0}/gone\n" +
@@ -70,7 +43,7 @@ namespace FtpServer.Tests
 		{
 			server.S3Put("old.txt", Encoding.ASCII.GetBytes("old"));
 			string output;
-			int code = Sftp(string.Format(Commands, "/S3"), out output);
+			int code = ssh.Sftp("alice", FtpTestServer.Password, string.Format(Commands, "/S3"), out output);
 
 			Assert.True(code == 0, output);
 			Assert.Contains("old.txt", output);
@@ -87,7 +60,7 @@ namespace FtpServer.Tests
 			string share = server.Share;
 			File.WriteAllText(Path.Combine(share, "old.txt"), "old");
 			string output;
-			int code = Sftp(string.Format(Commands, "/Azure"), out output);
+			int code = ssh.Sftp("alice", FtpTestServer.Password, string.Format(Commands, "/Azure"), out output);
 
 			Assert.True(code == 0, output);
 			Assert.Contains("old.txt", output);

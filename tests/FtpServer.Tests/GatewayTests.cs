@@ -170,40 +170,14 @@ namespace FtpServer.Tests
 	public class GatewayTests : IClassFixture<GatewayTestServer>
 	{
 		private readonly GatewayTestServer server;
-		private readonly string dir = Directory.CreateTempSubdirectory("gwclient-").FullName;
+		private readonly OpenSsh ssh;
+		private readonly string dir;
 
 		public GatewayTests(GatewayTestServer server)
 		{
 			this.server = server;
-			File.WriteAllText(Path.Combine(dir, "askpass"), "#!/bin/sh\necho \"$SSHPASS\"\n");
-			File.SetUnixFileMode(Path.Combine(dir, "askpass"), UnixFileMode.UserRead | UnixFileMode.UserExecute);
-		}
-
-		/// <summary>Runs sftp's batch of commands as the user; returns its exit code and output.</summary>
-		private int Sftp(string user, string password, string commands, out string output)
-		{
-			ProcessStartInfo info = new ProcessStartInfo("sftp")
-			{
-				RedirectStandardInput = true,
-				RedirectStandardOutput = true,
-				RedirectStandardError = true,
-				WorkingDirectory = dir
-			};
-			info.Environment["SSH_ASKPASS"] = Path.Combine(dir, "askpass");
-			info.Environment["SSH_ASKPASS_REQUIRE"] = "force";
-			info.Environment["SSHPASS"] = password;
-			foreach (string arg in new[] { "-P", server.SshPort.ToString(), "-o", "StrictHostKeyChecking=no", "-o", "UserKnownHostsFile=/dev/null",
-				"-o", "LogLevel=ERROR", "-o", "BatchMode=no", "-o", "PubkeyAuthentication=no", "-b", "-", user + "@127.0.0.1" })
-				info.ArgumentList.Add(arg);
-			using (Process process = Process.Start(info))
-			{
-				process.StandardInput.Write(commands);
-				process.StandardInput.Close();
-				var error = process.StandardError.ReadToEndAsync();
-				output = process.StandardOutput.ReadToEnd() + error.Result;
-				Assert.True(process.WaitForExit(60000), "sftp did not end");
-				return process.ExitCode;
-			}
+			ssh = new OpenSsh(server.SshPort);
+			dir = ssh.Dir;
 		}
 
 		[Fact]
@@ -214,7 +188,7 @@ namespace FtpServer.Tests
 			new Random(1).NextBytes(data);
 			File.WriteAllBytes(Path.Combine(dir, "up.bin"), data);
 			string output;
-			int code = Sftp("alice", FtpTestServer.Password, "ls /GW\nget /GW/far.txt far.txt\nput up.bin /GW/up.bin\nmkdir /GW/made\n" +
+			int code = ssh.Sftp("alice", FtpTestServer.Password, "ls /GW\nget /GW/far.txt far.txt\nput up.bin /GW/up.bin\nmkdir /GW/made\n" +
 				"mkdir /GW/gone\nrmdir /GW/gone\nrename /GW/up.bin /GW/made/moved.bin\nget /GW/made/moved.bin back.bin\n" +
 				"put up.bin /GW/del.bin\nrm /GW/del.bin\n", out output);
 
@@ -245,12 +219,12 @@ namespace FtpServer.Tests
 		{
 			File.WriteAllText(Path.Combine(server.Remote, "mine.txt"), "remote user's");
 			string output;
-			int code = Sftp(GatewayTestServer.RemoteUser, GatewayTestServer.RemotePassword, "ls /GWU\nget /GWU/mine.txt mine.txt\n", out output);
+			int code = ssh.Sftp(GatewayTestServer.RemoteUser, GatewayTestServer.RemotePassword, "ls /GWU\nget /GWU/mine.txt mine.txt\n", out output);
 
 			Assert.True(code == 0, output);
 			Assert.Contains("mine.txt", output);
 			Assert.Equal("remote user's", File.ReadAllText(Path.Combine(dir, "mine.txt")));
-			Assert.NotEqual(0, Sftp(GatewayTestServer.RemoteUser, "wrong-password", "ls /GWU\n", out output));
+			Assert.NotEqual(0, ssh.Sftp(GatewayTestServer.RemoteUser, "wrong-password", "ls /GWU\n", out output));
 			Assert.Contains("Permission denied", output);
 		}
 
@@ -259,7 +233,7 @@ namespace FtpServer.Tests
 		{
 			File.WriteAllText(Path.Combine(server.Home("dave"), "daves.txt"), "dave's file");
 			string output;
-			int code = Sftp("alice", FtpTestServer.Password, "ls /SELF\nget /SELF/daves.txt daves.txt\n", out output);
+			int code = ssh.Sftp("alice", FtpTestServer.Password, "ls /SELF\nget /SELF/daves.txt daves.txt\n", out output);
 
 			Assert.True(code == 0, output);
 			Assert.Contains("daves.txt", output);
@@ -270,7 +244,7 @@ namespace FtpServer.Tests
 		public void MissingRemoteFileAnswersNotFound()
 		{
 			string output;
-			Sftp("alice", FtpTestServer.Password, "-get /GW/missing.txt missing.txt\n-ls /GW/missing.txt\n", out output);
+			ssh.Sftp("alice", FtpTestServer.Password, "-get /GW/missing.txt missing.txt\n-ls /GW/missing.txt\n", out output);
 
 			// both ask the file's attributes first, answered SSH_FX_NO_SUCH_FILE
 			Assert.Contains("File \"/GW/missing.txt\" not found", output);

@@ -77,75 +77,14 @@ namespace FtpServer.Tests
 	public class SshServerTests : IClassFixture<SshTestServer>
 	{
 		private readonly SshTestServer server;
-		private readonly string dir = Path.Combine(Path.GetTempPath(), "sshclient-" + Guid.NewGuid().ToString("N"));
+		private readonly OpenSsh ssh;
+		private readonly string dir;
 
 		public SshServerTests(SshTestServer server)
 		{
 			this.server = server;
-			Directory.CreateDirectory(dir);
-			File.WriteAllText(Path.Combine(dir, "askpass"), "#!/bin/sh\necho \"$SSHPASS\"\n");
-			File.SetUnixFileMode(Path.Combine(dir, "askpass"), UnixFileMode.UserRead | UnixFileMode.UserExecute);
-		}
-
-		/// <summary>
-		/// Runs an OpenSSH program against the server as the user, logging in with the password
-		/// or the key; returns its exit code and what it printed.
-		/// </summary>
-		private int Run(string program, string user, string password, string key, string input, out string output, params string[] args)
-		{
-			var info = new ProcessStartInfo(program)
-			{
-				RedirectStandardInput = true,
-				RedirectStandardOutput = true,
-				RedirectStandardError = true,
-				UseShellExecute = false,
-				WorkingDirectory = dir
-			};
-			info.Environment["SSH_ASKPASS"] = Path.Combine(dir, "askpass");
-			info.Environment["SSH_ASKPASS_REQUIRE"] = "force";
-			info.Environment["SSHPASS"] = password ?? "";
-			info.ArgumentList.Add(program == "ssh" ? "-p" : "-P");
-			info.ArgumentList.Add(server.SshPort.ToString());
-			foreach (string option in new[] { "StrictHostKeyChecking=no", "UserKnownHostsFile=/dev/null", "LogLevel=ERROR",
-				"BatchMode=no", "IdentitiesOnly=yes", key == null ? "PubkeyAuthentication=no" : "PasswordAuthentication=no" })
-			{
-				info.ArgumentList.Add("-o");
-				info.ArgumentList.Add(option);
-			}
-			if (key != null)
-			{
-				info.ArgumentList.Add("-i");
-				info.ArgumentList.Add(SshTestServer.Key(key));
-			}
-			foreach (string arg in args)
-				info.ArgumentList.Add(arg.Replace("{user}", user + "@127.0.0.1"));
-			using (Process process = Process.Start(info))
-			{
-				StringBuilder text = new StringBuilder();
-				process.OutputDataReceived += (s, e) => { lock (text) text.AppendLine(e.Data); };
-				process.ErrorDataReceived += (s, e) => { lock (text) text.AppendLine(e.Data); };
-				process.BeginOutputReadLine();
-				process.BeginErrorReadLine();
-				foreach (string line in (input ?? "").Split('\n', StringSplitOptions.RemoveEmptyEntries))
-				{
-					Thread.Sleep(program == "ssh" ? 1000 : 0);
-					process.StandardInput.Write(line + (program == "ssh" ? "\r" : "\n"));
-					process.StandardInput.Flush();
-				}
-				if (program == "ssh")
-					Thread.Sleep(1000);
-				process.StandardInput.Close();
-				Assert.True(process.WaitForExit(60000), program + " did not end");
-				process.WaitForExit();
-				lock (text)
-					output = text.ToString();
-				return process.ExitCode;
-			}
-		}
-
-		private int Sftp(string user, string password, string key, string commands, out string output)
-		{
-			return Run("sftp", user, password, key, commands, out output, "-b", "-", "{user}");
+			ssh = new OpenSsh(server.SshPort);
+			dir = ssh.Dir;
 		}
 
 		[Fact]
@@ -157,7 +96,7 @@ namespace FtpServer.Tests
 			new Random(1).NextBytes(data);
 			File.WriteAllBytes(Path.Combine(dir, "up.bin"), data);
 			string output;
-			int code = Sftp("alice", FtpTestServer.Password, null,
+			int code = ssh.Sftp("alice", FtpTestServer.Password,
 				"ls\nput up.bin\nget up.bin down.bin\nmkdir made\nmkdir gone\nrmdir gone\nrename up.bin made/moved.bin\nrm old.txt\nls made\n", out output);
 
 			Assert.True(code == 0, output);
@@ -174,7 +113,7 @@ namespace FtpServer.Tests
 		{
 			File.WriteAllText(Path.Combine(dir, "x.txt"), "x");
 			string output;
-			Sftp("alice", FtpTestServer.Password, null, "-put x.txt /pub/x.txt\n-mkdir /pub/made\nls /pub\n", out output);
+			ssh.Sftp("alice", FtpTestServer.Password, "-put x.txt /pub/x.txt\n-mkdir /pub/made\nls /pub\n", out output);
 
 			// the file system's permission refusal reaches the client as SSH_FX_PERMISSION_DENIED
 			Assert.Equal(2, output.Split("Permission denied").Length - 1);
@@ -185,9 +124,9 @@ namespace FtpServer.Tests
 		public void WrongPasswordAndExpiredUserAreRefused()
 		{
 			string output;
-			Assert.NotEqual(0, Sftp("alice", "wrong", null, "ls\n", out output));
+			Assert.NotEqual(0, ssh.Sftp("alice", "wrong", "ls\n", out output));
 			Assert.Contains("Permission denied", output);
-			Assert.NotEqual(0, Sftp("carol", FtpTestServer.Password, null, "ls\n", out output));
+			Assert.NotEqual(0, ssh.Sftp("carol", FtpTestServer.Password, "ls\n", out output));
 			Assert.Contains("Permission denied", output);
 		}
 
@@ -196,11 +135,11 @@ namespace FtpServer.Tests
 		{
 			File.WriteAllText(Path.Combine(server.Home("alice"), "key.txt"), "k");
 			string output;
-			Assert.True(Sftp("alice", null, "rsa", "ls\n", out output) == 0, output);
+			Assert.True(ssh.Sftp("alice", null, "ls\n", out output, SshTestServer.Key("rsa")) == 0, output);
 			Assert.Contains("key.txt", output);
-			Assert.True(Sftp("alice", null, "ecdsa", "ls\n", out output) == 0, output);
+			Assert.True(ssh.Sftp("alice", null, "ls\n", out output, SshTestServer.Key("ecdsa")) == 0, output);
 			Assert.Contains("key.txt", output);
-			Assert.NotEqual(0, Sftp("alice", null, "other", "ls\n", out output));
+			Assert.NotEqual(0, ssh.Sftp("alice", null, "ls\n", out output, SshTestServer.Key("other")));
 			Assert.Contains("Permission denied", output);
 		}
 
@@ -209,9 +148,9 @@ namespace FtpServer.Tests
 		{
 			File.WriteAllText(Path.Combine(dir, "scp.txt"), "by scp");
 			string output;
-			Assert.True(Run("scp", "alice", null, "rsa", null, out output, "-O", "scp.txt", "{user}:scp.txt") == 0, output);
+			Assert.True(ssh.Run("scp", "alice", null, SshTestServer.Key("rsa"), null, out output, "-O", "scp.txt", "{user}:scp.txt") == 0, output);
 			Assert.Equal("by scp", File.ReadAllText(Path.Combine(server.Home("alice"), "scp.txt")));
-			Assert.True(Run("scp", "alice", null, "rsa", null, out output, "-O", "{user}:scp.txt", "back.txt") == 0, output);
+			Assert.True(ssh.Run("scp", "alice", null, SshTestServer.Key("rsa"), null, out output, "-O", "{user}:scp.txt", "back.txt") == 0, output);
 			Assert.Equal("by scp", File.ReadAllText(Path.Combine(dir, "back.txt")));
 		}
 
@@ -220,10 +159,10 @@ namespace FtpServer.Tests
 		{
 			File.WriteAllText(Path.Combine(dir, "no.txt"), "no");
 			string output;
-			Assert.NotEqual(0, Run("scp", "dave", FtpTestServer.Password, null, null, out output, "-O", "no.txt", "{user}:no.txt"));
+			Assert.NotEqual(0, ssh.Run("scp", "dave", FtpTestServer.Password, null, null, out output, "-O", "no.txt", "{user}:no.txt"));
 			Assert.Contains("exec request failed", output);
 			Assert.False(File.Exists(Path.Combine(server.Home("dave"), "no.txt")));
-			Assert.NotEqual(0, Sftp("dave", FtpTestServer.Password, null, "ls\n", out output));
+			Assert.NotEqual(0, ssh.Sftp("dave", FtpTestServer.Password, "ls\n", out output));
 			Assert.Contains("subsystem request failed", output);
 		}
 
@@ -231,7 +170,7 @@ namespace FtpServer.Tests
 		public void TerminalShellAnswersAnExpressionAndExitsWithZero()
 		{
 			string output;
-			int code = Run("ssh", "alice", null, "rsa", "6*7\nexit\n", out output, "-tt", "{user}");
+			int code = ssh.Run("ssh", "alice", null, SshTestServer.Key("rsa"), "6*7\nexit\n", out output, "-tt", "{user}");
 
 			Assert.True(code == 0, output);
 			Assert.Contains("alice@", output);
@@ -242,7 +181,7 @@ namespace FtpServer.Tests
 		public void ShellIsRefusedWithTerminalOff()
 		{
 			string output;
-			Assert.NotEqual(0, Run("ssh", "bob", FtpTestServer.Password, null, null, out output, "-tt", "{user}"));
+			Assert.NotEqual(0, ssh.Run("ssh", "bob", FtpTestServer.Password, null, null, out output, "-tt", "{user}"));
 			Assert.Contains("PTY allocation request failed", output);
 			Assert.DoesNotContain("bob@", output);
 		}

@@ -26,16 +26,16 @@ namespace FtpServer.Tests
 		private const string LogDir = "/var/log/completeftp";
 
 		private readonly Server server;
-		private readonly string dir = Path.Combine(Path.GetTempPath(), "trigger-" + Guid.NewGuid().ToString("N"));
+		private readonly OpenSsh ssh;
+		private readonly string dir;
 		private readonly string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
 		private readonly long auditStart = File.Exists(Path.Combine(LogDir, "Audit.log")) ? new FileInfo(Path.Combine(LogDir, "Audit.log")).Length : 0;
 
 		public TriggerEventTests(Server server)
 		{
 			this.server = server;
-			Directory.CreateDirectory(dir);
-			File.WriteAllText(Path.Combine(dir, "askpass"), "#!/bin/sh\necho " + FtpTestServer.Password + "\n");
-			File.SetUnixFileMode(Path.Combine(dir, "askpass"), UnixFileMode.UserRead | UnixFileMode.UserExecute);
+			ssh = new OpenSsh(server.SshPort);
+			dir = ssh.Dir;
 		}
 
 		[Fact]
@@ -47,7 +47,7 @@ namespace FtpServer.Tests
 			using (FtpTestClient ftp = server.Connect())
 				Assert.StartsWith("230 ", ftp.LogIn("bob", FtpTestServer.Password));
 			string output;
-			Assert.True(Ssh("sftp", "bob", "ls\n", out output, "-b", "-", "{user}") == 0, output);
+			Assert.True(ssh.Sftp("bob", FtpTestServer.Password, "ls\n", out output) == 0, output);
 
 			Wait(() => server.Smtp.Subjects.Count >= 2);
 			Thread.Sleep(1000);
@@ -59,7 +59,7 @@ namespace FtpServer.Tests
 		{
 			File.WriteAllText(Path.Combine(dir, tag + ".bin"), "by sftp");
 			string output;
-			Assert.True(Ssh("sftp", "alice", "put " + tag + ".bin\nmkdir " + tag + "\n", out output, "-b", "-", "{user}") == 0, output);
+			Assert.True(ssh.Sftp("alice", FtpTestServer.Password, "put " + tag + ".bin\nmkdir " + tag + "\n", out output) == 0, output);
 			using (HttpClient client = Http())
 			{
 				string token = client.GetStringAsync("/fm/token.jss").Result;
@@ -87,7 +87,7 @@ namespace FtpServer.Tests
 				Assert.StartsWith("230 ", ftp.LogIn("alice", FtpTestServer.Password));
 			File.WriteAllText(Path.Combine(dir, tag + ".bin"), "audited bytes");
 			string output;
-			Assert.True(Ssh("sftp", "alice", "put " + tag + ".bin\nget " + tag + ".bin back.bin\n", out output, "-b", "-", "{user}") == 0, output);
+			Assert.True(ssh.Sftp("alice", FtpTestServer.Password, "put " + tag + ".bin\nget " + tag + ".bin back.bin\n", out output) == 0, output);
 			File.WriteAllText(Path.Combine(server.Home("alice"), tag + ".web"), "web");
 			using (HttpClient client = Http())
 			{
@@ -113,7 +113,7 @@ namespace FtpServer.Tests
 		{
 			// SCP uploads of a whole file, then of one that announces 1000 bytes and ends after 10
 			string output;
-			Ssh("ssh", "alice", "C0644 3 " + tag + ".ok\nabc\0C0644 1000 " + tag + ".cut\n0123456789", out output, "{user}", "scp -t /Home/alice");
+			ssh.Run("ssh", "alice", FtpTestServer.Password, null, "C0644 3 " + tag + ".ok\nabc\0C0644 1000 " + tag + ".cut\n0123456789", out output, "{user}", "scp -t /Home/alice");
 
 			string path = "/Home/alice/" + tag + ".cut";
 			Wait(() => Audit().Contains("\talice\tUploadFileFail\t" + path + "\t10\t"));
@@ -180,43 +180,6 @@ namespace FtpServer.Tests
 			for (int i = 0; i < 100 && !condition(); i++)
 				Thread.Sleep(200);
 			Assert.True(condition());
-		}
-
-		/// <summary>
-		/// Runs an OpenSSH program against the server as the user with the password; returns its
-		/// exit code and what it printed.
-		/// </summary>
-		private int Ssh(string program, string user, string input, out string output, params string[] args)
-		{
-			var info = new ProcessStartInfo(program)
-			{
-				RedirectStandardInput = true,
-				RedirectStandardOutput = true,
-				RedirectStandardError = true,
-				UseShellExecute = false,
-				WorkingDirectory = dir
-			};
-			info.Environment["SSH_ASKPASS"] = Path.Combine(dir, "askpass");
-			info.Environment["SSH_ASKPASS_REQUIRE"] = "force";
-			info.ArgumentList.Add(program == "ssh" ? "-p" : "-P");
-			info.ArgumentList.Add(server.SshPort.ToString());
-			foreach (string option in new[] { "StrictHostKeyChecking=no", "UserKnownHostsFile=/dev/null", "LogLevel=ERROR", "BatchMode=no", "PubkeyAuthentication=no" })
-			{
-				info.ArgumentList.Add("-o");
-				info.ArgumentList.Add(option);
-			}
-			foreach (string arg in args)
-				info.ArgumentList.Add(arg.Replace("{user}", user + "@127.0.0.1"));
-			using (Process process = Process.Start(info))
-			{
-				var text = process.StandardOutput.ReadToEndAsync();
-				var errors = process.StandardError.ReadToEndAsync();
-				process.StandardInput.Write(input);
-				process.StandardInput.Close();
-				Assert.True(process.WaitForExit(60000), program + " did not end");
-				output = text.Result + errors.Result;
-				return process.ExitCode;
-			}
 		}
 
 		/// <summary>
