@@ -344,9 +344,19 @@ namespace EnterpriseDT.Net.FtpServer.Core
                     log.Error("Restoring configuration from backup {0}", null, backupFile);
                     // The live file is replaced with the backup and the data set is reloaded from
                     // it, so memory and disk match again before the error is rethrown.
-                    File.Delete(filePath);
-                    File.Copy(backupFile, filePath);
-                    Reload();
+                    try
+                    {
+                        // Pooled connections can keep the SQLite file open, so they are closed
+                        // before the file is replaced.
+                        SQLiteConnection.ClearAllPools(true);
+                        File.Delete(filePath);
+                        File.Copy(backupFile, filePath);
+                        Reload();
+                    }
+                    catch (Exception restoreEx)
+                    {
+                        log.Error("Restoring configuration from backup failed", restoreEx);
+                    }
                     throw;
                 }
                 finally
@@ -376,11 +386,11 @@ namespace EnterpriseDT.Net.FtpServer.Core
                 }
                 catch (ConstraintException ex)
                 {
-                    // Constraint errors here are only logged and not thrown, so Overwrite goes on
-                    // to save whatever was merged.
+                    // Constraint errors here are logged and rethrown, so Overwrite restores from
+                    // the backup instead of saving a partial merge.
                     log.Error("Configuration overwrite error", ex);
                     log.Error(configDataSet.GetErrors());
-                    return;
+                    throw;
                 }
                 finally
                 {
