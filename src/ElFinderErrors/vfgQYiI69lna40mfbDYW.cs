@@ -271,7 +271,7 @@ public class DatabaseAuthenticator : DTRoot.Core.Authenticator
 		}
 
 		DataRow userRow = dt.Rows [0];
-		if (userRow.ItemArray.Length < 1 || userRow.ItemArray [0] == null)
+		if (userRow.ItemArray.Length < 1 || userRow.ItemArray [0] == null || userRow.ItemArray [0] is DBNull)
 		{
 			throw new EnterpriseDT.Net.FtpServer.Config.ConfigException ("User database returned empty row: {0}", userInfo.UserName);
 		}
@@ -343,6 +343,7 @@ public class DatabaseAuthenticator : DTRoot.Core.Authenticator
 			userData.Ed25519PublicKeys.Add (ToPublicKeyBytes (ed25519Key));
 		}
 
+		logInAsUserOverride = null;
 		if (!String.IsNullOrWhiteSpace (logInAsUser))
 		{
 			logInAsUserOverride = logInAsUser;
