@@ -615,6 +615,8 @@ namespace EnterpriseDT.Net.FtpServer.Config
                 processSettingsChanged(this, a);
             if (HasAuditChanges() && auditSettingsChanged != null)
                 auditSettingsChanged(this, a);
+            if (HasEventRecordingChanges() && eventRecordingSettingsChanged != null)
+                eventRecordingSettingsChanged(this, a);
         }
     }
 }
