@@ -67,7 +67,7 @@ namespace LOvBbrqiIW2ww9aETeh1
                 {
                     if (meta.Type != null && meta.Type.ToLower().StartsWith("file"))
                     {
-                        return ReadFileParameter(context.ParseResult.GetValueForArgument((Argument<string>)arg).ToString());
+                        return context.ParseResult.GetValueForArgument((Argument<string>)arg) is string argPath ? ReadFileParameter(argPath) : "null";
                     }
                     else if (meta.Type != null && meta.Type.ToLower().StartsWith("bool"))
                     {
@@ -124,7 +124,7 @@ namespace LOvBbrqiIW2ww9aETeh1
             {
                 if (meta.Type != null && meta.Type.ToLower().StartsWith("file"))
                 {
-                    return ReadFileParameter(context.ParseResult.GetValueForOption((Option<string>)option).ToString());
+                    return context.ParseResult.GetValueForOption((Option<string>)option) is string optionPath ? ReadFileParameter(optionPath) : "null";
                 }
                 else if (meta.Type != null && meta.Type.ToLower().StartsWith("bool"))
                 {
@@ -133,9 +133,8 @@ namespace LOvBbrqiIW2ww9aETeh1
                 else
                 {
                     var value = context.ParseResult.GetValueForOption((Option<string>)option);
-                    // Option strings are quoted without escaping, unlike argument strings that go
-                    // through Quote.
-                    return value != null ? $"\"{value}\"" : "null";
+                    // Option strings go through Quote, like argument strings.
+                    return value != null ? Quote(value) : "null";
                 }
             }
         }
