@@ -392,7 +392,8 @@ namespace EnterpriseDT.Net.Ftp
 				sshFTPClient.ProxySettings = value;
 				sshSCPClient.ProxySettings = value;
 				httpClient.ProxySettings = value;
-				value.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnProxySettingsChanged);
+				if (value != null)
+					value.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnProxySettingsChanged);
 				
 				if (changed) {
 					OnPropertyChanged("ProxySettings");
@@ -622,7 +623,7 @@ namespace EnterpriseDT.Net.Ftp
 		/// <param name="max">Maximum TLS version</param>
 		private void SetDotNETSSLVersion(SSLFTPSSLVersion min, SSLFTPSSLVersion max)
 		{
-			SecurityProtocolType securityProtocol = SecurityProtocolType.Tls; // TLS 1.0
+			SecurityProtocolType securityProtocol = (SecurityProtocolType)0; // none yet
 			SSLFTPSSLVersion minVer = min;
 			SSLFTPSSLVersion maxVer = max;
 			if (min == SSLFTPSSLVersion.DETECT) {
@@ -1614,7 +1615,8 @@ namespace EnterpriseDT.Net.Ftp
 		/// <returns>Status object representing the progress of the command</returns>
 		public virtual IAsyncResult BeginInvokeCommandSSH(string command, string[] arguments,
 				AsyncCallback callback, Object state) {
-			CheckFTPType(false);
+			if (ftpType != FileTransferProtocol.SCP)
+				CheckFTPType(false);
 			return BeginTask(MethodIdentifier.InvokeCommandSSH, false, callback, state, new object[]{command, arguments});
 		}
 		/// <summary>
@@ -1623,7 +1625,8 @@ namespace EnterpriseDT.Net.Ftp
 		/// <param name="asyncResult">The object returned by invoking BeginInvokeCommandSSH().</param>
 		/// <returns>Response received from the invoked command</returns>
 		public virtual string EndInvokeCommandSSH(IAsyncResult asyncResult) {
-			CheckFTPType(false);
+			if (ftpType != FileTransferProtocol.SCP)
+				CheckFTPType(false);
 			CheckAsyncResult(asyncResult, MethodIdentifier.InvokeCommandSSH);
 			((FTPTask)asyncResult).WaitForCompletion();
 			return (string)((FTPTask)asyncResult).GetResult();
