@@ -51,9 +51,8 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 				    	int b;
 				    	while( ( b = reader.ReadByte( ) ) >= 0 ) {
 				    		ms.WriteByte((byte)b);
-				    		// A line is only examined when its newline arrives, so a final END
-				    		// line with no trailing newline never closes its key and that key is
-				    		// silently dropped.
+				    		// A line is only examined when its newline arrives; a final line
+				    		// with no trailing newline is examined after the loop.
 				    		if(b==((int)'\n')) {							
 				    			string l = System.Text.Encoding.ASCII.GetString(ml.ToArray());
 								ml.SetLength(0);
@@ -71,6 +70,10 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 				    		} else {
 				    			ml.WriteByte((byte)b);
 				    		}
+				    	}
+				    	if(System.Text.Encoding.ASCII.GetString(ml.ToArray()).IndexOf("-----END ")>=0)
+				    	{
+				    		pairs.Add(GetKeyPair(ms.ToArray(), passphrase));
 				    	}
 				    }
 			}	
