@@ -2016,6 +2016,10 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 				{
 					cwd = cwd.Substring(0, idx);
 				}
+				else if (idx == 0)
+				{
+					cwd = "/";
+				}
 			}
 		}
 
