@@ -83,7 +83,7 @@ namespace EnterpriseDT.Net.Ftp.Ssh
 			StringBuilder result = new StringBuilder(base.ToString());
 			result.Append(Environment.NewLine).Append("absolutePath=").Append(path);
 			result.Append(Environment.NewLine).Append("flags=").Append(pflags);
-			result.Append(Environment.NewLine).Append("attributes=").Append(attributes.ToString());
+			result.Append(Environment.NewLine).Append("attributes=").Append(attributes);
 			return result.ToString();
 		}
 	}
