@@ -50,7 +50,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 			get { 
 				// Each read builds a fresh instance, so the validity window starts two days back
 				// from the current time and runs five years ahead.
-				return new CertificateInfo{CommonName = "localhost", Organization = "Company", OrganizationalUnit = "Department", Street="Street", Locality="Locality", State="State", Country="AU", NotBefore= DateTime.Now.AddDays(-2), NotAfter= DateTime.Now.AddYears(5), KeySize=1024} ;
+				return new CertificateInfo{CommonName = "localhost", Organization = "Company", OrganizationalUnit = "Department", Street="Street", Locality="Locality", State="State", Country="AU", NotBefore= DateTime.Now.AddDays(-2), NotAfter= DateTime.Now.AddYears(5), KeySize=2048} ;
 			}
 		}
 		
