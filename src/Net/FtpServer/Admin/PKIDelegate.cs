@@ -31,8 +31,8 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 			this.publicKeyFactory = new PublicKeyFactory ();
 		    this.server = server;
 		    this.session = session;   
-		    // Captured once when the object is built. Every later lookup of nodes and of the
-		    // default home dir uses this set, not the set passed to the methods.
+		    // Captured once when the object is built. Setting a home dir switches it to the set
+		    // that holds the user, and later lookups of nodes and of the default home dir use that set.
 		    this.configSet = server.ConfigDataSetReadOnly;
 		}
 
@@ -453,6 +453,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
             // A new row counts as not existing, so a home node already holding a different path is
             // an error. For a loaded row the node is moved to the new path instead.
             bool fromExisting = user.RowState != DataRowState.Added;
+            this.configSet = (ConfigDataSet) user.Table.DataSet;
 
 			foreach (ConfigDataSet.SiteUserRow siteUserRow in user.GetSiteUserRows())
 			{
