@@ -140,8 +140,9 @@ namespace EnterpriseDT.Net.FtpServer.Admin
             upgrader.Upgrade();
 
             ConfigStore store = new ConfigStore(tmpFilePath);
+            ConfigDataSet defaultConfig = store.LoadConfig();
             File.Delete(tmpFilePath);
-            return store.LoadConfig();
+            return defaultConfig;
         }
 
         public ConfigDataSet GetConfigChanges(Guid changeSetRowID)
