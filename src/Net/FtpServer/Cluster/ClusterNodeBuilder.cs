@@ -48,7 +48,7 @@ namespace EnterpriseDT.Net.FtpServer.Cluster
             // A separate copy of the primary connection is used only to poll the remote server
             // after it restarts, so the connections used during registration are not disturbed.
             tempConn = (SecureFTPConnection)pConn.Clone();
-            tempConn.ServerAddress = pConn.ServerAddress;
+            tempConn.ServerAddress = sConn.ServerAddress;
             registrationSteps = this.RegistrationSteps(configStore).GetEnumerator();
         }
 
