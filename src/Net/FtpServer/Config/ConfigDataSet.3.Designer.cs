@@ -237,7 +237,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 }
 
                 // order the tables so that the relationships won't fail
+                // (OrderTables lists children first, so parents are put first here)
                 tables = OrderTables(tables);
+                tables.Reverse();
 
                 // if generateDrop, write statement to drop any tables
                 if (generateDrop)
@@ -401,8 +403,8 @@ namespace EnterpriseDT.Net.FtpServer.Config {
         }
        
         /// <summary>
-        /// Returns the tables in an order that can be safely inserted into a SQL database,
-        /// starting with parents and ending with children.
+        /// Returns the tables in an order that can be safely deleted from a SQL database,
+        /// starting with children and ending with parents.
         /// </summary>
         public static List<DataTable> OrderTables(List<DataTable> tables)
         {
@@ -419,11 +421,11 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
         /// <summary>
         /// Splits tables in to non-cyclical and cyclical tables.  The non-cyclical
-        /// tables are ordered such that any parent tables come before child tables.
+        /// tables are ordered such that any child tables come before parent tables.
         /// </summary>
         /// <param name="tables">The tables to be reordered and split.</param>
         /// <param name="nonCyclical">The non-cyclical tables ordered such that 
-        /// parents preceed children.</param>
+        /// children preceed parents.</param>
         /// <param name="cyclical">The cyclical tables that have to be handled
         /// differently.</param>
         public static void OrderTables(List<DataTable> tables, out List<DataTable> nonCyclical, out List<DataTable> cyclical)
@@ -607,7 +609,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             }
             if (c.DataType == typeof(string))
             {
-                return ("\\" + c.DefaultValue + "\\");
+                return ("'" + Escape(c.DefaultValue.ToString()) + "'");
             }
             if (c.DataType == typeof(bool))
             {
