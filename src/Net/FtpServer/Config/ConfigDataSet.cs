@@ -260,6 +260,10 @@ namespace EnterpriseDT.Net.FtpServer.Config
             // Reverse search
 			DataRow result = Enumerable.Cast<DataRow>(table.Rows).FirstOrDefault(row =>
 			{
+				if (row.RowState == DataRowState.Deleted)
+				{
+					return false;
+				}
 				// First find match for id
 				if (idColumn != null && AreEqual(nameOrID, row[idColumn]))
 				{
@@ -666,7 +670,7 @@ namespace EnterpriseDT.Net.FtpServer.Config
                 SiteRow latestSite = null;
                 foreach (SiteRow site in Site.Rows)
                 {
-                    if (!site.System)
+                    if (site.RowState != DataRowState.Deleted && !site.System)
                     {
                         // System sites are ignored. With no other sites this returns null, and on
                         // equal times the earlier row in the table wins.
