@@ -62,9 +62,14 @@ namespace EnterpriseDT.Net.FtpServer.Console
                         
                         // Read response
                         var response = reader.ReadLine();
+                        string line;
+                        while (response != null && (line = reader.ReadLine()) != null)
+                        {
+                            response += "\n" + line;
+                        }
                         
-                        // Only the first reply line is read; the loop splits it in case it still
-                        // holds embedded line breaks.
+                        // All reply lines are read until the server closes the pipe; the loop
+                        // splits them again for logging.
                         if (log.DebugEnabled && !string.IsNullOrEmpty(response))
                         {
                             foreach (var responseLine in response.Trim().Replace("\r", "").Split('\n'))
