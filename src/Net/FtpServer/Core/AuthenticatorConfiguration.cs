@@ -43,13 +43,15 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			return AddField("profiles", new Dynamo()
 				.AddMethod("add", (string configuration) => {
 						// Snapshot taken before addProfile so the new profile is not compared
-						// against itself. Unlike the old API, a duplicate is not removed before
+						// against itself. As in the old API, a duplicate is removed before
 						// throwing.
 						var existing = getProfiles().ToArray();
 						var profile = addProfile(configuration);
 						var id = getID(profile);
-						if(existing.Any(m => getID(m) == id))
+						if(existing.Any(m => getID(m) == id)) {
+							removeProfile(profile);
 							throw new ArgumentException("A profile with the same ID already exists: " + id);
+						}
 						var d = MakeDynamo(profile);
 						TriggerPropertyChange("profiles.add", d);
 						return d;
