@@ -23,9 +23,9 @@ namespace EnterpriseDT.Net.FtpServer.Core {
 		public static ICollection<CustomCommandInfo> GetCustomCommandInfos(Type type) {
 			List<CustomCommandInfo> commands = new List<CustomCommandInfo>();
 			// DeclaredOnly means methods inherited from CustomCommands or PlugIn, such as
-			// Initialize and Dispose, are not listed; every other declared method, private ones
-			// included, becomes a command.
-			MethodInfo[] methods = type.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			// Initialize and Dispose, are not listed; every other declared public method
+			// becomes a command.
+			MethodInfo[] methods = type.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public);
 			foreach (MethodInfo m in methods) {
 				commands.Add(new CustomCommandInfo(m));
 			}
@@ -45,8 +45,8 @@ namespace EnterpriseDT.Net.FtpServer.Core {
 			IDynamicCommands dynamicCommands = plugIn as IDynamicCommands;
 			if (dynamicCommands != null)
 				return dynamicCommands.Invoke(methodName, arguments);
-			// Only public instance methods can be invoked here, so a non-public method listed by
-			// GetCustomCommandInfos cannot be called through this method.
+			// Only public instance methods can be invoked here, matching the methods listed by
+			// GetCustomCommandInfos.
 			return plugIn.GetType().InvokeMember(methodName,
 					BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod,
 					null, plugIn, arguments);
