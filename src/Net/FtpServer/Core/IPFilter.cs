@@ -287,7 +287,9 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 			if (mask.Contains(":"))
 				// IPv6 addresses cannot be matched with wildcards
-				return addressString.StartsWith(mask);
+				return IPAddress.TryParse(mask, out IPAddress maskAddress)
+					? maskAddress.Equals(IPAddress.Parse(addressString))
+					: addressString.StartsWith(mask);
 
 			// Use wildcard matching
 			string[] maskParts = mask.Split('.');
@@ -323,12 +325,13 @@ namespace EnterpriseDT.Net.FtpServer.Core
 						{
 							int index = maskPart.IndexOf('-');
 							// An open range start defaults to 1 and an open end to 255, so "-20"
-							// means 1 to 20. The range check returns at once, so octets after a
-							// range octet are never compared. A parse failure counts as no match.
+							// means 1 to 20. A value inside the range lets the comparison go on to
+							// the next octet. A parse failure counts as no match.
 							int lowerBound = index > 0 ? Int32.Parse(maskPart.Substring(0, index)) : 1;
 							int upperBound = index < maskPart.Length - 1 ? Int32.Parse(maskPart.Substring(index + 1)) : 255;
 							int val = Int32.Parse(adrPart);
-							return (lowerBound <= val && val <= upperBound);
+							if (!(lowerBound <= val && val <= upperBound))
+								return false;
 						}
 						catch (Exception) { return false; }
 					}
