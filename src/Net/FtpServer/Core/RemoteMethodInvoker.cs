@@ -79,7 +79,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 				// Serialize the invocation using the SoapFormatter
 				formatter.Serialize(m, remoteMethod);	
 				// Now write out the stream as a Base64 string
-				string soapBase64String = Convert.ToBase64String(m.GetBuffer());
+				string soapBase64String = Convert.ToBase64String(m.GetBuffer(), 0, (int)m.Length);
 				// It seems to be difficult to ensure that the SOAP is output from the
 				// serializer in a specific encoding, so to get around this problem, we
 				// base 64 encode it at this end and decode it at the other end.
