@@ -419,7 +419,11 @@ namespace EnterpriseDT.Net.FtpServer.Core {
         uniqueUserRow = NewUniqueUser(config);
       }
 
-      uniqueUserRow.PasswordResetTime = value.Value;
+      if (value == null) {
+        uniqueUserRow.SetPasswordResetTimeNull();
+      } else {
+        uniqueUserRow.PasswordResetTime = value.Value;
+      }
       if (uniqueUserRow.RowState == System.Data.DataRowState.Detached) {
         config.UniqueUser.AddUniqueUserRow(uniqueUserRow);
       }
@@ -495,9 +499,11 @@ namespace EnterpriseDT.Net.FtpServer.Core {
       }
 
       lock (sizeLock) {
-        if (sizeCache.ContainsKey(UserID)) {
-          diskUsage = sizeCache[UserID];
-          log.Debug("Disk-usage initialized from cache to {0}", diskUsage);
+        lock (sizeCache) {
+          if (sizeCache.ContainsKey(UserID)) {
+            diskUsage = sizeCache[UserID];
+            log.Debug("Disk-usage initialized from cache to {0}", diskUsage);
+          }
         }
         
         Node[] owned = GetOwnedNodes(session);
@@ -544,7 +550,9 @@ namespace EnterpriseDT.Net.FtpServer.Core {
         sizeWatchers.Clear();
         sizeWatcherValues.Clear();
         if (diskUsage >= 0) {
-          sizeCache[UserID] = diskUsage;
+          lock (sizeCache) {
+            sizeCache[UserID] = diskUsage;
+          }
         }
       }
     }
