@@ -157,6 +157,7 @@ namespace EnterpriseDT.Net.FtpServer.Email
                         "Check SMTP settings and SMTP server.", null, 1000, old.Subject);
 				}
 				messageQueue.Enqueue(message);
+				messageProcessing.Reset();
 								
 				messageAvailable.Set();
 
