@@ -88,15 +88,17 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.AWU
               {
                 int idx = mapping.IndexOf('=');
                 adGroupName = mapping.Substring(0, idx).Trim();
-                // Only the group name is trimmed; the login user keeps any surrounding spaces, and
-                // "=" with nothing after it gives an empty string rather than null.
-                logInAsUser = mapping.Substring(idx + 1);
+                // Both the group name and the login user are trimmed, and
+                // "=" with nothing after it gives null.
+                logInAsUser = mapping.Substring(idx + 1).Trim();
+                if (logInAsUser.Length == 0)
+                  logInAsUser = null;
               }
               else
               {
-                // A mapping with no "=" is kept untrimmed, so surrounding spaces stay in the group
+                // A mapping with no "=" is trimmed, so surrounding spaces are removed from the group
                 // name.
-                adGroupName = mapping;
+                adGroupName = mapping.Trim();
               }
 
               config.Groups.Add(new ADGroupMapping
