@@ -70,8 +70,9 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.AWU
     {
       _log.Debug("AWUAuthenticator.CheckUserName: user={0}", userInfo.UserName);
 
-      // The UPN is kept in its original form so Authenticate can try it first; _upn is never
-      // cleared here, so it only changes when another principal name arrives.
+      // The UPN is kept in its original form so Authenticate can try it first; _upn is
+      // cleared here whenever the name is not a principal name.
+      _upn = null;
       if (userInfo.UserName.IsPrincipalName())
       {
         _upn = userInfo.UserName;
