@@ -78,7 +78,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.AdminAPI
                                 current = JsValue.FromObject(engine.Engine, result);
                             }
                         }
-                        if(current == null || current.IsNull()) {
+                        if(current == null || current.IsNull() || current.IsUndefined()) {
                             throw new InvalidVirtualPathException("No such path {0}", currentPath);
                         }
                     }
