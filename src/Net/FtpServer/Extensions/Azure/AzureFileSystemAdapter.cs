@@ -524,13 +524,15 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Azure
           CloudFile fromFile = contextDirectory.GetFileReference(fromPath);
           CloudFile destFile = contextDirectory.GetFileReference(toPath);
           destFile.StartCopy(fromFile);
-          // Polls every 100 ms, refreshing attributes each time, and returns only once the server
-          // reports Success.
-          while (destFile.CopyState.Status != CopyStatus.Success)
+          // Polls every 100 ms, refreshing attributes each time, while the server reports Pending.
+          // Any final status other than Success is reported as an error.
+          while (destFile.CopyState.Status == CopyStatus.Pending)
           {
             Thread.Sleep(100);
             destFile.FetchAttributes();
           }
+          if (destFile.CopyState.Status != CopyStatus.Success)
+            throw new IOException("Copy did not complete: " + destFile.CopyState.Status);
         }
         else
         {
