@@ -269,11 +269,18 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.ElFinder {
 
         // image editing
         case "resize": {
-            // Unlike the other commands, this one has no guard for a missing target or mode. The
+            // Like the other commands, this one guards against a missing target or mode. The
             // numeric arguments are parsed with int.Parse and default to 0 when absent.
+            if (targetArgument == null) {
+              return ConnectorHelper.CreateMissingArgumentData("target");
+            }
             FullPath path = driver.ParsePath(targetArgument.Value);
 
-            string mode = arguments["mode"].Value;
+            WebAppArgument modeArgument = GetArgument(arguments, "mode");
+            if (IsMissingArgument(modeArgument)) {
+              return ConnectorHelper.CreateMissingArgumentData("mode");
+            }
+            string mode = modeArgument.Value;
             int degree = arguments.ContainsKey("degree") ? int.Parse(arguments["degree"].Value) : 0;
             int width = arguments.ContainsKey("width") ? int.Parse(arguments["width"].Value) : 0;
             int height = arguments.ContainsKey("height") ? int.Parse(arguments["height"].Value) : 0;
