@@ -181,6 +181,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.ElFinder {
 
       if (response.Tag != null) {
         ((AddResponse)response.Tag).Added.AddRange(addResponse.Added);
+        addResponse = (AddResponse)response.Tag;
       }
 
       response.SetResponseText(JsonSerializer.SerializeObject(addResponse));
