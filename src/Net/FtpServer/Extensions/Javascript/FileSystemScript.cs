@@ -634,6 +634,15 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Javascript
             api.AddMethod("onWriteBegin", () => new Dynamo().AddField("file", path));
             if (ExecuteHandler("onWriteBegin", session, out var r, path, session, node))
             {
+                // A local file opened for the upload is cut to nothing, or written at its end, as
+                // the mode asks; a resumed upload writes over it.
+                if (r is FileStream file)
+                {
+                    if (mode == VirtualFileMode.Create)
+                        file.SetLength(0);
+                    else if (mode == VirtualFileMode.Append)
+                        file.Seek(0, SeekOrigin.End);
+                }
                 // Unlike read, a null result here is returned as a null stream and does not fall
                 // back.
                 return (Stream) r;
