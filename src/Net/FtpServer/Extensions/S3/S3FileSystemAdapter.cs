@@ -801,6 +801,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.S3
 							s3 = new AmazonS3Client(s3Config);
 						}
 						sobj = s3;
+						session.Tags[skey] = s3;
 					}
 				}
 			}
