@@ -187,6 +187,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Saml {
 			EmailAddress = GetNodeValue<string>(doc, "/s:SAMLConfig/s:SAML20Federation/s:ServiceProvider/md:ContactPerson/md:EmailAddress");
 			TelephoneNumber = GetNodeValue<string>(doc, "/s:SAMLConfig/s:SAML20Federation/s:ServiceProvider/md:ContactPerson/md:TelephoneNumber");
 			SessionTimeout = GetNodeValue<int>(doc, "/s:SAMLConfig/s:Federation/s:SessionTimeout");
+			PreventOpenRedirectAttack = GetNodeValue<bool>(doc, "/s:SAMLConfig/s:Federation/s:PreventOpenRedirectAttack");
 			ChainValidation = GetNodeValue<bool>(doc, "/s:SAMLConfig/s:ChainValidation");
 
 			var idpMetadatas = SelectNode(doc, "/s:SAMLConfig/s:IDPMetadatas");
@@ -252,6 +253,8 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Saml {
 			SetNodeValue(doc, "/s:SAMLConfig/s:SAML20Federation/s:ServiceProvider/md:ContactPerson/md:EmailAddress", EmailAddress);
 			SetNodeValue(doc, "/s:SAMLConfig/s:SAML20Federation/s:ServiceProvider/md:ContactPerson/md:TelephoneNumber", TelephoneNumber);
 			SetNodeValue(doc, "/s:SAMLConfig/s:Federation/s:SessionTimeout", SessionTimeout);
+			if (SelectNode(doc, "/s:SAMLConfig/s:Federation/s:PreventOpenRedirectAttack") != null)
+				SetNodeValue(doc, "/s:SAMLConfig/s:Federation/s:PreventOpenRedirectAttack", PreventOpenRedirectAttack);
 			// The allowed audience is also kept equal to SiteUrl. It is written but never read
 			// back.
 			SetNodeValue(doc, "/s:SAMLConfig/s:Federation/s:AllowedAudienceUris/s:Audience", SiteUrl);
