@@ -143,7 +143,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Saml {
                     return Encoding.UTF8;
                 return Encoding.GetEncoding(encName);
             }
-            set { response.Headers["Content-Encoding"] = value.EncodingName; }
+            set { response.Headers["Content-Encoding"] = value.WebName; }
         }
         /// <summary>
         /// Both redirect overloads only set the redirect URL; processing does not stop when they
