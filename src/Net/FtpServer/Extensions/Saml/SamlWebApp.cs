@@ -26,6 +26,9 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Saml
     {
         static Logger Log = Logger.GetLogger("SamlWebApp");
 
+        // Guards the SAML library's static configuration and cache for the length of a request.
+        private static readonly object SamlStateLock = new object();
+
         public override bool RequiresAuthentication(string method, string path)
         {
             return false;
@@ -33,6 +36,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Saml
 
         internal override void Process(EnterpriseDT.Net.FtpServer.Http.WebAppContext context)
         {
+            lock (SamlStateLock)
             try
             {
                 // The SAML library traces through a shared static source; it is set once so its
@@ -50,7 +54,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Saml
                 SamlResponse response = new(context.GetResponse(), samlRequest);
 
                 // A fresh cache per request is stored in a static slot of the library, so
-                // concurrent requests overwrite each other's reference.
+                // requests are processed one at a time under SamlStateLock.
                 Cache cache = new Cache();
                 dk.nita.saml20.SamlRuntime.Cache = cache;
 
