@@ -66,6 +66,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
                 else
                 {
                     response.ContentType = mimeType;
+                    response.DownloadFile = fsPath;
                 }
 
                 response.SetLength(item.ExpectedFileSize);
