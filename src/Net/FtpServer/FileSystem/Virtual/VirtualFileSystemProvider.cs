@@ -591,8 +591,8 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Virtual
 
 			VirtualFileInfo virtualFile = (VirtualFileInfo)obj;
 
-			// Looks the group up by the file's OwnerID.
-			return ConfigDataSet.Group.FindByGroupID(virtualFile.OwnerID).Name;
+			// Looks the group up by the file's GroupID.
+			return ConfigDataSet.Group.FindByGroupID(virtualFile.GroupID).Name;
 		}
 	}
 }
