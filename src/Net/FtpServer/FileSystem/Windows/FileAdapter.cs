@@ -23,7 +23,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Windows
 			// the virtual file itself. If the latter, break it down into a folder portion
 			// inside node configuration and a file if around virtual path. If there
 			// is both a folder and a file name, throw an exception.
-			var nativePath = base.GetNativePath(session, node, path);
+			var nativePath = base.GetNativePath(session, node, "");
 			var name = nativePath.FileName;
 			// Any other virtual path names something other than the exposed file.
 			if (path != "" && path != name && path != "/" + name)
@@ -32,6 +32,10 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Windows
 			}
 			// since only one file can be exposed via FileAdapter, path
 			// should be empty (and not another file or folder)
+			if (path == "/" + name)
+			{
+				path = name;
+			}
 			if (path != null && path.Length > 0 && System.IO.Path.IsPathRooted(path))
 			{
 				throw new ArgumentException("Invalid folder-name: " + path, "path");
@@ -70,7 +74,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Windows
 			var realFileName = GetNativePath(session, node, path).Path;
 			// path should be node only so it should equal / or ''
 			var relFileName = System.IO.Path.GetFileName(realFileName);
-			// Requests for any other name report false rather than throwing.
+			// The node itself ("") reports false; any other name has thrown in GetNativePath.
 			if (path != relFileName && path != "/" + relFileName)
 			{
 				return false;
@@ -81,7 +85,7 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Windows
 		public override VirtualFileInfo[] GetFileInfos(ISession session, IFileSystemNode node, string path, string pattern)
 		{
 			// The listing is taken of the containing folder and filtered down to the exposed file.
-			var realDirOrFileName = GetNativePath(session, node, path).Path;
+			var realDirOrFileName = base.GetNativePath(session, node, path).Path;
 			// path should always be node, with node being the path of the actual file
 			if (!DirectoryExists(session, node, path))
 			{
