@@ -143,10 +143,13 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Windows
 		{
 			var configuration = GetNodeConfiguration(session, node, virtualPath);
 			FolderSettings result;
-			// The cache is a plain Dictionary with no lock.
-			if (!cache.TryGetValue(configuration, out result))
+			// The cache is a plain Dictionary guarded by a lock on itself.
+			lock (cache)
 			{
-				result = cache[configuration] = new FolderSettings(configuration);
+				if (!cache.TryGetValue(configuration, out result))
+				{
+					result = cache[configuration] = new FolderSettings(configuration);
+				}
 			}
 			return result;
 		}
