@@ -115,9 +115,12 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Windows
 						// The timer runs on a pool thread, so the log tag of the scheduling thread
 						// is reapplied there.
 						Logger.SetTag(logTag);
-						if (isConnected)
+						lock (connectionChangeLock)
 						{
-							Disconnect();
+							if (isConnected && contextCount == 0)
+							{
+								Disconnect();
+							}
 						}
 					} 
 					catch (Exception ex) 
