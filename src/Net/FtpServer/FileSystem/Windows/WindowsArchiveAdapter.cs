@@ -229,13 +229,17 @@ namespace EnterpriseDT.Net.FtpServer.FileSystem.Windows
 			IEnumerable<VirtualFileInfo> files = 
 				base.EnumerateFileInfos(session, node, path, pattern, recursive);
 			// This checks only the configuration flag, not the edition. Here the original zip
-			// entries are kept, and the folder views are appended after all files.
+			// entries are kept (unless the suffix is empty, as in GetFileInfos), and the folder
+			// views are appended after all files.
 			if (site != null && site.Configuration.ArchiveNavEnabled)
 			{
 				var zipFiles = files
 					.Where(file => IsZipFile(file.Name))
 					.Select(file => AsArchiveFolder(file));
-				files = files.Concat(zipFiles);
+				if (ArchiveNavSuffix == "")
+					files = files.Where(file => !IsZipFile(file.Name)).Concat(zipFiles);
+				else
+					files = files.Concat(zipFiles);
 			}
 			return files;
 		}
