@@ -142,7 +142,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
                     {
                         string path2 = PathUtil.Combine(path, indexname);
                         VirtualFile f2 = session.GetFilePath(path2, false);
-                        if (f2.IsReadPermitted(session))
+                        if (f2.IsFileOpenPermitted(session) && f2.IsReadPermitted(session))
                         {
                             log_.Debug("Doesn't require authentication because {0} has read-permission for index file {1}", session.UserName, f2.AbsolutePath);
                             return false;
