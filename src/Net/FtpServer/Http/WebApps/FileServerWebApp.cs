@@ -46,6 +46,11 @@ namespace EnterpriseDT.Net.FtpServer.Http.WebApps {
 				if (path == "/") {
 					return session.FullHomePath + '/';
 				}
+				foreach (string segment in filePath.Split('/', '\\')) {
+					if (segment == "..") {
+						throw new WebAppException("Invalid path.");
+					}
+				}
 				path = PathUtil.Combine(session.FullHomePath, filePath);
 				if (filePath.EndsWith("/") && !path.EndsWith("/")) {
 					path += '/';
