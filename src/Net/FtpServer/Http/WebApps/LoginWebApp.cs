@@ -22,7 +22,9 @@ namespace EnterpriseDT.Net.FtpServer.Http.WebApps {
 			if (IsBasicAuthentication) {
 				string redirectUrl = request["redirect"];
 
-				if (redirectUrl != null) {
+				if (redirectUrl != null && redirectUrl.StartsWith("/", System.StringComparison.Ordinal)
+					&& !redirectUrl.StartsWith("//", System.StringComparison.Ordinal)
+					&& !redirectUrl.StartsWith("/\\", System.StringComparison.Ordinal)) {
 					logger.Debug("LoginWebApp set redirectUrl from request argument");
 					response.RedirectUrl = redirectUrl;
 					return;
