@@ -245,7 +245,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 				cc.SendData(arr, 0, count);
 				count = outputStream.Read(arr, 0, 4196);
 			}
-			if((this.Connection == ConnectionType.Close) && !cc.DataSocketConnected)
+			if(this.Connection == ConnectionType.Close)
 				cc.SocketError(SocketError.Success);
 
 			// This is only set after the whole buffer is copied, and a second Send then throws.
@@ -475,7 +475,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 				int idx = cookie.IndexOf('=');
 				// Pairs with no name or nothing after '=' are skipped, so "a=1; b=; =c" keeps only
 				// a. A later duplicate name replaces the earlier one.
-				if(idx > 0 && idx < cookie.Length-1)
+				if(idx > 0 && idx < cookie.Length-1 && cookie.Substring(0, idx).Trim().Length > 0)
 				{
 					Add(new RequestCookie(
 						cookie.Substring(0, idx).Trim(),
