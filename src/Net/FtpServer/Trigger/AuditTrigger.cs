@@ -258,7 +258,8 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
 			{
 				if (string.IsNullOrEmpty(filename))
 					return null;
-				return DateTime.ParseExact(filename.Replace(auditFileExtension, "").Replace(auditFilePrefix, "").TrimStart('.'), DATE_FORMAT.TrimStart('.'), null);
+				string name = string.IsNullOrEmpty(auditFileExtension) ? filename : filename.Replace(auditFileExtension, "");
+				return DateTime.ParseExact(name.Replace(auditFilePrefix, "").TrimStart('.'), DATE_FORMAT.TrimStart('.'), null);
 			}
 			catch (FormatException)
 			{ }
