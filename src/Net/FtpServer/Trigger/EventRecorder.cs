@@ -85,12 +85,12 @@ public class EventRecorder : Trigger {
     public override void Dispose() {
         base.Dispose();
         if (_cancellationTokenSource != null) {
-            _cancellationTokenSource.Cancel();
             try {
                 // Waits for the writer thread while holding the semaphore, so
                 // EnsureRecordingThreadRunning cannot start a new thread during shutdown. The
                 // connection pool and queue are disposed after that.
                 _semaphore.Wait();
+                _cancellationTokenSource.Cancel();
                 _recordEventsThread?.Join();
             } catch (AggregateException e) {
                 if (e.InnerException is TaskCanceledException) {
@@ -180,10 +180,9 @@ public class EventRecorder : Trigger {
                 _cancellationTokenSource = new CancellationTokenSource();
 
                 var me = this;
-                // Thread runs the async method and discards the returned Task. The thread
-                // therefore ends at the first await that actually yields, and the rest continues
-                // on the thread pool. IsAlive can then read false while writing is still in
-                // progress, so a second writer could be started.
+                // Thread runs the async method and discards the returned Task. The method waits
+                // synchronously, so the thread stays alive for as long as writing is in
+                // progress, and IsAlive reflects whether a writer is running.
                 me._recordEventsThread = new Thread(() => RecordEventsThread(_cancellationTokenSource.Token)) {
                     Priority = ThreadPriority.BelowNormal,
                     Name = $"{nameof(EventRecorder)}#{_nextThreadID++}",
@@ -232,7 +231,7 @@ public class EventRecorder : Trigger {
                                 break;
                             } catch (Exception e2) {
                                 Logger.Warn("Failed to create events database, will retry in 1 second", e2);
-                                await Task.Delay(TimeSpan.FromSeconds(1), cancellationToken);
+                                cancellationToken.WaitHandle.WaitOne(TimeSpan.FromSeconds(1));
                             }
                         } while (!cancellationToken.IsCancellationRequested);
                     } else {
@@ -395,6 +394,7 @@ public class EventRecorder : Trigger {
             Logger.Debug("Importing audit logs into events database");
             int totalEvents = 0;
             SQLiteTransaction? trans = null;
+            bool completed = false;
 
             try {
                 SetImportStatus(ImportStatus.Processing);
@@ -427,8 +427,8 @@ public class EventRecorder : Trigger {
                     // Complete and resumes, skipping files already recorded.
                     if (cancellationToken.IsCancellationRequested) return false;
 
-                    // trans may be null here after a commit at an exact multiple of 1000 in the
-                    // previous file, so a fresh transaction is opened before the lookup.
+                    // trans may be null here after the commit of the previous file, so a fresh
+                    // transaction is opened before the lookup.
                     trans ??= _sqliteConnectionPool.GetTransaction();
                     if (IsFileImported(path, trans)) {
                         Logger.Debug("{0} already imported", path);
@@ -463,15 +463,6 @@ public class EventRecorder : Trigger {
                             InsertEventDatum(data, auditFileID, trans);
                             numLogEvents++;
                             totalEvents++;
-                            // Commits every 1000 inserted rows across all files, not per file. For
-                            // example, 2500 events give commits at 1000 and 2000, and the last 500
-                            // are committed in the finally block. After each commit trans is null,
-                            // so the next use opens a new transaction.
-                            if (totalEvents % 1000 == 0) {
-                                // commit transaction every 1000 rows
-                                trans.Commit();
-                                trans = null;
-                            }
                             if (totalEvents > 0 && totalEvents % 10000 == 0) {
                                 Logger.Info($"Imported {totalEvents:N0} audit events...");
                             }
@@ -487,19 +478,27 @@ public class EventRecorder : Trigger {
 
                     trans ??= _sqliteConnectionPool.GetTransaction();
                     UpdateAuditFileEntry(auditFileID, numLogEvents, fromTime, toTime, trans);
+                    // Each file is committed as a whole, together with its AuditFile row. After
+                    // the commit trans is null, so the next use opens a new transaction.
+                    trans.Commit();
+                    trans = null;
                     AuditFileCount++;
                     Logger.Debug("Imported {0}", path);
                 }
 
                 SetImportStatus(ImportStatus.Complete);
+                completed = true;
             } catch (Exception e) {
                 Logger.Error("Error while importing audit data. Aborting...");
                 throw;
             } finally {
-                // Commits whatever is pending, both on success and while an exception unwinds. An
-                // AuditFile row inserted since the last commit can therefore persist, with its
-                // EventCount never updated.
-                trans?.Commit();
+                // Commits whatever is pending on success. On an exception or cancellation the
+                // pending file is rolled back, so it is imported again on the next run.
+                if (completed) {
+                    trans?.Commit();
+                } else {
+                    trans?.Rollback();
+                }
                 if (totalEvents > 0) {
                     Logger.Info($"Imported a total of {totalEvents} audit events into events database");
                 }
