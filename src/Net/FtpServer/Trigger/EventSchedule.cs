@@ -98,13 +98,16 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
                 ParseSpecificTimesString(cronSchedule, ref times);
                 foreach(var timestamp in times)
                 {
-                    if (timestamp > DateTime.Now)
+                    if (timestamp > baseTime)
                         dates.Add(timestamp);
                 }
             }
             // Listed timestamps may appear in any order, so the result is sorted before it is
             // returned.
             dates.Sort();
+            int count = Math.Max(n, 0);
+            if (dates.Count > count)
+                dates.RemoveRange(count, dates.Count - count);
             return dates.ToArray();
         }
     }
