@@ -74,7 +74,14 @@ namespace EnterpriseDT.Net.FtpServer.Trigger
                         {
                             Dynamo oldItemData = new Dynamo();
                             messageData.AddField(SanitizeReflectionFieldName("%MovedFrom%"), oldItemData);
-                            FillFileInfo(oldItemData, oldPath, false, session, triggerEvent);
+                            try
+                            {
+                                FillFileInfo(oldItemData, oldPath, false, session, triggerEvent);
+                            }
+                            catch (Exception ex)
+                            {
+                                logger.Debug(ex.Message);
+                            }
                         }
 
                         messageData.AddField(SanitizeReflectionFieldName("%TransferStatus%"), succeeded ? "success" : "failure");
