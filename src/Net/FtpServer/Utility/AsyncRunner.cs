@@ -40,7 +40,20 @@ namespace EnterpriseDT.Net.FtpServer.Utility
 			}
 			else
 			{
-				RunBackground(runner);
+				RunBackground(() =>
+				{
+					try
+					{
+						runner.Invoke();
+					}
+					catch (Exception ex)
+					{
+						if (errorHandler != null)
+							errorHandler.Invoke(ex);
+						else if (AsyncRunner.errorHandler != null)
+							AsyncRunner.errorHandler.Invoke(ex);
+					}
+				});
 			}
 		}
 		/** Run the task in a background thread */
@@ -72,7 +85,7 @@ namespace EnterpriseDT.Net.FtpServer.Utility
 				}
 			};
 			// Without a control, or when already on the UI thread, the runner is called directly.
-			// In that case exceptions skip the error handlers and reach the caller.
+			// In that case exceptions still go to the error handlers.
 			if (_guiControl != null && _guiControl.InvokeRequired)
 			{
 				// Invoke blocks the caller until the UI thread has run the wrapper.
@@ -80,7 +93,7 @@ namespace EnterpriseDT.Net.FtpServer.Utility
 			}
 			else
 			{
-				runner.Invoke();
+				win.Invoke();
 			}
 		}
 
