@@ -363,12 +363,12 @@ namespace EnterpriseDT.Net.FtpServer.Utility {
         }
 
         /// <summary>
-        /// Properties compare the getter's current value with Equals, so a property whose getter
-        /// returns null throws here.
+        /// Properties compare the getter's current value with Equals; a null value matches only a
+        /// null item value.
         /// </summary>
         public bool Contains(KeyValuePair<string, object> item) {
             return fields.Contains(item) ||
-                   (properties.ContainsKey(item.Key) && properties[item.Key].Getter().Equals(item.Value)) ||
+                   (properties.ContainsKey(item.Key) && object.Equals(properties[item.Key].Getter(), item.Value)) ||
                    (methods.ContainsKey(item.Key) && methods[item.Key].Del.Equals(item.Value));
         }
 
@@ -418,7 +418,7 @@ namespace EnterpriseDT.Net.FtpServer.Utility {
         /// </summary>
         public bool Remove(KeyValuePair<string, object> item) {
             return fields.Remove(item.Key) ||
-                   (properties.ContainsKey(item.Key) && properties[item.Key].Getter().Equals(item.Value) &&
+                   (properties.ContainsKey(item.Key) && object.Equals(properties[item.Key].Getter(), item.Value) &&
                     properties.Remove(item.Key)) ||
                    (methods.ContainsKey(item.Key) && methods[item.Key].Del.Equals(item.Value) &&
                     methods.Remove(item.Key));
