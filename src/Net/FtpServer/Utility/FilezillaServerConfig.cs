@@ -78,12 +78,12 @@ namespace EnterpriseDT.Net.FtpServer.Utility
 			XmlDocument doc = new XmlDocument();
 			doc.Load(configFile);
 
-			if (doc.FirstChild.LocalName != "FileZillaServer")
+			if (doc.DocumentElement == null || doc.DocumentElement.LocalName != "FileZillaServer")
 			{
 				throw new Exception("Not a Filezilla configuration file");
 			}
 
-			foreach (XmlNode node in doc.FirstChild.ChildNodes)
+			foreach (XmlNode node in doc.DocumentElement.ChildNodes)
 			{
 				if (node.LocalName == "Settings")
 				{
