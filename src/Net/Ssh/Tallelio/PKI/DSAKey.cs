@@ -117,6 +117,7 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
 
     internal static DSAKeyPair GenerateNew() {
       using (var dsa = DSA.Create()) {
+        dsa.KeySize = STANDARD_BIT_LENGTH;
         // ExportParameters(true) includes the private X. The pair is built before the using block
         // disposes the platform key.
         return new DSAKeyPair(dsa.ExportParameters(true));
