@@ -1005,7 +1005,7 @@ namespace QvoSSxqse4bi1prHisxd
                     var ext = cert.Extensions[ "2.5.29.17" ];
                     if ( ext == null)
                         return null;
-                    return new AsnEncodedData( ext.RawData).Format(true);
+                    return new AsnEncodedData( ext.Oid, ext.RawData).Format(true);
                 })
 
                 .AddProperty<string>("serialNumber", () =>{
