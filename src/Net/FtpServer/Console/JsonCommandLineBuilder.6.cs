@@ -161,7 +161,7 @@ namespace EnterpriseDT.Net.FtpServer.Console
                     // well.
                     if (meta.Type != null && meta.Type.ToLower().StartsWith("file"))
                     {
-                        return GetFileObject(context.ParseResult.GetValueForArgument<string>((Argument<string>)arg).ToString());
+                        return context.ParseResult.GetValueForArgument<string>((Argument<string>)arg) is string argPath ? GetFileObject(argPath) : "null";
                     }
                     if (meta.Type != null && meta.Type.ToLower().StartsWith("bool"))
                     {
@@ -221,7 +221,7 @@ namespace EnterpriseDT.Net.FtpServer.Console
             {
                 if (meta.Type != null && meta.Type.ToLower().StartsWith("file"))
                 {
-                    return GetFileObject(context.ParseResult.GetValueForOption<string>((Option<string>)opt).ToString());
+                    return context.ParseResult.GetValueForOption<string>((Option<string>)opt) is string optPath ? GetFileObject(optPath) : "null";
                 }
                 if (meta.Type != null && meta.Type.ToLower().StartsWith("bool"))
                 {
