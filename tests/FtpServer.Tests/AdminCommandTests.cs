@@ -303,6 +303,18 @@ namespace FtpServer.Tests
 			list = server.Ok("site", "ipfilter", "list", "Default Site");
 			Assert.DoesNotContain("10.1.0.0/16", list);
 			Assert.Contains("192.0.2.7", list);
+
+			// a range in the second octet still leaves the last octet to compare: 127.0-1.0.2 is not this client
+			string near = server.Json("site", "ipfilter", "add", "Default Site", "127.0-1.0.2", "--action", "deny").GetProperty("id").GetString();
+			try
+			{
+				using (var client = new FtpTestClient(server.FtpPort(), false))
+					Assert.StartsWith("220", client.Greeting);
+			}
+			finally
+			{
+				server.Ok("site", "ipfilter", "remove", "Default Site", near);
+			}
 		}
 
 		[Fact]
