@@ -309,6 +309,13 @@ namespace EnterpriseDT.Net.FtpServer.Http
                     // becomes "/docs/a.txt", then "docs/a.txt", and is then combined with the node
                     // root. A request path shorter than Path makes Substring throw.
                     string filePath = requestPath.Substring(Path.Length);
+                    // Parent segments (an escaped "..%2f" is unescaped above) would lead out of
+                    // the web app's folder.
+                    foreach (string segment in filePath.Split('/', '\\'))
+                    {
+                        if (segment == "..")
+                            throw new WebAppException("Invalid path.");
+                    }
                    
                     // The leading separator is removed so that Combine treats the remainder as
                     // relative to fsPath; a bare "/" is kept.
