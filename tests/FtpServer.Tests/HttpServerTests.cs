@@ -43,6 +43,11 @@ namespace FtpServer.Tests
 				Assert.Equal(HttpStatusCode.OK, response.StatusCode);
 				Assert.Equal("text/plain", response.Content.Headers.ContentType.MediaType);
 				Assert.Equal("hello over http", response.Content.ReadAsStringAsync().Result);
+
+				// a pair without a name in the Cookie header is passed over, not the request
+				HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, "/files/hello.txt");
+				request.Headers.TryAddWithoutValidation("Cookie", "a=1; =c");
+				Assert.Equal("hello over http", client.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
 			}
 		}
 
