@@ -200,6 +200,25 @@ namespace FtpServer.Tests
 		}
 
 		[Fact]
+		public void FileFolderListsAndServesItsOneFile()
+		{
+			FtpSession bob = LogIn(AddUser("bob"));
+			string data = Path.Combine(dir, "data");
+			ConfigDataSet.NodeRow node = AddFolder(null, "report", data, "r-xr-xr-x", SystemGuids.AdminUser, SystemGuids.AdminsGroup);
+			File.WriteAllText(Path.Combine(data, "report.txt"), "hello");
+			File.WriteAllText(Path.Combine(data, "other.txt"), "other");
+			// A folder of the file adapter, configured with the path of the one file it shows
+			ConfigDataSet.PlugInRow plugIn = HttpServerTests.Server.AddPlugIn(config, SqliteConfigStore.FileSystemPlugInType,
+				"File", "EnterpriseDT.Net.FtpServer.FileSystem.Windows.FileAdapter", null);
+			node.NodeTypeID = config.NodeType.AddNodeTypeRow(Guid.NewGuid(), plugIn, "File", true, false, true, DateTime.Now, DateTime.Now, null).NodeTypeID;
+			node.Configuration = Path.Combine(data, "report.txt");
+
+			Assert.Equal("report.txt", GetFile(bob, "/report").GetFileInfos(bob, null).Single().Name);
+			using (StreamReader reader = new StreamReader(GetFile(bob, "/report/report.txt").GetInputStream(bob)))
+				Assert.Equal("hello", reader.ReadToEnd());
+		}
+
+		[Fact]
 		public void CreatingAFolderWithWriteRightsMakesItOnDisk()
 		{
 			Guid userID = AddUser("bob");
