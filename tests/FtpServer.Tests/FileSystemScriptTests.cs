@@ -137,6 +137,24 @@ namespace FtpServer.Tests
 		}
 
 		[Fact]
+		public void UploadToTheFileOfOnWriteBeginReplacesOrAppends()
+		{
+			string data = AddScriptedFolder(
+				"function onWriteBegin(path, session, node) { return { file: '" + Path.Combine(dir, "data", "up.txt") + "' }; }");
+			config.Node.Cast<ConfigDataSet.NodeRow>().Single(n => n.Name == "scripted").Permissions = "rwxrwxrwx";
+			File.WriteAllText(Path.Combine(data, "up.txt"), "a longer old text");
+			FtpSession admin = LogIn();
+			VirtualFile file = site.VirtualFileSystem.GetFile(admin, "/scripted/up.txt");
+
+			using (StreamWriter writer = new StreamWriter(file.GetOutputStream(admin, VirtualFileMode.Create)))
+				writer.Write("new");
+			Assert.Equal("new", File.ReadAllText(Path.Combine(data, "up.txt")));
+			using (StreamWriter writer = new StreamWriter(file.GetOutputStream(admin, VirtualFileMode.Append)))
+				writer.Write(" and more");
+			Assert.Equal("new and more", File.ReadAllText(Path.Combine(data, "up.txt")));
+		}
+
+		[Fact]
 		public void WithoutHandlersTheFolderAdapterServes()
 		{
 			string data = AddScriptedFolder("var unused = 1;");
