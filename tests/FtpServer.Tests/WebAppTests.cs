@@ -127,6 +127,12 @@ namespace FtpServer.Tests
 					Assert.Equal(bytes, anonymous.GetByteArrayAsync("/share/" + code).Result);
 					Assert.Equal(HttpStatusCode.NotFound, anonymous.GetAsync("/share/AAAAAAAAAAA").Result.StatusCode);
 				}
+
+				// a file of a known type (text/plain), named by its link and name, comes whole too
+				link = Get(client, "/api?method=ShareFile&path=notes.txt").GetProperty("Result").GetString();
+				File.WriteAllText(Path.Combine(folder, "notes.txt"), "shared notes");
+				using (HttpClient anonymous = Client(null, null))
+					Assert.Equal("shared notes", anonymous.GetStringAsync(link.Substring(link.IndexOf("/share/")) + "/notes.txt").Result);
 			}
 		}
 
