@@ -9,9 +9,9 @@ namespace EnterpriseDT.Net.FtpServer.Config.ConfigDataSetTableAdapters
 	public partial class UserTableAdapter
 	{
 		private SQLiteDataAdapter _adapter;
-		private SQLiteConnection eZ1IrxgA8NA;
+		private SQLiteConnection _connection;
 		private DbTransaction _transaction;
-		private SQLiteCommand[] ybbIrNiUAP7;
+		private SQLiteCommand[] _commandCollection;
 		private bool _clearBeforeFill;
 
 		public UserTableAdapter()
@@ -33,13 +33,13 @@ namespace EnterpriseDT.Net.FtpServer.Config.ConfigDataSetTableAdapters
 		{
 			get
 			{
-				if (this.eZ1IrxgA8NA == null)
+				if (this._connection == null)
 					this.InitConnection();
-				return this.eZ1IrxgA8NA;
+				return this._connection;
 			}
 			set
 			{
-				this.eZ1IrxgA8NA = value;
+				this._connection = value;
 				this.Adapter.InsertCommand.Connection = value;
 				this.Adapter.DeleteCommand.Connection = value;
 				this.Adapter.UpdateCommand.Connection = value;
@@ -66,9 +66,9 @@ namespace EnterpriseDT.Net.FtpServer.Config.ConfigDataSetTableAdapters
 		{
 			get
 			{
-				if (this.ybbIrNiUAP7 == null)
+				if (this._commandCollection == null)
 					this.InitCommandCollection();
-				return this.ybbIrNiUAP7;
+				return this._commandCollection;
 			}
 		}
 

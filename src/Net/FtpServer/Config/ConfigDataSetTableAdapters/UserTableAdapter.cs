@@ -9,8 +9,8 @@ namespace EnterpriseDT.Net.FtpServer.Config.ConfigDataSetTableAdapters {
         private void InitConnection() {
             // The connection string is read from application settings once, here, so a later
             // change to the setting does not reach an adapter that already exists.
-            this.eZ1IrxgA8NA = new global::Devart.Data.SQLite.SQLiteConnection();
-            this.eZ1IrxgA8NA.ConnectionString = global::EnterpriseDT.Net.FtpServer.Properties.Settings.Default.configConnectionString;
+            this._connection = new global::Devart.Data.SQLite.SQLiteConnection();
+            this._connection.ConnectionString = global::EnterpriseDT.Net.FtpServer.Properties.Settings.Default.configConnectionString;
         }
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -18,19 +18,19 @@ namespace EnterpriseDT.Net.FtpServer.Config.ConfigDataSetTableAdapters {
         private void InitCommandCollection() {
             // Only one select command is defined, so Fill and GetData always read the whole Usr
             // table, with no filter.
-            this.ybbIrNiUAP7 = new global::Devart.Data.SQLite.SQLiteCommand[1];
-            this.ybbIrNiUAP7[0] = new global::Devart.Data.SQLite.SQLiteCommand();
-            this.ybbIrNiUAP7[0].Connection = this.Connection;
+            this._commandCollection = new global::Devart.Data.SQLite.SQLiteCommand[1];
+            this._commandCollection[0] = new global::Devart.Data.SQLite.SQLiteCommand();
+            this._commandCollection[0].Connection = this.Connection;
             // The line breaks and runs of spaces inside the SQL are only whitespace. The column
             // order here matches the parameter order used by Insert (UserID at 0 through
             // SSHPublicKeyEd25519 at 41), so keep the two in step when adding or moving a column.
-            this.ybbIrNiUAP7[0].CommandText = "SELECT        UserID, UserName, PasswordHash, AuthenticationTypeID, AuthorizationTypeID, FullName, Description, Enabled, LanguageID, CreatedTime, ModifiedTime, System, SSHPublicKeyRSA, SSHPublicKeyDSA, SSLCertificate, \r\n" +
+            this._commandCollection[0].CommandText = "SELECT        UserID, UserName, PasswordHash, AuthenticationTypeID, AuthorizationTypeID, FullName, Description, Enabled, LanguageID, CreatedTime, ModifiedTime, System, SSHPublicKeyRSA, SSHPublicKeyDSA, SSLCertificate, \r\n" +
                 "                         PasswordEncrypted, Email, FTPEnabled, FTPSEnabled, SFTPEnabled, SCPEnabled, QuotaStorage, QuotaSpeedDownload, QuotaSpeedUpload, SSHTerminalEnabled, HTTPEnabled, HTTPSEnabled, Permissions, ExpiryDate, \r\n" +
                 "                         ChangeSetID, SSHForwardingEnabled, JSSEnabled, SharingEnabled, SSHAuthTypes, SSHTerminalShell, FileEncryptionMode, HomeDirIsRoot, SSHPublicKeyECDSA, ReportDecryptedSize, TwoFactorAuthEnabled, \r\n" +
                 "                         PasswordChangeTime, SSHPublicKeyEd25519\r\n" +
                 "FROM            Usr";
             // The command runs as plain SQL text, not as a stored procedure.
-            this.ybbIrNiUAP7[0].CommandType = global::System.Data.CommandType.Text;
+            this._commandCollection[0].CommandType = global::System.Data.CommandType.Text;
         }
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
