@@ -889,10 +889,10 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             private global::System.Data.DataColumn columnModifiedTime;
             
             private global::System.Data.DataColumn columnChangeSetID;
-            private AuthenticatorRowChangeEventHandler bnq;
-            private AuthenticatorRowChangeEventHandler bnr;
-            private AuthenticatorRowChangeEventHandler bns;
-            private AuthenticatorRowChangeEventHandler bnt;
+            private AuthenticatorRowChangeEventHandler authenticatorRowChanging;
+            private AuthenticatorRowChangeEventHandler authenticatorRowChanged;
+            private AuthenticatorRowChangeEventHandler authenticatorRowDeleting;
+            private AuthenticatorRowChangeEventHandler authenticatorRowDeleted;
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "17.0.0.0")]

@@ -6,10 +6,10 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
         /// <summary>The Authenticator table.</summary>
         public partial class AuthenticatorDataTable {
-            public event AuthenticatorRowChangeEventHandler AuthenticatorRowChanging { add { bnq += value; } remove { bnq -= value; } }
-            public event AuthenticatorRowChangeEventHandler AuthenticatorRowChanged { add { bnr += value; } remove { bnr -= value; } }
-            public event AuthenticatorRowChangeEventHandler AuthenticatorRowDeleting { add { bns += value; } remove { bns -= value; } }
-            public event AuthenticatorRowChangeEventHandler AuthenticatorRowDeleted { add { bnt += value; } remove { bnt -= value; } }
+            public event AuthenticatorRowChangeEventHandler AuthenticatorRowChanging { add { authenticatorRowChanging += value; } remove { authenticatorRowChanging -= value; } }
+            public event AuthenticatorRowChangeEventHandler AuthenticatorRowChanged { add { authenticatorRowChanged += value; } remove { authenticatorRowChanged -= value; } }
+            public event AuthenticatorRowChangeEventHandler AuthenticatorRowDeleting { add { authenticatorRowDeleting += value; } remove { authenticatorRowDeleting -= value; } }
+            public event AuthenticatorRowChangeEventHandler AuthenticatorRowDeleted { add { authenticatorRowDeleted += value; } remove { authenticatorRowDeleted -= value; } }
 
             public global::System.Data.DataColumn EnabledColumn { get { return this.columnEnabled; } }
             public global::System.Data.DataColumn ConfigurationColumn { get { return this.columnConfiguration; } }
@@ -107,26 +107,26 @@ namespace EnterpriseDT.Net.FtpServer.Config {
 
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if (this.bnr != null)
-                    this.bnr(this, new AuthenticatorRowChangeEvent((AuthenticatorRow)e.Row, e.Action));
+                if (this.authenticatorRowChanged != null)
+                    this.authenticatorRowChanged(this, new AuthenticatorRowChangeEvent((AuthenticatorRow)e.Row, e.Action));
             }
 
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if (this.bnq != null)
-                    this.bnq(this, new AuthenticatorRowChangeEvent((AuthenticatorRow)e.Row, e.Action));
+                if (this.authenticatorRowChanging != null)
+                    this.authenticatorRowChanging(this, new AuthenticatorRowChangeEvent((AuthenticatorRow)e.Row, e.Action));
             }
 
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if (this.bnt != null)
-                    this.bnt(this, new AuthenticatorRowChangeEvent((AuthenticatorRow)e.Row, e.Action));
+                if (this.authenticatorRowDeleted != null)
+                    this.authenticatorRowDeleted(this, new AuthenticatorRowChangeEvent((AuthenticatorRow)e.Row, e.Action));
             }
 
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if (this.bns != null)
-                    this.bns(this, new AuthenticatorRowChangeEvent((AuthenticatorRow)e.Row, e.Action));
+                if (this.authenticatorRowDeleting != null)
+                    this.authenticatorRowDeleting(this, new AuthenticatorRowChangeEvent((AuthenticatorRow)e.Row, e.Action));
             }
 
             public void RemoveAuthenticatorRow(AuthenticatorRow row) {
