@@ -853,7 +853,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
             return stringList.Replace("\r", "").Split(new char[] {',',' ',';','\t','\n'});
         }
 
-        private static string GetValue(DataColumn c, ref vd rvd) {
+        private static string GetValue(DataColumn c, ref VersionedRow rvd) {
             if (rvd.row.RowState == DataRowState.Deleted) {
                 return "<deleted>";
             } else {

@@ -339,8 +339,8 @@ namespace EnterpriseDT.Net.FtpServer.Config
 		{
 			if (!row.HasVersion(DataRowVersion.Original) || !row.HasVersion(DataRowVersion.Current))
 				return "";
-			vd original = new vd { row = row, version = DataRowVersion.Original };
-			vd current = new vd { row = row, version = DataRowVersion.Current };
+			VersionedRow original = new VersionedRow { row = row, version = DataRowVersion.Original };
+			VersionedRow current = new VersionedRow { row = row, version = DataRowVersion.Current };
 			List<string> changes = new List<string>();
 			foreach (DataColumn column in row.Table.Columns)
 			{
@@ -355,7 +355,7 @@ namespace EnterpriseDT.Net.FtpServer.Config
 		/// <summary>
 		/// A row together with the version of it to read.
 		/// </summary>
-		private struct vd
+		private struct VersionedRow
 		{
 			public DataRow row;
 			public DataRowVersion version;
