@@ -599,7 +599,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnChangeSetID.AllowDBNull = false;
                 this.columnChangeSetID.Unique = true;
                 this.columnSequence.AllowDBNull = false;
-                this.columnSequence.DefaultValue = (int)0;
+                this.columnSequence.DefaultValue = 0;
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
                 this.columnIsPrimary.AllowDBNull = false;
@@ -2390,7 +2390,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnCreatedTime.AllowDBNull = false;
                 this.columnModifiedTime.AllowDBNull = false;
                 this.columnAction.AllowDBNull = false;
-                this.columnAction.DefaultValue = (int)0;
+                this.columnAction.DefaultValue = 0;
                 this.columnSystem.AllowDBNull = false;
                 this.columnSystem.DefaultValue = false;
             }
@@ -4331,7 +4331,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnPlugInID.AllowDBNull = false;
                 this.columnPlugInID.Unique = true;
                 this.columnPlugInTypeID.AllowDBNull = false;
-                this.columnPlugInTypeID.DefaultValue = (int)0;
+                this.columnPlugInTypeID.DefaultValue = 0;
                 this.columnName.AllowDBNull = false;
                 this.columnName.MaxLength = 1024;
                 this.columnClassName.AllowDBNull = false;
@@ -4895,11 +4895,11 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnSyncEnabled.AllowDBNull = false;
                 this.columnSyncEnabled.DefaultValue = false;
                 this.columnSyncPeriod.AllowDBNull = false;
-                this.columnSyncPeriod.DefaultValue = (int)0;
+                this.columnSyncPeriod.DefaultValue = 0;
                 this.columnIsPrimary.AllowDBNull = false;
                 this.columnIsPrimary.DefaultValue = false;
                 this.columnPreferredMachineIDType.AllowDBNull = false;
-                this.columnPreferredMachineIDType.DefaultValue = (int)0;
+                this.columnPreferredMachineIDType.DefaultValue = 0;
             }
 
             public ServerRow NewServerRow() {
@@ -5645,9 +5645,9 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnEnabled.AllowDBNull = false;
                 this.columnEnabled.DefaultValue = false;
                 this.columnPortFTP.AllowDBNull = false;
-                this.columnPortFTP.DefaultValue = (int)0;
+                this.columnPortFTP.DefaultValue = 0;
                 this.columnPortFTPSImplicit.AllowDBNull = false;
-                this.columnPortFTPSImplicit.DefaultValue = (int)0;
+                this.columnPortFTPSImplicit.DefaultValue = 0;
                 this.columnFTPSVerifyClient.AllowDBNull = false;
                 this.columnFTPSVerifyClient.DefaultValue = false;
                 this.columnDefaultCulture.MaxLength = 1024;
@@ -5658,7 +5658,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnSFTPEnabled.AllowDBNull = false;
                 this.columnSFTPEnabled.DefaultValue = false;
                 this.columnPortSFTP.AllowDBNull = false;
-                this.columnPortSFTP.DefaultValue = (int)0;
+                this.columnPortSFTP.DefaultValue = 0;
                 this.columnSSLCertificatePassword.MaxLength = 1024;
                 this.columnFTPSImplicitEnabled.AllowDBNull = false;
                 this.columnFTPSImplicitEnabled.DefaultValue = false;
@@ -5675,27 +5675,27 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnHomeDirIsRoot.AllowDBNull = false;
                 this.columnHomeDirIsRoot.DefaultValue = false;
                 this.columnAutoBanTriggerCount.AllowDBNull = false;
-                this.columnAutoBanTriggerCount.DefaultValue = (int)0;
+                this.columnAutoBanTriggerCount.DefaultValue = 0;
                 this.columnAutoBanTriggerPeriod.AllowDBNull = false;
-                this.columnAutoBanTriggerPeriod.DefaultValue = (int)0;
+                this.columnAutoBanTriggerPeriod.DefaultValue = 0;
                 this.columnAutoBanDuration.AllowDBNull = false;
-                this.columnAutoBanDuration.DefaultValue = (int)0;
+                this.columnAutoBanDuration.DefaultValue = 0;
                 this.columnSSHTerminalEnabled.AllowDBNull = false;
                 this.columnSSHTerminalEnabled.DefaultValue = false;
                 this.columnHTTPEnabled.AllowDBNull = false;
                 this.columnHTTPEnabled.DefaultValue = false;
                 this.columnPortHTTP.AllowDBNull = false;
-                this.columnPortHTTP.DefaultValue = (int)0;
+                this.columnPortHTTP.DefaultValue = 0;
                 this.columnHTTPSEnabled.AllowDBNull = false;
                 this.columnHTTPSEnabled.DefaultValue = false;
                 this.columnPortHTTPS.AllowDBNull = false;
-                this.columnPortHTTPS.DefaultValue = (int)0;
+                this.columnPortHTTPS.DefaultValue = 0;
                 this.columnTimeoutHTTP.AllowDBNull = false;
                 this.columnTimeoutHTTP.DefaultValue = (long)0;
                 this.columnEnableAllMimeTypes.AllowDBNull = false;
                 this.columnEnableAllMimeTypes.DefaultValue = false;
                 this.columnMaxConnectionsHTTP.AllowDBNull = false;
-                this.columnMaxConnectionsHTTP.DefaultValue = (int)0;
+                this.columnMaxConnectionsHTTP.DefaultValue = 0;
                 this.columnHideProductVersion.AllowDBNull = false;
                 this.columnHideProductVersion.DefaultValue = false;
                 this.columnAnonymousHTTPEnabled.AllowDBNull = false;
@@ -5720,11 +5720,11 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnHTTPBasicAuth.DefaultValue = false;
                 this.columnFilenameFilter.MaxLength = 1024;
                 this.columnMinimumSSLVersion.AllowDBNull = false;
-                this.columnMinimumSSLVersion.DefaultValue = (int)0;
+                this.columnMinimumSSLVersion.DefaultValue = 0;
                 this.columnShowHiddenFiles.AllowDBNull = false;
                 this.columnShowHiddenFiles.DefaultValue = false;
                 this.columnFileEncryptionMode.AllowDBNull = false;
-                this.columnFileEncryptionMode.DefaultValue = (int)0;
+                this.columnFileEncryptionMode.DefaultValue = 0;
                 this.columnAllowOverWriteOnRename.AllowDBNull = false;
                 this.columnAllowOverWriteOnRename.DefaultValue = false;
                 this.columnLabel.AllowDBNull = false;
@@ -8329,7 +8329,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnSharingEnabled.DefaultValue = false;
                 this.columnSSHTerminalShell.MaxLength = 1024;
                 this.columnFileEncryptionMode.AllowDBNull = false;
-                this.columnFileEncryptionMode.DefaultValue = (int)0;
+                this.columnFileEncryptionMode.DefaultValue = 0;
                 this.columnHomeDirIsRoot.AllowDBNull = false;
                 this.columnHomeDirIsRoot.DefaultValue = false;
                 this.columnReportDecryptedSize.AllowDBNull = false;
@@ -8865,13 +8865,13 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnEdition = new global::System.Data.DataColumn("Edition", typeof(int), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnEdition);
                 this.columnMajor.AllowDBNull = false;
-                this.columnMajor.DefaultValue = (int)0;
+                this.columnMajor.DefaultValue = 0;
                 this.columnMiddle.AllowDBNull = false;
-                this.columnMiddle.DefaultValue = (int)0;
+                this.columnMiddle.DefaultValue = 0;
                 this.columnMinor.AllowDBNull = false;
-                this.columnMinor.DefaultValue = (int)0;
+                this.columnMinor.DefaultValue = 0;
                 this.columnEdition.AllowDBNull = false;
-                this.columnEdition.DefaultValue = (int)0;
+                this.columnEdition.DefaultValue = 0;
             }
 
             public VersionRow NewVersionRow() {
@@ -9260,7 +9260,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnOnError.AllowDBNull = false;
                 this.columnOnError.DefaultValue = false;
                 this.columnRowOrder.AllowDBNull = false;
-                this.columnRowOrder.DefaultValue = (int)0;
+                this.columnRowOrder.DefaultValue = 0;
             }
 
             public EmailNotificationRow NewEmailNotificationRow() {
@@ -9904,7 +9904,7 @@ namespace EnterpriseDT.Net.FtpServer.Config {
                 this.columnOnError.AllowDBNull = false;
                 this.columnOnError.DefaultValue = false;
                 this.columnRowOrder.AllowDBNull = false;
-                this.columnRowOrder.DefaultValue = (int)0;
+                this.columnRowOrder.DefaultValue = 0;
                 this.columnSchedule.MaxLength = 1024;
             }
 
