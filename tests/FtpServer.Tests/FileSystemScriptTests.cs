@@ -52,7 +52,7 @@ namespace FtpServer.Tests
 			ConfigDataSet.ChangeSetRow cs = config.ChangeSet.Cast<ConfigDataSet.ChangeSetRow>().First();
 			ConfigDataSet.PlugInRow plugIn = config.PlugIn.NewPlugInRow();
 			plugIn.PlugInID = Guid.NewGuid();
-			plugIn.PlugInTypeID = 0;
+			plugIn.PlugInTypeID = SqliteConfigStore.FileSystemPlugInType;
 			plugIn.Name = "Scripted Folder";
 			plugIn.ClassName = "EnterpriseDT.Net.FtpServer.Extensions.Javascript.FileSystemScript";
 			plugIn.Configuration = script;
