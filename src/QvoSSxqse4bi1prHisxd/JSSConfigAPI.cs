@@ -971,7 +971,7 @@ namespace QvoSSxqse4bi1prHisxd
 
             X509Certificate2 cert;
 
-            using ( F94OsWINjvtDhuqgfjkh.unnn6AINuYyl0jQjwANV.ieDIN6MECIE().X0OINc76Z5W() ){
+            using ( EnterpriseDT.Net.FtpServer.Security.ProcessIdentity.GetCurrent().Impersonate() ){
                 // Returns null when the stored value yields no certificate.
                 var c = new cayEbvqpnRROb65bL56b.xNtnC4qpYvvsFDAr1x9n(site).Y7lIpRK5DuK();
                 if ( c == null )

@@ -1,24 +1,24 @@
 using System;
 
-namespace F94OsWINjvtDhuqgfjkh
+namespace EnterpriseDT.Net.FtpServer.Security
 {
 	/// <summary>
 	/// The identity of the server process, for running code as it (e.g. to read a site
 	/// certificate) rather than as a user a thread impersonates. The server's threads do not
 	/// impersonate on Linux, so the code already runs as the process there.
 	/// </summary>
-	internal class unnn6AINuYyl0jQjwANV
+	internal class ProcessIdentity
 	{
-		private static readonly unnn6AINuYyl0jQjwANV process = new unnn6AINuYyl0jQjwANV();
+		private static readonly ProcessIdentity process = new ProcessIdentity();
 
-		private unnn6AINuYyl0jQjwANV()
+		private ProcessIdentity()
 		{
 		}
 
 		/// <summary>
 		/// The process's identity.
 		/// </summary>
-		internal static unnn6AINuYyl0jQjwANV ieDIN6MECIE()
+		internal static ProcessIdentity GetCurrent()
 		{
 			return process;
 		}
@@ -26,7 +26,7 @@ namespace F94OsWINjvtDhuqgfjkh
 		/// <summary>
 		/// Runs as the process until the result is disposed.
 		/// </summary>
-		internal IDisposable X0OINc76Z5W()
+		internal IDisposable Impersonate()
 		{
 			return new Scope();
 		}
