@@ -3,7 +3,6 @@ using EnterpriseDT.Net.FtpServer.Http.Javascript;
 using EnterpriseDT.Net.FtpServer.Trigger;
 using EnterpriseDT.Net.FtpServer.Utility;
 using Jint.Runtime;
-using KvtdyqqKgQOW1yMp1yU2;
 
 namespace FMWKAHqbIKE0LBE8xGVF
 {
@@ -19,7 +18,7 @@ namespace FMWKAHqbIKE0LBE8xGVF
 		/// console written through <paramref name="consoleWrite"/>.
 		/// </summary>
 		internal static void oebqbSCB38Q(JavaScriptEngine engine, GetWorkDirDelegate getWorkingDir, ScriptingFtpServerInstance serverInstance,
-			dQYvyAIvlywh1ZbD0Koo sessionContext, ConsoleWriteDelegate consoleWrite, string name, Guid userID, string description)
+			JavaScriptAdapterHost sessionContext, ConsoleWriteDelegate consoleWrite, string name, Guid userID, string description)
 		{
 			engine.ConsoleWrite = message => consoleWrite(message);
 			engine.SetValue("server", serverInstance);

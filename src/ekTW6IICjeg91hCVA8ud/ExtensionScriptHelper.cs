@@ -38,7 +38,7 @@ namespace ekTW6IICjeg91hCVA8ud {
     private String scriptBaseName;
     private Ei07OQqKJS2pp21oCckT engine;
     private FileSystemWatcher watcher;
-    private dQYvyAIvlywh1ZbD0Koo sessionContext;
+    private JavaScriptAdapterHost sessionContext;
     private bool running;
     private bool reloading;
     private AutoResetEvent stopEvent;
@@ -86,7 +86,7 @@ namespace ekTW6IICjeg91hCVA8ud {
     // Description: initializes the object with the required variables
     //  
     internal void Init(ebGp4hIdEnxxsQFRRGat session, Guid id, String name, String script, String path, Guid? userID) {
-      sessionContext = new dQYvyAIvlywh1ZbD0Koo(session, session.k7qV7jaxtnZ(), session.rIUfzUR1mHK());
+      sessionContext = new JavaScriptAdapterHost(session, session.k7qV7jaxtnZ(), session.rIUfzUR1mHK());
       plugInId = id;
       extensionName = name;
       ownerUserID = userID;

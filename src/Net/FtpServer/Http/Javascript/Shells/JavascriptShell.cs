@@ -59,7 +59,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
 
         private JavaScriptEngine engine;
 
-        private dQYvyAIvlywh1ZbD0Koo fileSystemContext;
+        private JavaScriptAdapterHost fileSystemContext;
 
         private Process currentProcess;
 
@@ -86,7 +86,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
             engine = new JavaScriptEngine(false);
             // Console output from scripts is written to the terminal with CRLF endings because the
             // SSH terminal expects carriage return plus line feed.
-            lbiRPKqbq47kRIuCpF5R.oebqbSCB38Q(engine, (GetWorkDirDelegate)(() => userSession.GetWorkingDirectory()), null, new dQYvyAIvlywh1ZbD0Koo(userSession, userSession.Site, userSession.Site.VirtualFileSystem), (ConsoleWriteDelegate)delegate(string message)
+            lbiRPKqbq47kRIuCpF5R.oebqbSCB38Q(engine, (GetWorkDirDelegate)(() => userSession.GetWorkingDirectory()), null, new JavaScriptAdapterHost(userSession, userSession.Site, userSession.Site.VirtualFileSystem), (ConsoleWriteDelegate)delegate(string message)
             {
                 terminal.Write(message + "\r\n");
             }, "JSS Shell", userSession.User.UserID, null);

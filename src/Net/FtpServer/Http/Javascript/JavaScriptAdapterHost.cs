@@ -1,18 +1,18 @@
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.FileSystem.Virtual;
 
-namespace KvtdyqqKgQOW1yMp1yU2
+namespace EnterpriseDT.Net.FtpServer.Http.Javascript
 {
 	/// <summary>
 	/// The session a script of a user's session runs in, with its site and file system.
 	/// </summary>
-	internal class dQYvyAIvlywh1ZbD0Koo
+	internal class JavaScriptAdapterHost
 	{
 		private UserSession session;
 		private Site site;
 		private VirtualFileSystemProvider fileSystem;
 
-		internal dQYvyAIvlywh1ZbD0Koo(UserSession session, Site site, VirtualFileSystemProvider fileSystem)
+		internal JavaScriptAdapterHost(UserSession session, Site site, VirtualFileSystemProvider fileSystem)
 		{
 			this.session = session;
 			this.site = site;
