@@ -10,7 +10,7 @@ using sIGPC7IvKuhWM9RSHfRu;
 using VHMDsRIoR5SWBMSlEoEk;
 using FMWKAHqbIKE0LBE8xGVF;
 using kj2MdXIoPCVgUWIGev0y;
-using KvtdyqqKgQOW1yMp1yU2;
+using EnterpriseDT.Net.FtpServer.SFtp;
 using EROVuEId7TyfUsC4WWUK;
 
 namespace ekTW6IICjeg91hCVA8ud {

@@ -90,7 +90,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 					if (term != null && IsTrial() && IsEnabled("SSHTerminalEnabled"))
 					{
 						session.SetProtocolName("SSH");
-						KvtdyqqKgQOW1yMp1yU2.kmsdIOqR6ffFVvXVZMji shellChannel = new KvtdyqqKgQOW1yMp1yU2.kmsdIOqR6ffFVvXVZMji(channel);
+						SSHServerChannel shellChannel = new SSHServerChannel(channel);
 						job = delegate { shellChannel.Receive(new JavascriptShell(shellChannel, session)); };
 					}
 					break;

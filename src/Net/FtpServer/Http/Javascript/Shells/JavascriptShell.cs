@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
-using KvtdyqqKgQOW1yMp1yU2;
+using EnterpriseDT.Net.FtpServer.SFtp;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.FileSystem.Virtual;
 using FMWKAHqbIKE0LBE8xGVF;
@@ -19,11 +19,11 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
     /// Interactive JavaScript console bound to one SSH channel: keystrokes are read from the
     /// terminal, edited in a line buffer and each completed line is evaluated by the script engine.
     /// </summary>
-    internal class JavascriptShell : znbIDPw2bGb4dm6CQUum
+    internal class JavascriptShell : IChannelReceiver
     {
         protected static Logger log = Logger.GetLogger("JavascriptShell");
 
-        private kmsdIOqR6ffFVvXVZMji channel;
+        private SSHServerChannel channel;
 
         protected FtpSession session;
 
@@ -35,7 +35,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
 
         private StringBuilder outputBuffer = new StringBuilder();
 
-        protected bUtRhaqUnTB14dXXKCiL terminal;
+        protected ChannelTerminal terminal;
 
         private int cursorPos;
 
@@ -63,7 +63,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
 
         private Process currentProcess;
 
-        internal JavascriptShell(kmsdIOqR6ffFVvXVZMji sshChannel, FtpSession userSession) : this(sshChannel, userSession, true, false)
+        internal JavascriptShell(SSHServerChannel sshChannel, FtpSession userSession) : this(sshChannel, userSession, true, false)
         {
         }
 
@@ -71,14 +71,14 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
         /// When isExec is true the shell runs commands without interactive use; writePrompt
         /// controls whether a prompt is shown once setup and the startup script have finished.
         /// </summary>
-        internal JavascriptShell(kmsdIOqR6ffFVvXVZMji sshChannel, FtpSession userSession, bool writePrompt, bool isExec)
+        internal JavascriptShell(SSHServerChannel sshChannel, FtpSession userSession, bool writePrompt, bool isExec)
         {
             channel = sshChannel;
             session = userSession;
             isWindowsUser = userSession.IsWindowsUser;
-            terminal = new bUtRhaqUnTB14dXXKCiL(sshChannel, "", 0, 0);
+            terminal = new ChannelTerminal(sshChannel, "", 0, 0);
 
-            terminal.MdFq9qYw7m1(2);
+            terminal.SetEscapeSequenceLength(2);
             lineBuffer = new StringBuilder();
             cursorPos = 0;
             insertMode = true;
@@ -140,7 +140,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
             }
         }
 
-        public string PlJfD09EWob()
+        public string GetChannelType()
         {
             return "SSH";
         }
@@ -178,7 +178,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
         internal void WriteLine(string text)
         {
             terminal.Write(text);
-            terminal.Write(terminal.SI7q9fjpTEA());
+            terminal.Write(terminal.GetNewLine());
         }
 
         internal string Prompt
@@ -202,7 +202,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
 
         internal string GetNewLine()
         {
-            return terminal.SI7q9fjpTEA();
+            return terminal.GetNewLine();
         }
 
         internal void Write(string text)
@@ -215,9 +215,9 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
         /// left or the channel closes. Codes above 1000 stand for special keys; everything else is
         /// inserted as a character.
         /// </summary>
-        public void o3wfDyp2TbH(byte[] a, int b, int c)
+        public void OnChannelData(byte[] a, int b, int c)
         {
-            if (!terminal.VEgqUpZ1G8i(a, b, c))
+            if (!terminal.AddInput(a, b, c))
             {
                 return;
             }
@@ -237,13 +237,13 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
                     case 1004:
                         if (!MoveCursorLeft())
                         {
-                            terminal.W4Kq97a4lLj();
+                            terminal.Bell();
                         }
                         break;
                     case 1003:
                         if (!MoveCursorRight())
                         {
-                            terminal.W4Kq97a4lLj();
+                            terminal.Bell();
                         }
                         break;
                     // Both of these codes delete the character before the cursor; at column zero
@@ -255,7 +255,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
                             break;
                         }
 
-                        terminal.W4Kq97a4lLj();
+                        terminal.Bell();
                         break;
                     case 1302:
                         if (cursorPos != 0)
@@ -264,7 +264,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
                             break;
                         }
 
-                        terminal.W4Kq97a4lLj();
+                        terminal.Bell();
                         break;
                     case 13:
                         terminal.Write("\r\n");
@@ -304,7 +304,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
                         }
                         else
                         {
-                            terminal.W4Kq97a4lLj();
+                            terminal.Bell();
                         }
                         break;
                     case 1002:
@@ -332,7 +332,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
                                 }
                                 else
                                 {
-                                    terminal.W4Kq97a4lLj();
+                                    terminal.Bell();
                                 }
                             }
                             else
@@ -346,11 +346,11 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
                         }
                         else
                         {
-                            terminal.W4Kq97a4lLj();
+                            terminal.Bell();
                         }
                         break;
                     case 1301:
-                        terminal.W4Kq97a4lLj();
+                        terminal.Bell();
                         break;
                     default:
                         HandleChar(d);
@@ -597,13 +597,13 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
         /// </summary>
         public void RedrawLine()
         {
-            terminal.FQ9qUBY3WAP(startCursorPos);
-            terminal.yogqUrgqdSL();
+            terminal.CursorLeft(startCursorPos);
+            terminal.EraseToEndOfLine();
             terminal.Write(lineBuffer.ToString());
 
             if (cursorPos < lineBuffer.Length)
             {
-                terminal.FQ9qUBY3WAP(lineBuffer.Length - cursorPos);
+                terminal.CursorLeft(lineBuffer.Length - cursorPos);
             }
         }
 
@@ -612,7 +612,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
             if (cursorPos < lineBuffer.Length)
             {
                 cursorPos++;
-                terminal.cHUqUkYtu4Y(1);
+                terminal.CursorRight(1);
                 return true;
             }
 
@@ -627,7 +627,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
             }
 
             cursorPos--;
-            terminal.FQ9qUBY3WAP(1);
+            terminal.CursorLeft(1);
             return true;
         }
 
@@ -667,7 +667,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
             engine.Dispose();
         }
 
-        public void H8afDp1rgIg(int a, byte[] b)
+        public void OnExtendedData(int a, byte[] b)
         {
             log.Debug("OnExtendedData(type=" + a + ")");
         }
@@ -677,42 +677,42 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
             log.Info("CloseError(status=" + exitStatus + ")");
             Cleanup();
             // The exit status must be sent before the channel is closed so the client receives it.
-            channel.IaAqRyZv5NW(exitStatus);
-            channel.cUBqRxvsnEU();
+            channel.SetExitStatus(exitStatus);
+            channel.Close();
         }
 
         internal void CloseSuccess()
         {
             log.Info("CloseSuccess()");
             Cleanup();
-            channel.IaAqRyZv5NW(0);
-            channel.cUBqRxvsnEU();
+            channel.SetExitStatus(0);
+            channel.Close();
         }
 
-        public void Vl4fD24YONj()
+        public void OnChannelClosed()
         {
             log.Debug("Closed admin shell");
             Cleanup();
         }
 
-        public void VKvfD3rje7V()
+        public void OnChannelEOF()
         {
             log.Debug("OnChannelEOF()");
             Cleanup();
-            channel.IaAqRyZv5NW(0);
+            channel.SetExitStatus(0);
         }
 
-        public void zyIfDMRZV2Q(Exception a, string b)
+        public void OnChannelError(Exception a, string b)
         {
             log.Debug(b, a);
         }
 
-        public void li1fDegf0vn()
+        public void OnChannelOpen()
         {
             log.Debug("Shell ready");
         }
 
-        public void vClfD5Qad9F(byte a, byte[] b, int c, int d)
+        public void OnMiscPacket(byte a, byte[] b, int c, int d)
         {
             log.Debug("OnMiscPacket(" + a + ")");
         }

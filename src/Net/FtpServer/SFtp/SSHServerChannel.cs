@@ -3,24 +3,24 @@ using System.Threading.Tasks;
 using Microsoft.DevTunnels.Ssh;
 using SshBuffer = Microsoft.DevTunnels.Ssh.Buffer;
 
-namespace KvtdyqqKgQOW1yMp1yU2
+namespace EnterpriseDT.Net.FtpServer.SFtp
 {
 	/// <summary>
 	/// An SSH session channel of the server (a channel of Microsoft.DevTunnels.Ssh) as the
 	/// terminal shells use it: data out, data in to a receiver, exit status and close.
 	/// </summary>
-	internal class kmsdIOqR6ffFVvXVZMji
+	internal class SSHServerChannel
 	{
 		private SshChannel channel;
 		private uint exitStatus;
-		private znbIDPw2bGb4dm6CQUum receiver;
+		private IChannelReceiver receiver;
 		private TaskCompletionSource<bool> ready = new TaskCompletionSource<bool>();
 		private Task pending;
 
 		/// <summary>
 		/// Wraps the channel; the client's data is kept from now on until a receiver takes it.
 		/// </summary>
-		internal kmsdIOqR6ffFVvXVZMji(SshChannel channel)
+		internal SSHServerChannel(SshChannel channel)
 		{
 			this.channel = channel;
 			pending = ready.Task;
@@ -33,11 +33,11 @@ namespace KvtdyqqKgQOW1yMp1yU2
 					{
 						try
 						{
-							receiver.o3wfDyp2TbH(bytes, 0, bytes.Length);
+							receiver.OnChannelData(bytes, 0, bytes.Length);
 						}
 						catch (Exception e)
 						{
-							receiver.zyIfDMRZV2Q(e, "Channel data not handled");
+							receiver.OnChannelError(e, "Channel data not handled");
 						}
 						channel.AdjustWindow((uint)bytes.Length);
 					});
@@ -46,7 +46,7 @@ namespace KvtdyqqKgQOW1yMp1yU2
 			channel.Closed += delegate
 			{
 				lock (this)
-					pending = pending.ContinueWith(delegate { receiver.Vl4fD24YONj(); });
+					pending = pending.ContinueWith(delegate { receiver.OnChannelClosed(); });
 			};
 		}
 
@@ -59,10 +59,10 @@ namespace KvtdyqqKgQOW1yMp1yU2
 		/// Hands the client's data to the receiver, in order and off the SSH session's own
 		/// thread, and tells it when the channel closes.
 		/// </summary>
-		internal void Receive(znbIDPw2bGb4dm6CQUum receiver)
+		internal void Receive(IChannelReceiver receiver)
 		{
 			this.receiver = receiver;
-			receiver.li1fDegf0vn();
+			receiver.OnChannelOpen();
 			ready.SetResult(true);
 		}
 
@@ -74,13 +74,13 @@ namespace KvtdyqqKgQOW1yMp1yU2
 		}
 
 		/// <summary>Sets the exit status sent when the channel closes.</summary>
-		internal void IaAqRyZv5NW(int status)
+		internal void SetExitStatus(int status)
 		{
 			exitStatus = (uint)status;
 		}
 
 		/// <summary>Sends the exit status and closes the channel.</summary>
-		internal void cUBqRxvsnEU()
+		internal void Close()
 		{
 			if (!channel.IsClosed)
 				channel.CloseAsync(exitStatus).Wait();

@@ -2,22 +2,22 @@ using System.Collections.Generic;
 using System.Text;
 using EnterpriseDT.Net.FtpServer.SFtp;
 
-namespace KvtdyqqKgQOW1yMp1yU2
+namespace EnterpriseDT.Net.FtpServer.SFtp
 {
 	/// <summary>
 	/// A line terminal over an SSH channel: writes text and cursor movements (VT100, through
 	/// <see cref="Terminal"/>) and turns the client's keystrokes into key codes (characters, or
 	/// Terminal's codes above 1000 for control keys and arrows).
 	/// </summary>
-	internal class bUtRhaqUnTB14dXXKCiL
+	internal class ChannelTerminal
 	{
-		private kmsdIOqR6ffFVvXVZMji channel;
+		private SSHServerChannel channel;
 		private Terminal terminal;
 		private Decoder decoder = Encoding.UTF8.GetDecoder();
 		private Queue<char> input = new Queue<char>();
 		private int escapeLength;
 
-		internal bUtRhaqUnTB14dXXKCiL(kmsdIOqR6ffFVvXVZMji channel, string term, int columns, int rows)
+		internal ChannelTerminal(SSHServerChannel channel, string term, int columns, int rows)
 		{
 			this.channel = channel;
 			terminal = new Terminal(term);
@@ -27,7 +27,7 @@ namespace KvtdyqqKgQOW1yMp1yU2
 		/// <summary>
 		/// Sets how many characters after ESC make up one key's escape sequence.
 		/// </summary>
-		internal void MdFq9qYw7m1(int length)
+		internal void SetEscapeSequenceLength(int length)
 		{
 			escapeLength = length;
 		}
@@ -43,7 +43,7 @@ namespace KvtdyqqKgQOW1yMp1yU2
 		}
 
 		/// <summary>The terminal's line end.</summary>
-		internal string SI7q9fjpTEA()
+		internal string GetNewLine()
 		{
 			return "\r\n";
 		}
@@ -51,7 +51,7 @@ namespace KvtdyqqKgQOW1yMp1yU2
 		/// <summary>
 		/// Takes the client's bytes; true if there are keys to read.
 		/// </summary>
-		internal bool VEgqUpZ1G8i(byte[] data, int offset, int length)
+		internal bool AddInput(byte[] data, int offset, int length)
 		{
 			char[] chars = new char[decoder.GetCharCount(data, offset, length)];
 			decoder.GetChars(data, offset, length, chars, 0);
@@ -84,27 +84,27 @@ namespace KvtdyqqKgQOW1yMp1yU2
 		}
 
 		/// <summary>Rings the bell.</summary>
-		internal void W4Kq97a4lLj()
+		internal void Bell()
 		{
 			Write("\a");
 		}
 
 		/// <summary>Moves the cursor left.</summary>
-		internal void FQ9qUBY3WAP(int count)
+		internal void CursorLeft(int count)
 		{
 			if (count > 0)
 				channel.Write(terminal.GetCursorMoveSequence(1004, count));
 		}
 
 		/// <summary>Moves the cursor right.</summary>
-		internal void cHUqUkYtu4Y(int count)
+		internal void CursorRight(int count)
 		{
 			if (count > 0)
 				channel.Write(terminal.GetCursorMoveSequence(1003, count));
 		}
 
 		/// <summary>Erases to the end of the line.</summary>
-		internal void yogqUrgqdSL()
+		internal void EraseToEndOfLine()
 		{
 			channel.Write(terminal.GetEraseSequence(1100));
 		}
