@@ -8,7 +8,7 @@ using EnterpriseDT.Net.FtpServer.Utility;
 using Jint.Runtime;
 using sIGPC7IvKuhWM9RSHfRu;
 using VHMDsRIoR5SWBMSlEoEk;
-using FMWKAHqbIKE0LBE8xGVF;
+using EnterpriseDT.Net.FtpServer.Http.Javascript;
 using kj2MdXIoPCVgUWIGev0y;
 using EnterpriseDT.Net.FtpServer.SFtp;
 using EROVuEId7TyfUsC4WWUK;
@@ -277,7 +277,7 @@ namespace ekTW6IICjeg91hCVA8ud {
           ownerUserID = sessionContext.UserSession.User.UserID;
         }
 
-        lbiRPKqbq47kRIuCpF5R.oebqbSCB38Q(engine, getWorkDirMethod, null, sessionContext, null, configuration.PlugInName, ownerUserID.Value, null);
+        ScriptEngineExtension.ExecuteScript(engine, getWorkDirMethod, null, sessionContext, null, configuration.PlugInName, ownerUserID.Value, null);
 
         if (engineSetup != null) engineSetup(engine);
         /////////////////////////// end setup engine ///////////////////////////////////////////////////
@@ -300,11 +300,11 @@ namespace ekTW6IICjeg91hCVA8ud {
         // Script and parse errors are stored on the configuration and passed on with the engine;
         // any other error is stored and logged instead.
         configuration.Exception = ex;
-        lbiRPKqbq47kRIuCpF5R.LGYqbCfdX0b(engine, ex);
+        ScriptEngineExtension.LogScriptEngineException(engine, ex);
       }
       catch (ParserException ex) {
         configuration.Exception = ex;
-        lbiRPKqbq47kRIuCpF5R.LGYqbCfdX0b(engine, ex);
+        ScriptEngineExtension.LogScriptEngineException(engine, ex);
       }
       catch (Exception ex) {
         configuration.Exception = ex;

@@ -21,7 +21,7 @@ using UserSession=EnterpriseDT.Net.FtpServer.Core.UserSession;
 using ILoggedSession=rYy045qx58leXiIoIAXg.hvpx22qxe2eaKVt3sSDI;
 using HttpSession=EnterpriseDT.Net.FtpServer.Http.HttpSession;
 using VirtualFile=EnterpriseDT.Net.FtpServer.FileSystem.Virtual.VirtualFile;
-using ScriptFileChecks=FMWKAHqbIKE0LBE8xGVF.lbiRPKqbq47kRIuCpF5R;
+using ScriptFileChecks=EnterpriseDT.Net.FtpServer.Http.Javascript.ScriptEngineExtension;
 using ListingTemplate=poNthcqP5ec15sLELyWC.CSuRDZqPewDaVx2sWZSD;
 using EventStream=hLwdWGqhLeDD3PkPsD75.fBxFEYqhg228asXW21pC;
 using ServiceRequestPaths=L9hEGkq4D6XbgQQESFII.bk2LBcq4mcvjttU2QgdY;
@@ -386,8 +386,8 @@ namespace FtpServerPlugins.HttpPlugins
 							if (file2.Exists(context.UserSession))
 							{
 								// for JS files, check they are in Javascript mime types
-								if (!ScriptFileChecks.xS9qbfnQVO0(file2.AbsolutePath) 
-									|| ScriptFileChecks.kXPqbVn2Ebh(context.UserSession, 
+								if (!ScriptFileChecks.IsScriptFile(file2.AbsolutePath) 
+									|| ScriptFileChecks.CanRunScript(context.UserSession, 
 										file2, context.HttpRequest.Url.AbsolutePath))
 								{
 									context.GetResponse().DownloadFile = file2.AbsolutePath;
@@ -452,7 +452,7 @@ namespace FtpServerPlugins.HttpPlugins
 							}
 
 							// check if mime type is supported for JS files, and if so, processes it
-							if (nextScriptFile != null && ScriptFileChecks.kXPqbVn2Ebh(
+							if (nextScriptFile != null && ScriptFileChecks.CanRunScript(
 								context.UserSession,
 								nextScriptFile,
 								context.HttpRequest.Url.AbsolutePath))

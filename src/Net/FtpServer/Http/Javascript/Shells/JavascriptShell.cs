@@ -6,7 +6,6 @@ using System.Text;
 using EnterpriseDT.Net.FtpServer.SFtp;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Net.FtpServer.FileSystem.Virtual;
-using FMWKAHqbIKE0LBE8xGVF;
 using Esprima;
 using EnterpriseDT.Net.FtpServer.Http.Javascript;
 using EnterpriseDT.Util.Debug;
@@ -86,7 +85,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
             engine = new JavaScriptEngine(false);
             // Console output from scripts is written to the terminal with CRLF endings because the
             // SSH terminal expects carriage return plus line feed.
-            lbiRPKqbq47kRIuCpF5R.oebqbSCB38Q(engine, (GetWorkDirDelegate)(() => userSession.GetWorkingDirectory()), null, new JavaScriptAdapterHost(userSession, userSession.Site, userSession.Site.VirtualFileSystem), (ConsoleWriteDelegate)delegate(string message)
+            ScriptEngineExtension.ExecuteScript(engine, (GetWorkDirDelegate)(() => userSession.GetWorkingDirectory()), null, new JavaScriptAdapterHost(userSession, userSession.Site, userSession.Site.VirtualFileSystem), (ConsoleWriteDelegate)delegate(string message)
             {
                 terminal.Write(message + "\r\n");
             }, "JSS Shell", userSession.User.UserID, null);
@@ -724,7 +723,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
         private void ReportScriptError(Exception error)
         {
             engine.LogScriptEngineException(error);
-            lbiRPKqbq47kRIuCpF5R.JT2qbujTEC2(engine, error, new Action<string>(WriteScriptError));
+            ScriptEngineExtension.WriteScriptError(engine, error, new Action<string>(WriteScriptError));
         }
 
         private void WriteScriptError(string message)

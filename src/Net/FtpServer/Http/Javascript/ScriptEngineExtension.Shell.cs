@@ -1,23 +1,22 @@
 using System;
-using EnterpriseDT.Net.FtpServer.Http.Javascript;
 using EnterpriseDT.Net.FtpServer.Trigger;
 using EnterpriseDT.Net.FtpServer.Utility;
 using Jint.Runtime;
 
-namespace FMWKAHqbIKE0LBE8xGVF
+namespace EnterpriseDT.Net.FtpServer.Http.Javascript
 {
 	/// <summary>
 	/// The scope of the scripts a user runs in a session (e.g. the JavaScript shell of the SSH
 	/// terminal), and their error messages.
 	/// </summary>
-	internal static partial class lbiRPKqbq47kRIuCpF5R
+	internal static partial class ScriptEngineExtension
 	{
 		/// <summary>
 		/// Prepares an engine for a user's scripts, as a plug-in's scope is prepared: the server,
 		/// the session's user, a description of the scripts and the working directory, with the
 		/// console written through <paramref name="consoleWrite"/>.
 		/// </summary>
-		internal static void oebqbSCB38Q(JavaScriptEngine engine, GetWorkDirDelegate getWorkingDir, ScriptingFtpServerInstance serverInstance,
+		internal static void ExecuteScript(JavaScriptEngine engine, GetWorkDirDelegate getWorkingDir, ScriptingFtpServerInstance serverInstance,
 			JavaScriptAdapterHost sessionContext, ConsoleWriteDelegate consoleWrite, string name, Guid userID, string description)
 		{
 			engine.ConsoleWrite = message => consoleWrite(message);
@@ -33,7 +32,7 @@ namespace FMWKAHqbIKE0LBE8xGVF
 		/// <summary>
 		/// Writes the message of a script error, with where in the script it happened.
 		/// </summary>
-		internal static void JT2qbujTEC2(JavaScriptEngine engine, Exception error, Action<string> write)
+		internal static void WriteScriptError(JavaScriptEngine engine, Exception error, Action<string> write)
 		{
 			JavaScriptException scriptError = error as JavaScriptException;
 			if (scriptError != null)

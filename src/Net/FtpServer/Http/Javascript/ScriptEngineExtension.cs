@@ -4,13 +4,13 @@ using EnterpriseDT.Net.FtpServer.FileSystem;
 using EnterpriseDT.Net.FtpServer.FileSystem.Virtual;
 using EnterpriseDT.Util.Debug;
 
-namespace FMWKAHqbIKE0LBE8xGVF
+namespace EnterpriseDT.Net.FtpServer.Http.Javascript
 {
 	/// <summary>
 	/// Checks on server-side script files (JSS pages): which files are scripts, and whether a
 	/// session may run one.
 	/// </summary>
-	internal static partial class lbiRPKqbq47kRIuCpF5R
+	internal static partial class ScriptEngineExtension
 	{
 		private static readonly Logger log = Logger.GetLogger("ScriptEngineExtension");
 
@@ -23,7 +23,7 @@ namespace FMWKAHqbIKE0LBE8xGVF
 		/// True if the path names a server-side script file (.jss or .htmljss).
 		/// </summary>
 		/// <param name="path">a virtual path</param>
-		internal static bool xS9qbfnQVO0(string path)
+		internal static bool IsScriptFile(string path)
 		{
 			if (path == null)
 				return false;
@@ -42,9 +42,9 @@ namespace FMWKAHqbIKE0LBE8xGVF
 		/// <param name="session">the session asking</param>
 		/// <param name="file">the script file</param>
 		/// <param name="requestPath">the URL path of the request (for the log)</param>
-		internal static bool kXPqbVn2Ebh(UserSession session, VirtualFile file, string requestPath)
+		internal static bool CanRunScript(UserSession session, VirtualFile file, string requestPath)
 		{
-			if (file == null || !xS9qbfnQVO0(file.AbsolutePath) || !file.FileExists(session))
+			if (file == null || !IsScriptFile(file.AbsolutePath) || !file.FileExists(session))
 				return false;
 			if (!file.GetEffectivePermissions(session)[PermissionBits.FileExecute])
 			{
