@@ -932,7 +932,7 @@ namespace QvoSSxqse4bi1prHisxd
 
             .AddField("sshKeyPairDSA", new Dynamo()
                 .AddMethod("getPublicKey", delegate(){
-                    var kp =  I4eOnFqkOiicQR1WWt6J.DO8v49qkNtMRivHDVldS.Ai9qkHO1MVc(site, SSHPublicKeyAlgorithm.DSA, true);
+                    var kp =  EnterpriseDT.Net.FtpServer.SFtp.SiteKeyPair.GetKeyPair(site, SSHPublicKeyAlgorithm.DSA, true);
                     // The OpenSSH bytes are returned as an ASCII string.
                     var bytes = (byte[]) kp.PublicKey.ToByteArrayOpenSSH("");
                     return (string) Encoding.ASCII.GetString(bytes);
@@ -944,13 +944,13 @@ namespace QvoSSxqse4bi1prHisxd
 
                     // The key text is encoded as ASCII, so any non-ASCII character becomes '?'
                     // before the call sees it.
-                    I4eOnFqkOiicQR1WWt6J.DO8v49qkNtMRivHDVldS.lsbqkyJyJFb(site, SSHPublicKeyAlgorithm.DSA, Encoding.ASCII.GetBytes( keyStr.ToString() ) , password );
+                    EnterpriseDT.Net.FtpServer.SFtp.SiteKeyPair.SetKeyPair(site, SSHPublicKeyAlgorithm.DSA, Encoding.ASCII.GetBytes( keyStr.ToString() ) , password );
                 })
             )
 
             .AddField("sshKeyPairRSA", new Dynamo()
                 .AddMethod("getPublicKey", delegate(){
-                    var bytes = (byte[]) I4eOnFqkOiicQR1WWt6J.DO8v49qkNtMRivHDVldS.Ai9qkHO1MVc(site, SSHPublicKeyAlgorithm.RSA, true).PublicKey.ToByteArrayOpenSSH("");
+                    var bytes = (byte[]) EnterpriseDT.Net.FtpServer.SFtp.SiteKeyPair.GetKeyPair(site, SSHPublicKeyAlgorithm.RSA, true).PublicKey.ToByteArrayOpenSSH("");
                     return Encoding.ASCII.GetString(bytes);
                 })
 
@@ -958,7 +958,7 @@ namespace QvoSSxqse4bi1prHisxd
                     if ( keyStr == null)
                         throw new ArgumentNullException("keyStr");
 
-                    I4eOnFqkOiicQR1WWt6J.DO8v49qkNtMRivHDVldS.lsbqkyJyJFb(site, SSHPublicKeyAlgorithm.RSA, Encoding.ASCII.GetBytes( keyStr.ToString() ) , password);
+                    EnterpriseDT.Net.FtpServer.SFtp.SiteKeyPair.SetKeyPair(site, SSHPublicKeyAlgorithm.RSA, Encoding.ASCII.GetBytes( keyStr.ToString() ) , password);
                 })
             )
 

@@ -188,7 +188,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 			{
 				ConfigDataSet.SiteRow row = config.Site.FindBySiteID(site.SiteID);
 				bool generate = row.IsSSHKeyPairRSANull();
-				key = (RSAKeyPair)I4eOnFqkOiicQR1WWt6J.DO8v49qkNtMRivHDVldS.Ai9qkHO1MVc(row, SSHPublicKeyAlgorithm.RSA, true);
+				key = (RSAKeyPair)SiteKeyPair.GetKeyPair(row, SSHPublicKeyAlgorithm.RSA, true);
 				if (generate)
 					site.Server.ConfigStore.Save(session, false);
 			}

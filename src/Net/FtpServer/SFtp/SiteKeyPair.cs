@@ -6,13 +6,13 @@ using EnterpriseDT.Net.Ssh;
 using EnterpriseDT.Net.Ssh.Tallelio.PKI;
 using EnterpriseDT.Util.Debug;
 
-namespace I4eOnFqkOiicQR1WWt6J
+namespace EnterpriseDT.Net.FtpServer.SFtp
 {
 	/// <summary>
 	/// A site's SSH host key pairs (RSA and DSA), stored in the site row as OpenSSH private-key
 	/// files without a passphrase.
 	/// </summary>
-	internal static class DO8v49qkNtMRivHDVldS
+	internal static class SiteKeyPair
 	{
 		private static readonly Logger log = Logger.GetLogger("SiteKeyPair");
 
@@ -20,7 +20,7 @@ namespace I4eOnFqkOiicQR1WWt6J
 		/// The site's key pair of the given algorithm; when the site has none, a new one is made
 		/// and stored if create is set (else null is returned).
 		/// </summary>
-		internal static KeyPair Ai9qkHO1MVc(ConfigDataSet.SiteRow site, SSHPublicKeyAlgorithm algorithm, bool create)
+		internal static KeyPair GetKeyPair(ConfigDataSet.SiteRow site, SSHPublicKeyAlgorithm algorithm, bool create)
 		{
 			string column = GetColumn(algorithm);
 			if (site.IsNull(column))
@@ -37,7 +37,7 @@ namespace I4eOnFqkOiicQR1WWt6J
 		/// Replaces the site's key pair of the given algorithm with a private key in any format
 		/// the key factory reads, opened with the given passphrase.
 		/// </summary>
-		internal static void lsbqkyJyJFb(ConfigDataSet.SiteRow site, SSHPublicKeyAlgorithm algorithm, byte[] key, string password)
+		internal static void SetKeyPair(ConfigDataSet.SiteRow site, SSHPublicKeyAlgorithm algorithm, byte[] key, string password)
 		{
 			string column = GetColumn(algorithm);
 			KeyPair keyPair = new PrivateKeyFactory().GetKeyPair(key, password ?? "");
