@@ -73,7 +73,7 @@ namespace QvoSSxqse4bi1prHisxd
 
             // Password Policy
 
-            api.AddField("passwordPolicy", KEbTKgqQyvfsVGwJ5O4t.SmLNo6qQOhggW0cO104E.J8KqQtkMPKg(config, false));
+            api.AddField("passwordPolicy", PasswordPolicy.ToDynamo(config, false));
 
             // Save changes to configuration
 

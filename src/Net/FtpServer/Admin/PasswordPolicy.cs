@@ -1,18 +1,18 @@
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.Utility;
 
-namespace KEbTKgqQyvfsVGwJ5O4t
+namespace EnterpriseDT.Net.FtpServer.Admin
 {
 	/// <summary>
 	/// The password policy of a configuration, as a script object over its global settings.
 	/// </summary>
-	internal static class SmLNo6qQOhggW0cO104E
+	internal static class PasswordPolicy
 	{
 		/// <summary>
 		/// The policy: whether passwords are stored, the minimum length, the kinds of character
 		/// required, whether users may change their password, and the soft and hard expiry in days.
 		/// </summary>
-		internal static Dynamo J8KqQtkMPKg(ConfigDataSet config, bool readOnly)
+		internal static Dynamo ToDynamo(ConfigDataSet config, bool readOnly)
 		{
 			ConfigDataSet.GlobalRow row = config.Global[0];
 			return new Dynamo()
