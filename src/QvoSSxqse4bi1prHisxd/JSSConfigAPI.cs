@@ -106,13 +106,13 @@ namespace QvoSSxqse4bi1prHisxd
 
                 .AddMethod("remove", delegate(object folder, bool recursive){
                     ConfigDataSet.NodeRow node = JSSConfigAPI.FindNodeRow(config, folder);
-                    OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.shRIaOOW5FV(config, node, recursive);
+                    FolderAdmin.RemoveFolder(config, node, recursive);
                 })
 
                 .AddMethod("get", delegate(string path){
                     if ( path == null )
                         throw new ArgumentNullException("path");
-                    ConfigDataSet.NodeRow node = OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.vCeIabUYJDu(config, path.ToString(), false);
+                    ConfigDataSet.NodeRow node = FolderAdmin.FindFolder(config, path.ToString(), false);
                     if ( node == null )
                         return null;
                     return JSSConfigAPI.FolderToDynamo(node, config);
@@ -151,7 +151,7 @@ namespace QvoSSxqse4bi1prHisxd
 
                 .AddMethod("list", delegate(){
                     var list = new List<Dynamo>();
-                    foreach (ConfigDataSet.NodeRow row in OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.rZTIavjw936(config))
+                    foreach (ConfigDataSet.NodeRow row in FolderAdmin.GetTopLevelFolders(config))
                         list.Add(JSSConfigAPI.FolderToDynamo(row, config));
 
                     return list.ToArray();
@@ -190,7 +190,7 @@ namespace QvoSSxqse4bi1prHisxd
                 .AddMethod("_get", delegate(string folderName){
                     // Case-insensitive name comparison. Returns the first match in the order of
                     // the rows being looped over.
-                    foreach (ConfigDataSet.NodeRow row in OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.rZTIavjw936(config))
+                    foreach (ConfigDataSet.NodeRow row in FolderAdmin.GetTopLevelFolders(config))
                         if ( String.Compare( row.Name ,  folderName.ToString(), true) == 0 )
                             return JSSConfigAPI.FolderToDynamo(row, config);
 
@@ -317,7 +317,7 @@ namespace QvoSSxqse4bi1prHisxd
                 })
 
                 .AddMethod("remove", delegate(bool recursive){
-                    OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.shRIaOOW5FV(config, row, recursive);
+                    FolderAdmin.RemoveFolder(config, row, recursive);
                 })
 
                 .AddMethod("_get", delegate(string folderName){
@@ -344,7 +344,7 @@ namespace QvoSSxqse4bi1prHisxd
                 throw new System.ArgumentException( "The full path of the folder must be provided");
 
             // Fetch and validate file system node
-            ConfigDataSet.NodeRow node = OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.vCeIabUYJDu(config, path.ToString(), false);
+            ConfigDataSet.NodeRow node = FolderAdmin.FindFolder(config, path.ToString(), false);
             // A path that already has a folder is rejected instead of being reused.
             if ( node != null )
                 throw new ConfigException( "A folder already exists at this path: " + path, new object[0]);
@@ -369,7 +369,7 @@ namespace QvoSSxqse4bi1prHisxd
                     throw new ArgumentException("Windows folders must have a mapping-path");
 
                 return JSSConfigAPI.FolderToDynamo(
-                    OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.mHjIaNHhGHr(config, typeID, String.IsNullOrEmpty(parentPath) || parentPath == "/" ? null : new Guid?( OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.vCeIabUYJDu(config, parentPath, true).NodeID ), name, mappingPath != null ? mappingPath.ToString() : null, null, null), config );
+                    FolderAdmin.AddFolder(config, typeID, String.IsNullOrEmpty(parentPath) || parentPath == "/" ? null : new Guid?( FolderAdmin.FindFolder(config, parentPath, true).NodeID ), name, mappingPath != null ? mappingPath.ToString() : null, null, null), config );
 
             }catch(VirtualFileNotFoundException){
                 throw new ConfigException("The parent folder, " + parentPath + ", does not exist.");
@@ -611,7 +611,7 @@ namespace QvoSSxqse4bi1prHisxd
                 }, path => {
                     // A null path clears the home folder. Any other path is resolved through the
                     // call with true.
-                    siMap["NodeID"] = path == null ? (object) DBNull.Value: OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.vCeIabUYJDu( config, path, true ).NodeID;
+                    siMap["NodeID"] = path == null ? (object) DBNull.Value: FolderAdmin.FindFolder( config, path, true ).NodeID;
                 })
 
                 .AddField("_type", "SiteMapping");
@@ -1196,11 +1196,11 @@ namespace QvoSSxqse4bi1prHisxd
                 // The root has no row, so callers get null and must handle it themselves.
                 if ( folder.ToString() == "/" )
                     return null;
-                return OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.vCeIabUYJDu(config, folder.ToString(), true);
+                return FolderAdmin.FindFolder(config, folder.ToString(), true);
             }
 
             if ( folder is Dynamo )
-                return OEcim7IaISwvjokDaWrd.RfPwgeIaqOTXw6mKLP79.TqfIaSrKbSL(config, new Guid( ((Dynamo) folder).GetValue("id").ToString()));
+                return FolderAdmin.FindFolderByID(config, new Guid( ((Dynamo) folder).GetValue("id").ToString()));
 
             throw new NotFoundException("Folder not found");
         }

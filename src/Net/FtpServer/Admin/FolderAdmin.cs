@@ -4,14 +4,14 @@ using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.FileSystem;
 using EnterpriseDT.Util.Debug;
 
-namespace OEcim7IaISwvjokDaWrd
+namespace EnterpriseDT.Net.FtpServer.Admin
 {
 	/// <summary>
 	/// Administers the folder (node) tree of a configuration: finds folders by path or ID, lists
 	/// the top level, adds and removes folders. The root is the parentless row with an empty
 	/// name, if the configuration has one; its children are the top-level folders.
 	/// </summary>
-	internal static class RfPwgeIaqOTXw6mKLP79
+	internal static class FolderAdmin
 	{
 		private static readonly Logger log = Logger.GetLogger("FolderAdmin");
 
@@ -19,14 +19,14 @@ namespace OEcim7IaISwvjokDaWrd
 		/// The folder at a virtual path ("/" is the root); null, or VirtualFileNotFoundException
 		/// when throwIfMissing is set, if there is none. Names are compared without regard to case.
 		/// </summary>
-		internal static ConfigDataSet.NodeRow vCeIabUYJDu(ConfigDataSet cds, string path, bool throwIfMissing)
+		internal static ConfigDataSet.NodeRow FindFolder(ConfigDataSet cds, string path, bool throwIfMissing)
 		{
 			ConfigDataSet.NodeRow node = FindRoot(cds);
 			bool atRoot = true;
 			foreach (string element in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
 			{
 				ConfigDataSet.NodeRow next = null;
-				foreach (ConfigDataSet.NodeRow row in atRoot ? rZTIavjw936(cds) : Children(cds, node))
+				foreach (ConfigDataSet.NodeRow row in atRoot ? GetTopLevelFolders(cds) : Children(cds, node))
 				{
 					if (string.Equals(row.Name, element, StringComparison.OrdinalIgnoreCase))
 					{
@@ -50,7 +50,7 @@ namespace OEcim7IaISwvjokDaWrd
 		/// <summary>
 		/// The folder with the given ID, or null.
 		/// </summary>
-		internal static ConfigDataSet.NodeRow TqfIaSrKbSL(ConfigDataSet cds, Guid nodeID)
+		internal static ConfigDataSet.NodeRow FindFolderByID(ConfigDataSet cds, Guid nodeID)
 		{
 			return cds.Node.FindByNodeID(nodeID);
 		}
@@ -58,7 +58,7 @@ namespace OEcim7IaISwvjokDaWrd
 		/// <summary>
 		/// The top-level folders: the root's children and any other parentless named folder.
 		/// </summary>
-		internal static ConfigDataSet.NodeRow[] rZTIavjw936(ConfigDataSet cds)
+		internal static ConfigDataSet.NodeRow[] GetTopLevelFolders(ConfigDataSet cds)
 		{
 			var list = new List<ConfigDataSet.NodeRow>();
 			ConfigDataSet.NodeRow root = FindRoot(cds);
@@ -76,7 +76,7 @@ namespace OEcim7IaISwvjokDaWrd
 		/// Adds a folder of the given type under the given parent (null: top level), mapped to a
 		/// path on disk if one is given.
 		/// </summary>
-		internal static ConfigDataSet.NodeRow mHjIaNHhGHr(ConfigDataSet cds, Guid typeID, Guid? parentID, string name,
+		internal static ConfigDataSet.NodeRow AddFolder(ConfigDataSet cds, Guid typeID, Guid? parentID, string name,
 			string mappingPath, ConfigDataSet.UserRow owner, ConfigDataSet.GroupRow group)
 		{
 			if (cds.NodeType.FindByNodeTypeID(typeID) == null)
@@ -104,7 +104,7 @@ namespace OEcim7IaISwvjokDaWrd
 		/// <summary>
 		/// Removes a folder; one with sub-folders only if recursive is set. System folders stay.
 		/// </summary>
-		internal static void shRIaOOW5FV(ConfigDataSet cds, ConfigDataSet.NodeRow node, bool recursive)
+		internal static void RemoveFolder(ConfigDataSet cds, ConfigDataSet.NodeRow node, bool recursive)
 		{
 			if (node == null)
 				throw new ConfigException("The root folder cannot be removed");
@@ -114,7 +114,7 @@ namespace OEcim7IaISwvjokDaWrd
 			if (children.Length > 0 && !recursive)
 				throw new ConfigException("The folder {0} has sub-folders", node.Name);
 			foreach (ConfigDataSet.NodeRow child in children)
-				shRIaOOW5FV(cds, child, true);
+				RemoveFolder(cds, child, true);
 			node.Delete();
 		}
 
