@@ -15,7 +15,6 @@ using Jint.Native.Function;
 using Jint.Native.Object;
 using Jint.Runtime;
 using Jint.Runtime.Interop;
-using QvoSSxqse4bi1prHisxd;
 
 namespace EnterpriseDT.Net.FtpServer.Admin
 {

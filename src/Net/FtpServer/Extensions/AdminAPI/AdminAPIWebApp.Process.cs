@@ -12,7 +12,6 @@ using EnterpriseDT.Util.Json;
 using Jint.Native;
 using Jint.Native.Function;
 using Jint.Native.Object;
-using QvoSSxqse4bi1prHisxd;
 
 namespace EnterpriseDT.Net.FtpServer.Extensions.AdminAPI
 {

@@ -1,8 +1,7 @@
-namespace QvoSSxqse4bi1prHisxd
+namespace EnterpriseDT.Net.FtpServer.Admin
 {
     using EnterpriseDT.Mentalis.Security.Ssl;
     using EnterpriseDT.Net.Ftp.Ssh;
-    using EnterpriseDT.Net.FtpServer.Admin;
     using EnterpriseDT.Net.FtpServer.Core;
     using EnterpriseDT.Net.FtpServer.Config;
     using EnterpriseDT.Net.FtpServer.FileSystem;
