@@ -834,7 +834,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
                 .AddProperty<string>("encoding", delegate(){
                     if ( site.IsEncodingNull() )
-                        return EnterpriseDT.Net.FtpServer.Config.Constants.IqnItPG7sah.WebName;
+                        return EnterpriseDT.Net.FtpServer.Config.Constants.DefaultEncoding.WebName;
                     else
                         return site.Encoding;
                 },
@@ -843,7 +843,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
                     // DBNull, so the default is never stored explicitly. Other names are
                     // normalised to their WebName, for example "UTF-8" becomes "utf-8". Unknown
                     // names throw ArgumentException from Encoding.GetEncoding.
-                    site["Encoding"] = (  !String.IsNullOrWhiteSpace( e ) && e.ToLower() != EnterpriseDT.Net.FtpServer.Config.Constants.IqnItPG7sah.WebName.ToLower() ) ?
+                    site["Encoding"] = (  !String.IsNullOrWhiteSpace( e ) && e.ToLower() != EnterpriseDT.Net.FtpServer.Config.Constants.DefaultEncoding.WebName.ToLower() ) ?
                         (object) Encoding.GetEncoding(e).WebName : DBNull.Value;
                 })
 

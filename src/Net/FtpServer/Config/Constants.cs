@@ -10,6 +10,6 @@ namespace EnterpriseDT.Net.FtpServer.Config
 		/// <summary>
 		/// The encoding of a site whose Encoding is not set: UTF-8 without a byte-order mark.
 		/// </summary>
-		internal static readonly Encoding IqnItPG7sah = new UTF8Encoding(false);
+		internal static readonly Encoding DefaultEncoding = new UTF8Encoding(false);
 	}
 }
