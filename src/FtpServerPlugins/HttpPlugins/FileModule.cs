@@ -24,7 +24,7 @@ using VirtualFile=EnterpriseDT.Net.FtpServer.FileSystem.Virtual.VirtualFile;
 using ScriptFileChecks=EnterpriseDT.Net.FtpServer.Http.Javascript.ScriptEngineExtension;
 using ListingTemplate=poNthcqP5ec15sLELyWC.CSuRDZqPewDaVx2sWZSD;
 using EventStream=hLwdWGqhLeDD3PkPsD75.fBxFEYqhg228asXW21pC;
-using ServiceRequestPaths=L9hEGkq4D6XbgQQESFII.bk2LBcq4mcvjttU2QgdY;
+using ServiceRequestPaths=EnterpriseDT.Net.FtpServer.Http.ServiceRequestPaths;
 using Constants=EnterpriseDT.Net.FtpServer.Http.Constants;
 
 namespace FtpServerPlugins.HttpPlugins
@@ -580,7 +580,7 @@ namespace FtpServerPlugins.HttpPlugins
 						// serve a file
 						if (!file.Exists(user))
 						{
-							if (path.EndsWith(ServiceRequestPaths.elWqxbj4bSv))
+							if (path.EndsWith(ServiceRequestPaths.KeepAliveSuffix))
 							{
 								stream = new MemoryStream(new byte[0]);
 								lastModified = DateTime.Now;
