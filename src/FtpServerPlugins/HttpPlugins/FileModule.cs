@@ -12,7 +12,7 @@ using EnterpriseDT.Net.FtpServer.FileSystem;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Util;
 using Logger=EnterpriseDT.Util.Debug.Logger;
-using HttpPlugInBase=UXt9J0qnF4XBJSXcv9o9.ykGpCZqnKFilIUuECsLs;
+using HttpPlugInBase=EnterpriseDT.Net.FtpServer.Http.HttpPlugInBase;
 using HttpRequest=EnterpriseDT.Net.FtpServer.Http.HttpRequest;
 using HttpResponse=EnterpriseDT.Net.FtpServer.Http.HttpResponse;
 using WebAppContext=EnterpriseDT.Net.FtpServer.Http.WebAppContext;
@@ -324,7 +324,7 @@ namespace FtpServerPlugins.HttpPlugins
 			}
 
 			// see if request matches extensions for our plug-in
-			if (!jerqntBn4jg(request.Url))
+			if (!MatchesExtensions(request.Url))
 			{
 				return false;				
 			}
@@ -333,7 +333,7 @@ namespace FtpServerPlugins.HttpPlugins
 			try 
 			{
 				// fetch the path from the request
-				string path = iT3qnYJ7OJf(request.Url);
+				string path = GetPath(request.Url);
 
 				using (context.UserSession.Personate(false))
 				{

@@ -14,7 +14,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 	/// answer (<see cref="WebAppExtension.SetUploadResponse"/>), or answers a failed file
 	/// (<see cref="WebAppExtension.OnUploadError"/>). The file module then sends the answer.
 	/// </summary>
-	internal class UploadModule : UXt9J0qnF4XBJSXcv9o9.ykGpCZqnKFilIUuECsLs
+	internal class UploadModule : HttpPlugInBase
 	{
 		private static readonly Logger log = Logger.GetLogger("UploadModule");
 

@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using EnterpriseDT.Net.FtpServer.Http;
 
-namespace UXt9J0qnF4XBJSXcv9o9
+namespace EnterpriseDT.Net.FtpServer.Http
 {
 	/// <summary>
 	/// Base of the HTTP plug-ins (modules) a request is offered to in turn. A module is set up
 	/// with an argument naming the file extensions it serves, e.g. "html,htm" or "*" for all;
 	/// the argument may instead name an alias defined as "name=ext1,ext2;name2=...".
 	/// </summary>
-	internal abstract class ykGpCZqnKFilIUuECsLs
+	internal abstract class HttpPlugInBase
 	{
 		private readonly HashSet<string> extensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 		private readonly bool allExtensions;
@@ -19,7 +19,7 @@ namespace UXt9J0qnF4XBJSXcv9o9
 		/// </summary>
 		/// <param name="arg">extensions, "*" (or empty) for all, or the name of an alias</param>
 		/// <param name="aliases">alias definitions "name=ext1,ext2;..." or null</param>
-		protected ykGpCZqnKFilIUuECsLs(string arg, string aliases)
+		protected HttpPlugInBase(string arg, string aliases)
 		{
 			string list = arg ?? "";
 			if (!string.IsNullOrEmpty(aliases))
@@ -46,11 +46,11 @@ namespace UXt9J0qnF4XBJSXcv9o9
 		/// True if the module serves the URL: all extensions, or the extension of the URL's last
 		/// segment is one of them (a folder, with no extension, is served only by "all").
 		/// </summary>
-		protected bool jerqntBn4jg(Uri uri)
+		protected bool MatchesExtensions(Uri uri)
 		{
 			if (allExtensions)
 				return true;
-			string path = iT3qnYJ7OJf(uri);
+			string path = GetPath(uri);
 			int slash = path.LastIndexOf('/');
 			int dot = path.LastIndexOf('.');
 			return dot > slash && extensions.Contains(path.Substring(dot + 1));
@@ -59,7 +59,7 @@ namespace UXt9J0qnF4XBJSXcv9o9
 		/// <summary>
 		/// The path of the URL, unescaped ("/a%20b" gives "/a b").
 		/// </summary>
-		protected string iT3qnYJ7OJf(Uri uri)
+		protected string GetPath(Uri uri)
 		{
 			return Uri.UnescapeDataString(uri.AbsolutePath);
 		}
