@@ -23,7 +23,7 @@ using HttpSession=EnterpriseDT.Net.FtpServer.Http.HttpSession;
 using VirtualFile=EnterpriseDT.Net.FtpServer.FileSystem.Virtual.VirtualFile;
 using ScriptFileChecks=EnterpriseDT.Net.FtpServer.Http.Javascript.ScriptEngineExtension;
 using ListingTemplate=poNthcqP5ec15sLELyWC.CSuRDZqPewDaVx2sWZSD;
-using EventStream=hLwdWGqhLeDD3PkPsD75.fBxFEYqhg228asXW21pC;
+using EventStream=EnterpriseDT.Net.FtpServer.Http.EventStream;
 using ServiceRequestPaths=EnterpriseDT.Net.FtpServer.Http.ServiceRequestPaths;
 using Constants=EnterpriseDT.Net.FtpServer.Http.Constants;
 
@@ -1147,7 +1147,7 @@ namespace FtpServerPlugins.HttpPlugins
 		{
 			EventStream stream = (object)state.GetStream() as EventStream;
 			return stream != null && 
-				stream.ENvqhkfQoC0();
+				stream.EndsOnEmptyRead();
 		}
 
 		/// <summary>

@@ -2,14 +2,14 @@ using System;
 using System.IO;
 using System.Threading;
 
-namespace hLwdWGqhLeDD3PkPsD75
+namespace EnterpriseDT.Net.FtpServer.Http
 {
 	/// <summary>
 	/// A stream of server-sent events: a web app writes events into it while the response
 	/// reads them out. A read waits until an event arrives; once the writer closes the stream,
 	/// reads return 0 and the response ends.
 	/// </summary>
-	internal class fBxFEYqhg228asXW21pC : Stream
+	internal class EventStream : Stream
 	{
 		private readonly MemoryStream pending = new MemoryStream();
 		private readonly object sync = new object();
@@ -19,7 +19,7 @@ namespace hLwdWGqhLeDD3PkPsD75
 		/// True: the response must end on the first empty read rather than wait for more
 		/// data, as it does for files still being written.
 		/// </summary>
-		internal bool ENvqhkfQoC0()
+		internal bool EndsOnEmptyRead()
 		{
 			return true;
 		}
