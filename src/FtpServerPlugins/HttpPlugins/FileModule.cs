@@ -22,7 +22,7 @@ using ILoggedSession=rYy045qx58leXiIoIAXg.hvpx22qxe2eaKVt3sSDI;
 using HttpSession=EnterpriseDT.Net.FtpServer.Http.HttpSession;
 using VirtualFile=EnterpriseDT.Net.FtpServer.FileSystem.Virtual.VirtualFile;
 using ScriptFileChecks=EnterpriseDT.Net.FtpServer.Http.Javascript.ScriptEngineExtension;
-using ListingTemplate=poNthcqP5ec15sLELyWC.CSuRDZqPewDaVx2sWZSD;
+using ListingTemplate=EnterpriseDT.Net.FtpServer.Http.ListingTemplate;
 using EventStream=EnterpriseDT.Net.FtpServer.Http.EventStream;
 using ServiceRequestPaths=EnterpriseDT.Net.FtpServer.Http.ServiceRequestPaths;
 using Constants=EnterpriseDT.Net.FtpServer.Http.Constants;
@@ -823,7 +823,7 @@ namespace FtpServerPlugins.HttpPlugins
 					return String.Compare(file1.Name, file2.Name);
 				});
 
-			context.DgXqPr7tDjW("%FolderPath%", path);
+			context.SetMacro("%FolderPath%", path);
 
 			String folderName;
 			if (path == "/")
@@ -843,13 +843,13 @@ namespace FtpServerPlugins.HttpPlugins
 				}
 			}
 
-			context.DgXqPr7tDjW("%FolderName%", folderName);
+			context.SetMacro("%FolderName%", folderName);
 
 			// Add timezone offset
-			context.DgXqPr7tDjW("%TimeZoneName%", TimeZone.CurrentTimeZone.StandardName);
-			context.DgXqPr7tDjW("%TimeZoneOffset%", (object)TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).Hours);
+			context.SetMacro("%TimeZoneName%", TimeZone.CurrentTimeZone.StandardName);
+			context.SetMacro("%TimeZoneOffset%", (object)TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).Hours);
 
-			return context.UHWqPiRP4Ks(list, session.Site.HTTPConfiguration.f3Pq4tnaD3q());
+			return context.GenerateListing(list, session.Site.HTTPConfiguration.f3Pq4tnaD3q());
 		}
 
 		private void SendFile(VirtualFile file, Stream stream, HttpResponse response, 

@@ -5,7 +5,7 @@ using System.Net;
 using System.Text;
 using EnterpriseDT.Net.FtpServer.FileSystem;
 
-namespace poNthcqP5ec15sLELyWC
+namespace EnterpriseDT.Net.FtpServer.Http
 {
 	/// <summary>
 	/// Fills the HTML template of a folder listing. Macros are written %Name% and replaced by
@@ -13,7 +13,7 @@ namespace poNthcqP5ec15sLELyWC
 	/// link, size, time of last change). A site without a template of its own gets
 	/// <see cref="DefaultTemplate"/>.
 	/// </summary>
-	internal class CSuRDZqPewDaVx2sWZSD
+	internal class ListingTemplate
 	{
 		/// <summary>
 		/// The macro replaced by the rows of the entries.
@@ -33,7 +33,7 @@ namespace poNthcqP5ec15sLELyWC
 		/// <summary>
 		/// Sets the value of a macro ("%FolderPath%").
 		/// </summary>
-		internal void DgXqPr7tDjW(string macro, object value)
+		internal void SetMacro(string macro, object value)
 		{
 			macros[macro] = value;
 		}
@@ -42,7 +42,7 @@ namespace poNthcqP5ec15sLELyWC
 		/// Returns the listing of the entries, made from the template (or the default template
 		/// if it is empty).
 		/// </summary>
-		internal string UHWqPiRP4Ks(List<VirtualFileInfo> files, string template)
+		internal string GenerateListing(List<VirtualFileInfo> files, string template)
 		{
 			if (string.IsNullOrEmpty(template))
 				template = DefaultTemplate;
