@@ -11,7 +11,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 	/// password (Basic authentication). Web apps get it as their "session" object and the
 	/// connection as their "connection" object.
 	/// </summary>
-	internal partial class HttpUserSession : FtpSession, rYy045qx58leXiIoIAXg.hvpx22qxe2eaKVt3sSDI
+	internal partial class HttpUserSession : FtpSession, ILoggedSession
 	{
 		private static readonly Logger log = Logger.GetLogger("HTTPUserSession");
 

@@ -1,11 +1,11 @@
 using EnterpriseDT.Util.Debug;
 
-namespace rYy045qx58leXiIoIAXg
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// A session that has its own log tag, set on the worker threads that serve it.
 	/// </summary>
-	internal interface hvpx22qxe2eaKVt3sSDI
+	internal interface ILoggedSession
 	{
 		/// <summary>The tag the session's log lines carry.</summary>
 		ILogTag LogTag { get; }
