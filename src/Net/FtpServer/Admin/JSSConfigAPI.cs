@@ -826,10 +826,10 @@ namespace EnterpriseDT.Net.FtpServer.Admin
                     "PortHTTPS", "PortSFTP", "TimeoutIdle", "TimeoutLogin", "TimeoutPassiveWait", "TimeoutStalled" })
 
                 .AddProperty<string>("listingFormat", delegate(){
-                    return xHFR17ITekkJYcw6AbOc.vhfryHITMmm8ukAYD6oC.HSsIT5uX56x( site.ListingFormatID ).Name;
+                    return EnterpriseDT.Net.FtpServer.Ftp.ListingFormat.Find( site.ListingFormatID ).Name;
                 },
                 delegate(string l){
-                    site.ListingFormatID = xHFR17ITekkJYcw6AbOc.vhfryHITMmm8ukAYD6oC.HSsIT5uX56x( l ).ID;
+                    site.ListingFormatID = EnterpriseDT.Net.FtpServer.Ftp.ListingFormat.Find( l ).ID;
                 })
 
                 .AddProperty<string>("encoding", delegate(){

@@ -1,18 +1,18 @@
 using System;
 
-namespace xHFR17ITekkJYcw6AbOc
+namespace EnterpriseDT.Net.FtpServer.Ftp
 {
 	/// <summary>
 	/// A directory-listing format of the FTP LIST command: its ID as stored in the site's
 	/// ListingFormatID and its name.
 	/// </summary>
-	internal class vhfryHITMmm8ukAYD6oC
+	internal class ListingFormat
 	{
-		private static readonly vhfryHITMmm8ukAYD6oC[] formats = {
-			new vhfryHITMmm8ukAYD6oC("UNIX", "Unix"),
-			new vhfryHITMmm8ukAYD6oC("WINDOWS", "Windows") };
+		private static readonly ListingFormat[] formats = {
+			new ListingFormat("UNIX", "Unix"),
+			new ListingFormat("WINDOWS", "Windows") };
 
-		private vhfryHITMmm8ukAYD6oC(string id, string name)
+		private ListingFormat(string id, string name)
 		{
 			ID = id;
 			Name = name;
@@ -26,11 +26,11 @@ namespace xHFR17ITekkJYcw6AbOc
 		/// The format with the given ID or name (case-insensitive); Unix for an unset ID.
 		/// </summary>
 		/// <exception cref="ArgumentException">There is no such format.</exception>
-		internal static vhfryHITMmm8ukAYD6oC HSsIT5uX56x(string idOrName)
+		internal static ListingFormat Find(string idOrName)
 		{
 			if (string.IsNullOrEmpty(idOrName))
 				return formats[0];
-			foreach (vhfryHITMmm8ukAYD6oC f in formats)
+			foreach (ListingFormat f in formats)
 				if (string.Equals(f.ID, idOrName, StringComparison.OrdinalIgnoreCase)
 					|| string.Equals(f.Name, idOrName, StringComparison.OrdinalIgnoreCase))
 					return f;
