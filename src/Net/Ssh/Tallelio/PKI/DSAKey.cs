@@ -4,7 +4,7 @@ using EnterpriseDT.Net.Ssh.Tallelio.SSHC;
 using System.Security.Cryptography;
 
 namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
-  public class DSAKeyPair : KeyPair, kjTuGIwHUoYGH14u6Jpj.QEqFiYwHRmobxcpJY9bA, ecXpaMwHTsJkCm102nqw.UttaWTwH9oGAlCUeCwr5 {
+  public class DSAKeyPair : KeyPair, ISigningKey, IVerifyingKey {
     public const int STANDARD_BIT_LENGTH = 1024;
     private DSAPublicKey _pubkey;
     private BigInteger _x;
@@ -129,7 +129,7 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
   /// <summary>
   /// ECDSA Key Pair
   /// </summary>
-  public class ECDSAKeyPair : KeyPair, kjTuGIwHUoYGH14u6Jpj.QEqFiYwHRmobxcpJY9bA, ecXpaMwHTsJkCm102nqw.UttaWTwH9oGAlCUeCwr5 {
+  public class ECDSAKeyPair : KeyPair, ISigningKey, IVerifyingKey {
     /// <summary>
     /// Corresponds to ecdsa-sha2-nistp256
     /// </summary>
@@ -301,7 +301,7 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
     }
   }
 
-  public class Ed25519KeyPair : KeyPair, kjTuGIwHUoYGH14u6Jpj.QEqFiYwHRmobxcpJY9bA, ecXpaMwHTsJkCm102nqw.UttaWTwH9oGAlCUeCwr5 {
+  public class Ed25519KeyPair : KeyPair, ISigningKey, IVerifyingKey {
     private Ed25519PublicKey _pubkey;
     private Org.BouncyCastle.Crypto.Parameters.Ed25519PrivateKeyParameters _privkeyParam;
 

@@ -7,7 +7,7 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
   /// <summary>
   /// DSA public key (ssh-dss). Verify works on the caller's hash, as DSAKeyPair.Sign does.
   /// </summary>
-  public class DSAPublicKey : PublicKey, ecXpaMwHTsJkCm102nqw.UttaWTwH9oGAlCUeCwr5 {
+  public class DSAPublicKey : PublicKey, IVerifyingKey {
     private BigInteger _p, _g, _q, _y;
 
     /// <summary>

@@ -8,7 +8,7 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
   /// <summary>
   /// ECDSA public key on a NIST curve (ecdsa-sha2-nistp256/384/521).
   /// </summary>
-  public class ECDSAPublicKey : PublicKey, ecXpaMwHTsJkCm102nqw.UttaWTwH9oGAlCUeCwr5 {
+  public class ECDSAPublicKey : PublicKey, IVerifyingKey {
     private ECPublicKeyParameters _keyParam;
     private PublicKeyAlgorithm _algorithm;
 

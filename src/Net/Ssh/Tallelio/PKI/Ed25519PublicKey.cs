@@ -6,7 +6,7 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
   /// <summary>
   /// Ed25519 public key
   /// </summary>
-  internal class Ed25519PublicKey : PublicKey, ecXpaMwHTsJkCm102nqw.UttaWTwH9oGAlCUeCwr5 {
+  internal class Ed25519PublicKey : PublicKey, IVerifyingKey {
     /// <summary>
     /// Equality and hashing both go by the encoded key bytes, so the parameter object should not be
     /// swapped for one that encodes differently.

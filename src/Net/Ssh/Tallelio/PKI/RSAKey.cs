@@ -9,7 +9,7 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
   /// RSA public key. The blob format is always ssh-rsa; KeyAlgorithm picks the signature hash
   /// (ssh-rsa SHA-1, rsa-sha2-256, rsa-sha2-512).
   /// </summary>
-  public class RSAPublicKey : PublicKey, ecXpaMwHTsJkCm102nqw.UttaWTwH9oGAlCUeCwr5 {
+  public class RSAPublicKey : PublicKey, IVerifyingKey {
     private BigInteger _n, _e;
     private PublicKeyAlgorithm _algorithm = PublicKeyAlgorithm.RSA;
 
@@ -77,7 +77,7 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
   /// <summary>
   /// RSA key pair.
   /// </summary>
-  public class RSAKeyPair : KeyPair, kjTuGIwHUoYGH14u6Jpj.QEqFiYwHRmobxcpJY9bA, ecXpaMwHTsJkCm102nqw.UttaWTwH9oGAlCUeCwr5 {
+  public class RSAKeyPair : KeyPair, ISigningKey, IVerifyingKey {
     /// <summary>
     /// Default size in bits of generated keys.
     /// </summary>

@@ -1,8 +1,8 @@
-namespace kjTuGIwHUoYGH14u6Jpj {
+namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
   /// <summary>
   /// A key that can sign data.
   /// </summary>
-  public interface QEqFiYwHRmobxcpJY9bA {
+  public interface ISigningKey {
     /// <summary>
     /// Signs the data and returns the signature.
     /// </summary>
