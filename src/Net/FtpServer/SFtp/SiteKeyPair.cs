@@ -46,7 +46,7 @@ namespace EnterpriseDT.Net.FtpServer.SFtp
 				throw new ConfigException("The key is not a {0} key", expected);
 			using (var buffer = new MemoryStream())
 			{
-				new OpenSSHKeyFile(keyPair).RgpwFq3Wl7N(buffer, "", "");
+				new OpenSSHKeyFile(keyPair).WriteKeyFile(buffer, "", "");
 				site[column] = buffer.ToArray();
 			}
 		}

@@ -17,14 +17,14 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
     /// Writes an RSA or DSA key pair, encrypted when a password is given. PEM key files have no
     /// comment field, so the comment is not written.
     /// </summary>
-    public void RgpwFq3Wl7N(Stream stream, string comment, string password) {
+    public void WriteKeyFile(Stream stream, string comment, string password) {
       Write(stream, password);
     }
 
     /// <summary>
     /// Writes an ECDSA key pair, encrypted when a password is given.
     /// </summary>
-    public void chYwFIbRokR(Stream stream, string comment, string password) {
+    public void WriteECDSAKeyFile(Stream stream, string comment, string password) {
       Write(stream, password);
     }
 

@@ -81,7 +81,7 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
     /// <summary>
     /// Default size in bits of generated keys.
     /// </summary>
-    public const int pjPwH2PPKb3 = 2048;
+    public const int STANDARD_BIT_LENGTH = 2048;
 
     private RSAPublicKey _pubkey;
     private BigInteger _d, _p, _q, _u;
@@ -123,7 +123,7 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
     /// <summary>
     /// Generates a new key pair of the given size in bits.
     /// </summary>
-    public static RSAKeyPair iCUwHQEhoqm(int bits) {
+    public static RSAKeyPair GenerateNew(int bits) {
       using(RSA rsa = RSA.Create(bits)) {
         RSAParameters k = rsa.ExportParameters(true);
         return new RSAKeyPair(new BigInteger(k.Exponent), new BigInteger(k.D), new BigInteger(k.Modulus),
