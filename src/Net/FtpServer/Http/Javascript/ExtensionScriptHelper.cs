@@ -8,12 +8,9 @@ using EnterpriseDT.Net.FtpServer.Utility;
 using Jint.Runtime;
 using sIGPC7IvKuhWM9RSHfRu;
 using VHMDsRIoR5SWBMSlEoEk;
-using EnterpriseDT.Net.FtpServer.Http.Javascript;
 using kj2MdXIoPCVgUWIGev0y;
-using EnterpriseDT.Net.FtpServer.SFtp;
-using EROVuEId7TyfUsC4WWUK;
 
-namespace ekTW6IICjeg91hCVA8ud {
+namespace EnterpriseDT.Net.FtpServer.Http.Javascript {
 
 //-------------------------------------------------------------
 //
@@ -36,7 +33,7 @@ namespace ekTW6IICjeg91hCVA8ud {
     private String configuredScript;
     private String scriptPath;
     private String scriptBaseName;
-    private Ei07OQqKJS2pp21oCckT engine;
+    private JavaScriptEngine engine;
     private FileSystemWatcher watcher;
     private JavaScriptAdapterHost sessionContext;
     private bool running;
@@ -56,10 +53,10 @@ namespace ekTW6IICjeg91hCVA8ud {
     // property accessors
     //
 
-    internal Ei07OQqKJS2pp21oCckT GetEngine() {
+    internal JavaScriptEngine GetEngine() {
       return engine;
     }
-    internal ebGp4hIdEnxxsQFRRGat UserSession {
+    internal UserSession UserSession {
       get { return sessionContext.UserSession; }
     }
 
@@ -85,7 +82,7 @@ namespace ekTW6IICjeg91hCVA8ud {
     // Method: Init
     // Description: initializes the object with the required variables
     //  
-    internal void Init(ebGp4hIdEnxxsQFRRGat session, Guid id, String name, String script, String path, Guid? userID) {
+    internal void Init(UserSession session, Guid id, String name, String script, String path, Guid? userID) {
       sessionContext = new JavaScriptAdapterHost(session, session.k7qV7jaxtnZ(), session.rIUfzUR1mHK());
       plugInId = id;
       extensionName = name;
@@ -199,7 +196,7 @@ namespace ekTW6IICjeg91hCVA8ud {
       // 
     private void ResetEngine() {
       DestroyEngine();
-      engine = new Ei07OQqKJS2pp21oCckT(true);
+      engine = new JavaScriptEngine(true);
     }
 
     
@@ -286,7 +283,7 @@ namespace ekTW6IICjeg91hCVA8ud {
         RaiseUpdating();        
 
         // parse the provided script, throw exception if it occurs, go to the catch phrases below
-        engine.XbLqKin1tSm(script, extensionName);
+        engine.Execute(script, extensionName);
 
         // successfully executed, dispatch extension ready event
         RaiseReady();
@@ -401,7 +398,7 @@ namespace ekTW6IICjeg91hCVA8ud {
       return Path.GetDirectoryName(scriptPath);
       }
 
-      internal delegate void EngineSetupHandler(Ei07OQqKJS2pp21oCckT engine);
+      internal delegate void EngineSetupHandler(JavaScriptEngine engine);
 
   } // class ExtensionScriptHelper
-} // namespace ekTW6IICjeg91hCVA8ud
+} // namespace EnterpriseDT.Net.FtpServer.Http.Javascript
