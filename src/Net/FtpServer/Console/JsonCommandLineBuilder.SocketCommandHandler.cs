@@ -9,32 +9,32 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 
-namespace LOvBbrqiIW2ww9aETeh1
+namespace EnterpriseDT.Net.FtpServer.Console
 {
-    partial class hobC3JqiqFwtSBGZugvX
+    partial class JsonCommandLineBuilder
     {
-        private static ebcDOKfQUDFjYlx3UQeb CreateParameterMetaData(string paramName, dynamic param)
+        private static ParameterMetaData CreateParameterMetaData(string paramName, dynamic param)
         {
-            var metaData = new ebcDOKfQUDFjYlx3UQeb();
+            var metaData = new ParameterMetaData();
             metaData.Name = paramName;
             // Type and count are optional in the metadata; without count the arity is ZeroOrOne.
             metaData.Type = (string)(HasField(param, "type") ? param.type : null);
-            metaData.TWCfQAFvQO6((ArgumentArity)(HasField(param, "count") ? ParseCount(param.count) : ArgumentArity.ZeroOrOne));
+            metaData.SetArity((ArgumentArity)(HasField(param, "count") ? ParseCount(param.count) : ArgumentArity.ZeroOrOne));
             return metaData;
         }
 
-        private static void SetHandler(Command cmd, string endpoint, Dictionary<string, ebcDOKfQUDFjYlx3UQeb> parMap)
+        private static void SetHandler(Command cmd, string endpoint, Dictionary<string, ParameterMetaData> parMap)
         {
-            var handlerState = new ln();
-            handlerState.rojfQQk7ixu = cmd;
-            handlerState.xYCfQlrWwHf = parMap;
-            handlerState.cCVfQKjb3KV = endpoint;
-            cmd.Handler = new JS8nOQfQc9IX2C0V9pdN(cmd, new Action<InvocationContext>(handlerState.DbGfQsvdL1J));
+            var handlerState = new CommandHandlerState();
+            handlerState.command = cmd;
+            handlerState.parameterMetaData = parMap;
+            handlerState.endpoint = endpoint;
+            cmd.Handler = new DelegateCommandHandler(cmd, new Action<InvocationContext>(handlerState.Invoke));
         }
 
         // Creates a string from a Command Argument, that converts the argument value
         // to a serializable value that the API can handle.
-        private static string ConvertArgument(InvocationContext context, Argument arg, bool hasParameterMetaData, ebcDOKfQUDFjYlx3UQeb meta)
+        private static string ConvertArgument(InvocationContext context, Argument arg, bool hasParameterMetaData, ParameterMetaData meta)
         {
             var arity = arg.Arity;
 
@@ -104,7 +104,7 @@ namespace LOvBbrqiIW2ww9aETeh1
             }
         }
 
-        private static string ConvertOption(InvocationContext context, Option option, ebcDOKfQUDFjYlx3UQeb meta)
+        private static string ConvertOption(InvocationContext context, Option option, ParameterMetaData meta)
         {
             var arity = option.Arity;
             if (arity.MaximumNumberOfValues > 1)
@@ -391,7 +391,7 @@ namespace LOvBbrqiIW2ww9aETeh1
                     {
                         // Only the masked form is logged, so prompted or given password values
                         // never reach the debug output.
-                        Ep9qidEK07c.Debug("COMMAND: {0}", MaskSecrets(command));
+                        log.Debug("COMMAND: {0}", MaskSecrets(command));
                         streamWriter.WriteLine(command);
                     }
 
@@ -402,11 +402,11 @@ namespace LOvBbrqiIW2ww9aETeh1
 
                     // Read the result from the API.
                     commandOutput = streamReader.ReadToEnd();
-                    if (Ep9qidEK07c.DebugEnabled)
+                    if (log.DebugEnabled)
                     {
                         foreach (var l in commandOutput.Trim().Replace("\r", "").Split("\n"))
                         {
-                            Ep9qidEK07c.Debug("RESPONSE: {0}", l);
+                            log.Debug("RESPONSE: {0}", l);
                         }
                     }
                 }
@@ -451,7 +451,7 @@ namespace LOvBbrqiIW2ww9aETeh1
                     {
                         // Dictionaries and lists are formatted by one of two formatters chosen by
                         // output_bool, then trimmed of leading and trailing line breaks.
-                        output = output_bool ? Dj0qiOZ1XFn(resultObj) : FpBqiyj7bA3(resultObj);
+                        output = output_bool ? FormatJSON(resultObj) : FormatYAML(resultObj);
                         output = output.Trim('\r', '\n');
                     }
 
