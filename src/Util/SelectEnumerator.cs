@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-namespace UEFVkXIVMlTQm8VwLd1y
+namespace EnterpriseDT.Util
 {
 	internal class SelectEnumerator<TSource, TResult> : IEnumerator<TResult>, IEnumerator, IDisposable
 	{
@@ -35,10 +35,10 @@ namespace UEFVkXIVMlTQm8VwLd1y
 			}
 		}
 
-		internal SelectEnumerator(KdDjZ2IVYDydn379l91v.JRiuC1IVKLg4ydEP3mI5<TSource, TResult> source)
+		internal SelectEnumerator(SelectEnumerable<TSource, TResult> source)
 		{
-			sourceEnumerator = source.ekbIVnPSsSt.GetEnumerator();
-			selector = source.mygIV0KfCqD;
+			sourceEnumerator = source.Source.GetEnumerator();
+			selector = source.Selector;
 		}
 
 		public bool MoveNext()
