@@ -13,7 +13,6 @@ namespace EnterpriseDT.Net.Zlib
 		/// </summary>
 		public ZStreamException()
         {
-            kgrnS6fWHx5yY796dXoo.uDlGUNfWbsVSeaE96cIL.RQjVwqP9nGH();
         }
 
         /// <summary>
@@ -24,7 +23,6 @@ namespace EnterpriseDT.Net.Zlib
         {
             // The message is passed to IOException, so handlers for I/O errors also catch
             // compression failures with this text.
-            kgrnS6fWHx5yY796dXoo.uDlGUNfWbsVSeaE96cIL.RQjVwqP9nGH();
         }
 
     }

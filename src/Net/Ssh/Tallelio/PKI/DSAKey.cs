@@ -16,14 +16,12 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
     /// Swapping g and q still compiles but builds a different key.
     /// </summary>
     internal DSAKeyPair(BigInteger p, BigInteger g, BigInteger q, BigInteger y, BigInteger x) {
-      kgrnS6fWHx5yY796dXoo.uDlGUNfWbsVSeaE96cIL.RQjVwqP9nGH();
       // Each pair owns its random source, and it is used only for the per-signature nonce k.
       _rand = new RNGCryptoServiceProvider();
       _pubkey = new DSAPublicKey(p, g, q, y);
       _x = x;
     }
     internal DSAKeyPair(DSAPublicKey key, BigInteger x) {
-      kgrnS6fWHx5yY796dXoo.uDlGUNfWbsVSeaE96cIL.RQjVwqP9nGH();
       _rand = new RNGCryptoServiceProvider();
       _pubkey = key;
       _x = x;
@@ -33,7 +31,6 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
     /// P, G, Q and Y form the public key, and X is kept as the private value.
     /// </summary>
     internal DSAKeyPair(DSAParameters dsa) {
-      kgrnS6fWHx5yY796dXoo.uDlGUNfWbsVSeaE96cIL.RQjVwqP9nGH();
       _rand = new RNGCryptoServiceProvider();
       _pubkey = new DSAPublicKey(new BigInteger(dsa.P), new BigInteger(dsa.G),
           new BigInteger(dsa.Q), new BigInteger(dsa.Y));
@@ -152,7 +149,6 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
     internal ECDSAKeyPair(Org.BouncyCastle.Crypto.Parameters.ECPublicKeyParameters pubkeyParam,
                           PublicKeyAlgorithm publicKeyAlgorithm,
                           Org.BouncyCastle.Math.BigInteger d) {
-      kgrnS6fWHx5yY796dXoo.uDlGUNfWbsVSeaE96cIL.RQjVwqP9nGH();
       _pubkey = new ECDSAPublicKey(pubkeyParam, publicKeyAlgorithm);
       _d = d;
     }
@@ -180,7 +176,6 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
                           Org.BouncyCastle.Asn1.DerObjectIdentifier namedCurveOID,
                           Org.BouncyCastle.Math.EC.ECPoint QSPoint, 
                           Org.BouncyCastle.Math.BigInteger d) {
-      kgrnS6fWHx5yY796dXoo.uDlGUNfWbsVSeaE96cIL.RQjVwqP9nGH();
       // The algorithm name is derived from the curve OID, so it follows the curve.
       PublicKeyAlgorithm algorithm = AlgorithmConverter.ConvertFromASN1ObjectIdentifier(namedCurveOID);
       // The domain parameters are rebuilt from the X9 curve data so the point can be wrapped as
@@ -307,7 +302,6 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
 
     internal Ed25519KeyPair(Org.BouncyCastle.Crypto.Parameters.Ed25519PublicKeyParameters publicKeyParam,
                             Org.BouncyCastle.Crypto.Parameters.Ed25519PrivateKeyParameters privateKeyParam) {
-      kgrnS6fWHx5yY796dXoo.uDlGUNfWbsVSeaE96cIL.RQjVwqP9nGH();
       _pubkey = new Ed25519PublicKey(publicKeyParam);
       _privkeyParam = privateKeyParam;
     }

@@ -14,7 +14,6 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
     private Org.BouncyCastle.Crypto.Parameters.Ed25519PublicKeyParameters _keyParam;
 
     internal Ed25519PublicKey(Org.BouncyCastle.Crypto.Parameters.Ed25519PublicKeyParameters keyParam) {
-      kgrnS6fWHx5yY796dXoo.uDlGUNfWbsVSeaE96cIL.RQjVwqP9nGH();
       _keyParam = keyParam;
     }
 

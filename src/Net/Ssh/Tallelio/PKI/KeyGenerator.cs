@@ -33,7 +33,6 @@ namespace EnterpriseDT.Net.Ssh.Tallelio.PKI {
     }
 
     public KeyGenerator() {
-      kgrnS6fWHx5yY796dXoo.uDlGUNfWbsVSeaE96cIL.RQjVwqP9nGH();
     }
   }
 }
