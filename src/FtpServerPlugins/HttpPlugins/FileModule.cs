@@ -847,7 +847,7 @@ namespace FtpServerPlugins.HttpPlugins
 
 			// Add timezone offset
 			context.SetMacro("%TimeZoneName%", TimeZone.CurrentTimeZone.StandardName);
-			context.SetMacro("%TimeZoneOffset%", (object)TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).Hours);
+			context.SetMacro("%TimeZoneOffset%", TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).Hours);
 
 			return context.GenerateListing(list, session.Site.HTTPConfiguration.f3Pq4tnaD3q());
 		}
@@ -864,7 +864,7 @@ namespace FtpServerPlugins.HttpPlugins
 			// fetch the buffer to use
 			byte[] buffer = new byte[BufferLength];
 
-			ILoggedSession session = (ILoggedSession)(object)context.UserSession;
+			ILoggedSession session = (ILoggedSession)context.UserSession;
 
 			// keep track of total bytes written
 			bytesTransferred = 0;
@@ -913,7 +913,7 @@ namespace FtpServerPlugins.HttpPlugins
 			{
 				// set log tag per thread 
 				state = (SendState) ar.AsyncState;
-				Logger.SetTag(((ILoggedSession)(object)state.Session).LogTag);
+				Logger.SetTag(((ILoggedSession)state.Session).LogTag);
 
 				// check for error during this call
 				if (state.Exception != null)
@@ -990,7 +990,7 @@ namespace FtpServerPlugins.HttpPlugins
 						{
                             try
                             {
-                                Logger.SetTag(((ILoggedSession)(object)state.Session).LogTag);
+                                Logger.SetTag(((ILoggedSession)state.Session).LogTag);
 								state.GetStream().BeginRead(state.GetBuffer(), 0, state.GetBuffer().Length, new AsyncCallback(this.OnRead), state);
                             }
                             catch (Exception e)
@@ -1099,7 +1099,7 @@ namespace FtpServerPlugins.HttpPlugins
 						{
                             try
                             {
-                                Logger.SetTag(((ILoggedSession)(object)state.Session).LogTag);
+                                Logger.SetTag(((ILoggedSession)state.Session).LogTag);
 								state.GetStream().BeginRead(state.GetBuffer(), 0, state.GetBuffer().Length, new AsyncCallback(this.OnRead), state);
                             }
                             catch (Exception e)
@@ -1145,7 +1145,7 @@ namespace FtpServerPlugins.HttpPlugins
 		/// <returns><code>true</code> if event stream, <code>false</code> otherwise</returns>
 		private static bool IsEventStream(SendState state)
 		{
-			EventStream stream = (object)state.GetStream() as EventStream;
+			EventStream stream = state.GetStream() as EventStream;
 			return stream != null && 
 				stream.EndsOnEmptyRead();
 		}

@@ -949,7 +949,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
             .AddField("sshKeyPairRSA", new Dynamo()
                 .AddMethod("getPublicKey", delegate(){
-                    var bytes = (byte[]) EnterpriseDT.Net.FtpServer.SFtp.SiteKeyPair.GetKeyPair(site, SSHPublicKeyAlgorithm.RSA, true).PublicKey.ToByteArrayOpenSSH("");
+                    var bytes = EnterpriseDT.Net.FtpServer.SFtp.SiteKeyPair.GetKeyPair(site, SSHPublicKeyAlgorithm.RSA, true).PublicKey.ToByteArrayOpenSSH("");
                     return Encoding.ASCII.GetString(bytes);
                 })
 

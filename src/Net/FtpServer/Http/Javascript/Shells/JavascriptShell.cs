@@ -85,7 +85,7 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
             engine = new JavaScriptEngine(false);
             // Console output from scripts is written to the terminal with CRLF endings because the
             // SSH terminal expects carriage return plus line feed.
-            ScriptEngineExtension.ExecuteScript(engine, (GetWorkDirDelegate)(() => userSession.GetWorkingDirectory()), null, new JavaScriptAdapterHost(userSession, userSession.Site, userSession.Site.VirtualFileSystem), (ConsoleWriteDelegate)delegate(string message)
+            ScriptEngineExtension.ExecuteScript(engine, () => userSession.GetWorkingDirectory(), null, new JavaScriptAdapterHost(userSession, userSession.Site, userSession.Site.VirtualFileSystem), delegate(string message)
             {
                 terminal.Write(message + "\r\n");
             }, "JSS Shell", userSession.User.UserID, null);
