@@ -40,7 +40,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		}
 
 		/// <summary>The site settings the session runs under.</summary>
-		internal woXNYeI0d4vaRAubuPIO.bTmWEyI0yfJqPU8mlV9O GetSiteConfiguration()
+		internal SiteConfiguration GetSiteConfiguration()
 		{
 			return Site.Configuration;
 		}

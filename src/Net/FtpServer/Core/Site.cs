@@ -18,7 +18,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			siteID=siteRow.SiteID;
 			this.server=server;
 			logTag= new SiteLogTag(this);
-			configuration= new woXNYeI0d4vaRAubuPIO.bTmWEyI0yfJqPU8mlV9O(server.Config, siteRow);
+			configuration= new SiteConfiguration(server.Config, siteRow);
 			ftpConfiguration= new cayEbvqpnRROb65bL56b.xNtnC4qpYvvsFDAr1x9n(siteRow);
 			sftpConfiguration= new hbLHCmqC24ZlH5UORiOF.txyI3kqCpEasbLuoaHBA(siteRow);
 			httpConfiguration= new O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt(siteRow);
@@ -288,7 +288,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			get { return server; }
 		}
 
-		internal woXNYeI0d4vaRAubuPIO.bTmWEyI0yfJqPU8mlV9O Configuration
+		internal SiteConfiguration Configuration
 		{
 			get { return configuration; }
 		}
@@ -858,7 +858,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		private Guid siteID;
 		private Server server;
 		private hUSRlNIASHIY0vM3CvxS.WR1lGQIAdBFLsqr9ZfjD listeners = new hUSRlNIASHIY0vM3CvxS.WR1lGQIAdBFLsqr9ZfjD();
-		private woXNYeI0d4vaRAubuPIO.bTmWEyI0yfJqPU8mlV9O configuration;
+		private SiteConfiguration configuration;
 		private cayEbvqpnRROb65bL56b.xNtnC4qpYvvsFDAr1x9n ftpConfiguration;
 		private hbLHCmqC24ZlH5UORiOF.txyI3kqCpEasbLuoaHBA sftpConfiguration;
 		private O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt httpConfiguration;

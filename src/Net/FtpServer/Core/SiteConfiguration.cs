@@ -1,19 +1,19 @@
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Net.FtpServer.FileSystem;
 
-namespace woXNYeI0d4vaRAubuPIO
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// The general settings of a site, read from its configuration row at each access so that
 	/// a reloaded configuration takes effect at once.
 	/// </summary>
-	internal class bTmWEyI0yfJqPU8mlV9O
+	internal class SiteConfiguration
 	{
 		private ConfigDataSet config;
 
 		private ConfigDataSet.SiteRow siteRow;
 
-		internal bTmWEyI0yfJqPU8mlV9O(ConfigDataSet config, ConfigDataSet.SiteRow siteRow)
+		internal SiteConfiguration(ConfigDataSet config, ConfigDataSet.SiteRow siteRow)
 		{
 			this.config = config;
 			this.siteRow = siteRow;
