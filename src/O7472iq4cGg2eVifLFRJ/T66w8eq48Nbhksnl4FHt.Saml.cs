@@ -27,7 +27,7 @@ namespace O7472iq4cGg2eVifLFRJ
 		/// </summary>
 		internal UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0 WebCertificate
 		{
-			get { return new cayEbvqpnRROb65bL56b.xNtnC4qpYvvsFDAr1x9n(siteRow).Y7lIpRK5DuK(); }
+			get { return new FTPConfiguration(siteRow).GetCertificate(); }
 		}
 
 		/// <summary>

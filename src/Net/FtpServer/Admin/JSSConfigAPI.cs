@@ -972,7 +972,7 @@ namespace EnterpriseDT.Net.FtpServer.Admin
 
             using ( EnterpriseDT.Net.FtpServer.Security.ProcessIdentity.GetCurrent().Impersonate() ){
                 // Returns null when the stored value yields no certificate.
-                var c = new cayEbvqpnRROb65bL56b.xNtnC4qpYvvsFDAr1x9n(site).Y7lIpRK5DuK();
+                var c = new FTPConfiguration(site).GetCertificate();
                 if ( c == null )
                     return null;
 

@@ -19,7 +19,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			this.server=server;
 			logTag= new SiteLogTag(this);
 			configuration= new SiteConfiguration(server.Config, siteRow);
-			ftpConfiguration= new cayEbvqpnRROb65bL56b.xNtnC4qpYvvsFDAr1x9n(siteRow);
+			ftpConfiguration= new FTPConfiguration(siteRow);
 			sftpConfiguration= new hbLHCmqC24ZlH5UORiOF.txyI3kqCpEasbLuoaHBA(siteRow);
 			httpConfiguration= new O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt(siteRow);
 			ipFilterManager= new BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb(server.Config, siteRow, server.PlugInManager, this);
@@ -293,7 +293,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			get { return configuration; }
 		}
 
-		internal cayEbvqpnRROb65bL56b.xNtnC4qpYvvsFDAr1x9n FTPConfiguration
+		internal FTPConfiguration FTPConfiguration
 		{
 			get { return ftpConfiguration; }
 		}
@@ -485,7 +485,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			(
 				typeof(EnterpriseDT.Net.FtpServer.Ftp.FtpProtocol), 
 				FTPConfiguration.FTPEnabled || FTPConfiguration.FTPSEnabled, 
-				FTPConfiguration.LbLqpahlnoi(),
+				FTPConfiguration.GetFTPPort(),
 				FTPInterfaces,
 				machineAddresses,
 				"FTP/FTPS"
@@ -505,7 +505,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			(
 				typeof(EnterpriseDT.Net.FtpServer.Ftps.FtpsImplicitProtocol), 
 				FTPConfiguration.FTPSImplicitEnabled, 
-				FTPConfiguration.QZJqpkADf6L(),
+				FTPConfiguration.GetFTPSImplicitPort(),
 				FTPInterfaces,
 				machineAddresses,
 				"FTPS-implicit"
@@ -827,7 +827,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 		internal void CheckCertificateExpiry()
 		{
-			UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0 certificate = FTPConfiguration.Y7lIpRK5DuK();
+			UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0 certificate = FTPConfiguration.GetCertificate();
 			// No certificate means nothing to check, and no trigger fires.
 			if (certificate == null)
 			{ return; }
@@ -859,7 +859,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		private Server server;
 		private hUSRlNIASHIY0vM3CvxS.WR1lGQIAdBFLsqr9ZfjD listeners = new hUSRlNIASHIY0vM3CvxS.WR1lGQIAdBFLsqr9ZfjD();
 		private SiteConfiguration configuration;
-		private cayEbvqpnRROb65bL56b.xNtnC4qpYvvsFDAr1x9n ftpConfiguration;
+		private FTPConfiguration ftpConfiguration;
 		private hbLHCmqC24ZlH5UORiOF.txyI3kqCpEasbLuoaHBA sftpConfiguration;
 		private O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt httpConfiguration;
 		private BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb ipFilterManager;

@@ -2,18 +2,18 @@ using System;
 using EnterpriseDT.Net.FtpServer.Config;
 using EnterpriseDT.Util.Debug;
 
-namespace cayEbvqpnRROb65bL56b
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// The FTP and FTPS settings of a site, read from its configuration row at each access.
 	/// </summary>
-	internal class xNtnC4qpYvvsFDAr1x9n
+	internal class FTPConfiguration
 	{
 		private static readonly Logger log = Logger.GetLogger("FTPConfiguration");
 
 		private ConfigDataSet.SiteRow siteRow;
 
-		internal xNtnC4qpYvvsFDAr1x9n(ConfigDataSet.SiteRow siteRow)
+		internal FTPConfiguration(ConfigDataSet.SiteRow siteRow)
 		{
 			this.siteRow = siteRow;
 		}
@@ -47,7 +47,7 @@ namespace cayEbvqpnRROb65bL56b
 		/// <summary>
 		/// The FTP port.
 		/// </summary>
-		internal int LbLqpahlnoi()
+		internal int GetFTPPort()
 		{
 			return siteRow.PortFTP;
 		}
@@ -55,7 +55,7 @@ namespace cayEbvqpnRROb65bL56b
 		/// <summary>
 		/// The implicit FTPS port.
 		/// </summary>
-		internal int QZJqpkADf6L()
+		internal int GetFTPSImplicitPort()
 		{
 			return siteRow.PortFTPSImplicit;
 		}
@@ -72,7 +72,7 @@ namespace cayEbvqpnRROb65bL56b
 		/// <summary>
 		/// The site's server certificate, or null when none is stored or it cannot be read.
 		/// </summary>
-		internal UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0 Y7lIpRK5DuK()
+		internal UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0 GetCertificate()
 		{
 			if (siteRow.IsSSLCertificateNull())
 				return null;
