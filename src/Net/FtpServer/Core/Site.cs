@@ -20,7 +20,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			logTag= new SiteLogTag(this);
 			configuration= new SiteConfiguration(server.Config, siteRow);
 			ftpConfiguration= new FTPConfiguration(siteRow);
-			sftpConfiguration= new hbLHCmqC24ZlH5UORiOF.txyI3kqCpEasbLuoaHBA(siteRow);
+			sftpConfiguration= new SFTPConfiguration(siteRow);
 			httpConfiguration= new O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt(siteRow);
 			ipFilterManager= new BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb(server.Config, siteRow, server.PlugInManager, this);
 			autoBanner= new nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654(server.Config, siteRow);
@@ -298,7 +298,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			get { return ftpConfiguration; }
 		}
 
-		internal hbLHCmqC24ZlH5UORiOF.txyI3kqCpEasbLuoaHBA SFTPConfiguration
+		internal SFTPConfiguration SFTPConfiguration
 		{
 			get { return sftpConfiguration; }
 		}
@@ -495,7 +495,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			(
 				typeof(EnterpriseDT.Net.FtpServer.Sftp.SftpProtocol), 
 				(SFTPConfiguration.SFTPEnabled || scpEnabled || sshTerminalEnabled) && (isEnterprise || IsSystemSite()), 
-				SFTPConfiguration.I22quqZ4ZsI(),
+				SFTPConfiguration.GetSFTPPort(),
 				SFTPInterfaces,
 				machineAddresses,
 				"SFTP/SCP/SSH"
@@ -860,7 +860,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		private hUSRlNIASHIY0vM3CvxS.WR1lGQIAdBFLsqr9ZfjD listeners = new hUSRlNIASHIY0vM3CvxS.WR1lGQIAdBFLsqr9ZfjD();
 		private SiteConfiguration configuration;
 		private FTPConfiguration ftpConfiguration;
-		private hbLHCmqC24ZlH5UORiOF.txyI3kqCpEasbLuoaHBA sftpConfiguration;
+		private SFTPConfiguration sftpConfiguration;
 		private O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt httpConfiguration;
 		private BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb ipFilterManager;
 		private nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654 autoBanner;

@@ -1,16 +1,16 @@
 using EnterpriseDT.Net.FtpServer.Config;
 
-namespace hbLHCmqC24ZlH5UORiOF
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// The SSH settings of a site (SFTP, SCP and the SSH terminal), read from its configuration
 	/// row at each access.
 	/// </summary>
-	internal class txyI3kqCpEasbLuoaHBA
+	internal class SFTPConfiguration
 	{
 		private ConfigDataSet.SiteRow siteRow;
 
-		internal txyI3kqCpEasbLuoaHBA(ConfigDataSet.SiteRow siteRow)
+		internal SFTPConfiguration(ConfigDataSet.SiteRow siteRow)
 		{
 			this.siteRow = siteRow;
 		}
@@ -38,7 +38,7 @@ namespace hbLHCmqC24ZlH5UORiOF
 		/// <summary>
 		/// The SSH port.
 		/// </summary>
-		internal int I22quqZ4ZsI()
+		internal int GetSFTPPort()
 		{
 			return siteRow.PortSFTP;
 		}
