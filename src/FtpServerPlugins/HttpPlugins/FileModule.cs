@@ -632,7 +632,7 @@ namespace FtpServerPlugins.HttpPlugins
 					response.ContentLength = responseLength;
 					if (responseLength < 0)
 						response.Chunked = true;
-					response.KeepAliveTimeout = context.UserSession.Site.HTTPConfiguration.vDnq4kUYUBG();
+					response.KeepAliveTimeout = context.UserSession.Site.HTTPConfiguration.GetKeepAliveTimeout();
 
 					// write out the file
 					if (response.StatusCode != HttpStatusCode.NotModified)
@@ -761,9 +761,9 @@ namespace FtpServerPlugins.HttpPlugins
 				log.Debug("Redirecting to user's default web-app {0}", dir);
 				redirectUrl = dir;
 			}
-			else if (session.Site.HTTPConfiguration.fJMq4pawuKM())
+			else if (session.Site.HTTPConfiguration.HasDefaultWebApp())
 			{
-				string dir = session.Site.HTTPConfiguration.Td2q4L7D1qJ();
+				string dir = session.Site.HTTPConfiguration.GetDefaultWebAppPath();
 
 				// ensure path has a trailing slash
 				dir = PathUtil.EnsureTrailingSeparator(dir);
@@ -792,7 +792,7 @@ namespace FtpServerPlugins.HttpPlugins
 			byte[] body = System.Text.Encoding.UTF8.GetBytes(text);
 			response.ContentLength = body.Length;
 			response.ContentType = "text/html";
-			response.KeepAliveTimeout = session.Site.HTTPConfiguration.vDnq4kUYUBG();
+			response.KeepAliveTimeout = session.Site.HTTPConfiguration.GetKeepAliveTimeout();
 			response.WriteContent(
 				body, 0, body.Length);
 			session.Site.SiteMonitor.Add(MonitorCounter.BytesDownloaded, MonitorProtocol.HTTP, body.Length);
@@ -849,7 +849,7 @@ namespace FtpServerPlugins.HttpPlugins
 			context.SetMacro("%TimeZoneName%", TimeZone.CurrentTimeZone.StandardName);
 			context.SetMacro("%TimeZoneOffset%", TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).Hours);
 
-			return context.GenerateListing(list, session.Site.HTTPConfiguration.f3Pq4tnaD3q());
+			return context.GenerateListing(list, session.Site.HTTPConfiguration.GetHTMLListingTemplate());
 		}
 
 		private void SendFile(VirtualFile file, Stream stream, HttpResponse response, 

@@ -21,7 +21,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			configuration= new SiteConfiguration(server.Config, siteRow);
 			ftpConfiguration= new FTPConfiguration(siteRow);
 			sftpConfiguration= new SFTPConfiguration(siteRow);
-			httpConfiguration= new O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt(siteRow);
+			httpConfiguration= new HTTPConfiguration(siteRow);
 			ipFilterManager= new BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb(server.Config, siteRow, server.PlugInManager, this);
 			autoBanner= new nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654(server.Config, siteRow);
 			// The auto-banner reports bans through OnAutoBanned, which passes the site name and
@@ -303,7 +303,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			get { return sftpConfiguration; }
 		}
 
-		internal O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt HTTPConfiguration
+		internal HTTPConfiguration HTTPConfiguration
 		{
 			get { return httpConfiguration; }
 		}
@@ -515,7 +515,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			(
 				typeof(EnterpriseDT.Net.FtpServer.Http.HttpProtocol),
 				HTTPConfiguration.HTTPEnabled && isTrial,
-				HTTPConfiguration.tnxq4yQn007(),
+				HTTPConfiguration.GetHTTPPort(),
 				HTTPInterfaces,
 				machineAddresses,
 				"HTTP");
@@ -524,7 +524,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			(
 				typeof(EnterpriseDT.Net.FtpServer.Https.HttpsProtocol),
 				HTTPConfiguration.HTTPSEnabled && isTrial,
-				HTTPConfiguration.G4Bq4Shhjqn(),
+				HTTPConfiguration.GetHTTPSPort(),
 				HTTPInterfaces,
 				machineAddresses,
 				"HTTPS");
@@ -861,7 +861,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		private SiteConfiguration configuration;
 		private FTPConfiguration ftpConfiguration;
 		private SFTPConfiguration sftpConfiguration;
-		private O7472iq4cGg2eVifLFRJ.T66w8eq48Nbhksnl4FHt httpConfiguration;
+		private HTTPConfiguration httpConfiguration;
 		private BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb ipFilterManager;
 		private nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654 autoBanner;
 		private Monitoring.SiteMonitor siteMonitor;

@@ -230,7 +230,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		/// </summary>
 		private void Serve(HttpRequest request, HttpResponse response)
 		{
-			response.KeepAliveTimeout = Site.HTTPConfiguration.vDnq4kUYUBG();
+			response.KeepAliveTimeout = Site.HTTPConfiguration.GetKeepAliveTimeout();
 			string path = request.Url.AbsolutePath;
 			HttpSession sessionOfRequest;
 			HttpUserSession session = GetUserSession(request, response, out sessionOfRequest);
@@ -413,7 +413,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 			try
 			{
 				response.StatusCode = e.HttpStatusCode;
-				response.KeepAliveTimeout = Site.HTTPConfiguration.vDnq4kUYUBG();
+				response.KeepAliveTimeout = Site.HTTPConfiguration.GetKeepAliveTimeout();
 				response.ContentType = Constants.MIME_TYPES["html"];
 				if (e.HttpStatusCode == HttpStatusCode.Unauthorized && Site.HTTPConfiguration.IsBasicAuthMethod())
 					response.SendHeader("WWW-Authenticate", basicAuthentication.GetWWWAuthenticateValue(Site.Name));

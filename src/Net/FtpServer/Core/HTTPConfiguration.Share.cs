@@ -2,9 +2,9 @@ using System;
 
 using EnterpriseDT.Net.FtpServer.Config;
 
-namespace O7472iq4cGg2eVifLFRJ
+namespace EnterpriseDT.Net.FtpServer.Core
 {
-	internal partial class T66w8eq48Nbhksnl4FHt
+	internal partial class HTTPConfiguration
 	{
 		/// <summary>
 		/// The URL under which clients reach a web app of the site from outside: HTTPS if it is enabled (else
@@ -20,7 +20,7 @@ namespace O7472iq4cGg2eVifLFRJ
 			bool https = HTTPSEnabled;
 			string host = siteRow.IsExternalHostnameNull() || siteRow.ExternalHostname.Trim().Length == 0
 				? Environment.MachineName : siteRow.ExternalHostname.Trim();
-			UriBuilder uri = new UriBuilder(https ? "https" : "http", host, https ? G4Bq4Shhjqn() : tnxq4yQn007());
+			UriBuilder uri = new UriBuilder(https ? "https" : "http", host, https ? GetHTTPSPort() : GetHTTPPort());
 			uri.Path = webApp.Path;
 			return uri.Uri.AbsoluteUri.TrimEnd('/');
 		}

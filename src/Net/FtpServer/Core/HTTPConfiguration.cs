@@ -1,15 +1,15 @@
 using EnterpriseDT.Net.FtpServer.Config;
 
-namespace O7472iq4cGg2eVifLFRJ
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// The HTTP and HTTPS settings of a site, read from its configuration row at each access.
 	/// </summary>
-	internal partial class T66w8eq48Nbhksnl4FHt
+	internal partial class HTTPConfiguration
 	{
 		private ConfigDataSet.SiteRow siteRow;
 
-		internal T66w8eq48Nbhksnl4FHt(ConfigDataSet.SiteRow siteRow)
+		internal HTTPConfiguration(ConfigDataSet.SiteRow siteRow)
 		{
 			this.siteRow = siteRow;
 		}
@@ -60,7 +60,7 @@ namespace O7472iq4cGg2eVifLFRJ
 		/// Seconds an idle keep-alive connection is kept open (the site's HTTP time-out), as
 		/// announced in the Keep-Alive header.
 		/// </summary>
-		internal int vDnq4kUYUBG()
+		internal int GetKeepAliveTimeout()
 		{
 			return (int)System.Math.Min(siteRow.TimeoutHTTP, int.MaxValue);
 		}
@@ -69,15 +69,15 @@ namespace O7472iq4cGg2eVifLFRJ
 		/// True if the site names a default web app, where a folder request is sent when the
 		/// user has none of their own.
 		/// </summary>
-		internal bool fJMq4pawuKM()
+		internal bool HasDefaultWebApp()
 		{
-			return Td2q4L7D1qJ() != null;
+			return GetDefaultWebAppPath() != null;
 		}
 
 		/// <summary>
 		/// The path of the site's default web app, or null if it has none.
 		/// </summary>
-		internal string Td2q4L7D1qJ()
+		internal string GetDefaultWebAppPath()
 		{
 			if (siteRow.IsDefaultWebAppIDNull())
 				return null;
@@ -89,7 +89,7 @@ namespace O7472iq4cGg2eVifLFRJ
 		/// <summary>
 		/// The site's HTML template of folder listings, or null to use the built-in one.
 		/// </summary>
-		internal string f3Pq4tnaD3q()
+		internal string GetHTMLListingTemplate()
 		{
 			return siteRow.IsHTMLListingTemplateNull() ? null : siteRow.HTMLListingTemplate;
 		}
@@ -97,7 +97,7 @@ namespace O7472iq4cGg2eVifLFRJ
 		/// <summary>
 		/// The HTTP port.
 		/// </summary>
-		internal int tnxq4yQn007()
+		internal int GetHTTPPort()
 		{
 			return siteRow.PortHTTP;
 		}
@@ -105,7 +105,7 @@ namespace O7472iq4cGg2eVifLFRJ
 		/// <summary>
 		/// The HTTPS port.
 		/// </summary>
-		internal int G4Bq4Shhjqn()
+		internal int GetHTTPSPort()
 		{
 			return siteRow.PortHTTPS;
 		}

@@ -1,11 +1,10 @@
 using System;
 
 using EnterpriseDT.Net.FtpServer.Config;
-using EnterpriseDT.Net.FtpServer.Core;
 
-namespace O7472iq4cGg2eVifLFRJ
+namespace EnterpriseDT.Net.FtpServer.Core
 {
-	internal partial class T66w8eq48Nbhksnl4FHt
+	internal partial class HTTPConfiguration
 	{
 		/// <summary>
 		/// The SAML configuration XML of the site: the configuration of its SAML authenticator, or
