@@ -72,14 +72,14 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// <summary>
 		/// The site's server certificate, or null when none is stored or it cannot be read.
 		/// </summary>
-		internal UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0 GetCertificate()
+		internal SiteCertificate GetCertificate()
 		{
 			if (siteRow.IsSSLCertificateNull())
 				return null;
 			string password = siteRow.IsSSLCertificatePasswordNull() ? null : siteRow.SSLCertificatePassword;
 			try
 			{
-				return new UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0(siteRow.SSLCertificate, password);
+				return new SiteCertificate(siteRow.SSLCertificate, password);
 			}
 			catch (Exception e)
 			{

@@ -24,7 +24,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// The certificate the site's HTTPS serves (the site's certificate), or null if it has
 		/// none.
 		/// </summary>
-		internal UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0 WebCertificate
+		internal SiteCertificate WebCertificate
 		{
 			get { return new FTPConfiguration(siteRow).GetCertificate(); }
 		}

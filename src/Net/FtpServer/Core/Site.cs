@@ -827,11 +827,11 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 		internal void CheckCertificateExpiry()
 		{
-			UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0 certificate = FTPConfiguration.GetCertificate();
+			SiteCertificate certificate = FTPConfiguration.GetCertificate();
 			// No certificate means nothing to check, and no trigger fires.
 			if (certificate == null)
 			{ return; }
-			DateTime expiryDate = certificate.oTGwUXrJd0X();
+			DateTime expiryDate = certificate.GetExpiryDate();
 			// Warns within 30 days of expiry, using local time. For example, a certificate
 			// expiring on 31 March first warns after 1 March, and after expiry the expired trigger
 			// fires instead.

@@ -228,7 +228,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		/// </summary>
 		internal bool StartTLS()
 		{
-			UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0 certificate = Site.FTPConfiguration.GetCertificate();
+			SiteCertificate certificate = Site.FTPConfiguration.GetCertificate();
 			if (certificate == null)
 			{
 				log.Error("Site {0} has no usable certificate for TLS", Site.Name);

@@ -139,7 +139,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		/// </summary>
 		private Stream StartTLS(Stream stream)
 		{
-			UICun2wU5TecLyhG6ot7.XL2frmwUeeXIl7N8thK0 certificate = Site.FTPConfiguration.GetCertificate();
+			SiteCertificate certificate = Site.FTPConfiguration.GetCertificate();
 			if (certificate == null)
 			{
 				log.Error("Site {0} has no usable certificate for HTTPS", Site.Name);

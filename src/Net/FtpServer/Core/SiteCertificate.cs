@@ -1,19 +1,19 @@
 using System;
 using System.Security.Cryptography.X509Certificates;
 
-namespace UICun2wU5TecLyhG6ot7
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// A site's server certificate, as stored in the configuration.
 	/// </summary>
-	internal class XL2frmwUeeXIl7N8thK0
+	internal class SiteCertificate
 	{
 		private X509Certificate2 certificate;
 
 		/// <summary>
 		/// Reads a certificate stored as DER or as PKCS#12 (the password opens the latter).
 		/// </summary>
-		internal XL2frmwUeeXIl7N8thK0(byte[] data, string password)
+		internal SiteCertificate(byte[] data, string password)
 		{
 			certificate = new X509Certificate2(data, password);
 		}
@@ -26,7 +26,7 @@ namespace UICun2wU5TecLyhG6ot7
 		/// <summary>
 		/// The local time after which the certificate is no longer valid.
 		/// </summary>
-		internal DateTime oTGwUXrJd0X()
+		internal DateTime GetExpiryDate()
 		{
 			return certificate.NotAfter;
 		}
