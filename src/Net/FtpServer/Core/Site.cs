@@ -22,7 +22,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			ftpConfiguration= new FTPConfiguration(siteRow);
 			sftpConfiguration= new SFTPConfiguration(siteRow);
 			httpConfiguration= new HTTPConfiguration(siteRow);
-			ipFilterManager= new BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb(server.Config, siteRow, server.PlugInManager, this);
+			ipFilterManager= new IPFilterManager(server.Config, siteRow, server.PlugInManager, this);
 			autoBanner= new nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654(server.Config, siteRow);
 			// The auto-banner reports bans through OnAutoBanned, which passes the site name and
 			// address to the server's trigger manager.
@@ -258,12 +258,12 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			get { return siteMonitor; }
 		}
 
-		internal TBoZQJI9FkilnDYiQjXE.cIXD4MI9KHgRbeJxituk IPFilter
+		internal ISiteIPFilter IPFilter
 		{
 			get { return ipFilterManager; }
 		}
 
-		internal BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb IPFilterManager
+		internal IPFilterManager IPFilterManager
 		{
 			get { return ipFilterManager; }
 		}
@@ -396,8 +396,8 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 		public bool IsTestMode
 		{
-			get { return ipFilterManager.RgcI95mEA1W(); }
-			set { ipFilterManager.AvVI9rrrNMM(value); }
+			get { return ipFilterManager.GetTestMode(); }
+			set { ipFilterManager.SetTestMode(value); }
 		}
 
 		public UserPermissions Permissions
@@ -862,7 +862,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		private FTPConfiguration ftpConfiguration;
 		private SFTPConfiguration sftpConfiguration;
 		private HTTPConfiguration httpConfiguration;
-		private BuQdmuI9YpN9fmSWSlij.TqwTpLI9ttm7xAefvnBb ipFilterManager;
+		private IPFilterManager ipFilterManager;
 		private nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654 autoBanner;
 		private Monitoring.SiteMonitor siteMonitor;
 		private bSSCauqS5YtH5SghVoLE.wS0GIeqSexfxAqE4FFDO siteContext;

@@ -1,12 +1,11 @@
 using System.Net;
-using EnterpriseDT.Net.FtpServer.Core;
 
-namespace TBoZQJI9FkilnDYiQjXE
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// A site's IP filter: decides whether a client address may connect.
 	/// </summary>
-	internal interface cIXD4MI9KHgRbeJxituk
+	internal interface ISiteIPFilter
 	{
 		IPFilterAction GetFilterAction(IPAddress address);
 	}

@@ -1,17 +1,16 @@
 using System;
 using System.Net;
 using EnterpriseDT.Net.FtpServer.Config;
-using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Util.Debug;
 
-namespace BuQdmuI9YpN9fmSWSlij
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// Applies a site's IP filter. The filter is the inbuilt IP filter plug-in, loaded through
 	/// the plug-in manager with the site as its object provider, on first use and again after
 	/// each Refresh. In test mode every address is allowed.
 	/// </summary>
-	internal class TqwTpLI9ttm7xAefvnBb : TBoZQJI9FkilnDYiQjXE.cIXD4MI9KHgRbeJxituk
+	internal class IPFilterManager : ISiteIPFilter
 	{
 		private static readonly Logger log = Logger.GetLogger("IPFilterManager");
 
@@ -29,7 +28,7 @@ namespace BuQdmuI9YpN9fmSWSlij
 
 		private object filterLock = new object();
 
-		internal TqwTpLI9ttm7xAefvnBb(ConfigDataSet config, ConfigDataSet.SiteRow siteRow, PlugInManager plugInManager, Site site)
+		internal IPFilterManager(ConfigDataSet config, ConfigDataSet.SiteRow siteRow, PlugInManager plugInManager, Site site)
 		{
 			this.config = config;
 			this.siteRow = siteRow;
@@ -40,7 +39,7 @@ namespace BuQdmuI9YpN9fmSWSlij
 		/// <summary>
 		/// True when test mode is on.
 		/// </summary>
-		internal bool RgcI95mEA1W()
+		internal bool GetTestMode()
 		{
 			return testMode;
 		}
@@ -48,7 +47,7 @@ namespace BuQdmuI9YpN9fmSWSlij
 		/// <summary>
 		/// Turns test mode on or off.
 		/// </summary>
-		internal void AvVI9rrrNMM(bool testMode)
+		internal void SetTestMode(bool testMode)
 		{
 			if (testMode != this.testMode)
 				log.Warn("IP filtering of site {0} {1}", siteRow.Name, testMode ? "off (test mode)" : "on");
