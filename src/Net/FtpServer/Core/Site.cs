@@ -23,10 +23,10 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			sftpConfiguration= new SFTPConfiguration(siteRow);
 			httpConfiguration= new HTTPConfiguration(siteRow);
 			ipFilterManager= new IPFilterManager(server.Config, siteRow, server.PlugInManager, this);
-			autoBanner= new nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654(server.Config, siteRow);
+			autoBanner= new AutoBanner(server.Config, siteRow);
 			// The auto-banner reports bans through OnAutoBanned, which passes the site name and
 			// address to the server's trigger manager.
-			autoBanner.T8QI9Ogp5qA(new AutoBanEventHandler(OnAutoBanned));
+			autoBanner.AddAutoBanHandler(new AutoBanEventHandler(OnAutoBanned));
 			siteMonitor= new Monitoring.SiteMonitor(siteRow.SiteID);
 			// The site monitor is registered with the server here and unregistered in Dispose, so
 			// the two must be paired.
@@ -268,7 +268,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			get { return ipFilterManager; }
 		}
 
-		internal nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654 AutoBanner
+		internal AutoBanner AutoBanner
 		{
 			get { return autoBanner; }
 		}
@@ -863,7 +863,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		private SFTPConfiguration sftpConfiguration;
 		private HTTPConfiguration httpConfiguration;
 		private IPFilterManager ipFilterManager;
-		private nF6LZjI9fFGcVeqlhtJM.CKYVFuI9Ivc06MlvX654 autoBanner;
+		private AutoBanner autoBanner;
 		private Monitoring.SiteMonitor siteMonitor;
 		private bSSCauqS5YtH5SghVoLE.wS0GIeqSexfxAqE4FFDO siteContext;
 

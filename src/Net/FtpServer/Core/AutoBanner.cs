@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using EnterpriseDT.Net.FtpServer.Config;
-using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Util.Debug;
 
-namespace nF6LZjI9fFGcVeqlhtJM
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// Bans an address for a while after repeated failures from it. AutoBanTriggerCount
@@ -13,7 +12,7 @@ namespace nF6LZjI9fFGcVeqlhtJM
 	/// seconds; a count of zero or less turns auto-banning off. The settings are read from the
 	/// site's row at each use.
 	/// </summary>
-	internal class CKYVFuI9Ivc06MlvX654
+	internal class AutoBanner
 	{
 		private static readonly Logger log = Logger.GetLogger("AutoBanner");
 
@@ -27,7 +26,7 @@ namespace nF6LZjI9fFGcVeqlhtJM
 
 		private AutoBanEventHandler banned;
 
-		internal CKYVFuI9Ivc06MlvX654(ConfigDataSet config, ConfigDataSet.SiteRow siteRow)
+		internal AutoBanner(ConfigDataSet config, ConfigDataSet.SiteRow siteRow)
 		{
 			this.config = config;
 			this.siteRow = siteRow;
@@ -36,7 +35,7 @@ namespace nF6LZjI9fFGcVeqlhtJM
 		/// <summary>
 		/// Adds a handler told of each new ban.
 		/// </summary>
-		internal void T8QI9Ogp5qA(AutoBanEventHandler handler)
+		internal void AddAutoBanHandler(AutoBanEventHandler handler)
 		{
 			lock (this)
 			{
