@@ -31,8 +31,8 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			// The site monitor is registered with the server here and unregistered in Dispose, so
 			// the two must be paired.
 			server.ServerMonitor.ziWIALLZ4ci(siteMonitor);
-			siteContext= new bSSCauqS5YtH5SghVoLE.wS0GIeqSexfxAqE4FFDO(this);
-			siteState = new BYeRltwcddG7XZXIBSmb.rtEJj0wcyBO1EDa5iSDA();
+			siteContext= new SiteContext(this);
+			siteState = new SiteState();
 		}
 
 		private void OnAutoBanned(System.Net.IPAddress address)
@@ -105,7 +105,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			server.ServerMonitor.VunIAiCVdRW(siteMonitor);
 		}
 
-		internal Dictionary<string, OZmdOTIHlad7GoafZv5v.iosnxNIHQbuk1XYqldTP> SiteObjects
+		internal Dictionary<string, SiteObject> SiteObjects
 		{
 			get
 			{
@@ -243,7 +243,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			get { return siteRow.RowState == System.Data.DataRowState.Deleted || siteRow.RowState == System.Data.DataRowState.Detached; }
 		}
 
-		internal BYeRltwcddG7XZXIBSmb.rtEJj0wcyBO1EDa5iSDA GetSiteState()
+		internal SiteState GetSiteState()
 		{
 			return siteState;
 		}
@@ -308,7 +308,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			get { return httpConfiguration; }
 		}
 
-		internal bSSCauqS5YtH5SghVoLE.wS0GIeqSexfxAqE4FFDO SiteContext
+		internal SiteContext SiteContext
 		{
 			get { return siteContext; }
 		}
@@ -865,17 +865,17 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		private IPFilterManager ipFilterManager;
 		private AutoBanner autoBanner;
 		private Monitoring.SiteMonitor siteMonitor;
-		private bSSCauqS5YtH5SghVoLE.wS0GIeqSexfxAqE4FFDO siteContext;
+		private SiteContext siteContext;
 
 		private SiteLogTag logTag;
-		private BYeRltwcddG7XZXIBSmb.rtEJj0wcyBO1EDa5iSDA siteState;
+		private SiteState siteState;
 
 		private bool started=false;
 
 		private System.Collections.Generic.SortedList<string, RateLimiting.RateLimit> APIMethodCalls = new System.Collections.Generic.SortedList<string, RateLimiting.RateLimit>();
 		private DateTime lastAPIMethodCallsCleanup = DateTime.Now;
 
-		private System.Collections.Generic.Dictionary<string, OZmdOTIHlad7GoafZv5v.iosnxNIHQbuk1XYqldTP> siteObjects=new System.Collections.Generic.Dictionary<string, OZmdOTIHlad7GoafZv5v.iosnxNIHQbuk1XYqldTP>();
+		private System.Collections.Generic.Dictionary<string, SiteObject> siteObjects=new System.Collections.Generic.Dictionary<string, SiteObject>();
 
 		public void ThrottleAPICall(string methodID,int maxCallsPerMinute)
 		{

@@ -1,15 +1,14 @@
 using System;
 using System.Collections.Generic;
-using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Util.Debug;
 
-namespace bSSCauqS5YtH5SghVoLE
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// Holds the resources that live as long as a site (caches, script engines and the like)
 	/// and releases them when the site is disposed.
 	/// </summary>
-	internal class wS0GIeqSexfxAqE4FFDO : IDisposable
+	internal class SiteContext : IDisposable
 	{
 		private static readonly Logger log = Logger.GetLogger("SiteContext");
 
@@ -17,7 +16,7 @@ namespace bSSCauqS5YtH5SghVoLE
 
 		private List<IDisposable> resources = new List<IDisposable>();
 
-		internal wS0GIeqSexfxAqE4FFDO(Site site)
+		internal SiteContext(Site site)
 		{
 			this.site = site;
 		}

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 
-namespace BYeRltwcddG7XZXIBSmb
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// Named values that a running site keeps between sessions. Safe for use from several
 	/// threads; a name never set reads as null.
 	/// </summary>
-	internal class rtEJj0wcyBO1EDa5iSDA
+	internal class SiteState
 	{
 		private Dictionary<string, object> values = new Dictionary<string, object>();
 

@@ -1,15 +1,15 @@
-namespace OZmdOTIHlad7GoafZv5v
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// An object that scripts of a site share under a name (Site.SiteObjects).
 	/// </summary>
-	internal class iosnxNIHQbuk1XYqldTP
+	internal class SiteObject
 	{
 		private string name;
 
 		private object value;
 
-		internal iosnxNIHQbuk1XYqldTP(string name, object value)
+		internal SiteObject(string name, object value)
 		{
 			this.name = name;
 			this.value = value;
