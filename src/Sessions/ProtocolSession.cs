@@ -69,12 +69,12 @@ namespace Sessions
 		/// <summary>
 		/// The listener that accepted the connection; set by the listener before Start.
 		/// </summary>
-		internal yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M Listener { get; set; }
+		internal ProtocolListener Listener { get; set; }
 
 		/// <summary>
 		/// The accepted connection the session serves; set when the listener attaches it.
 		/// </summary>
-		internal ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE Connection { get; set; }
+		internal ClientConnection Connection { get; set; }
 
 		public bool IsClosed
 		{

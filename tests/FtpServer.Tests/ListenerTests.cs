@@ -5,7 +5,6 @@ using System.Threading;
 using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Util.Debug;
 using Xunit;
-using Listener = yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M;
 
 namespace FtpServer.Tests
 {
@@ -76,22 +75,22 @@ namespace FtpServer.Tests
 		{
 			int port = FreeLoopbackPort();
 			TestProtocol protocol = new TestProtocol(port);
-			Listener listener = new Listener(null, protocol, new IPAddress[] { IPAddress.Loopback });
+			ProtocolListener listener = new ProtocolListener(null, protocol, new IPAddress[] { IPAddress.Loopback });
 			listener.Start();
 			try
 			{
-				Assert.True(listener.vhpIbWNEsyG());
-				Assert.Contains(IPAddress.Loopback, listener.CXKIOYZAOb2());
+				Assert.True(listener.IsListening());
+				Assert.Contains(IPAddress.Loopback, listener.GetListeningAddresses());
 
 				using (TcpClient client = new TcpClient())
 				{
 					client.Connect(IPAddress.Loopback, port);
 					Assert.True(protocol.SessionStarted.Wait(5000));
-					Assert.Equal(1, listener.XvmIOMOQN4R());
+					Assert.Equal(1, listener.GetConnectionCount());
 
 					listener.Stop();
-					Assert.False(listener.vhpIbWNEsyG());
-					Assert.Equal(0, listener.XvmIOMOQN4R());
+					Assert.False(listener.IsListening());
+					Assert.Equal(0, listener.GetConnectionCount());
 					Assert.True(ReadsEndOfStream(client));
 				}
 
@@ -110,7 +109,7 @@ namespace FtpServer.Tests
 		public void FtpListenerClosesConnectionItCannotServe()
 		{
 			int port = FreeLoopbackPort();
-			Listener listener = new Listener(null, new EnterpriseDT.Net.FtpServer.Ftp.FtpProtocol(port), new IPAddress[] { IPAddress.Loopback });
+			ProtocolListener listener = new ProtocolListener(null, new EnterpriseDT.Net.FtpServer.Ftp.FtpProtocol(port), new IPAddress[] { IPAddress.Loopback });
 			listener.Start();
 			try
 			{
@@ -120,7 +119,7 @@ namespace FtpServer.Tests
 					client.Connect(IPAddress.Loopback, port);
 					Assert.True(ReadsEndOfStream(client));
 				}
-				Assert.True(listener.vhpIbWNEsyG());
+				Assert.True(listener.IsListening());
 			}
 			finally
 			{

@@ -3,10 +3,10 @@ namespace EnterpriseDT.Net.FtpServer.Core
 	/// <summary>
 	/// Carries the session, connection and file system that one request works with.
 	/// </summary>
-	internal class RequestContext : OBTHFRIvQSWOlCHG4ujj.P841b0IvsGcKPWKQJyZf
+	internal class RequestContext : IRequestContext
 	{
 		private UserSession userSession;
-		private ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection;
+		private ClientConnection connection;
 		private FileSystem.Virtual.VirtualFileSystemProvider fileSystem;
 		private bool completed;
 
@@ -17,7 +17,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 		}
 
-		public RequestContext(UserSession userSession, ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection, FileSystem.Virtual.VirtualFileSystemProvider fileSystem)
+		public RequestContext(UserSession userSession, ClientConnection connection, FileSystem.Virtual.VirtualFileSystemProvider fileSystem)
 		{
 			this.userSession = userSession;
 			this.connection = connection;
@@ -30,7 +30,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			set { userSession = value; }
 		}
 
-		public ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE Connection
+		public ClientConnection Connection
 		{
 			get { return connection; }
 			set { connection = value; }

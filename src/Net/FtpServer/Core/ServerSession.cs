@@ -319,7 +319,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// The listener that accepted the session's connection; the session is no longer valid
 		/// once the listener has left its site.
 		/// </summary>
-		internal yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M Listener { get; set; }
+		internal ProtocolListener Listener { get; set; }
 	}
 
 	/// <summary>

@@ -222,7 +222,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// </summary>
 		public void StopOrbitingProtocols()
 		{
-			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			foreach (ProtocolListener listener in listeners)
 			{ listener.CloseConnections(); }
 		}
 
@@ -356,13 +356,13 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		internal int GetConnectionCount()
 		{
 			int count= 0;
-			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			foreach (ProtocolListener listener in listeners)
 			{
 				// Listeners of the two protocols named here are counted separately by
 				// GetInternalConnectionCount. This count covers all the others.
 				if (listener.Protocol.Name!=Protocols.ProtocolService.ProtocolLabel6 && 
 					listener.Protocol.Name!=Protocols.ProtocolService.ProtocolLabel7)
-				{ count+= listener.XvmIOMOQN4R(); }
+				{ count+= listener.GetConnectionCount(); }
 			}
 			return count;
 		}
@@ -370,11 +370,11 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		internal int GetInternalConnectionCount()
 		{
 			int count = 0;
-			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			foreach (ProtocolListener listener in listeners)
 			{
 				if (listener.Protocol.Name==Protocols.ProtocolService.ProtocolLabel6 || 
 					listener.Protocol.Name==Protocols.ProtocolService.ProtocolLabel7)
-				{ count+= listener.XvmIOMOQN4R(); }
+				{ count+= listener.GetConnectionCount(); }
 			}
 			return count;
 		}
@@ -386,9 +386,9 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 		public bool IsPortListening(int portNumber)
 		{
-			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			foreach (ProtocolListener listener in listeners)
 			{
-				if(listener.Port == portNumber && listener.vhpIbWNEsyG())
+				if(listener.Port == portNumber && listener.IsListening())
 				{return true;}
 			}
 			return false;
@@ -405,9 +405,9 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			get { return configuration.Permissions; }
 		}
 
-		internal Dictionary<yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M, ProtocolStatus> ProtocolStatuses
+		internal Dictionary<ProtocolListener, ProtocolStatus> ProtocolStatuses
 		{
-			get { return listeners.fxAIAsN8d35(); }
+			get { return listeners.GetStatuses(); }
 		}
 
 		/// <summary>
@@ -446,7 +446,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			StopListeners(false);
 			started = true;
 			UpdateListeners();
-			if (listeners.JjZIAbva7Gv()>0)
+			if (listeners.GetCount()>0)
 			{
 				log.Info("Site started "+Name);
 			}
@@ -531,13 +531,13 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 			// Listeners are only started once Start has set started. Before that, a reload just
 			// builds or adjusts them.
-			if (listeners.JjZIAbva7Gv()>0 && started)
+			if (listeners.GetCount()>0 && started)
 			{
 				listeners.Start();
 			}
 			else
 			{
-				log.Debug("Not starting listeners ({0},{1})",listeners.JjZIAbva7Gv(),started);
+				log.Debug("Not starting listeners ({0},{1})",listeners.GetCount(),started);
 			}
 		}
 
@@ -546,7 +546,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			// No usable configured interface means the listener binds to every local address.
 			if (interfaces==null) interfaces= LocalAddress.Any;
 			else if (IsSystemSite()) interfaces = AddLoopbackIfRequired(interfaces,machineAddresses,protocolName);
-			yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener =FindListener(protocolType);
+			ProtocolListener listener =FindListener(protocolType);
 			if (enabled)
 			{ // enabled - create if required
 				if (listener==null)
@@ -555,7 +555,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 					// Each protocol type must have a constructor taking only the port number as an
 					// int, and it may be non-public.
 					Protocols.ProtocolService protocol = (Protocols.ProtocolService)protocolType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic ,null,new Type[]{typeof(int)},null).Invoke(new object[]{port});
-					listeners.Add(new yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M(this,protocol,interfaces));
+					listeners.Add(new ProtocolListener(this,protocol,interfaces));
 				}
 				else
 				{ // found - check parameters
@@ -564,20 +564,20 @@ namespace EnterpriseDT.Net.FtpServer.Core
 					// dropped from the listener.
 					if (ListenerMatches(listener,port,interfaces,protocolName))
 					{ // same - do nothing apart from check interfaces
-						foreach(System.Net.IPAddress address in listener.CXKIOYZAOb2())
+						foreach(System.Net.IPAddress address in listener.GetListeningAddresses())
 						{
 							if (!address.Equals(IPAddress.Any) && ! address.Equals(IPAddress.IPv6Any) && !machineAddresses.Contains(address.ToString()))
-							{ listener.jb9IOb5S7OF(address); }
+							{ listener.StopListening(address); }
 						}
 					}
 					else
 					{ // different - change
 						// The listener is closed before its port and interfaces change, so it does
 						// not keep its old binding.
-						if (listener.vhpIbWNEsyG())
+						if (listener.IsListening())
 						{ listener.Close(); }
 						listener.Port = port;
-						listener.MKZIOFehRAi(interfaces);
+						listener.SetInterfaces(interfaces);
 					}
 				}
 			}
@@ -585,11 +585,11 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			{ // not enabled
 				if (listener!=null)
 				{ // close listener
-					if (listener.vhpIbWNEsyG())
+					if (listener.IsListening())
 					{ listener.Close(); }
 					// A disabled protocol's listener is closed and removed from the set, so
 					// re-enabling it creates a new one.
-					listeners.QDjIAv2v2A2(listener);
+					listeners.Remove(listener);
 				}
 				else
 				{
@@ -622,9 +622,9 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			return interfaces;
 		}
 
-		private yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M FindListener(Type protocolType)
+		private ProtocolListener FindListener(Type protocolType)
 		{
-			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			foreach (ProtocolListener listener in listeners)
 			{
 				// Matching uses IsInstanceOfType, so a listener whose protocol derives from
 				// protocolType also counts as found.
@@ -636,7 +636,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			return null;
 		}
 
-		private bool ListenerMatches(yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener, int port, System.Net.IPAddress[] interfaces, string protocolName)
+		private bool ListenerMatches(ProtocolListener listener, int port, System.Net.IPAddress[] interfaces, string protocolName)
 		{
 			log.Debug("Checking if protocol listener matches for site {0} and protocol {1}",Name,protocolName);
 			if(listener.Port!=port)
@@ -647,13 +647,13 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			
 			// Both what was configured and what is really bound must match. Otherwise the listener
 			// is rebuilt.
-			if(!AddressesMatch(listener.rbIIOKiJ3ae(),interfaces))
+			if(!AddressesMatch(listener.GetInterfaces(),interfaces))
 			{
 				log.Debug("Configured interfaces changed for site {0} and protocol {1}",Name,protocolName);
 				return false;
 			}
 
-			if(!AddressesMatch(listener.CXKIOYZAOb2().ToArray(),interfaces))
+			if(!AddressesMatch(listener.GetListeningAddresses().ToArray(),interfaces))
 			{
 				log.Debug("Listening interfaces changed for site {0} and protocol {1}",Name,protocolName);
 				return false;
@@ -705,7 +705,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			
 			listeners.Stop();			
 
-			listeners.y8TIA1EfJS0();
+			listeners.Clear();
 			
 			// Start passes false, so restarting a site does not raise the stop trigger.
 			if (fireTrigger)
@@ -724,20 +724,20 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			foreach (UserSession session in GetSessions())
 			{
 				// Closes every session for which the check on its returned object fails.
-				if (!session.Listener.dyFIO7Z6D5i())
+				if (!session.Listener.IsValid())
 				{
 					session.Close();
 				}
 			}
 		}
 
-		internal ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE[] GetConnections()
+		internal ClientConnection[] GetConnections()
 		{
-			System.Collections.Generic.List<ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE> connections= new System.Collections.Generic.List<ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE>();
-			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			System.Collections.Generic.List<ClientConnection> connections= new System.Collections.Generic.List<ClientConnection>();
+			foreach (ProtocolListener listener in listeners)
 			{
 				// Only connections that already have a session are returned.
-				foreach(ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection in listener.rq4IO06dXrD())
+				foreach(ClientConnection connection in listener.GetConnections())
 				{
 					if (connection.Session!=null)
 					{
@@ -752,9 +752,9 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		{
 			System.Collections.Generic.List<UserSession> sessions= new System.Collections.Generic.List<UserSession>();
 
-			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			foreach (ProtocolListener listener in listeners)
 			{
-				foreach(ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection in listener.rq4IO06dXrD())
+				foreach(ClientConnection connection in listener.GetConnections())
 				{
 					if (connection.Session!=null)
 					{
@@ -767,10 +767,10 @@ namespace EnterpriseDT.Net.FtpServer.Core
 
 		internal void KillSession(int sessionID)
 		{
-			ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE found=null;
-			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			ClientConnection found=null;
+			foreach (ProtocolListener listener in listeners)
 			{
-				foreach(ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection in listener.rq4IO06dXrD())
+				foreach(ClientConnection connection in listener.GetConnections())
 				{
 					// Closes the connection that owns the session with this id. An unknown id does
 					// nothing.
@@ -784,9 +784,9 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		internal int CountUserSessions(string userName)
 		{
 			int count=0;
-			foreach (yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener in listeners)
+			foreach (ProtocolListener listener in listeners)
 			{
-				foreach(ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection in listener.rq4IO06dXrD())
+				foreach(ClientConnection connection in listener.GetConnections())
 				{
 					// Sessions without a user are never counted. The name comparison is an exact,
 					// case-sensitive string match.
@@ -857,7 +857,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		
 		private Guid siteID;
 		private Server server;
-		private hUSRlNIASHIY0vM3CvxS.WR1lGQIAdBFLsqr9ZfjD listeners = new hUSRlNIASHIY0vM3CvxS.WR1lGQIAdBFLsqr9ZfjD();
+		private ProtocolListenerCollection listeners = new ProtocolListenerCollection();
 		private SiteConfiguration configuration;
 		private FTPConfiguration ftpConfiguration;
 		private SFTPConfiguration sftpConfiguration;

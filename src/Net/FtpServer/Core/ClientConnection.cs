@@ -3,17 +3,17 @@ using System.Net;
 using System.Net.Sockets;
 using EnterpriseDT.Util.Debug;
 
-namespace ziBNoZINemv6hjlYQmJx
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// One accepted client connection of a protocol listener, with the protocol session that
 	/// serves it once the protocol has created one.
 	/// </summary>
-	internal class zGZHAjINMRixOsJ7ScWE : EnterpriseDT.Net.FtpServer.Core.IProtocolListener
+	internal class ClientConnection : IProtocolListener
 	{
 		private static readonly Logger log = Logger.GetLogger("Connection");
 
-		private yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener;
+		private ProtocolListener listener;
 
 		private Socket socket;
 
@@ -27,7 +27,7 @@ namespace ziBNoZINemv6hjlYQmJx
 
 		private bool closed;
 
-		internal zGZHAjINMRixOsJ7ScWE(yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M listener, Socket socket)
+		internal ClientConnection(ProtocolListener listener, Socket socket)
 		{
 			this.listener = listener;
 			this.socket = socket;
@@ -41,7 +41,7 @@ namespace ziBNoZINemv6hjlYQmJx
 		/// The logged-in user session, or null before login or when no session serves the
 		/// connection.
 		/// </summary>
-		internal EnterpriseDT.Net.FtpServer.Core.UserSession Session
+		internal UserSession Session
 		{
 			get
 			{
@@ -55,7 +55,7 @@ namespace ziBNoZINemv6hjlYQmJx
 			get { return protocolSession; }
 		}
 
-		internal yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M Listener
+		internal ProtocolListener Listener
 		{
 			get { return listener; }
 		}
@@ -130,27 +130,27 @@ namespace ziBNoZINemv6hjlYQmJx
 			listener.RemoveConnection(this);
 		}
 
-		EnterpriseDT.Net.FtpServer.Core.ServerSession EnterpriseDT.Net.FtpServer.Core.IProtocolListener.Session
+		ServerSession IProtocolListener.Session
 		{
 			get { return Session; }
 		}
 
-		DateTime EnterpriseDT.Net.FtpServer.Core.IProtocolListener.ConnectTime
+		DateTime IProtocolListener.ConnectTime
 		{
 			get { return connectTime; }
 		}
 
-		IPEndPoint EnterpriseDT.Net.FtpServer.Core.IProtocolListener.LocalEndPoint
+		IPEndPoint IProtocolListener.LocalEndPoint
 		{
 			get { return localEndPoint; }
 		}
 
-		IPEndPoint EnterpriseDT.Net.FtpServer.Core.IProtocolListener.RemoteEndPoint
+		IPEndPoint IProtocolListener.RemoteEndPoint
 		{
 			get { return remoteEndPoint; }
 		}
 
-		string EnterpriseDT.Net.FtpServer.Core.IProtocolListener.Protocol
+		string IProtocolListener.Protocol
 		{
 			get { return Protocol; }
 		}

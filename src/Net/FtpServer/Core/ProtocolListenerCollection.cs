@@ -1,19 +1,17 @@
 using System.Collections;
 using System.Collections.Generic;
-using EnterpriseDT.Net.FtpServer.Core;
-using Listener = yQ4jSMIOOhwpcDRMsIVc.C7guYrIONql0QvQu9K0M;
 
-namespace hUSRlNIASHIY0vM3CvxS
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// The protocol listeners of one site. Enumeration walks a snapshot, so listeners may be
 	/// added or removed meanwhile.
 	/// </summary>
-	internal class WR1lGQIAdBFLsqr9ZfjD : IEnumerable<Listener>
+	internal class ProtocolListenerCollection : IEnumerable<ProtocolListener>
 	{
-		private List<Listener> listeners = new List<Listener>();
+		private List<ProtocolListener> listeners = new List<ProtocolListener>();
 
-		internal void Add(Listener listener)
+		internal void Add(ProtocolListener listener)
 		{
 			lock (listeners)
 			{
@@ -24,7 +22,7 @@ namespace hUSRlNIASHIY0vM3CvxS
 		/// <summary>
 		/// The number of listeners.
 		/// </summary>
-		internal int JjZIAbva7Gv()
+		internal int GetCount()
 		{
 			lock (listeners)
 			{
@@ -37,7 +35,7 @@ namespace hUSRlNIASHIY0vM3CvxS
 		/// </summary>
 		internal void Start()
 		{
-			foreach (Listener listener in Snapshot())
+			foreach (ProtocolListener listener in Snapshot())
 				listener.Start();
 		}
 
@@ -46,7 +44,7 @@ namespace hUSRlNIASHIY0vM3CvxS
 		/// </summary>
 		internal void Stop()
 		{
-			foreach (Listener listener in Snapshot())
+			foreach (ProtocolListener listener in Snapshot())
 				listener.Stop();
 		}
 
@@ -55,18 +53,18 @@ namespace hUSRlNIASHIY0vM3CvxS
 		/// </summary>
 		internal void Close()
 		{
-			foreach (Listener listener in Snapshot())
+			foreach (ProtocolListener listener in Snapshot())
 				listener.Close();
 		}
 
 		/// <summary>
 		/// Removes every listener.
 		/// </summary>
-		internal void y8TIA1EfJS0()
+		internal void Clear()
 		{
 			lock (listeners)
 			{
-				foreach (Listener listener in listeners)
+				foreach (ProtocolListener listener in listeners)
 					listener.Invalidate();
 				listeners.Clear();
 			}
@@ -75,7 +73,7 @@ namespace hUSRlNIASHIY0vM3CvxS
 		/// <summary>
 		/// Removes one listener.
 		/// </summary>
-		internal void QDjIAv2v2A2(Listener listener)
+		internal void Remove(ProtocolListener listener)
 		{
 			lock (listeners)
 			{
@@ -87,23 +85,23 @@ namespace hUSRlNIASHIY0vM3CvxS
 		/// <summary>
 		/// The current status of each listener.
 		/// </summary>
-		internal Dictionary<Listener, ProtocolStatus> fxAIAsN8d35()
+		internal Dictionary<ProtocolListener, ProtocolStatus> GetStatuses()
 		{
-			Dictionary<Listener, ProtocolStatus> statuses = new Dictionary<Listener, ProtocolStatus>();
-			foreach (Listener listener in Snapshot())
+			Dictionary<ProtocolListener, ProtocolStatus> statuses = new Dictionary<ProtocolListener, ProtocolStatus>();
+			foreach (ProtocolListener listener in Snapshot())
 				statuses[listener] = listener.Status;
 			return statuses;
 		}
 
-		private List<Listener> Snapshot()
+		private List<ProtocolListener> Snapshot()
 		{
 			lock (listeners)
 			{
-				return new List<Listener>(listeners);
+				return new List<ProtocolListener>(listeners);
 			}
 		}
 
-		public IEnumerator<Listener> GetEnumerator()
+		public IEnumerator<ProtocolListener> GetEnumerator()
 		{
 			return Snapshot().GetEnumerator();
 		}

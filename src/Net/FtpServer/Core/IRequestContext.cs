@@ -1,14 +1,14 @@
-namespace OBTHFRIvQSWOlCHG4ujj
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// What one request works with: the user session, the connection it came in on and the
 	/// file system it reaches.
 	/// </summary>
-	internal interface P841b0IvsGcKPWKQJyZf
+	internal interface IRequestContext
 	{
-		EnterpriseDT.Net.FtpServer.Core.UserSession UserSession { get; set; }
+		UserSession UserSession { get; set; }
 
-		ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE Connection { get; set; }
+		ClientConnection Connection { get; set; }
 
 		EnterpriseDT.Net.FtpServer.FileSystem.Virtual.VirtualFileSystemProvider FileSystem { get; set; }
 

@@ -3,17 +3,16 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using EnterpriseDT.Net.FtpServer.Core;
 using EnterpriseDT.Util.Debug;
 
-namespace yQ4jSMIOOhwpcDRMsIVc
+namespace EnterpriseDT.Net.FtpServer.Core
 {
 	/// <summary>
 	/// Listens for one protocol of one site. It binds a socket to each configured address on the
 	/// listener's port (0.0.0.0 and :: when no address is configured), runs an accept loop per
 	/// socket, and hands each accepted socket to the protocol, which creates the session.
 	/// </summary>
-	internal class C7guYrIONql0QvQu9K0M
+	internal class ProtocolListener
 	{
 		private static readonly Logger log = Logger.GetLogger("ProtocolListener");
 
@@ -32,13 +31,13 @@ namespace yQ4jSMIOOhwpcDRMsIVc
 
 		private Dictionary<IPAddress, Socket> boundSockets = new Dictionary<IPAddress, Socket>();
 
-		private List<ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE> connections = new List<ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE>();
+		private List<ClientConnection> connections = new List<ClientConnection>();
 
 		private ProtocolStatus status;
 
 		private bool valid = true;
 
-		internal C7guYrIONql0QvQu9K0M(Site site, Protocols.ProtocolService protocol, IPAddress[] interfaces)
+		internal ProtocolListener(Site site, Protocols.ProtocolService protocol, IPAddress[] interfaces)
 		{
 			this.site = site;
 			this.protocol = protocol;
@@ -81,7 +80,7 @@ namespace yQ4jSMIOOhwpcDRMsIVc
 		/// <summary>
 		/// The number of open connections.
 		/// </summary>
-		internal int XvmIOMOQN4R()
+		internal int GetConnectionCount()
 		{
 			lock (connections)
 			{
@@ -92,7 +91,7 @@ namespace yQ4jSMIOOhwpcDRMsIVc
 		/// <summary>
 		/// True while at least one address is bound and accepting.
 		/// </summary>
-		internal bool vhpIbWNEsyG()
+		internal bool IsListening()
 		{
 			lock (this)
 			{
@@ -103,7 +102,7 @@ namespace yQ4jSMIOOhwpcDRMsIVc
 		/// <summary>
 		/// The configured addresses.
 		/// </summary>
-		internal IPAddress[] rbIIOKiJ3ae()
+		internal IPAddress[] GetInterfaces()
 		{
 			return interfaces;
 		}
@@ -111,7 +110,7 @@ namespace yQ4jSMIOOhwpcDRMsIVc
 		/// <summary>
 		/// Sets the addresses to bind at the next Start.
 		/// </summary>
-		internal void MKZIOFehRAi(IPAddress[] interfaces)
+		internal void SetInterfaces(IPAddress[] interfaces)
 		{
 			this.interfaces = interfaces;
 		}
@@ -119,7 +118,7 @@ namespace yQ4jSMIOOhwpcDRMsIVc
 		/// <summary>
 		/// The addresses actually bound.
 		/// </summary>
-		internal List<IPAddress> CXKIOYZAOb2()
+		internal List<IPAddress> GetListeningAddresses()
 		{
 			lock (this)
 			{
@@ -131,7 +130,7 @@ namespace yQ4jSMIOOhwpcDRMsIVc
 		/// Stops listening on one address, e.g. one the machine no longer has. It stays among
 		/// the configured addresses.
 		/// </summary>
-		internal void jb9IOb5S7OF(IPAddress address)
+		internal void StopListening(IPAddress address)
 		{
 			Socket socket;
 			lock (this)
@@ -147,7 +146,7 @@ namespace yQ4jSMIOOhwpcDRMsIVc
 		/// <summary>
 		/// A snapshot of the open connections.
 		/// </summary>
-		internal ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE[] rq4IO06dXrD()
+		internal ClientConnection[] GetConnections()
 		{
 			lock (connections)
 			{
@@ -159,7 +158,7 @@ namespace yQ4jSMIOOhwpcDRMsIVc
 		/// True while the listener belongs to its site. Sessions accepted by a listener that has
 		/// been removed (its protocol was disabled) are no longer valid.
 		/// </summary>
-		internal bool dyFIO7Z6D5i()
+		internal bool IsValid()
 		{
 			return valid;
 		}
@@ -260,11 +259,11 @@ namespace yQ4jSMIOOhwpcDRMsIVc
 		/// </summary>
 		internal void CloseConnections()
 		{
-			foreach (ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection in rq4IO06dXrD())
+			foreach (ClientConnection connection in GetConnections())
 				connection.Close();
 		}
 
-		internal void RemoveConnection(ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection)
+		internal void RemoveConnection(ClientConnection connection)
 		{
 			lock (connections)
 			{
@@ -322,7 +321,7 @@ namespace yQ4jSMIOOhwpcDRMsIVc
 				CloseSocket(client);
 				return;
 			}
-			ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE connection = new ziBNoZINemv6hjlYQmJx.zGZHAjINMRixOsJ7ScWE(this, client);
+			ClientConnection connection = new ClientConnection(this, client);
 			lock (connections)
 			{
 				connections.Add(connection);
