@@ -58,7 +58,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// <summary>
 		/// Registers the monitor of a site.
 		/// </summary>
-		internal void ziWIALLZ4ci(SiteMonitor siteMonitor)
+		internal void RegisterSiteMonitor(SiteMonitor siteMonitor)
 		{
 			lock (siteMonitors)
 			{
@@ -70,7 +70,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		/// <summary>
 		/// Unregisters the monitor of a site.
 		/// </summary>
-		internal void VunIAiCVdRW(SiteMonitor siteMonitor)
+		internal void UnregisterSiteMonitor(SiteMonitor siteMonitor)
 		{
 			lock (siteMonitors)
 			{

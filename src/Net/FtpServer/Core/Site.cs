@@ -30,14 +30,14 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			siteMonitor= new Monitoring.SiteMonitor(siteRow.SiteID);
 			// The site monitor is registered with the server here and unregistered in Dispose, so
 			// the two must be paired.
-			server.ServerMonitor.ziWIALLZ4ci(siteMonitor);
+			server.ServerMonitor.RegisterSiteMonitor(siteMonitor);
 			siteContext= new SiteContext(this);
 			siteState = new SiteState();
 		}
 
 		private void OnAutoBanned(System.Net.IPAddress address)
 		{
-			server.TriggerManager.DU7qzIRMwB3(Name, address);
+			server.TriggerManager.OnAutoBan(Name, address);
 		}
 
 		/// <summary>
@@ -102,7 +102,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 		internal void Dispose()
 		{
 			siteContext.Dispose();
-			server.ServerMonitor.VunIAiCVdRW(siteMonitor);
+			server.ServerMonitor.UnregisterSiteMonitor(siteMonitor);
 		}
 
 		internal Dictionary<string, SiteObject> SiteObjects
@@ -710,7 +710,7 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			// Start passes false, so restarting a site does not raise the stop trigger.
 			if (fireTrigger)
 			{ 
-				server.TriggerManager.IP2qz7dG3wL(Name); 
+				server.TriggerManager.OnSiteStop(Name); 
 			}
 
 			if (wasStarted)
@@ -839,11 +839,11 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			DateTime warningDate = expiryDate - warningPeriod;
 			if (DateTime.Now > expiryDate)
 			{
-				Server.TriggerManager.FERqzV8VDO6(Name);
+				Server.TriggerManager.OnCertificateExpired(Name);
 			}
 			else if (DateTime.Now > warningDate)
 			{
-				Server.TriggerManager.Nqhqzfoq5jV(Name);
+				Server.TriggerManager.OnCertificateExpiring(Name);
 			}
 		}
 

@@ -109,25 +109,25 @@ namespace EnterpriseDT.Net.FtpServer.Triggers
 		}
 
 		/// <summary>An address was banned automatically on a site.</summary>
-		internal void DU7qzIRMwB3(string siteName, IPAddress address)
+		internal void OnAutoBan(string siteName, IPAddress address)
 		{
 			Post(new TriggerEvent(TriggerEventType.AutoBan, siteName, address));
 		}
 
 		/// <summary>A site has stopped.</summary>
-		internal void IP2qz7dG3wL(string siteName)
+		internal void OnSiteStop(string siteName)
 		{
 			Post(new TriggerEvent(TriggerEventType.StopSite, siteName));
 		}
 
 		/// <summary>A site's certificate has expired.</summary>
-		internal void FERqzV8VDO6(string siteName)
+		internal void OnCertificateExpired(string siteName)
 		{
 			Post(new TriggerEvent(TriggerEventType.CertificateExpired, siteName));
 		}
 
 		/// <summary>A site's certificate expires soon.</summary>
-		internal void Nqhqzfoq5jV(string siteName)
+		internal void OnCertificateExpiring(string siteName)
 		{
 			Post(new TriggerEvent(TriggerEventType.CertificateExpiring, siteName));
 		}
