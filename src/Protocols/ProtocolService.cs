@@ -7,19 +7,19 @@ namespace Protocols
 
 	internal abstract class ProtocolService
 	{
-		internal static string ProtocolLabel1;
+		internal static string FTPLabel;
 
-		internal static string ProtocolLabel2;
+		internal static string FTPSLabel;
 
-		internal static string ProtocolLabel3;
+		internal static string SFTPLabel;
 
-		internal static string ProtocolLabel4;
+		internal static string SCPLabel;
 
-		internal static string ProtocolLabel5;
+		internal static string SSHLabel;
 
-		internal static string ProtocolLabel6;
+		internal static string HTTPLabel;
 
-		internal static string ProtocolLabel7;
+		internal static string HTTPSLabel;
 
 		private int port;
 
@@ -81,13 +81,13 @@ namespace Protocols
 		static ProtocolService()
 		{
 			ModuleInitializer.Initialize();
-			ProtocolLabel1 = Resources.ProtocolText.Label1;
-			ProtocolLabel2 = Resources.ProtocolText.Label2;
-			ProtocolLabel3 = Resources.ProtocolText.Label3;
-			ProtocolLabel4 = Resources.ProtocolText.Label4;
-			ProtocolLabel5 = Resources.ProtocolText.Label5;
-			ProtocolLabel6 = Resources.ProtocolText.Label6;
-			ProtocolLabel7 = Resources.ProtocolText.Label7;
+			FTPLabel = Resources.ProtocolText.Label1;
+			FTPSLabel = Resources.ProtocolText.Label2;
+			SFTPLabel = Resources.ProtocolText.Label3;
+			SCPLabel = Resources.ProtocolText.Label4;
+			SSHLabel = Resources.ProtocolText.Label5;
+			HTTPLabel = Resources.ProtocolText.Label6;
+			HTTPSLabel = Resources.ProtocolText.Label7;
 		}
 	}
 }

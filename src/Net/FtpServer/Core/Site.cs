@@ -360,8 +360,8 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			{
 				// Listeners of the two protocols named here are counted separately by
 				// GetInternalConnectionCount. This count covers all the others.
-				if (listener.Protocol.Name!=Protocols.ProtocolService.ProtocolLabel6 && 
-					listener.Protocol.Name!=Protocols.ProtocolService.ProtocolLabel7)
+				if (listener.Protocol.Name!=Protocols.ProtocolService.HTTPLabel && 
+					listener.Protocol.Name!=Protocols.ProtocolService.HTTPSLabel)
 				{ count+= listener.GetConnectionCount(); }
 			}
 			return count;
@@ -372,8 +372,8 @@ namespace EnterpriseDT.Net.FtpServer.Core
 			int count = 0;
 			foreach (ProtocolListener listener in listeners)
 			{
-				if (listener.Protocol.Name==Protocols.ProtocolService.ProtocolLabel6 || 
-					listener.Protocol.Name==Protocols.ProtocolService.ProtocolLabel7)
+				if (listener.Protocol.Name==Protocols.ProtocolService.HTTPLabel || 
+					listener.Protocol.Name==Protocols.ProtocolService.HTTPSLabel)
 				{ count+= listener.GetConnectionCount(); }
 			}
 			return count;

@@ -14,7 +14,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftp
 		/// <summary>
 		/// Site.UpdateListeners creates protocols by reflection through this constructor.
 		/// </summary>
-		internal FtpProtocol(int port) : base(Protocols.ProtocolService.ProtocolLabel1, port)
+		internal FtpProtocol(int port) : base(Protocols.ProtocolService.FTPLabel, port)
 		{
 		}
 

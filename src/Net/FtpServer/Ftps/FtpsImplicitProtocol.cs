@@ -14,7 +14,7 @@ namespace EnterpriseDT.Net.FtpServer.Ftps
 		/// <summary>
 		/// Site.UpdateListeners creates protocols by reflection through this constructor.
 		/// </summary>
-		internal FtpsImplicitProtocol(int port) : base(Protocols.ProtocolService.ProtocolLabel2, port)
+		internal FtpsImplicitProtocol(int port) : base(Protocols.ProtocolService.FTPSLabel, port)
 		{
 		}
 

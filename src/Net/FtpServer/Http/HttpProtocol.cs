@@ -14,7 +14,7 @@ namespace EnterpriseDT.Net.FtpServer.Http
 		/// <summary>
 		/// Site.UpdateListeners creates protocols by reflection through this constructor.
 		/// </summary>
-		internal HttpProtocol(int port) : base(Protocols.ProtocolService.ProtocolLabel6, port)
+		internal HttpProtocol(int port) : base(Protocols.ProtocolService.HTTPLabel, port)
 		{
 		}
 

@@ -14,7 +14,7 @@ namespace EnterpriseDT.Net.FtpServer.Https
 		/// <summary>
 		/// Site.UpdateListeners creates protocols by reflection through this constructor.
 		/// </summary>
-		internal HttpsProtocol(int port) : base(Protocols.ProtocolService.ProtocolLabel7, port)
+		internal HttpsProtocol(int port) : base(Protocols.ProtocolService.HTTPSLabel, port)
 		{
 		}
 

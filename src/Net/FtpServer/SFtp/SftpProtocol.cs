@@ -14,7 +14,7 @@ namespace EnterpriseDT.Net.FtpServer.Sftp
 		/// <summary>
 		/// Site.UpdateListeners creates protocols by reflection through this constructor.
 		/// </summary>
-		internal SftpProtocol(int port) : base(Protocols.ProtocolService.ProtocolLabel3, port)
+		internal SftpProtocol(int port) : base(Protocols.ProtocolService.SFTPLabel, port)
 		{
 		}
 
