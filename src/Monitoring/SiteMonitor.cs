@@ -51,8 +51,8 @@ namespace Monitoring
 		internal SiteMonitor(System.Guid siteGUID_)
 		{
 			ModuleInitializer.Initialize();
-			history = new int[100, 9, 4];
-			currentCounts = new int[9, 4];
+			history = new int[100, (int) MonitorCounter.COUNT, 4];
+			currentCounts = new int[(int) MonitorCounter.COUNT, 4];
 			// With nextSlot at 0 the first Process writes slot 0 and sets lastSlot to it; until
 			// then reads see slot 99, which is still zero.
 			lastSlot = 99;
@@ -65,7 +65,7 @@ namespace Monitoring
 			lock (syncLock)
 			{
 				lastTimeReference = timeReference;
-				for (int i = 0; i < 9; i++)
+				for (int i = 0; i < (int) MonitorCounter.COUNT; i++)
 				{
 					for (int j = 0; j < 4; j++)
 					{
