@@ -140,6 +140,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.LDAP
 		{
 			Port = 636;
 			SSL = true;
+			Validate = true;
 			Version = 3;
 		}
 
