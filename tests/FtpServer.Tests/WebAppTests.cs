@@ -133,6 +133,14 @@ namespace FtpServer.Tests
 				File.WriteAllText(Path.Combine(folder, "notes.txt"), "shared notes");
 				using (HttpClient anonymous = Client(null, null))
 					Assert.Equal("shared notes", anonymous.GetStringAsync(link.Substring(link.IndexOf("/share/")) + "/notes.txt").Result);
+
+				// a share password is stored salted: the same password gives two hashes
+				Get(client, "/api?method=ShareFile&path=a.txt&password=pw&size=0");
+				Get(client, "/api?method=ShareFile&path=b.txt&password=pw&size=0");
+				string index = File.ReadAllText(Path.Combine(folder, "index.json"));
+				string[] hashes = System.Text.RegularExpressions.Regex.Matches(index, "\"passwordHash\":\\s*\"([^\"]+)\"").Select(m => m.Groups[1].Value).ToArray();
+				Assert.Equal(2, hashes.Length);
+				Assert.NotEqual(hashes[0], hashes[1]);
 			}
 		}
 

@@ -73,5 +73,42 @@ namespace EnterpriseDT.Util.Passwords
                     throw new ArgumentException("passwordFormat");
             }
         }
+
+        /// <summary>
+        /// Salted, slow hash of a password for storage: "PBKDF2$", the hex salt, "$" and the hex
+        /// PBKDF2-SHA256 hash.
+        /// </summary>
+        internal static string SaltedHashPW(string password)
+        {
+            if (null == password)
+            {
+                throw new ArgumentNullException("password");
+            }
+
+            byte[] salt = System.Security.Cryptography.RandomNumberGenerator.GetBytes(16);
+            return "PBKDF2$" + Convert.ToHexString(salt) + "$" + Convert.ToHexString(Pbkdf2(password, salt));
+        }
+
+        /// <summary>
+        /// True if the password matches a hash made by <see cref="SaltedHashPW"/>, or an MD5 hex
+        /// hash stored before hashes were salted.
+        /// </summary>
+        internal static bool CheckPW(string password, string storedHash)
+        {
+            string[] parts = storedHash.Split('$');
+            if (parts.Length != 3 || parts[0] != "PBKDF2")
+            {
+                return HexStringHashPW(password, "MD5") == storedHash;
+            }
+
+            return System.Security.Cryptography.CryptographicOperations.FixedTimeEquals(
+                Pbkdf2(password, Convert.FromHexString(parts[1])), Convert.FromHexString(parts[2]));
+        }
+
+        private static byte[] Pbkdf2(string password, byte[] salt)
+        {
+            return System.Security.Cryptography.Rfc2898DeriveBytes.Pbkdf2(password, salt, 100000,
+                System.Security.Cryptography.HashAlgorithmName.SHA256, 32);
+        }
     }
 }

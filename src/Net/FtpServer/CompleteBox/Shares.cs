@@ -78,7 +78,7 @@ namespace EnterpriseDT.Net.FtpServer.CompleteBox.Shares
 		}
 
 		/// <summary>
-		/// The hex MD5 hash of the share's password, or null if it has none.
+		/// The salted hash of the share's password (<see cref="EnterpriseDT.Util.Passwords.PasswordHasher.SaltedHashPW"/>), or null if it has none.
 		/// </summary>
 		public string PasswordHash
 		{

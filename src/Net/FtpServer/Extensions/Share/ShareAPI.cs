@@ -140,7 +140,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
                     }
                     if (newShareInfo.Password != null)
                     {
-                        itemWrapper.Shares.GetDefault().PasswordHash = EnterpriseDT.Util.Passwords.PasswordHasher.HexStringHashPW(newShareInfo.Password, "MD5");
+                        itemWrapper.Shares.GetDefault().PasswordHash = EnterpriseDT.Util.Passwords.PasswordHasher.SaltedHashPW(newShareInfo.Password);
                     }
                     else
                     {
@@ -233,7 +233,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
                 if (setPassword)
                 {
                     //clear password if null specified
-                    itemWrapper.Shares.GetDefault().PasswordHash = password == null ? null : EnterpriseDT.Util.Passwords.PasswordHasher.HexStringHashPW(password, "MD5");
+                    itemWrapper.Shares.GetDefault().PasswordHash = password == null ? null : EnterpriseDT.Util.Passwords.PasswordHasher.SaltedHashPW(password);
                 }
 
                 itemWrapper.ModifiedDateUTC = DateTime.UtcNow;

@@ -88,7 +88,7 @@ namespace EnterpriseDT.Net.FtpServer.Extensions.Share
             if (!session.Tags.TryGetValue("sharePassword", out var oPassword) || oPassword == null)
                 return false;
 
-            return Md5(oPassword.ToString()) == pwHash;
+            return EnterpriseDT.Util.Passwords.PasswordHasher.CheckPW(oPassword.ToString(), pwHash);
         }
 
         private string Md5(string password)
