@@ -145,6 +145,14 @@ namespace FtpServer.Tests
 		}
 
 		[Fact]
+		public void ScriptPageForwardsToTheIndexOfAFolder()
+		{
+			// the page forwards to a file that isn't there; the index of its folder answers
+			using (HttpClient client = Client("alice", Server.Password))
+				Assert.Equal("sub index", client.GetStringAsync("/fm/forward.jss").Result);
+		}
+
+		[Fact]
 		public void ShareApiRefusesUsersWithoutSharing()
 		{
 			using (HttpClient client = Client("dave", Server.Password))
@@ -289,6 +297,9 @@ namespace FtpServer.Tests
 				string dir = Path.GetDirectoryName(Path.GetDirectoryName(ds.Node.Cast<ConfigDataSet.NodeRow>().Single(n => n.Name == "alice").Configuration));
 				ConfigDataSet.NodeRow webFolder = AddNode(ds, Guid.NewGuid(), SystemGuids.WindowsFolder, "fm", Path.Combine(dir, "fm"), alice.UserID);
 				File.WriteAllText(Path.Combine(webFolder.Configuration, "token.jss"), "response.SetResponseText(session.tags.syncToken);");
+				File.WriteAllText(Path.Combine(webFolder.Configuration, "forward.jss"), "response.NextScriptPath = 'sub/missing.jss';");
+				Directory.CreateDirectory(Path.Combine(webFolder.Configuration, "sub"));
+				File.WriteAllText(Path.Combine(webFolder.Configuration, "sub", "index.jss"), "response.SetResponseText('sub index');");
 
 				// custom commands (the share API among them) and the file manager
 				AddPlugIn(ds, SqliteConfigStore.CustomCommandPlugInType, "Share API", "EnterpriseDT.Net.FtpServer.Extensions.Share.ShareAPI", null);

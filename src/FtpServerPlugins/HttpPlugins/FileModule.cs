@@ -416,7 +416,7 @@ namespace FtpServerPlugins.HttpPlugins
 							{
 								EffectivePermissions effectivePermissions;
 								WebAppExtension.FileIsIndexForVisibleFolder(
-									context.GetResponse().DownloadFile,
+									nextPath,
 									context.UserSession,
 									out nextScriptFile,
 									out effectivePermissions);
