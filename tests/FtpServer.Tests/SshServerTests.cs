@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using EnterpriseDT.Net.Ftp.Ssh;
@@ -170,11 +171,14 @@ namespace FtpServer.Tests
 		public void TerminalShellAnswersAnExpressionAndExitsWithZero()
 		{
 			string output;
-			int code = ssh.Run("ssh", "alice", null, SshTestServer.Key("rsa"), "6*7\nexit\n", out output, "-tt", "{user}");
+			// Up, then Down past the newest entry, brings back the unsent "1" and keeps the history:
+			// two Ups after running it recall 7*7 again
+			int code = ssh.Run("ssh", "alice", null, SshTestServer.Key("rsa"), "6*7\n7*7\n1\u001b[A\u001b[B\u001b[B\u001b[B\n\u001b[A\u001b[A\nexit\n", out output, "-tt", "{user}");
 
 			Assert.True(code == 0, output);
 			Assert.Contains("alice@", output);
 			Assert.Contains("42", output);
+			Assert.Equal(2, output.Split('\n').Count(line => line.Trim() == "49"));
 		}
 
 		[Fact]

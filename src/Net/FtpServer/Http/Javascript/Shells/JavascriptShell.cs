@@ -324,9 +324,6 @@ namespace EnterpriseDT.Net.FtpServer.Http.Javascript.Shells
                                     lineBuffer.Append(pendingLine);
                                     cursorPos = pendingLine.Length;
                                     RedrawLine();
-                                    // Restoring the unsent line also writes it over the last
-                                    // history slot.
-                                    history[history.Count - 1] = pendingLine;
                                     pendingLine = "";
                                 }
                                 else
