@@ -221,10 +221,10 @@ namespace EnterpriseDT.Net.FtpServer.Utility
 		/// </summary>
 		private Sequence Add(RunInfo runInfo, IEnumerator<RunInfo> task)
 		{
-			// Once aborted, the iterator is dropped and the finished callbacks are raised at once.
+			// Once aborted, the iterator is dropped; ExecuteNext sees the abort and raises the
+			// finished callbacks.
 			if (abort)
 			{
-				Finish();
 				return this;
 			}
 
