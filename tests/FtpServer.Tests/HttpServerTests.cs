@@ -48,6 +48,14 @@ namespace FtpServer.Tests
 				HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, "/files/hello.txt");
 				request.Headers.TryAddWithoutValidation("Cookie", "a=1; =c");
 				Assert.Equal("hello over http", client.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
+
+				// a file changed since the If-Modified-Since time comes whole; one not changed since, as 304
+				request = new HttpRequestMessage(HttpMethod.Get, "/files/hello.txt");
+				request.Headers.IfModifiedSince = DateTimeOffset.UtcNow.AddDays(-1);
+				Assert.Equal("hello over http", client.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
+				request = new HttpRequestMessage(HttpMethod.Get, "/files/hello.txt");
+				request.Headers.IfModifiedSince = DateTimeOffset.UtcNow.AddDays(1);
+				Assert.Equal(HttpStatusCode.NotModified, client.SendAsync(request).Result.StatusCode);
 			}
 		}
 

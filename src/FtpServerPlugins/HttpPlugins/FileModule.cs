@@ -616,11 +616,12 @@ namespace FtpServerPlugins.HttpPlugins
 						}
 					}
 
-					// return not modified?
-					if (!String.IsNullOrEmpty(request.Headers["if-Modified-Since"]))
+					// return not modified? (only if the file has a time and is no newer than the client's
+					// copy, to the whole second that an HTTP date holds)
+					if (!String.IsNullOrEmpty(request.Headers["if-Modified-Since"]) && lastModified != DateTime.MinValue)
 					{
-						if (DateTime.Parse(
-							request.Headers["if-Modified-Since"]).CompareTo(lastModified) <= 0)
+						if (DateTime.Parse(request.Headers["if-Modified-Since"]).CompareTo(
+							lastModified.AddTicks(-(lastModified.Ticks % TimeSpan.TicksPerSecond))) >= 0)
 						{
 							response.StatusCode = HttpStatusCode.NotModified;
 						}
